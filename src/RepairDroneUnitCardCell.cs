@@ -1,0 +1,9 @@
+using UnityEngine;
+using Joystick;
+
+/// <summary>
+/// Uses only the shared combat card behaviour.
+/// </summary>
+public class RepairDroneUnitCardCell : CombatUnitCardCell
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component with no members.
+/// </summary>
+public class SBFoldoutMenuItem : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Joystick;
+
+/// <summary>
+/// Derives from the base cell directly, not the combat card.
+/// </summary>
+public class StarPortUnitCardCell : UnitCardCellBase
+{
+}

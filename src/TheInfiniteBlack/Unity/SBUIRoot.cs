@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TheInfiniteBlack.Unity
+{
+    /// <summary>
+    /// NGUI root with a flag that tells it whether its scale is managed.
+    /// </summary>
+    public class SBUIRoot : UIRoot
+    {
+        public bool managedScale = false;
+    }
+}
