@@ -1,7 +1,6 @@
 using System.Linq;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
-using Extensions = Library.Extensions.Extensions;
 using TheInfiniteBlack.Library.Client.Events;
 
 namespace TheInfiniteBlack.Unity.Login 
@@ -152,9 +151,8 @@ namespace TheInfiniteBlack.Unity.Login
 
             _isInitialized = true;
 
-            // Defaults to server 4 if it is open, otherwise to server 3. server4.serverInfo is
-            // read even when ID 4 was not in the list.
-            if (server4.serverInfo.isOpen)
+            // Defaults to server 4 if it is in the list and open, otherwise to server 3.
+            if (server4.serverInfo != null && server4.serverInfo.isOpen)
             {
                 server4.isSelected = true;
             }
@@ -166,7 +164,6 @@ namespace TheInfiniteBlack.Unity.Login
 
         private void TibProxy_onLoginSuccessEvent(object sender, LoginSuccessEventArgs e)
         {
-            TibProxy.Instance.Show(e);
             PreInstantiatedSingleton<SceneManager>.Instance.GotoMainGameScene();
         }
 

@@ -518,6 +518,9 @@ namespace TheInfiniteBlack.Unity.Map
 
         private void OnEnable()
         {
+            // The map camera is the child camera; nothing else assigns this non-serialized field.
+            mapCamera = GetComponentInChildren<Camera>(true);
+
             // Removing before adding avoids a duplicate subscription on re-enable.
             TibProxy.Instance.onLocationChangedEvent -= TibProxy_onLocationChangedEvent;
             TibProxy.Instance.onLocationChangedEvent += TibProxy_onLocationChangedEvent;

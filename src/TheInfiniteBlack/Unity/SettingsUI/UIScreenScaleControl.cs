@@ -4,7 +4,6 @@ using System;
 using TheInfiniteBlack.Unity.UI;
 
 using TheInfiniteBlack.Unity;
-using TheInfiniteBlack.Library.Utility;
 
 namespace TheInfiniteBlack.Unity.SettingsUI
 {

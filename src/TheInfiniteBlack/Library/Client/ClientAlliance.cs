@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace TheInfiniteBlack.Library.Client {
+    /// <summary>
+    /// An alliance of corporations, led by one of them, with its home sector.
+    /// </summary>
+    public class ClientAlliance {
+        private readonly List<ClientCorporation> _members = new List<ClientCorporation>();
+
+        public ClientAlliance(ClientCorporation leader, Sector location) {
+            Location = location;
+            Leader = leader;
+            Add(leader);
+        }
+
+        public ClientCorporation Leader { get; private set; }
+
+        public IEnumerable<ClientCorporation> Members {
+            get { return _members; }
+        }
+
+        /// <summary>
+        /// The alliance's home sector.
+        /// </summary>
+        public Sector Location { get; private set; }
+
+        internal void Add(ClientCorporation corporation) {
+            if (!_members.Contains(corporation)) {
+                _members.Add(corporation);
+            }
+            corporation.Alliance = this;
+        }
+    }
+}

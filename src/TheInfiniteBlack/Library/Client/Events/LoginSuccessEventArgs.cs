@@ -1,0 +1,14 @@
+using System;
+
+namespace TheInfiniteBlack.Library.Client.Events {
+    /// <summary>
+    /// The login is complete: the own player, ship and settings are known.
+    /// </summary>
+    public class LoginSuccessEventArgs : EventArgs {
+        public LoginSuccessEventArgs(IGameState state) {
+            State = state;
+        }
+
+        public IGameState State { get; private set; }
+    }
+}

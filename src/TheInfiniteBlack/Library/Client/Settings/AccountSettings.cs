@@ -1,0 +1,28 @@
+namespace TheInfiniteBlack.Library.Client.Settings {
+    /// <summary>
+    /// The settings of one account, saved with the account.
+    /// </summary>
+    public class AccountSettings {
+        public AccountSettings() {
+            Social = new SocialSettings();
+            EventLog = new GameEventsFilter();
+            Default();
+        }
+
+        public SocialSettings Social { get; set; }
+
+        /// <summary>
+        /// What the event log shows.
+        /// </summary>
+        public GameEventsFilter EventLog { get; set; }
+
+        /// <summary>
+        /// Restores every default in place (the objects the UI holds stay the same).
+        /// </summary>
+        public void Default() {
+            Social.Reset();
+            EventLog.Chat.SetAll(true);
+            EventLog.Misc.FriendOnlineStatus = true;
+        }
+    }
+}

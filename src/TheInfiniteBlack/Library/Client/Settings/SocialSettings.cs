@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+
+namespace TheInfiniteBlack.Library.Client.Settings {
+    /// <summary>
+    /// Chat settings of an account: a filter per chat tab, font sizes and the friend list.
+    /// </summary>
+    public class SocialSettings {
+        public const int DefaultChatFontSize = 20;
+        public const int DefaultEventLogFontSize = 16;
+
+        public SocialSettings() {
+            UniverseChat = new GameEventsFilter();
+            ServerChat = new GameEventsFilter();
+            SectorChat = new GameEventsFilter();
+            CorpChat = new GameEventsFilter();
+            AllianceChat = new GameEventsFilter();
+            MarketChat = new GameEventsFilter();
+            EventsChat = new GameEventsFilter();
+            FriendList = new List<StringFilter>();
+            Reset();
+        }
+
+        public GameEventsFilter UniverseChat { get; set; }
+
+        public GameEventsFilter ServerChat { get; set; }
+
+        public GameEventsFilter SectorChat { get; set; }
+
+        public GameEventsFilter CorpChat { get; set; }
+
+        public GameEventsFilter AllianceChat { get; set; }
+
+        public GameEventsFilter MarketChat { get; set; }
+
+        public GameEventsFilter EventsChat { get; set; }
+
+        public int chatFontSize { get; set; }
+
+        public int eventLogFontSize { get; set; }
+
+        public List<StringFilter> FriendList { get; set; }
+
+        /// <summary>
+        /// Whether the name is on the friend list, ignoring case.
+        /// </summary>
+        public bool IsFriend(string name) {
+            if (string.IsNullOrEmpty(name)) {
+                return false;
+            }
+            foreach (var friend in FriendList) {
+                if (string.Equals(friend.Value, name, StringComparison.OrdinalIgnoreCase)) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Back to the defaults: each tab shows its own chat, the Events tab shows events, notices
+        /// and friends' online status. The friend list is kept.
+        /// </summary>
+        internal void Reset() {
+            foreach (var filter in new[] { UniverseChat, ServerChat, SectorChat, CorpChat, AllianceChat, MarketChat, EventsChat }) {
+                filter.Chat.SetAll(false);
+                filter.Misc.FriendOnlineStatus = false;
+            }
+            UniverseChat.Chat.Universe = true;
+            ServerChat.Chat.Server = true;
+            SectorChat.Chat.Sector = true;
+            CorpChat.Chat.Corp = true;
+            AllianceChat.Chat.Alliance = true;
+            MarketChat.Chat.Market = true;
+            EventsChat.Chat.Event = true;
+            EventsChat.Chat.Alert = true;
+            EventsChat.Misc.FriendOnlineStatus = true;
+            chatFontSize = DefaultChatFontSize;
+            eventLogFontSize = DefaultEventLogFontSize;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TheInfiniteBlack.Library.Client.Settings {
+    /// <summary>
+    /// One entry of an editable name list (friends).
+    /// </summary>
+    public class StringFilter {
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TheInfiniteBlack.Library.Entities {
+    /// <summary>
+    /// The kind of an entity.
+    /// </summary>
+    public enum EntityType : sbyte {
+        Ship,
+        StarPort
+    }
+}

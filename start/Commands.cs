@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Start {
+    /// <summary>
+    /// The start's input lines, as the engine would pass taps and typing to the components.
+    /// </summary>
+    public static class Commands {
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// Runs one line and returns what it prints; frames(n) runs n frames.
+        /// </summary>
+        public static string Run(string line, Action<int> frames) {
+            var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (parts[0]) {
+                case "show":
+                    return Show();
+                case "frames":
+                    frames(int.Parse(parts[1], CultureInfo.InvariantCulture));
+                    return "";
+                case "call": {
+                    var result = Call(parts[1], parts.Length > 2 ? parts[2].Split(' ') : new string[0]);
+                    frames(1);
+                    return result == null ? "" : result + "\n";
+                }
+                case "set":
+                    Set(parts[1], parts.Length > 2 ? parts[2] : "");
+                    frames(1);
+                    return "";
+                default:
+                    throw new ArgumentException("unknown command: " + parts[0]);
+            }
+        }
+
+        /// <summary>
+        /// Every active label's and input's text and every active button and toggle, by object path.
+        /// </summary>
+        public static string Show() {
+            var sb = new StringBuilder();
+            foreach (var go in Engine.AllObjects.Where(o => o.activeInHierarchy)) {
+                var hidden = Hidden(go.transform) ? " (hidden)" : "";
+                var path = Path(go.transform);
+                var input = go.GetComponent<UIInput>();
+                foreach (var c in go.GetComponents<MonoBehaviour>()) {
+                    if (!c.enabled) {
+                        continue;
+                    }
+                    if (c is UILabel label && (input == null || input.label != label)) {
+                        sb.AppendLine($"{path}{hidden}: \"{label.text}\"");
+                    }
+                    else if (c is UIInput i) {
+                        sb.AppendLine($"{path}{hidden} [input]: \"{i.value}\"");
+                    }
+                    else if (c is UIToggle t) {
+                        sb.AppendLine($"{path}{hidden} [toggle {(t.value ? "on" : "off")}]");
+                    }
+                    else if (c is UIButton button) {
+                        sb.AppendLine($"{path}{hidden} [button{(button.isEnabled ? "" : ", disabled")}]");
+                    }
+                    else if (c is Spellbook.Unity.SBUI.SBUIButton sbButton) {
+                        sb.AppendLine($"{path}{hidden} [button{(sbButton.isEnabled ? "" : ", disabled")}]");
+                    }
+                }
+            }
+            return sb.ToString();
+        }
+
+        public static string Path(Transform t) {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>
+        /// A widget is not seen when it or a parent is fully transparent.
+        /// </summary>
+        private static bool Hidden(Transform t) {
+            for (; t != null; t = t.parent) {
+                var rect = t.GetComponent<UIRect>();
+                if (rect != null && rect.alpha <= 0f) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Calls Component[.field...].Method with the arguments converted to its parameters.
+        /// </summary>
+        public static object Call(string target, string[] args) {
+            var names = target.Split('.');
+            var owner = Walk(names, names.Length - 1);
+            var method = owner.GetType().GetMethods(Members)
+                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            if (method == null) {
+                throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
+            }
+            var ps = method.GetParameters();
+            var values = new object[args.Length];
+            for (var i = 0; i < args.Length; i++) {
+                values[i] = Convert(args[i], ps[i].ParameterType);
+            }
+            return method.Invoke(owner, values);
+        }
+
+        /// <summary>
+        /// Sets Component[.field...].member to the value, through its setter as a user's input would.
+        /// </summary>
+        public static void Set(string target, string value) {
+            var names = target.Split('.');
+            var owner = Walk(names, names.Length - 1);
+            var name = names[names.Length - 1];
+            var field = Field(owner.GetType(), name);
+            if (field != null) {
+                field.SetValue(owner, Convert(value, field.FieldType));
+                return;
+            }
+            var prop = Property(owner.GetType(), name);
+            if (prop == null) {
+                throw new ArgumentException("no member " + target);
+            }
+            prop.SetValue(owner, Convert(value, prop.PropertyType));
+        }
+
+        /// <summary>
+        /// The first names[0] component (active ones first), then its members down to count.
+        /// </summary>
+        private static object Walk(string[] names, int count) {
+            var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
+                .Where(c => c.GetType().Name == names[0])
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .ToList();
+            if (components.Count == 0) {
+                throw new ArgumentException("no component " + names[0]);
+            }
+            object current = components[0];
+            for (var i = 1; i < count; i++) {
+                var field = Field(current.GetType(), names[i]);
+                var prop = field == null ? Property(current.GetType(), names[i]) : null;
+                if (field == null && prop == null) {
+                    throw new ArgumentException("no member " + names[i] + " on " + current.GetType().Name);
+                }
+                current = field != null ? field.GetValue(current) : prop.GetValue(current);
+            }
+            return current;
+        }
+
+        private static FieldInfo Field(Type t, string name) {
+            for (; t != null; t = t.BaseType) {
+                var f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
+                if (f != null) {
+                    return f;
+                }
+            }
+            return null;
+        }
+
+        private static PropertyInfo Property(Type t, string name) {
+            for (; t != null; t = t.BaseType) {
+                var p = t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                if (p != null) {
+                    return p;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Text to a parameter's type; an object type is looked up by object name.
+        /// </summary>
+        private static object Convert(string text, Type type) {
+            if (type == typeof(string)) {
+                return text;
+            }
+            if (type.IsEnum) {
+                return Enum.Parse(type, text, true);
+            }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type)) {
+                var go = Engine.AllObjects.FirstOrDefault(o => o.name == text);
+                if (go == null) {
+                    throw new ArgumentException("no object " + text);
+                }
+                return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+            }
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using PathologicalGames;
+using Spellbook.Unity.SBUI;
+using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.Login;
+using TheInfiniteBlack.Unity.Map;
+using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
+using SceneManager = TheInfiniteBlack.Unity.SceneManager;
+
+namespace Start {
+    /// <summary>
+    /// The game's three scenes built in code: boot (persistent objects and the map preload), login
+    /// and main. Starts the server stand-in on loopback before the boot scene.
+    /// </summary>
+    public class Scenes {
+        public const int BootScene = 0;
+        public const int LoginScene = 1;
+        public const int MainScene = 2;
+
+        /// <summary>
+        /// The 38 map layers MapSector pushes, bottom to top.
+        /// </summary>
+        public static readonly string[] MapLayers = {
+            "map_sector_black", "map_sector_grey", "map_sector_blue", "map_sector_orange", "map_sector_red",
+            "map_border_grey", "map_border_blue", "map_border_red",
+            "map_line_n", "map_line_ne", "map_line_e", "map_line_se", "map_line_s", "map_line_sw", "map_line_w", "map_line_nw",
+            "map_line_n_on", "map_line_ne_on", "map_line_e_on", "map_line_se_on", "map_line_s_on", "map_line_sw_on", "map_line_w_on", "map_line_nw_on",
+            "map_asteroid_darkmatter", "map_asteroid_ice", "map_asteroid_metal", "map_asteroid_radioactive", "map_asteroid_rock",
+            "map_invasion_pirate", "map_invasion_wyrd", "map_invasion_heteroclite",
+            "map_planet", "map_garrison", "map_starport", "map_engagement", "map_my_sector_a", "map_in_course_a",
+        };
+
+        public readonly StartSettings settings;
+        public Server.GameServer server;
+
+        public Scenes(StartSettings settings) {
+            this.settings = settings;
+        }
+
+        /// <summary>
+        /// Starts the server stand-in, registers the scenes and loads the boot scene.
+        /// </summary>
+        public void Start() {
+            if (!string.IsNullOrEmpty(settings.dataPath)) {
+                Engine.PersistentDataPath = settings.dataPath;
+            }
+            server = new Server.GameServer(Path.Combine(Application.persistentDataPath, "server"));
+            server.Start(IPAddress.Parse(settings.serverHost), settings.serverPort);
+
+            Engine.RegisterScene(BootScene, "Boot", BuildBoot);
+            Engine.RegisterScene(LoginScene, "Login", BuildLogin);
+            Engine.RegisterScene(MainScene, "Main", BuildMain);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(BootScene);
+        }
+
+        public void Stop() {
+            if (server != null) {
+                server.Stop();
+            }
+        }
+
+        private string WebFile(string name) {
+            return Path.Combine(StartSettings.ProjectRoot(), settings.webRoot, name);
+        }
+
+        #region Boot
+
+        private void BuildBoot() {
+            var b = new Builder(true);
+
+            b.Make<TibProxy>("TibProxy", null, p => {
+                p.serverHost = settings.serverHost;
+                p.devServerHost = settings.serverHost;
+                p.serverPort = server.Port;
+                p.clientVersion = settings.clientVersion;
+            }, typeof(DontDestroyOnLoad));
+
+            b.Make<SceneManager>("SceneManager", null, m => {
+                m.loginSceneAlias = "login";
+                m.mainSceneAlias = "main";
+                m.sceneInfos = new List<SceneInfo> { Scene("login", LoginScene), Scene("main", MainScene) };
+            }, typeof(DontDestroyOnLoad));
+
+            b.Make<UIScaleManager>("UIScaleManager", null, null, typeof(DontDestroyOnLoad));
+
+            b.Make<WebFileManager>("WebFileManager", null, w => {
+                w.definedUriLocations["motd"] = WebFile("motd.txt");
+                w.definedUriLocations["serverInfo"] = WebFile("serverInfo.txt");
+                w.definedUriLocations["portraitResources"] = WebFile("portraits/{0}/{1}.png");
+            }, typeof(DontDestroyOnLoad));
+
+            var root = b.Make<SBUIRoot>("UI Root (Persistent)", null, null, typeof(UIPanel), typeof(DontDestroyOnLoad));
+            var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
+            var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
+            b.Make<DialogManager>("DialogManager", root.transform, d => {
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject };
+            });
+
+            b.Make<PortraitManager>("PortraitManager", null, p => {
+                p.cacheDefinitions = new PortraitCacheInfo[0];
+            }, typeof(DontDestroyOnLoad));
+
+            b.Make<SkyboxManager>("SkyboxManager", null, s => {
+                s.style = SkyboxManager.SkyboxStyle.SolidColor;
+            }, typeof(DontDestroyOnLoad));
+
+            BuildMap(b);
+        }
+
+        private void BuildMap(Builder b) {
+            var atlas = b.Make<UIAtlas>("MapAtlas", null, a => {
+                a.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored")) { mainTexture = new Texture2D(512, 512) };
+                for (var i = 0; i < MapLayers.Length; i++) {
+                    a.spriteList.Add(new UISpriteData { name = MapLayers[i], x = (i % 8) * 64, y = (i / 8) * 64, width = 64, height = 64 });
+                }
+            }, typeof(DontDestroyOnLoad));
+
+            var playerList = b.Prefab<SectorPlayerList>("SectorPlayerList");
+            var countdown = b.Prefab<SectorCountdownTimer>("SectorCountdownTimer");
+
+            var map = b.Make<SectorMap>("SectorMap", null, m => {
+                var controller = m.GetComponent<SectorMapController>();
+                controller.map = m;
+                m.controller = controller;
+                var cam = new GameObject("MapCamera", typeof(Camera));
+                cam.transform.SetParent(m.transform, false);
+                cam.GetComponent<Camera>().orthographic = true;
+                m.mapRoot = new GameObject("MapRoot");
+                m.mapRoot.transform.SetParent(m.transform, false);
+                m.tileAtlas = atlas;
+                m.tileSize = 2;
+                m.spriteSize = 64;
+                m.mapLayers = MapLayers;
+                m.playerListPrefab = playerList.transform;
+                m.countdownTimerPrefab = countdown.transform;
+            }, typeof(DontDestroyOnLoad));
+
+            var loading = b.Make<SBUIRoot>("UI Root (Loading)", null, null, typeof(UIPanel));
+            b.Make<MapLoadProgress>("MapLoadProgress", loading.transform, p => p.map = map, typeof(UISlider));
+            b.Make<MapLoadTime>("MapLoadTime", loading.transform, t => t.map = map);
+            b.Make<AddEasyTouchNGUICameras>("EasyTouch", null, e => e.forLayers = new LayerMask[0], typeof(DontDestroyOnLoad));
+        }
+
+        private static SceneInfo Scene(string alias, int buildIndex) {
+            var info = new SceneInfo { sceneAlias = alias, scenePath = alias };
+            Builder.SetPrivate(info, "_sceneBuildIndex", buildIndex);
+            return info;
+        }
+
+        #endregion
+
+        #region Login
+
+        private void BuildLogin() {
+            var b = new Builder(false);
+            var root = b.Make<SBUIRoot>("UI Root", null, r => r.managedScale = true, typeof(UIPanel));
+            b.Make<ServerInfo>("ServerInfo", root.transform);
+
+            var login = Panel(b, root, "LoginPanel");
+            // Wakes before the window, which clears its list when enabled.
+            var characters = b.Make<UIScrollView>("CharacterScrollView", login.transform, null, typeof(UIPanel));
+            var known = b.Make<KnownServerCharacters>("knownCharacters", characters.transform, k => {
+                k.characterCardToggleGroup = 2;
+                k.prefCharacterCard = b.Prefab<CharacterCell>("CharacterCell");
+            });
+            b.Make<LoginWindow>("LoginWindow", login.transform, w => {
+                w.server0 = Server(b, w.transform, "server0", 1);
+                w.server1 = Server(b, w.transform, "server1", 1);
+                w.server2 = Server(b, w.transform, "server2", 1);
+                w.server3 = Server(b, w.transform, "server3", 1);
+                w.server4 = Server(b, w.transform, "server4", 1);
+                w.knownCharacters = known;
+            });
+
+            var create = Panel(b, root, "CreateAccountPanel");
+            b.Make<CreateAccountWindow>("CreateAccountWindow", create.transform, w => {
+                w.server0 = Server(b, w.transform, "server0", 3);
+                w.server1 = Server(b, w.transform, "server1", 3);
+                w.server2 = Server(b, w.transform, "server2", 3);
+                w.server3 = Server(b, w.transform, "server3", 1);
+                w.server4 = Server(b, w.transform, "server4", 3);
+            });
+
+            var motd = Panel(b, root, "MotdPanel");
+            motd.gameObject.SetActive(true);
+            var helper = b.Make<UIWindowHelper>("UIWindowHelper", root.transform, h => h.startWindow = motd);
+            b.Make<MotdWindow>("MotdWindow", motd.transform, w => {
+                w.loginButton = b.Make<SBUIButton>("loginButton", w.transform, null, typeof(UILabel));
+                w.loginButton.GetComponent<UILabel>().text = "Login";
+                EventDelegate.Add(w.loginButton.onClick, () => helper.Show(login));
+            });
+        }
+
+        /// <summary>
+        /// A login panel, inactive until UIWindow shows it.
+        /// </summary>
+        private static UIPanel Panel(Builder b, SBUIRoot root, string name) {
+            var panel = b.Make<UIPanel>(name, root.transform);
+            panel.gameObject.SetActive(false);
+            return panel;
+        }
+
+        /// <summary>
+        /// A server line's toggle; the login window's five share one toggle group.
+        /// </summary>
+        private static ServerSelectButton Server(Builder b, Transform parent, string name, int group) {
+            return b.Make<ServerSelectButton>(name, parent, s => {
+                s.GetComponent<UIToggle>().group = group;
+                s.fontColorNormal = s.fontColorHover = s.fontColorPressed = s.fontColorSelected = Color.white;
+                s.fontColorDisabled = Color.grey;
+            });
+        }
+
+        #endregion
+
+        #region Main
+
+        private void BuildMain() {
+            var b = new Builder(false);
+            var root = b.Make<SBUIRoot>("UI Root", null, r => r.managedScale = true, typeof(UIPanel));
+            b.Make<CurrentSectorText>("CurrentSector", root.transform);
+            b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+        }
+
+        #endregion
+    }
+}

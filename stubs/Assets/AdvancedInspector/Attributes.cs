@@ -1,0 +1,37 @@
+// Stand-in for the AdvancedInspector add-on: the inspector attributes the code uses (no editor here,
+// so they only carry their values).
+using System;
+
+namespace AdvancedInspector {
+    /// <summary>Marks a class as drawn by the advanced inspector.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
+    public class AdvancedInspectorAttribute : Attribute { }
+
+    /// <summary>Shows a member in the inspector at the given priority.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
+    public class InspectAttribute : Attribute {
+        public int Priority { get; set; }
+        public InspectAttribute() { }
+        public InspectAttribute(int priority) { Priority = priority; }
+    }
+
+    /// <summary>Limits the values offered for a member to those the named method returns.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class RestrictAttribute : Attribute {
+        public string MethodName { get; private set; }
+        public RestrictAttribute(string methodName) { MethodName = methodName; }
+    }
+
+    /// <summary>Shows a member without letting it be edited.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ReadOnlyAttribute : Attribute { }
+
+    /// <summary>Puts a member in a named, optionally collapsible group.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
+    public class GroupAttribute : Attribute {
+        public string Name { get; private set; }
+        public int Priority { get; set; }
+        public bool Expandable { get; set; } = true;
+        public GroupAttribute(string name) { Name = name; }
+    }
+}

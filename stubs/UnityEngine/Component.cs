@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (lifecycle, coroutines).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    /// <summary>
+    /// Something attached to a GameObject.
+    /// </summary>
+    public class Component : Object {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject { get { return _gameObject; } }
+        public Transform transform { get { return _gameObject != null ? _gameObject.transform : null; } }
+        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+        public bool CompareTag(string t) { return _gameObject.tag == t; }
+
+        internal override string GetName() { return _gameObject != null ? _gameObject.name : ""; }
+        internal override void SetName(string value) { if (_gameObject != null) _gameObject.name = value; }
+
+        public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type, false); }
+        public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { _gameObject.GetComponentsInChildren(includeInactive, result); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
+        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _gameObject.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
+        public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object parameter) { _gameObject.BroadcastMessage(methodName, parameter); }
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, parameter, options); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
+
+        /// <summary>Copies the engine-held state of another component of the same type (used by Instantiate).</summary>
+        internal virtual void CopyEngineState(Component source, Cloner cloner) { }
+
+        internal override void DestroyNow() {
+            if (_destroyed) return;
+            if (this is Transform) {
+                Debug.LogError("Destroying the Transform component is not permitted; destroy the GameObject instead.");
+                _destroyPending = false;
+                return;
+            }
+            Lifecycle.DestroyComponent(this);
+        }
+    }
+
+    /// <summary>
+    /// A component that can be enabled and disabled.
+    /// </summary>
+    public class Behaviour : Component {
+        internal bool _enabled = true;
+
+        public bool enabled {
+            get { return _enabled; }
+            set {
+                if (_enabled == value) return;
+                _enabled = value;
+                Lifecycle.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled {
+            get { return _enabled && !_destroyed && _gameObject != null && _gameObject.activeInHierarchy; }
+        }
+
+        internal override void CopyEngineState(Component source, Cloner cloner) {
+            _enabled = ((Behaviour)source)._enabled;
+        }
+    }
+
+    /// <summary>
+    /// Base of scripts: the engine calls Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy
+    /// by name, and runs the coroutines it starts.
+    /// </summary>
+    public class MonoBehaviour : Behaviour {
+        internal bool _awoken;
+        internal bool _enableCalled;
+        internal bool _started;
+
+        public Coroutine StartCoroutine(IEnumerator routine) {
+            if (routine == null) throw new ArgumentNullException(nameof(routine));
+            if (IsNull(this) || !_gameObject.activeInHierarchy) {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return new Coroutine(this, routine) { _done = true };
+            }
+            var co = new Coroutine(this, routine);
+            Coroutines.Start(co);
+            return co;
+        }
+
+        public void StopCoroutine(Coroutine routine) {
+            if (routine != null) Coroutines.Stop(routine);
+        }
+
+        public void StopCoroutine(IEnumerator routine) {
+            Coroutines.Stop(this, routine);
+        }
+
+        public void StopAllCoroutines() {
+            Coroutines.StopAll(this);
+        }
+    }
+}
