@@ -154,6 +154,11 @@ namespace Server {
                 string name = f[0];
                 if (name == "ALIVE") {
                     session.Send("ALIVE");
+                    // A new player is offered the jump once its client is alive in the world.
+                    if (session.Account != null && session.NewPlayer) {
+                        session.NewPlayer = false;
+                        AskQuestion(session, "Jump to Earth to start your journey?", JumpToEarth);
+                    }
                 } else if (name == "LOGIN" || name == "CREATE") {
                     if (session.Account != null) {
                         Log("session " + session.Id + ": " + name + " ignored, already logged in");
@@ -192,7 +197,7 @@ namespace Server {
             }
             Log("created " + account.Name + " (player " + account.PlayerId + ") at " + account.X + "," + account.Y);
             EnterWorld(session, account);
-            AskQuestion(session, "Jump to Earth to start your journey?", JumpToEarth);
+            session.NewPlayer = true;
         }
 
         private void Login(ServerSession session, string name, string password) {

@@ -30,6 +30,9 @@ namespace Server {
         /// <summary>The logged-in account, null before LOGIN/CREATE succeeded.</summary>
         public ServerAccount Account { get; set; }
 
+        /// <summary>Set for an account created on this connection until it is offered the jump to Earth.</summary>
+        public bool NewPlayer { get; set; }
+
         public void Start() {
             Thread thread = new Thread(ReadLoop) { IsBackground = true, Name = "ServerSession " + Id };
             thread.Start();
