@@ -223,7 +223,10 @@ namespace Start {
         private void BuildMain() {
             var b = new Builder(false);
             var root = b.Make<SBUIRoot>("UI Root", null, r => r.managedScale = true, typeof(UIPanel));
-            b.Make<CurrentSectorText>("CurrentSector", root.transform);
+            b.Make<CurrentSectorText>("CurrentSector", root.transform, t => {
+                t.normalSpace = Color.white;
+                t.riftSpace = new Color(0.6f, 0.2f, 1f);
+            });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
         }
 

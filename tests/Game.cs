@@ -47,7 +47,7 @@ namespace Tests {
                 Engine.RunFrame();
                 Thread.Sleep(1);
             }
-            Assert.True(condition(), "condition not met in " + maxFrames + " frames");
+            Assert.True(condition(), "condition not met in " + maxFrames + " frames; scene " + activeScene + " shows:\n" + Commands.Show());
         }
 
         public void Frames(int n) {
@@ -60,7 +60,7 @@ namespace Tests {
         /// Runs the boot scene until the login screen shows the message of the day.
         /// </summary>
         public Game AtLogin() {
-            Until(() => activeScene == Scenes.LoginScene && Find<TheInfiniteBlack.Unity.Login.MotdWindow>().loginButton.isEnabled);
+            Until(() => activeScene == Scenes.LoginScene && Find<TheInfiniteBlack.Unity.Login.MotdWindow>()?.loginButton.isEnabled == true);
             return this;
         }
 
@@ -82,8 +82,9 @@ namespace Tests {
         /// <summary>
         /// The create-account panel filled in and submitted, as a user does it.
         /// </summary>
-        public void CreateAccount(string name, string password1, string password2, int server = 0) {
+        public void CreateAccount(string name, string password1, string password2, int server = 0, bool remember = false) {
             Run("call UIWindowHelper.Show CreateAccountPanel");
+            Run("set CreateAccountWindow.rememberPasswordToggle.value " + remember);
             Run($"set CreateAccountWindow.server{server}.isSelected true");
             Run("set CreateAccountWindow.accountNameInput.value " + name);
             Run("set CreateAccountWindow.passwordInput1.value " + password1);
@@ -104,7 +105,10 @@ namespace Tests {
         }
 
         public bool inMainScene {
-            get { return activeScene == Scenes.MainScene && TibProxy.gameState != null && TibProxy.gameState.IsLoggedIn && Find<CurrentSectorText>() != null; }
+            get {
+                return activeScene == Scenes.MainScene && !TheInfiniteBlack.Unity.SceneManager.Instance.isLoadingMainGame
+                    && TibProxy.gameState != null && TibProxy.gameState.IsLoggedIn;
+            }
         }
 
         public void Dispose() {
