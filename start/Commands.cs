@@ -43,15 +43,16 @@ namespace Start {
         /// </summary>
         public static string Show() {
             var sb = new StringBuilder();
+            // An input shows its value through its label; the value is printed once, with the input.
+            var inputLabels = new HashSet<UILabel>(UnityEngine.Object.FindObjectsOfType<UIInput>(true).Select(i => i.label));
             foreach (var go in Engine.AllObjects.Where(o => o.activeInHierarchy)) {
                 var hidden = Hidden(go.transform) ? " (hidden)" : "";
                 var path = Path(go.transform);
-                var input = go.GetComponent<UIInput>();
                 foreach (var c in go.GetComponents<MonoBehaviour>()) {
                     if (!c.enabled) {
                         continue;
                     }
-                    if (c is UILabel label && (input == null || input.label != label)) {
+                    if (c is UILabel label && !inputLabels.Contains(label)) {
                         sb.AppendLine($"{path}{hidden}: \"{label.text}\"");
                     }
                     else if (c is UIInput i) {

@@ -31,7 +31,7 @@ namespace UnityEngine {
             get {
                 if (_persistentDataPath == null) {
                     _persistentDataPath = Path.Combine(
-                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TheInfiniteBlack");
+                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "space-game-client");
                 }
                 Directory.CreateDirectory(_persistentDataPath);
                 return _persistentDataPath;
