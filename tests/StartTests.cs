@@ -102,8 +102,14 @@ namespace Tests {
                 Assert.True(DialogManager.GetDialog<AcceptDeclineDialog>().isVisible);
 
                 SceneManager.Instance.GotoMainGameScene();
+                game.Frames(1);
+                // Dropped: a load is running.
+                SceneManager.Instance.GotoMainGameScene();
                 Assert.True(SceneManager.Instance.isLoadingMainGame);
                 game.Until(() => !SceneManager.Instance.isLoadingMainGame);
+                var sector = Game.Find<CurrentSectorText>();
+                game.Frames(10);
+                Assert.Same(sector, Game.Find<CurrentSectorText>());
 
                 Assert.Equal(Scenes.MainScene, game.activeScene);
                 Assert.True(login == null);
