@@ -54,6 +54,25 @@ namespace Tests {
         }
 
         [Fact]
+        public void CreateAccountDefaultsToTheFourthServerWhenThereIsNoFifth() {
+            var web = Path.Combine(Path.GetTempPath(), "game-tests-web-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(web);
+            File.WriteAllText(Path.Combine(web, "motd.txt"), "Hi");
+            File.WriteAllText(Path.Combine(web, "serverInfo.txt"), string.Join("\n", Enumerable.Range(0, 4).Select(i => $"S{i}%2020%PvP%1%True%True")));
+            try {
+                using (var game = new Game(null, s => s.settings.webRoot = web).AtLogin()) {
+                    game.Run("call UIWindowHelper.Show CreateAccountPanel");
+                    game.Frames(2);
+                    Assert.Empty(UnityEngine.Engine.Exceptions);
+                    Assert.True(Game.Find<CreateAccountWindow>().server3.isSelected);
+                }
+            }
+            finally {
+                Directory.Delete(web, true);
+            }
+        }
+
+        [Fact]
         public void WrongPasswordIsRefusedAndTheRightOneLogsIn() {
             using (var game = new Game().AtLogin()) {
                 game.CreateAccount("pilot", "secret", "secret");
