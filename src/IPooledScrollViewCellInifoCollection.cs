@@ -10,17 +10,9 @@ public interface IPooledScrollViewCellInifoCollection<T>
 
 	IEnumerable<T> values { get; }
 
-	T first { get; }
-
-	T last { get; }
-
 	bool dataWasReset { get; }
 
 	bool dataWasModified { get; }
 
 	void Add(T cellInfo);
-
-	void Remove(T cellInfo);
-
-	void Clear();
 }

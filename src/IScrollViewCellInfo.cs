@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,16 +13,12 @@ public interface IScrollViewCellInfo
 	/// </summary>
 	Transform cellPrefab { get; }
 
-	Type cellType { get; }
-
 	bool isBound { get; }
 
 	/// <summary>
 	/// Position of the entry's centre in the scroll view's local space.
 	/// </summary>
 	Vector3 localPosition { get; set; }
-
-	object cellData { get; }
 
 	/// <summary>
 	/// The bound cell's transform, or null while unbound.

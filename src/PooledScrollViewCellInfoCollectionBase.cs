@@ -1,20 +1,17 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// List-backed entry collection. Each change is reported once: the first read of dataWasModified
-/// (or dataWasReset, for Clear) in a later frame, or in the same frame if nothing was read yet,
-/// returns true for the rest of that frame.
+/// in a later frame, or in the same frame if nothing was read yet, returns true for the rest of
+/// that frame. Entries are only added, so the collection is never reset.
 /// </summary>
 public abstract class PooledScrollViewCellInfoCollectionBase<T> : IPooledScrollViewCellInifoCollection<T>
 {
 	protected readonly List<T> mInfoList = new List<T>();
 
 	bool _modifiedPending;
-	bool _resetPending;
 	int _modifiedFrame = int.MinValue;
-	int _resetFrame = int.MinValue;
 	/// <summary>
 	/// int.MinValue never matches a real frame, so the first read always evaluates.
 	/// </summary>
@@ -30,23 +27,9 @@ public abstract class PooledScrollViewCellInfoCollectionBase<T> : IPooledScrollV
 		get { return GetValues(); }
 	}
 
-	public T first
-	{
-		get { return values.FirstOrDefault(); }
-	}
-
-	public T last
-	{
-		get { return values.LastOrDefault(); }
-	}
-
 	public bool dataWasReset
 	{
-		get
-		{
-			EvaluateChanges();
-			return _resetFrame == Time.frameCount;
-		}
+		get { return false; }
 	}
 
 	public bool dataWasModified
@@ -72,24 +55,6 @@ public abstract class PooledScrollViewCellInfoCollectionBase<T> : IPooledScrollV
 		_modifiedPending = true;
 	}
 
-	public void Remove(T cellInfo)
-	{
-		if (mInfoList.Remove(cellInfo))
-		{
-			_modifiedPending = true;
-		}
-	}
-
-	/// <summary>
-	/// A reset also counts as a modification.
-	/// </summary>
-	public void Clear()
-	{
-		mInfoList.Clear();
-		_resetPending = true;
-		_modifiedPending = true;
-	}
-
 	/// <summary>
 	/// Moves pending changes to the current frame, once per frame: changes made after this
 	/// frame's evaluation are reported next frame.
@@ -107,12 +72,6 @@ public abstract class PooledScrollViewCellInfoCollectionBase<T> : IPooledScrollV
 		{
 			_modifiedFrame = frame;
 			_modifiedPending = false;
-		}
-
-		if (_resetPending)
-		{
-			_resetFrame = frame;
-			_resetPending = false;
 		}
 	}
 }

@@ -1,19 +1,13 @@
 // Stand-in for the NGUI UI toolkit: EventDelegate, the callback lists widgets fire (onClick, onChange, ...).
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// One entry of a widget's callback list: either a C# callback or a method name on a target
-/// component, looked up by reflection when it runs.
+/// One entry of a widget's callback list: a C# callback.
 /// </summary>
 public class EventDelegate {
     public delegate void Callback();
 
-    /// <summary>Component whose method is called by name (for delegates made from a name).</summary>
-    public MonoBehaviour target;
-    /// <summary>Name of the parameterless method called on the target.</summary>
-    public string methodName;
     /// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
     public bool oneShot;
 
@@ -23,20 +17,15 @@ public class EventDelegate {
         mCallback = call;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName) {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     /// <summary>True when there is something to call.</summary>
     public bool isValid {
         get {
-            if (mCallback != null) {
-                // A callback bound to a destroyed component is no longer valid.
-                var obj = mCallback.Target as Object;
-                return !(mCallback.Target is Object) || obj != null;
+            if (mCallback == null) {
+                return false;
             }
-            return target != null && !string.IsNullOrEmpty(methodName);
+            // A callback bound to a destroyed component is no longer valid.
+            var obj = mCallback.Target as Object;
+            return !(mCallback.Target is Object) || obj != null;
         }
     }
 
@@ -45,35 +34,12 @@ public class EventDelegate {
         if (!isValid) {
             return false;
         }
-        if (mCallback != null) {
-            mCallback();
-            return true;
-        }
-        var method = FindMethod(target.GetType(), methodName);
-        if (method == null) {
-            Debug.LogError("EventDelegate: " + target.GetType().Name + " has no method " + methodName + "()");
-            return false;
-        }
-        method.Invoke(target, null);
+        mCallback();
         return true;
     }
 
-    private static MethodInfo FindMethod(System.Type type, string name) {
-        for (var t = type; t != null; t = t.BaseType) {
-            var m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                null, System.Type.EmptyTypes, null);
-            if (m != null) {
-                return m;
-            }
-        }
-        return null;
-    }
-
     private bool Matches(Callback call) {
-        if (mCallback != null) {
-            return mCallback.Equals(call);
-        }
-        return call != null && target != null && ReferenceEquals(call.Target, target) && call.Method.Name == methodName;
+        return mCallback != null && mCallback.Equals(call);
     }
 
     /// <summary>Runs every delegate of the list in order; one-shot ones are removed afterwards.</summary>
@@ -108,17 +74,6 @@ public class EventDelegate {
         return false;
     }
 
-    /// <summary>Replaces the whole list with one callback.</summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback) {
-        if (list == null) {
-            return null;
-        }
-        list.Clear();
-        var del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) {
         return Add(list, callback, false);
     }
@@ -137,19 +92,5 @@ public class EventDelegate {
         var del = new EventDelegate(callback) { oneShot = oneShot };
         list.Add(del);
         return del;
-    }
-
-    /// <summary>Removes the delegate that calls this callback; false when it was not there.</summary>
-    public static bool Remove(List<EventDelegate> list, Callback callback) {
-        if (list == null) {
-            return false;
-        }
-        for (var i = 0; i < list.Count; i++) {
-            if (list[i] != null && list[i].Matches(callback)) {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
     }
 }

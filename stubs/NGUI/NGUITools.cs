@@ -201,11 +201,6 @@ public class BetterList<T> {
     public T[] buffer = new T[0];
     public int size;
 
-    public T this[int i] {
-        get { return buffer[i]; }
-        set { buffer[i] = value; }
-    }
-
     public void Add(T item) {
         if (size == buffer.Length) {
             System.Array.Resize(ref buffer, System.Math.Max(8, buffer.Length * 2));

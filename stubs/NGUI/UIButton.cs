@@ -65,8 +65,6 @@ public class UIToggle : MonoBehaviour {
     public bool startsActive = false;
     /// <summary>When false, the last active toggle of a group cannot be turned off.</summary>
     public bool optionCanBeNone = false;
-    /// <summary>Shows the change at once instead of animating it (there is no animation here).</summary>
-    public bool instantTween = false;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 

@@ -15,8 +15,6 @@ public class UICamera : MonoBehaviour {
 
     /// <summary>One pointer: the object it is over and the object it pressed.</summary>
     public class MouseOrTouch {
-        public Vector2 pos;
-        public Vector2 delta;
         public GameObject current;
         public GameObject pressed;
     }

@@ -44,17 +44,6 @@ public class UILabel : UIWidget {
         }
     }
 
-    /// <summary>What happens when the text does not fit: by default the height grows.</summary>
-    public Overflow overflowMethod {
-        get { return mOverflow; }
-        set {
-            if (mOverflow != value) {
-                mOverflow = value;
-                ProcessText();
-            }
-        }
-    }
-
     public override int width {
         get { return base.width; }
         set {

@@ -32,14 +32,6 @@ public abstract class UITweener : MonoBehaviour {
         get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
     }
 
-    public void PlayForward() {
-        Play(true);
-    }
-
-    public void PlayReverse() {
-        Play(false);
-    }
-
     /// <summary>Starts (or continues) playing in the given direction.</summary>
     public void Play(bool forward) {
         mDirection = forward ? 1f : -1f;

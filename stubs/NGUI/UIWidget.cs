@@ -121,11 +121,6 @@ public class UIWidget : UIRect {
         set { mColor.a = value; }
     }
 
-    public Pivot pivot {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
-
     public int depth {
         get { return mDepth; }
         set { mDepth = value; }

@@ -46,10 +46,6 @@ namespace Server {
         /// <summary>The bound port (after Start).</summary>
         public int Port { get; private set; }
 
-        public IEnumerable<string> OnlineNames {
-            get { lock (_lock) { return new List<string>(_online.Keys); } }
-        }
-
         public void Start(IPAddress address, int port) {
             _listener = new TcpListener(address, port);
             _listener.Start();

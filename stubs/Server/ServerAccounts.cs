@@ -55,10 +55,6 @@ namespace Server {
             }
         }
 
-        public IEnumerable<ServerAccount> All {
-            get { return _accounts.Values; }
-        }
-
         public ServerAccount Find(string name) {
             ServerAccount account;
             return name != null && _accounts.TryGetValue(name, out account) ? account : null;

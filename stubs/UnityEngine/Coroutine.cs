@@ -29,7 +29,6 @@ namespace UnityEngine {
         internal bool _isDone;
         internal float _progress;
         public bool isDone { get { return _isDone; } }
-        public float progress { get { return _progress; } }
         internal void Complete() {
             _progress = 1f;
             _isDone = true;
@@ -67,12 +66,6 @@ namespace UnityEngine {
         internal static void Stop(Coroutine co) {
             co._done = true;
             _running.Remove(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine) {
-            foreach (var co in _running.ToArray()) {
-                if (co._owner == (object)owner && co._root == routine) Stop(co);
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner) {

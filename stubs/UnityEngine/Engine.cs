@@ -13,7 +13,6 @@ namespace UnityEngine {
         static readonly List<GameObject> _objects = new List<GameObject>();
         static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         static readonly List<Object> _pendingDestroy = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> _delayedDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<int, KeyValuePair<string, Action>> _scenes = new Dictionary<int, KeyValuePair<string, Action>>();
         static readonly List<Exception> _exceptions = new List<Exception>();
         static int _pendingScene = -1;
@@ -53,19 +52,6 @@ namespace UnityEngine {
             _scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
         }
 
-        public static void RunFrames(int n) {
-            for (int i = 0; i < n; i++) RunFrame();
-        }
-
-        /// <summary>Runs frames until the condition holds (checked before each frame); false if maxFrames ran out.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames) {
-            for (int i = 0; i < maxFrames; i++) {
-                if (condition()) return true;
-                RunFrame();
-            }
-            return condition();
-        }
-
         /// <summary>One frame.</summary>
         public static void RunFrame() {
             _tick++;
@@ -88,23 +74,10 @@ namespace UnityEngine {
                 if (b._started && b.isActiveAndEnabled) Lifecycle.Call(b, "LateUpdate");
             }
             Coroutines.RunEndOfFramePhase();
-            for (int i = _delayedDestroy.Count - 1; i >= 0; i--) {
-                if (_delayedDestroy[i].Value <= Time.time) {
-                    Object.Destroy(_delayedDestroy[i].Key);
-                    _delayedDestroy.RemoveAt(i);
-                }
-            }
             ProcessDestroys();
             Time._time += Time._deltaTime;
             Time._unscaledTime += FrameDeltaTime;
             Time._frameCount++;
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to every active and enabled script.</summary>
-        public static void SetApplicationPaused(bool paused) {
-            foreach (var b in _behaviours.ToArray()) {
-                if (b.isActiveAndEnabled) Lifecycle.Call(b, "OnApplicationPause", paused);
-            }
         }
 
         /// <summary>Destroys everything, forgets scenes and resets time (for tests).</summary>
@@ -115,7 +88,6 @@ namespace UnityEngine {
             _objects.Clear();
             _behaviours.Clear();
             _pendingDestroy.Clear();
-            _delayedDestroy.Clear();
             _scenes.Clear();
             _exceptions.Clear();
             Coroutines.Clear();
@@ -129,8 +101,6 @@ namespace UnityEngine {
             Time._deltaTime = Time._unscaledDeltaTime = FrameDeltaTime;
             Time._frameCount = 0;
             Time.timeScale = 1f;
-            Resources.Clear();
-            PlayerPrefs.Reload();
         }
 
         #region Internal
@@ -149,20 +119,7 @@ namespace UnityEngine {
             return _objects.FindAll(o => !o._destroyed).ToArray();
         }
 
-        internal static int RootIndex(Transform t) {
-            int i = 0;
-            foreach (var go in _objects) {
-                if (go.transform == t) return i;
-                if (go.transform._parent == null) i++;
-            }
-            return -1;
-        }
-
         internal static void QueueDestroy(Object obj) { _pendingDestroy.Add(obj); }
-
-        internal static void QueueDelayedDestroy(Object obj, float at) {
-            _delayedDestroy.Add(new KeyValuePair<Object, float>(obj, at));
-        }
 
         static void ProcessDestroys() {
             while (_pendingDestroy.Count > 0) {
@@ -177,13 +134,6 @@ namespace UnityEngine {
         internal static void ReportException(Exception e) {
             _exceptions.Add(e);
             Debug.LogException(e);
-        }
-
-        internal static bool HasScene(int buildIndex) { return _scenes.ContainsKey(buildIndex); }
-
-        internal static string SceneName(int buildIndex) {
-            KeyValuePair<string, Action> s;
-            return _scenes.TryGetValue(buildIndex, out s) ? s.Key : "";
         }
 
         /// <summary>Asks for a scene load at the start of the next frame.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: GameObject (components, activation, messages, Find).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
     /// <summary>How SendMessage reacts when no component has the method.</summary>
@@ -40,7 +39,6 @@ namespace UnityEngine {
         internal override string GetName() { return _goName; }
         internal override void SetName(string value) { _goName = value ?? ""; }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return _transform; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -114,25 +112,15 @@ namespace UnityEngine {
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type) {
-            var list = new List<Component>();
-            CollectOwn(type, list);
-            return list.ToArray();
-        }
-
         void CollectOwn<T>(Type type, List<T> into) {
             foreach (var c in _components) {
                 if (!IsNull(c) && type.IsInstanceOfType(c)) into.Add((T)(object)c);
             }
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
         public T GetComponentInChildren<T>(bool includeInactive) {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
         public Component GetComponentInChildren(Type type, bool includeInactive) {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -145,22 +133,9 @@ namespace UnityEngine {
             return null;
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive) {
             var list = new List<T>();
             CollectInChildren(typeof(T), includeInactive, list);
-            return list.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) {
-            result.Clear();
-            CollectInChildren(typeof(T), includeInactive, result);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
             return list.ToArray();
         }
 
@@ -172,60 +147,15 @@ namespace UnityEngine {
             }
         }
 
-        public T GetComponentInParent<T>() {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type) {
-            for (var t = _transform; t != null; t = t._parent) {
-                if (!t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) {
-            var list = new List<T>();
-            for (var t = _transform; t != null; t = t._parent) {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                t.gameObject.CollectOwn(typeof(T), list);
-            }
-            return list.ToArray();
-        }
         #endregion
 
         #region Messages
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         /// <summary>Calls the named method (any visibility) on every MonoBehaviour of this object.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
             var received = Deliver(methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver) {
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
             }
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        /// <summary>Sends the message to this object and every active descendant.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
-            var received = Broadcast(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver) {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name);
-            }
-        }
-
-        bool Broadcast(string methodName, object parameter) {
-            var received = Deliver(methodName, parameter);
-            foreach (var child in _transform._children.ToArray()) {
-                if (child.gameObject.activeInHierarchy) received |= child.gameObject.Broadcast(methodName, parameter);
-            }
-            return received;
         }
 
         bool Deliver(string methodName, object value) {
@@ -239,27 +169,6 @@ namespace UnityEngine {
                 Lifecycle.Invoke(c, m, args);
             }
             return received;
-        }
-        #endregion
-
-        #region Find
-        /// <summary>First active object with the name, or the path "a/b/c" from a root object.</summary>
-        public static GameObject Find(string name) {
-            if (name.Contains("/")) {
-                var path = name.TrimStart('/');
-                var first = path.Split('/')[0];
-                var rest = path.Substring(first.Length).TrimStart('/');
-                foreach (var go in Engine.LiveObjects()) {
-                    if (go.transform.parent != null || go.name != first || !go.activeInHierarchy) continue;
-                    var t = rest.Length == 0 ? go.transform : go.transform.Find(rest);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            foreach (var go in Engine.LiveObjects()) {
-                if (go.name == name && go.activeInHierarchy) return go;
-            }
-            return null;
         }
         #endregion
 

@@ -12,13 +12,12 @@ namespace UnityEngine {
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<(Type, string), MethodInfo> _callbacks = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>The most derived method with the name and no parameters (OnApplicationPause: one bool).</summary>
+        /// <summary>The most derived method with the name and no parameters.</summary>
         internal static MethodInfo FindCallback(Type type, string name) {
             MethodInfo m;
             if (_callbacks.TryGetValue((type, name), out m)) return m;
-            var args = name == "OnApplicationPause" ? new[] { typeof(bool) } : Type.EmptyTypes;
             for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-                m = t.GetMethod(name, Declared, null, args, null);
+                m = t.GetMethod(name, Declared, null, Type.EmptyTypes, null);
                 if (m != null) break;
             }
             _callbacks[(type, name)] = m;
@@ -53,11 +52,6 @@ namespace UnityEngine {
             if (m == null) return;
             var result = Invoke(b, m, null);
             if (result is IEnumerator routine && !Object.IsNull(b) && b.gameObject.activeInHierarchy) b.StartCoroutine(routine);
-        }
-
-        internal static void Call(MonoBehaviour b, string name, object arg) {
-            var m = FindCallback(b.GetType(), name);
-            if (m != null) Invoke(b, m, new[] { arg });
         }
 
         /// <summary>Awake the first time the component is on an active object, then OnEnable if enabled.</summary>

@@ -21,8 +21,6 @@ namespace UnityEngine {
         internal virtual string GetName() { return _name; }
         internal virtual void SetName(string value) { _name = value ?? ""; }
 
-        public int GetInstanceID() { return _id; }
-
         public override string ToString() {
             return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
         }
@@ -58,24 +56,12 @@ namespace UnityEngine {
             return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object {
             return (T)Instantiate((Object)original);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object {
             return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
         /// <summary>Copy of an asset-like object (not a GameObject or Component).</summary>
@@ -96,16 +82,6 @@ namespace UnityEngine {
             Engine.QueueDestroy(obj);
         }
 
-        public static void Destroy(Object obj, float delay) {
-            if (delay <= 0f) { Destroy(obj); return; }
-            Engine.QueueDelayedDestroy(obj, Time.time + delay);
-        }
-
-        public static void DestroyImmediate(Object obj) {
-            if (IsNull(obj)) return;
-            obj.DestroyNow();
-        }
-
         /// <summary>Runs the destruction (callbacks, unlinking) and marks the object destroyed.</summary>
         internal virtual void DestroyNow() {
             _destroyed = true;
@@ -123,9 +99,6 @@ namespace UnityEngine {
         #endregion
 
         #region Find
-        public static T FindObjectOfType<T>() where T : Object {
-            return (T)FindObjectOfType(typeof(T));
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object {
             return FindObjectsOfType<T>(false);
@@ -137,19 +110,6 @@ namespace UnityEngine {
             var result = new T[found.Count];
             for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
             return result;
-        }
-
-        public static Object FindObjectOfType(Type type) {
-            var found = FindAll(type, false);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Object[] FindObjectsOfType(Type type) {
-            return FindAll(type, false).ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) {
-            return FindAll(type, includeInactive).ToArray();
         }
 
         static List<Object> FindAll(Type type, bool includeInactive) {

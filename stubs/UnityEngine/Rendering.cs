@@ -51,15 +51,6 @@ namespace UnityEngine {
             return t.position + t.rotation * local;
         }
 
-        /// <summary>World space to screen pixels (z = distance along the view).</summary>
-        public Vector3 WorldToScreenPoint(Vector3 w) {
-            var t = transform;
-            var local = Quaternion.Inverse(t.rotation) * (w - t.position);
-            var halfH = orthographicSize;
-            var halfW = halfH * aspect;
-            return new Vector3((local.x / halfW + 1f) * 0.5f * pixelWidth, (local.y / halfH + 1f) * 0.5f * pixelHeight, local.z);
-        }
-
         internal override void CopyEngineState(Component source, Cloner cloner) {
             base.CopyEngineState(source, cloner);
             var c = (Camera)source;
@@ -188,17 +179,6 @@ namespace UnityEngine {
 
         public Material sharedMaterial { get { return _material; } set { _material = value; } }
 
-        /// <summary>Like the engine, reading material gives this renderer its own copy of a shared material.</summary>
-        public Material material {
-            get {
-                if (_material != null && !_material._instance) {
-                    _material = new Material(_material) { _instance = true };
-                }
-                return _material;
-            }
-            set { _material = value; }
-        }
-
         /// <summary>World-space box around what is drawn.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -266,8 +246,6 @@ namespace UnityEngine {
     /// A shader with its colour and texture.
     /// </summary>
     public class Material : Object {
-        internal bool _instance;
-
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 
         public Material(Material source) {

@@ -21,11 +21,6 @@ namespace UnityEngine {
         public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
-        public Vector3 localEulerAngles {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position {
             get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
             set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
@@ -34,11 +29,6 @@ namespace UnityEngine {
         public Quaternion rotation {
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale {
@@ -73,8 +63,6 @@ namespace UnityEngine {
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays) {
             if (p == _parent) return;
             if (Object.IsNull(p)) p = null;
@@ -102,14 +90,6 @@ namespace UnityEngine {
             if (wasActive != nowActive) Lifecycle.HierarchyActiveChanged(go, nowActive);
         }
 
-        public Transform root {
-            get {
-                var t = this;
-                while (t._parent != null) t = t._parent;
-                return t;
-            }
-        }
-
         public int childCount { get { return _children.Count; } }
 
         public Transform GetChild(int index) { return _children[index]; }
@@ -127,26 +107,6 @@ namespace UnityEngine {
             }
             return t;
         }
-
-        public bool IsChildOf(Transform p) {
-            for (var t = this; t != null; t = t._parent) {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex() {
-            return _parent == null ? Engine.RootIndex(this) : _parent._children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index) {
-            if (_parent == null) return;
-            _parent._children.Remove(this);
-            _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public IEnumerator GetEnumerator() {
             return _children.ToArray().GetEnumerator();

@@ -59,14 +59,10 @@ namespace UnityEngine {
             }
         }
 
-        public string url { get { return _url; } }
         public bool isDone { get { return _done; } }
-        public float progress { get { return _done ? 1f : 0f; } }
         public override bool keepWaiting { get { return !_done; } }
 
         public string error { get { return _done ? _error : null; } }
-
-        public byte[] bytes { get { return _done ? _bytes : new byte[0]; } }
 
         public string text {
             get {

@@ -2,15 +2,11 @@ using UnityEngine;
 
 namespace TheInfiniteBlack.Unity {
     /// <summary>
-    /// Base for a component with one scene instance, registered when it wakes. Subclasses may hide
-    /// Instance with their own accessor over mInstance.
+    /// Base for a component with one scene instance, registered when it wakes. Subclasses give
+    /// their own Instance accessor over mInstance.
     /// </summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
         protected static T mInstance;
-
-        public static T Instance {
-            get { return mInstance; }
-        }
 
         protected virtual void Awake() {
             mInstance = this as T;

@@ -11,7 +11,6 @@ namespace AdvancedInspector {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute {
         public int Priority { get; set; }
-        public InspectAttribute() { }
         public InspectAttribute(int priority) { Priority = priority; }
     }
 

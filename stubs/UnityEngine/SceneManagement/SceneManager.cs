@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement {
         internal Scene(int buildIndex, string name) { _buildIndex = buildIndex; _name = name; }
         public int buildIndex { get { return _buildIndex; } }
         public string name { get { return _name; } }
-        public bool isLoaded { get { return _buildIndex >= 0 && Engine._activeSceneIndex == _buildIndex; } }
     }
 
     /// <summary>

@@ -7,12 +7,6 @@ namespace TheInfiniteBlack.Library.Client {
     public class ClientAlliance {
         private readonly List<ClientCorporation> _members = new List<ClientCorporation>();
 
-        public ClientAlliance(ClientCorporation leader, Sector location) {
-            Location = location;
-            Leader = leader;
-            Add(leader);
-        }
-
         public ClientCorporation Leader { get; private set; }
 
         public IEnumerable<ClientCorporation> Members {
@@ -23,12 +17,5 @@ namespace TheInfiniteBlack.Library.Client {
         /// The alliance's home sector.
         /// </summary>
         public Sector Location { get; private set; }
-
-        internal void Add(ClientCorporation corporation) {
-            if (!_members.Contains(corporation)) {
-                _members.Add(corporation);
-            }
-            corporation.Alliance = this;
-        }
     }
 }

@@ -63,10 +63,6 @@ namespace TheInfiniteBlack.Library.Client {
             get { return _net; }
         }
 
-        public LoginRequest Login {
-            get { return _login; }
-        }
-
         public AccountSettings MySettings {
             get { return _mySettings; }
         }

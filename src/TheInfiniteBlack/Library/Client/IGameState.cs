@@ -11,8 +11,6 @@ namespace TheInfiniteBlack.Library.Client {
 
         INetwork Net { get; }
 
-        LoginRequest Login { get; }
-
         /// <summary>
         /// The logged-in account's settings; null before login.
         /// </summary>

@@ -1,4 +1,3 @@
-using System.Net.Sockets;
 using TheInfiniteBlack.Library.Network;
 using TheInfiniteBlack.Library.Network.Commands;
 
@@ -7,14 +6,7 @@ namespace TheInfiniteBlack.Library.Client {
     /// The connection to the game server: sends requests and queues the server's commands.
     /// </summary>
     public interface INetwork {
-        byte[] IV { get; set; }
-
         bool Connected { get; }
-
-        /// <summary>
-        /// Round trip of the last keep-alive in milliseconds.
-        /// </summary>
-        int Ping { get; }
 
         /// <summary>
         /// Sends a keep-alive when one is due.
@@ -25,8 +17,6 @@ namespace TheInfiniteBlack.Library.Client {
         /// The server answered the keep-alive.
         /// </summary>
         void GotAlive(IGameState state);
-
-        void Connect(Socket socket);
 
         void Disconnect(string reason);
 

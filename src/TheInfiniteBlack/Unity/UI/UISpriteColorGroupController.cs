@@ -13,10 +13,6 @@ namespace TheInfiniteBlack.Unity.UI {
         private readonly Dictionary<int, Fade> _fades = new Dictionary<int, Fade>();
         private readonly List<int> _finished = new List<int>();
 
-        public void SetColor(int group, Color color) {
-            SetColor(group, 0f, color);
-        }
-
         /// <summary>
         /// A new colour for a group replaces any fade still running for it.
         /// </summary>
