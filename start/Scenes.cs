@@ -182,7 +182,7 @@ namespace Start {
                 w.server0 = Server(b, w.transform, "server0", 3);
                 w.server1 = Server(b, w.transform, "server1", 3);
                 w.server2 = Server(b, w.transform, "server2", 3);
-                w.server3 = Server(b, w.transform, "server3", 1);
+                w.server3 = Server(b, w.transform, "server3", 3);
                 w.server4 = Server(b, w.transform, "server4", 3);
             });
 
