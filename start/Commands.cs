@@ -114,17 +114,14 @@ namespace Start {
         public static void Set(string target, string value) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var name = names[names.Length - 1];
-            var field = Field(owner.GetType(), name);
-            if (field != null) {
+            var member = Member(owner.GetType(), names[names.Length - 1]);
+            if (member is FieldInfo field) {
                 field.SetValue(owner, Convert(value, field.FieldType));
-                return;
             }
-            var prop = Property(owner.GetType(), name);
-            if (prop == null) {
-                throw new ArgumentException("no member " + target);
+            else {
+                var prop = (PropertyInfo)member;
+                prop.SetValue(owner, Convert(value, prop.PropertyType));
             }
-            prop.SetValue(owner, Convert(value, prop.PropertyType));
         }
 
         /// <summary>
@@ -140,34 +137,23 @@ namespace Start {
             }
             object current = components[0];
             for (var i = 1; i < count; i++) {
-                var field = Field(current.GetType(), names[i]);
-                var prop = field == null ? Property(current.GetType(), names[i]) : null;
-                if (field == null && prop == null) {
-                    throw new ArgumentException("no member " + names[i] + " on " + current.GetType().Name);
-                }
-                current = field != null ? field.GetValue(current) : prop.GetValue(current);
+                var member = Member(current.GetType(), names[i]);
+                current = member is FieldInfo field ? field.GetValue(current) : ((PropertyInfo)member).GetValue(current);
             }
             return current;
         }
 
-        private static FieldInfo Field(Type t, string name) {
-            for (; t != null; t = t.BaseType) {
-                var f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
-                if (f != null) {
-                    return f;
+        /// <summary>
+        /// The field, or else the property, of that name on the type or a base type.
+        /// </summary>
+        private static MemberInfo Member(Type type, string name) {
+            for (var t = type; t != null; t = t.BaseType) {
+                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                if (member != null) {
+                    return member;
                 }
             }
-            return null;
-        }
-
-        private static PropertyInfo Property(Type t, string name) {
-            for (; t != null; t = t.BaseType) {
-                var p = t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
-                if (p != null) {
-                    return p;
-                }
-            }
-            return null;
+            throw new ArgumentException("no member " + name + " on " + type.Name);
         }
 
         /// <summary>
