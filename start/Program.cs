@@ -21,7 +21,7 @@ namespace Start {
         private const int FrameMilliseconds = 10;
 
         public static int Main(string[] args) {
-            var scenes = new Scenes(StartSettings.Load());
+            var scenes = new Scenes(StartSettings.Load(args));
             scenes.Start();
             // Run the boot scene until the login screen is up.
             Frames(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == Scenes.LoginScene, 2000);

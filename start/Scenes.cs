@@ -49,8 +49,10 @@ namespace Start {
             if (!string.IsNullOrEmpty(settings.dataPath)) {
                 Engine.PersistentDataPath = settings.dataPath;
             }
-            server = new Server.GameServer(Path.Combine(Application.persistentDataPath, "server"));
-            server.Start(IPAddress.Parse(settings.serverHost), settings.serverPort);
+            if (settings.launchServer) {
+                server = new Server.GameServer(Path.Combine(Application.persistentDataPath, "server"));
+                server.Start(IPAddress.Parse(settings.serverHost), settings.serverPort);
+            }
 
             Engine.RegisterScene(BootScene, "Boot", BuildBoot);
             Engine.RegisterScene(LoginScene, "Login", BuildLogin);
@@ -76,7 +78,7 @@ namespace Start {
             b.Make<TibProxy>("TibProxy", null, p => {
                 p.serverHost = settings.serverHost;
                 p.devServerHost = settings.serverHost;
-                p.serverPort = server.Port;
+                p.serverPort = server != null ? server.Port : settings.serverPort;
                 p.clientVersion = settings.clientVersion;
             }, typeof(DontDestroyOnLoad));
 

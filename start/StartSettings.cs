@@ -27,9 +27,26 @@ namespace Start {
         /// </summary>
         public string dataPath = "";
 
-        public static StartSettings Load() {
+        /// <summary>
+        /// False joins the server already listening at serverHost:serverPort (a second client).
+        /// </summary>
+        public bool launchServer = true;
+
+        /// <summary>
+        /// settings.json beside the program, then each argument name=value over it.
+        /// </summary>
+        public static StartSettings Load(string[] args) {
             var file = Path.Combine(AppContext.BaseDirectory, "settings.json");
-            return File.Exists(file) ? JsonConvert.DeserializeObject<StartSettings>(File.ReadAllText(file)) : new StartSettings();
+            var settings = File.Exists(file) ? JsonConvert.DeserializeObject<StartSettings>(File.ReadAllText(file)) : new StartSettings();
+            foreach (var arg in args) {
+                var pair = arg.Split(new[] { '=' }, 2);
+                var field = typeof(StartSettings).GetField(pair[0]);
+                if (pair.Length < 2 || field == null) {
+                    throw new ArgumentException("not a setting: " + arg);
+                }
+                field.SetValue(settings, Convert.ChangeType(pair[1], field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            return settings;
         }
 
         /// <summary>

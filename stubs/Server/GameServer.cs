@@ -13,7 +13,7 @@ namespace Server {
     /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT,
     /// and lets the start and tests kick players, show popups and ask questions.
     /// </summary>
-    public class GameServer {
+    public partial class GameServer {
         /// <summary>Ship class of a new account (a ShipClass enum name of the library).</summary>
         public const string StarterShipClass = "AXON";
         /// <summary>Earth, zero-based (the sector the library calls IsSol).</summary>

@@ -13,7 +13,7 @@ namespace TheInfiniteBlack.Library.Client {
     /// connection alive and moves along the course. Every change the player should see is shown
     /// through the IUserInterface. Disconnect ends the game.
     /// </summary>
-    public class GameState : IGameState {
+    public partial class GameState : IGameState {
         /// <summary>
         /// How many private-chat partners GetNextReply cycles through.
         /// </summary>

@@ -6,7 +6,7 @@ namespace TheInfiniteBlack.Library.Client {
     /// <summary>
     /// The running game as the client knows it, and the requests the player can make.
     /// </summary>
-    public interface IGameState {
+    public partial interface IGameState {
         bool IsLoggedIn { get; }
 
         INetwork Net { get; }

@@ -41,7 +41,7 @@ namespace TheInfiniteBlack.Library.Network {
     /// Requests the protocol does not define yet (purchases, repairs, course moves) are sent as a
     /// line named after the request (PURCHASE, REPAIR, REPAIRWITH, MOVE); the server may ignore them.
     /// </summary>
-    public static class Protocol {
+    public static partial class Protocol {
         public const string Login = "LOGIN";
         public const string Create = "CREATE";
         public const string Alive = "ALIVE";
