@@ -69,6 +69,7 @@ namespace Start {
                     }
                 }
             }
+            sb.Append(MapView.Around());
             return sb.ToString();
         }
 
@@ -95,7 +96,7 @@ namespace Start {
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = owner.GetType().GetMethods(Members)
+            var method = (owner as Type ?? owner.GetType()).GetMethods(Members | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
@@ -105,7 +106,7 @@ namespace Start {
             for (var i = 0; i < args.Length; i++) {
                 values[i] = Convert(args[i], ps[i].ParameterType);
             }
-            return method.Invoke(owner, values);
+            return method.Invoke(method.IsStatic ? null : owner, values);
         }
 
         /// <summary>
@@ -125,17 +126,23 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), then its members down to count.
+        /// The first names[0] component (active ones first), or the static class of the engine of
+        /// that name, then its members down to count.
         /// </summary>
         private static object Walk(string[] names, int count) {
+            // Component@object picks the component on the object of that name.
+            var at = names[0].Split('@');
+            names[0] = at[0];
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0])
+                .Where(c => c.GetType().Name == names[0] && (at.Length == 1 || c.gameObject.name == at[1]))
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
                 .ToList();
-            if (components.Count == 0) {
+            // A static class of the engine (Input) stands for itself: its static members are called.
+            var type = typeof(GameObject).Assembly.GetType("UnityEngine." + names[0]);
+            if (components.Count == 0 && (type == null || !type.IsAbstract)) {
                 throw new ArgumentException("no component " + names[0]);
             }
-            object current = components[0];
+            object current = components.Count > 0 ? components[0] : type;
             for (var i = 1; i < count; i++) {
                 var member = Member(current.GetType(), names[i]);
                 current = member is FieldInfo field ? field.GetValue(current) : ((PropertyInfo)member).GetValue(current);

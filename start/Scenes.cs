@@ -99,8 +99,9 @@ namespace Start {
             var root = b.Make<SBUIRoot>("UI Root (Persistent)", null, null, typeof(UIPanel), typeof(DontDestroyOnLoad));
             var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
             var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
+            var waypoints = Waypoints(b);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, waypoints.gameObject };
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
@@ -109,6 +110,8 @@ namespace Start {
 
             b.Make<SkyboxManager>("SkyboxManager", null, s => {
                 s.style = SkyboxManager.SkyboxStyle.SolidColor;
+                s.normalSkyboxMaterial = new Material(Shader.Find("Skybox/Normal Space"));
+                s.riftSkyboxMaterial = new Material(Shader.Find("Skybox/Rift Space"));
             }, typeof(DontDestroyOnLoad));
 
             BuildMap(b);
@@ -122,7 +125,11 @@ namespace Start {
                 }
             }, typeof(DontDestroyOnLoad));
 
-            var playerList = b.Prefab<SectorPlayerList>("SectorPlayerList");
+            var playerList = b.Prefab<SectorPlayerList>("SectorPlayerList", l => {
+                l.friend = new Color(0.25f, 1f, 0.25f);
+                l.neutral = Color.white;
+                l.enemy = new Color(1f, 0.25f, 0.25f);
+            });
             var countdown = b.Prefab<SectorCountdownTimer>("SectorCountdownTimer");
 
             var map = b.Make<SectorMap>("SectorMap", null, m => {
@@ -134,6 +141,8 @@ namespace Start {
                 cam.GetComponent<Camera>().orthographic = true;
                 m.mapRoot = new GameObject("MapRoot");
                 m.mapRoot.transform.SetParent(m.transform, false);
+                // In front of the camera, which moves in the map's plane (z = 0) looking along +z.
+                m.mapRoot.transform.localPosition = new Vector3(0, 0, 10);
                 m.tileAtlas = atlas;
                 m.tileSize = 2;
                 m.spriteSize = 64;
@@ -146,6 +155,40 @@ namespace Start {
             b.Make<MapLoadProgress>("MapLoadProgress", loading.transform, p => p.map = map, typeof(UISlider));
             b.Make<MapLoadTime>("MapLoadTime", loading.transform, t => t.map = map);
             b.Make<AddEasyTouchNGUICameras>("EasyTouch", null, e => e.forLayers = new LayerMask[0], typeof(DontDestroyOnLoad));
+        }
+
+        /// <summary>
+        /// The set-course dialog: X and Y fields and the set-course button (one toggle group), its
+        /// keypad and cancel.
+        /// </summary>
+        private static WaypointsDialog Waypoints(Builder b) {
+            return b.Prefab<WaypointsDialog>("WaypointsDialog", w => {
+                w.inputX = b.Make<UILabel>("inputX", w.transform, null, typeof(UIToggle));
+                w.inputY = b.Make<UILabel>("inputY", w.transform, null, typeof(UIToggle));
+                w.setCourseBtn = b.Make<SBUIButton>("setCourseBtn", w.transform, null, typeof(UIToggle), typeof(UILabel));
+                w.setCourseBtn.GetComponent<UILabel>().text = "Set Course";
+                foreach (var toggle in new Component[] { w.inputX, w.inputY, w.setCourseBtn }) {
+                    toggle.GetComponent<UIToggle>().group = 10;
+                    EventDelegate.Add(toggle.GetComponent<UIToggle>().onChange, w.OnSelectedInputChanged);
+                }
+                EventDelegate.Add(w.setCourseBtn.onClick, w.DoSetCourse);
+                Key(b, w.transform, "cancel", "Cancel", w.DoCancel);
+                EventDelegate.Callback[] keys = { w.OnKeypad_0, w.OnKeypad_1, w.OnKeypad_2, w.OnKeypad_3, w.OnKeypad_4,
+                    w.OnKeypad_5, w.OnKeypad_6, w.OnKeypad_7, w.OnKeypad_8, w.OnKeypad_9 };
+                for (var i = 0; i < keys.Length; i++) {
+                    Key(b, w.transform, "key" + i, i.ToString(), keys[i]);
+                }
+            });
+        }
+
+        /// <summary>
+        /// A labelled button whose tap runs the handler.
+        /// </summary>
+        private static SBUIButton Key(Builder b, Transform parent, string name, string text, EventDelegate.Callback onClick) {
+            var key = b.Make<SBUIButton>(name, parent, null, typeof(UILabel));
+            key.GetComponent<UILabel>().text = text;
+            EventDelegate.Add(key.onClick, onClick);
+            return key;
         }
 
         private static SceneInfo Scene(string alias, int buildIndex) {
@@ -225,11 +268,82 @@ namespace Start {
         private void BuildMain() {
             var b = new Builder(false);
             var root = b.Make<SBUIRoot>("UI Root", null, r => r.managedScale = true, typeof(UIPanel));
+            b.Make<UICamera>("Camera", root.transform, c => {
+                c.gameObject.tag = "MainCamera";
+                c.GetComponent<Camera>().orthographic = true;
+                c.GetComponent<Camera>().orthographicSize = 1f;
+            }, typeof(Camera));
             b.Make<CurrentSectorText>("CurrentSector", root.transform, t => {
                 t.normalSpace = Color.white;
                 t.riftSpace = new Color(0.6f, 0.2f, 1f);
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+            BuildHud(b, root);
+        }
+
+        /// <summary>
+        /// The map's HUD: readouts, status lines, move, zoom and jump buttons, the keyboard, the
+        /// mouse wheel and the grid.
+        /// </summary>
+        private void BuildHud(Builder b, SBUIRoot root) {
+            b.Make<FallthroughNGUIEventHandler>("UICamera Fallthrough", root.transform);
+            b.Make<InfoBar>("InfoBar", root.transform);
+            b.Make<TibPing>("Ping", root.transform);
+            b.Make<FloatingStatusTextController>("FloatingStatus", root.transform);
+            b.Make<MovementButton>("MoveButton", root.transform, m => {
+                m.jumpReadyText = "Ready";
+                m.jumpReadyCourseSetText = "Go";
+                m.followModeText = "Following";
+                m.courseNeededText = "Set a course first: tap the map or hold this button.";
+                m.normalLight = m.coursePlottedLight = m.followingLight = Color.white;
+                m.normalDark = m.coursePlottedDark = m.followingDark = Color.grey;
+                m.backgroundAlpha = 0.5f;
+            });
+            var zoom = new[] { MapZoomButton.ZoomType.In, MapZoomButton.ZoomType.Out, MapZoomButton.ZoomType.CenterMap };
+            foreach (var type in zoom) {
+                b.Make<MapZoomButton>("Zoom" + type, root.transform, z => z.type = type, typeof(UILabel))
+                    .GetComponent<UILabel>().text = type == MapZoomButton.ZoomType.In ? "+" : type == MapZoomButton.ZoomType.Out ? "-" : "Center";
+            }
+            Key(b, root.transform, "RiftViewButton", "Rift", SectorMap.Instance.ToggleUniverseView);
+            var jumps = b.Make<Transform>("JumpButtons", root.transform);
+            foreach (var type in new[] { TibButtonBuyJump.JumpType.Earth, TibButtonBuyJump.JumpType.Rift, TibButtonBuyJump.JumpType.Corp }) {
+                b.Make<TibButtonBuyJump>(type + "Jump", jumps, j => j.jumpType = type, typeof(UILabel))
+                    .GetComponent<UILabel>().text = type + " Jump";
+            }
+            b.Make<TibJumpTimer>("JumpTimer", jumps);
+            // The lists of the sector hide while the map is dragged.
+            var panels = b.Make<Transform>("Panels", root.transform);
+            b.Make<TriggerOnMapScroll>("TriggerOnMapScroll", root.transform, t => {
+                t.onMapScrollStart = new UnityEngine.Events.UnityEvent();
+                t.onMapScrollStart.AddListener(() => panels.gameObject.SetActive(false));
+                t.onMapScrollEnd = new UnityEngine.Events.UnityEvent();
+                t.onMapScrollEnd.AddListener(() => panels.gameObject.SetActive(true));
+            });
+            b.Make<ActivateAfterDelay>("ActivateAfterDelay", root.transform, a => {
+                a.targets = new[] { jumps.gameObject };
+                a.delayFrames = 10;
+            });
+            b.Make<KeyboardMapController>("KeyboardMapController", null, k => k.mapZoomDelta = 0.5f);
+            BuildGrid(b);
+        }
+
+        /// <summary>
+        /// Grid lines on the map: line prefabs with a renderer and a label prefab with a text mesh.
+        /// </summary>
+        private static void BuildGrid(Builder b) {
+            var text = b.Prefab<TextMesh>("GridText", null, typeof(MeshRenderer));
+            var xLine = b.Prefab<GridLine>("GridLineX", g => g.prefText = text.gameObject, typeof(LineRenderer));
+            var yLine = b.Prefab<GridLine>("GridLineY", g => g.prefText = text.gameObject, typeof(LineRenderer));
+            foreach (var line in new[] { xLine, yLine }) {
+                line.lineRenderer = line.GetComponent<LineRenderer>();
+                line.text = new List<TextMesh>();
+            }
+            b.Make<MapGrid>("MapGrid", null, g => {
+                g.prefXline = xLine.gameObject;
+                g.prefYline = yLine.gameObject;
+                g.tileSizeMultiplier = SectorMap.Instance.tileSize;
+                g.lines = new List<GridLine>();
+            });
         }
 
         #endregion

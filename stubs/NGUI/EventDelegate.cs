@@ -3,23 +3,45 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One entry of a widget's callback list: a C# callback.
+/// One entry of a widget's callback list: a C# callback. A method of a component is kept as that
+/// component and the method's name, so a copied prefab calls its own copy of the component.
 /// </summary>
+[System.Serializable]
 public class EventDelegate {
     public delegate void Callback();
 
     /// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
     public bool oneShot;
 
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
     private Callback mCallback;
+
+    private EventDelegate() {
+    }
 
     public EventDelegate(Callback call) {
         mCallback = call;
+        mTarget = call == null ? null : call.Target as MonoBehaviour;
+        mMethodName = mTarget == null ? null : call.Method.Name;
+    }
+
+    /// <summary>The callback, bound again to the target after a copy.</summary>
+    private Callback callback {
+        get {
+            if (mCallback == null && !Object.IsNull(mTarget)) {
+                var method = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance
+                    | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+                mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+            }
+            return mCallback;
+        }
     }
 
     /// <summary>True when there is something to call.</summary>
     public bool isValid {
         get {
+            var mCallback = callback;
             if (mCallback == null) {
                 return false;
             }
@@ -34,12 +56,12 @@ public class EventDelegate {
         if (!isValid) {
             return false;
         }
-        mCallback();
+        callback();
         return true;
     }
 
     private bool Matches(Callback call) {
-        return mCallback != null && mCallback.Equals(call);
+        return callback != null && callback.Equals(call);
     }
 
     /// <summary>Runs every delegate of the list in order; one-shot ones are removed afterwards.</summary>

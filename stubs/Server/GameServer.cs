@@ -133,6 +133,7 @@ namespace Server {
         internal void Forget(ServerSession session) {
             lock (_lock) {
                 _sessions.Remove(session);
+                _moveReady.Remove(session);
                 if (session.Account != null) {
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
@@ -171,6 +172,10 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "MOVE") {
+                    Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
+                } else if (name == "PURCHASE") {
+                    Purchase(session, Field(f, 1));
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -210,7 +215,7 @@ namespace Server {
             EnterWorld(session, account);
         }
 
-        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION.</summary>
+        /// <summary>ACCOUNT, PLAYER (own, then others in the sector, who are told of the newcomer), BANK, SHIP, WELCOME, LOCATION.</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -219,8 +224,10 @@ namespace Server {
             foreach (ServerSession other in _online.Values) {
                 if (other != session && SameSector(other.Account, account)) {
                     SendPlayer(session, other.Account);
+                    SendPlayer(other, account);
                 }
             }
+            session.Send("BANK", account.Credits, account.BlackDollars);
             session.Send("SHIP", account.ShipEntityId, account.PlayerId, account.ShipClass, account.Level,
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
@@ -230,12 +237,8 @@ namespace Server {
         private void JumpToEarth(ServerSession session, bool accept) {
             ServerAccount account = session.Account;
             if (accept) {
-                account.X = EarthX;
-                account.Y = EarthY;
-                account.Rift = false;
-                _accounts.Save();
                 Log(account.Name + " jumped to Earth");
-                SendLocation(session);
+                MoveTo(session, EarthX, EarthY, false);
             } else {
                 session.Send("POPUP", true, "You stay in sector " + (account.X + 1) + "," + (account.Y + 1) + ".");
             }
@@ -285,10 +288,6 @@ namespace Server {
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
             session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
-        }
-
-        private static void SendLocation(ServerSession session) {
-            session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
         }
 
         private ServerSession FindOnline(string name) {

@@ -19,6 +19,8 @@ namespace Server {
         public int X { get; set; }
         public int Y { get; set; }
         public bool Rift { get; set; }
+        public int Credits { get; set; }
+        public int BlackDollars { get; set; }
 
         /// <summary>Entity id of the own ship (one ship per account).</summary>
         public int ShipEntityId {
@@ -71,7 +73,8 @@ namespace Server {
             }
             ServerAccount account = new ServerAccount {
                 Name = name, Password = password, Hardcore = hardcore, PlayerId = playerId,
-                ShipClass = shipClass, Level = 1, X = x, Y = y, Rift = false
+                ShipClass = shipClass, Level = 1, X = x, Y = y, Rift = false,
+                Credits = GameServer.StarterCredits, BlackDollars = GameServer.StarterBlackDollars
             };
             _accounts[name] = account;
             Save();

@@ -101,6 +101,7 @@ namespace UnityEngine {
             Time._deltaTime = Time._unscaledDeltaTime = FrameDeltaTime;
             Time._frameCount = 0;
             Time.timeScale = 1f;
+            Input.Reset();
         }
 
         #region Internal

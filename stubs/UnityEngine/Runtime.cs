@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Time, Screen, Application, Debug, Input.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine {
     /// <summary>
@@ -60,18 +61,45 @@ namespace UnityEngine {
         Return = 13,
         Escape = 27,
         Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         KeypadEnter = 271
     }
 
     /// <summary>
-    /// Input: there is no keyboard, mouse or touch screen, so nothing is ever pressed.
+    /// Input: there is no keyboard, mouse or touch screen; the host presses keys and moves the
+    /// named axes with SetKey and SetAxis. A key pressed or released between frames is "down" or
+    /// "up" during the next frame only.
     /// </summary>
     public static class Input {
+        static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
+        static readonly Dictionary<KeyCode, int> _changed = new Dictionary<KeyCode, int>();
+        static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
+
         public static bool anyKeyDown { get { return false; } }
         public static string inputString { get { return ""; } }
         public static int touchCount { get { return 0; } }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
+        public static bool GetKey(KeyCode key) { return _held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return _held.Contains(key) && ChangedNow(key); }
+        public static bool GetKeyUp(KeyCode key) { return !_held.Contains(key) && ChangedNow(key); }
+
+        public static float GetAxis(string axisName) {
+            float value;
+            return _axes.TryGetValue(axisName, out value) ? value : 0f;
+        }
+
+        /// <summary>Holds a virtual axis (a key bound to it) at the value until set again.</summary>
+        public static void SetAxis(string axisName, float value) { _axes[axisName] = value; }
+
+        /// <summary>Presses (true) or releases (false) a key.</summary>
+        public static void SetKey(KeyCode key, bool down) {
+            if (down ? _held.Add(key) : _held.Remove(key)) _changed[key] = Time.frameCount;
+        }
+
+        static bool ChangedNow(KeyCode key) {
+            int frame;
+            return _changed.TryGetValue(key, out frame) && frame == Time.frameCount;
+        }
+
+        internal static void Reset() { _axes.Clear(); _changed.Clear(); _held.Clear(); }
     }
 }

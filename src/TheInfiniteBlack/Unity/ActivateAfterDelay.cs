@@ -16,7 +16,9 @@ namespace TheInfiniteBlack.Unity
         public int delaySeconds = 0;
         public int delayFrames = 0;
 
-        private int _enableFrame;
+        // No frame is reached before Start sets it, so the seconds and end-of-frame modes are
+        // left to their coroutine.
+        private int _enableFrame = int.MaxValue;
 
         IEnumerator Start()
         {
@@ -69,10 +71,8 @@ namespace TheInfiniteBlack.Unity
 
         void Update()
         {
-            // Returning while frameCount is greater than _enableFrame means targets activate on
-            // the frames up to _enableFrame. Update can run before this coroutine sets
-            // _enableFrame, when it is still 0.
-            if (Time.frameCount > _enableFrame)
+            // Waits until the frame Start picked.
+            if (Time.frameCount < _enableFrame)
             {
                 return;
             }

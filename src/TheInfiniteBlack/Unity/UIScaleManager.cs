@@ -64,9 +64,10 @@ namespace TheInfiniteBlack.Unity {
 
         // Update is called once per frame
         private void Update() {            
-            // If screen size hasn't changed, then see if we need to make any changes to the screen layout.
+            // A new screen size picks its best-fit height, which is then applied below.
             if ((Screen.height != _prevScreenHeight) || (Screen.width != _prevScreenWidth)) {
-                return;
+                OnScreenSizeChanged();
+                _hasChanged = true;
             }
 
             if (!_hasChanged) {

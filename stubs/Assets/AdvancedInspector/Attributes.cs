@@ -5,12 +5,16 @@ using System;
 namespace AdvancedInspector {
     /// <summary>Marks a class as drawn by the advanced inspector.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
-    public class AdvancedInspectorAttribute : Attribute { }
+    public class AdvancedInspectorAttribute : Attribute {
+        public bool InspectDefaultItems { get; set; }
+    }
 
     /// <summary>Shows a member in the inspector at the given priority.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute {
         public int Priority { get; set; }
+        /// <summary>A method telling whether the member is shown.</summary>
+        public string MethodName { get; set; }
         public InspectAttribute(int priority) { Priority = priority; }
     }
 
@@ -32,5 +36,20 @@ namespace AdvancedInspector {
         public int Priority { get; set; }
         public bool Expandable { get; set; } = true;
         public GroupAttribute(string name) { Name = name; }
+    }
+
+    /// <summary>Names the method that creates a new list element in the inspector.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ConstructorAttribute : Attribute {
+        public string MethodName { get; private set; }
+        public ConstructorAttribute(string methodName) { MethodName = methodName; }
+    }
+
+    public delegate void GenericEventHandler();
+
+    /// <summary>An object that tells the inspector its data changed.</summary>
+    public interface IDataChanged {
+        event GenericEventHandler OnDataChanged;
+        void DataChanged();
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the EasyTouch add-on: the touch gesture events the code subscribes to. There is no
-// touch screen here, so the events fire only when something raises them.
+// touch screen here, so the events fire only when something raises them (the host, through Raise).
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -45,12 +47,16 @@ public class EasyTouch : MonoBehaviour {
     public static EasyTouch instance;
 
     static bool _enabled = true;
+    static int _fingers;
 
     public LayerMask nGUILayers;
     public List<Camera> nGUICameras = new List<Camera>();
 
     void Awake() {
         instance = this;
+        // A new recognizer starts enabled, with no finger down.
+        _enabled = true;
+        _fingers = 0;
     }
 
     void OnDestroy() {
@@ -60,6 +66,21 @@ public class EasyTouch : MonoBehaviour {
     /// <summary>Turns gesture recognition on or off.</summary>
     public static void SetEnabled(bool enable) { _enabled = enable; }
 
+    /// <summary>
+    /// Raises a gesture event by its name (On_SwipeStart, On_PinchIn, ...) as fingers on the screen would:
+    /// at screen point x, y with touchCount fingers and the pinch delta. The fingers stay on the screen
+    /// until an event of a gesture's end (On_SwipeEnd, On_PinchEnd, On_TouchUp, ...).
+    /// </summary>
+    public static void Raise(string gestureEvent, float x, float y, int touchCount, float deltaPinch) {
+        var field = typeof(EasyTouch).GetField(gestureEvent, BindingFlags.Static | BindingFlags.NonPublic);
+        if (field == null) throw new ArgumentException("no gesture event " + gestureEvent);
+        var handler = (Delegate)field.GetValue(null);
+        _fingers = gestureEvent.EndsWith("End") || gestureEvent.Contains("Up") || gestureEvent == "On_SimpleTap" ? 0 : touchCount;
+        if (_enabled && handler != null) {
+            handler.DynamicInvoke(new Gesture { position = new Vector2(x, y), touchCount = touchCount, deltaPinch = deltaPinch });
+        }
+    }
+
     /// <summary>Number of fingers on the screen.</summary>
-    public static int GetTouchCount() { return _enabled ? Input.touchCount : 0; }
+    public static int GetTouchCount() { return _enabled ? _fingers : 0; }
 }

@@ -70,14 +70,31 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// Called each frame while logged in: requests the next step when none is pending.
+        /// The last sector of the course, or null.
+        /// </summary>
+        internal Sector Destination {
+            get { return _path.Count == 0 ? null : _path[_path.Count - 1]; }
+        }
+
+        /// <summary>
+        /// Called each frame while logged in: requests the next step when none is pending and the
+        /// move cooldown is over.
         /// </summary>
         internal void Update() {
-            if (Paused || _path.Count == 0 || _moveRequested == _path[0]) {
+            if (Paused || _path.Count == 0 || _moveRequested == _path[0] || !_state.MoveCooldown.IsFinished) {
                 return;
             }
             _moveRequested = _path[0];
             _state.Net.Send(new Request(Protocol.Move, _moveRequested.X, _moveRequested.Y, _moveRequested.Rift));
+        }
+
+        /// <summary>
+        /// The server answered the pending move with a cooldown (before the new location, or alone
+        /// when it refused): the step is asked again once the cooldown ends, unless the location
+        /// takes it off the course.
+        /// </summary>
+        internal void OnMoveAnswered() {
+            _moveRequested = null;
         }
 
         /// <summary>

@@ -171,6 +171,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Ship:
                         _arrivedShip = new Ship(this, c.GetInt(0));
                         _arrivedShip.Set(_players.GetOrAdd(c.GetInt(1)), ParseEnum<ShipClass>(c.GetString(2)), c.GetFloat(3));
+                        _arrivedShip.Hull = c.GetInt(4); _arrivedShip.MaxHull = c.GetInt(5);
                         break;
                     case Protocol.Welcome:
                         ApplyWelcome(_players.GetOrAdd(c.GetInt(0)), c.GetInt(1));
@@ -187,6 +188,9 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Sector: ApplySector(c); break;
+                    case Protocol.Cooldown: ApplyCooldown(c); break;
+                    case Protocol.Bank: ApplyBank(c); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;

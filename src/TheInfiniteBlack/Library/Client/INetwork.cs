@@ -9,6 +9,11 @@ namespace TheInfiniteBlack.Library.Client {
         bool Connected { get; }
 
         /// <summary>
+        /// Milliseconds the last keep-alive took to come back.
+        /// </summary>
+        int Ping { get; }
+
+        /// <summary>
         /// Sends a keep-alive when one is due.
         /// </summary>
         void TryDoAlive(IGameState state);

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using TheInfiniteBlack.Library.Entities;
 
 namespace TheInfiniteBlack.Library.Client {
@@ -13,6 +15,8 @@ namespace TheInfiniteBlack.Library.Client {
         private readonly List<ClientPlayer> _players = new List<ClientPlayer>();
         private SectorStatus _status;
         private SectorClass _class;
+        private readonly Stopwatch _statusClock = new Stopwatch();
+        private int _statusSeconds;
 
         public Sector(int x, int y) {
             X = x;
@@ -58,7 +62,13 @@ namespace TheInfiniteBlack.Library.Client {
             get { return _class; }
         }
 
-        public int StatusTimeSeconds { get; internal set; }
+        /// <summary>
+        /// Seconds left until the status ends, counted down from the server's last word; 0 when
+        /// there is no timer.
+        /// </summary>
+        public int StatusTimeSeconds {
+            get { return Math.Max(0, _statusSeconds - (int)(_statusClock.ElapsedMilliseconds / 1000)); }
+        }
 
         public SectorVisibility Visibility { get; internal set; }
 
@@ -93,6 +103,18 @@ namespace TheInfiniteBlack.Library.Client {
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Applies what the server says of the sector.
+        /// </summary>
+        internal void Set(SectorClass sectorClass, SectorStatus status, int statusSeconds, AsteroidClass asteroid, bool starPort) {
+            _class = sectorClass;
+            _status = status;
+            _statusSeconds = statusSeconds;
+            _statusClock.Restart();
+            Asteroid = asteroid;
+            StarPort = starPort;
         }
 
         protected internal void Add(ClientPlayer player) {

@@ -2,7 +2,7 @@ using TheInfiniteBlack.Library.Client;
 
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
-    /// A player's ship: its class and level.
+    /// A player's ship: its class, level and cargo.
     /// </summary>
     public class Ship : PlayerCombatEntity {
         private ShipClass _class;
@@ -24,6 +24,16 @@ namespace TheInfiniteBlack.Library.Entities {
         public float Level {
             get { return _level; }
         }
+
+        public int Metals { get; internal set; }
+
+        public int Organics { get; internal set; }
+
+        public int Gas { get; internal set; }
+
+        public int Radioactives { get; internal set; }
+
+        public int DarkMatter { get; internal set; }
 
         /// <summary>
         /// Applies the ship's data from the server.

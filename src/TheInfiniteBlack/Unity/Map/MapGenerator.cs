@@ -1,7 +1,6 @@
 using AdvancedInspector;
 using System.Collections.Generic;
 using System.Linq;
-using TheInfiniteBlack.Unity.WWW;
 using UnityEngine;
 
 namespace TheInfiniteBlack.Unity.Map {

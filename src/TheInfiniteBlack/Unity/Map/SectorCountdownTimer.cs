@@ -29,11 +29,11 @@ namespace TheInfiniteBlack.Unity.Map
             _label.text = string.Empty;
         }
 
-        private void OnSpawn()
+        private void OnSpawned()
         {
         }
 
-        private void OnDespawn()
+        private void OnDespawned()
         {
             _label.text = string.Empty;
         }

@@ -111,6 +111,7 @@ namespace TheInfiniteBlack.Unity.Map
                     break;
                 }
             }
+            var shownBefore = totalShown;
             foreach (var ply in _enemyPlayers)
             {
                 if (totalShown < maxLinesPerRelation)
@@ -121,7 +122,7 @@ namespace TheInfiniteBlack.Unity.Map
                 }
                 else
                 {
-                    var diff = _enemyPlayers.Count - totalShown;
+                    var diff = _enemyPlayers.Count - (totalShown - shownBefore);
                     if(diff > 0)
                     {
                         sb.AppendFormat("\n... {0} more", diff);
@@ -130,6 +131,7 @@ namespace TheInfiniteBlack.Unity.Map
                     break;
                 }
             }
+            shownBefore = totalShown;
             foreach (var ply in _neutralPlayers)
             {
                 if (totalShown < maxLinesPerRelation)
@@ -140,7 +142,7 @@ namespace TheInfiniteBlack.Unity.Map
                 }
                 else
                 {
-                    var diff = _neutralPlayers.Count - totalShown;
+                    var diff = _neutralPlayers.Count - (totalShown - shownBefore);
                     if (diff > 0)
                     {
                         sb.AppendLine();

@@ -6,6 +6,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public AccountSettings() {
             Social = new SocialSettings();
             EventLog = new GameEventsFilter();
+            EntityList = new EntityListSettings();
             Default();
         }
 
@@ -16,6 +17,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// </summary>
         public GameEventsFilter EventLog { get; set; }
 
+        public EntityListSettings EntityList { get; set; }
+
         /// <summary>
         /// Restores every default in place (the objects the UI holds stay the same).
         /// </summary>
@@ -23,6 +26,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             Social.Reset();
             EventLog.Chat.SetAll(true);
             EventLog.Misc.FriendOnlineStatus = true;
+            EntityList.HideOnMapScroll = true;
         }
     }
 }

@@ -6,6 +6,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public SystemSettings() {
             ShowPortraits = true;
             Background = true;
+            Gridlines = true;
         }
 
         /// <summary>
@@ -24,5 +25,10 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// Skybox background (true) or a plain colour.
         /// </summary>
         public bool Background { get; set; }
+
+        /// <summary>
+        /// Grid lines every five sectors on the map.
+        /// </summary>
+        public bool Gridlines { get; set; }
     }
 }

@@ -1,0 +1,70 @@
+using TheInfiniteBlack.Library.Client.Events;
+using TheInfiniteBlack.Library.Entities;
+using TheInfiniteBlack.Library.Network;
+using TheInfiniteBlack.Library.Network.Commands;
+
+namespace TheInfiniteBlack.Library.Client {
+    /// <summary>
+    /// The map's sectors, the move and jump waits, the money and the status lines.
+    /// </summary>
+    public partial class GameState {
+        private readonly ClientBank _bank = new ClientBank();
+        private readonly Cooldown _moveCooldown = new Cooldown();
+        private readonly Cooldown _earthJumpTime = new Cooldown();
+        private Entity _myFollowTarget;
+
+        public ClientBank Bank {
+            get { return _bank; }
+        }
+
+        public Entity MyFollowTarget {
+            get { return _myFollowTarget; }
+        }
+
+        public Cooldown MoveCooldown {
+            get { return _moveCooldown; }
+        }
+
+        public Cooldown EarthJumpTime {
+            get { return _earthJumpTime; }
+        }
+
+        /// <summary>
+        /// "Course" (or "Course paused") while a course is set, else "".
+        /// </summary>
+        public string CourseStatusHeader {
+            get { return _course.Count == 0 ? string.Empty : _course.Paused ? "Course paused" : "Course"; }
+        }
+
+        /// <summary>
+        /// The destination and the moves left, e.g. "Sector 12,34 (3 moves)".
+        /// </summary>
+        public string CourseStatus {
+            get { return _course.Count == 0 ? string.Empty : string.Format("{0} ({1} move{2})", _course.Destination, _course.Count, _course.Count == 1 ? "" : "s"); }
+        }
+
+        public void ShowAlert(string text) {
+            _ui.Show(new PopupWindowEventArgs(this, text, true));
+        }
+
+        private void ApplySector(Command c) {
+            GetSector(c, 0).Set(ParseEnum<SectorClass>(c.GetString(3)), ParseEnum<SectorStatus>(c.GetString(4)), c.GetInt(5),
+                ParseEnum<AsteroidClass>(c.GetString(6)), c.GetBool(7));
+        }
+
+        private void ApplyCooldown(Command c) {
+            if (c.GetString(0) == Protocol.MoveCooldown) {
+                _moveCooldown.Set(c.GetInt(1));
+                _course.OnMoveAnswered();
+            }
+            else if (c.GetString(0) == Protocol.EarthJumpCooldown) {
+                _earthJumpTime.Set(c.GetInt(1));
+            }
+        }
+
+        private void ApplyBank(Command c) {
+            _bank.Credits = c.GetInt(0);
+            _bank.BlackDollars = c.GetInt(1);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace TheInfiniteBlack.Library.Network {
+    /// <summary>
+    /// The map, moves, jumps and money.
+    /// <code>
+    /// Client -> server
+    ///   MOVE     x y rift                     move to a neighbour sector in the same space; refused (COOLDOWN Move
+    ///                                         with the time left) while the move cooldown runs or when not a neighbour
+    ///   PURCHASE item                         buy with BlackDollars (PurchaseItem name): EarthJump, RiftJump (between
+    ///                                         normal and rift space, same x y), CorpJump (to the own corporation's
+    ///                                         garrison); a jump is charged at once and made when its COOLDOWN EarthJump
+    ///                                         ends; without the funds (or with a jump under way) a POPUP refuses it
+    ///
+    /// Server -> client
+    ///   SECTOR   x y rift class status statusSeconds asteroid starport
+    ///                                         what a sector is (SectorClass, SectorStatus, AsteroidClass names;
+    ///                                         statusSeconds = seconds until the status ends, 0 = no timer); sent for
+    ///                                         the own sector and its neighbours before each LOCATION
+    ///   COOLDOWN name ms                      a wait started: Move (next move) or EarthJump (until the jump is made)
+    ///   BANK     credits blackDollars         the own money
+    /// </code>
+    /// After a move or jump the server sends the new location, the PLAYER lines of the players in the new
+    /// sector, and a PLAYER line of the mover to the players of the old and the new sector.
+    /// </summary>
+    public static partial class Protocol {
+        public const string Sector = "SECTOR";
+        public const string Cooldown = "COOLDOWN";
+        public const string Bank = "BANK";
+
+        /// <summary>
+        /// COOLDOWN names.
+        /// </summary>
+        public const string MoveCooldown = "Move";
+        public const string EarthJumpCooldown = "EarthJump";
+    }
+}

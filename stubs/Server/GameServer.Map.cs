@@ -1,0 +1,135 @@
+// Stand-in for the game's server (a host we do not rebuild), listening on loopback only: the 80x80 normal
+// and rift maps, moves with a cooldown, jumps bought with BlackDollars, and the players of each sector.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Server {
+    /// <summary>
+    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place),
+    /// MOVE and the jumps of PURCHASE.
+    /// </summary>
+    public partial class GameServer {
+        /// <summary>BlackDollars a new account starts with, and its credits.</summary>
+        public const int StarterBlackDollars = 10;
+        public const int StarterCredits = 1000;
+        /// <summary>An invasion ends and starts over every this many seconds.</summary>
+        public const int InvasionSeconds = 600;
+
+        /// <summary>Milliseconds between two moves of a ship.</summary>
+        public int MoveCooldownMS = 2000;
+        /// <summary>Milliseconds from buying a jump to arriving.</summary>
+        public int JumpMS = 3000;
+
+        private static readonly string[] Asteroids = { "Rock_I", "Metal_I", "Ice_I", "Radioactive_I" };
+
+        private static readonly Dictionary<string, int> JumpCosts = new Dictionary<string, int> {
+            { "EarthJump", 2 }, { "RiftJump", 5 }, { "CorpJump", 2 }
+        };
+
+        private readonly Dictionary<ServerSession, DateTime> _moveReady = new Dictionary<ServerSession, DateTime>();
+        private readonly HashSet<ServerSession> _jumping = new HashSet<ServerSession>();
+
+        /// <summary>One step to a neighbour in the same space once the move cooldown is over.</summary>
+        private void Move(ServerSession session, int x, int y, bool rift) {
+            ServerAccount account = session.Account;
+            DateTime ready;
+            long waitMS = _moveReady.TryGetValue(session, out ready) ? (long)Math.Ceiling((ready - DateTime.UtcNow).TotalMilliseconds) : 0;
+            bool neighbour = rift == account.Rift && Math.Max(Math.Abs(x - account.X), Math.Abs(y - account.Y)) == 1
+                && x >= 0 && y >= 0 && x < MapSize && y < MapSize;
+            if (waitMS > 0 || !neighbour) {
+                Log(account.Name + ": move to " + x + "," + y + " refused");
+                session.Send("COOLDOWN", "Move", Math.Max(0, waitMS));
+                return;
+            }
+            _moveReady[session] = DateTime.UtcNow.AddMilliseconds(MoveCooldownMS);
+            session.Send("COOLDOWN", "Move", MoveCooldownMS);
+            MoveTo(session, x, y, rift);
+        }
+
+        /// <summary>Buys an item; the jumps are sold here.</summary>
+        private void Purchase(ServerSession session, string item) {
+            int cost;
+            if (!JumpCosts.TryGetValue(item, out cost)) {
+                Log(session.Account.Name + ": " + item + " is not for sale");
+                session.Send("POPUP", true, item + " is not for sale.");
+                return;
+            }
+            ServerAccount account = session.Account;
+            if (item == "CorpJump") {
+                session.Send("POPUP", true, "You are not in a corporation.");
+            } else if (_jumping.Contains(session)) {
+                session.Send("POPUP", true, "A jump is already under way.");
+            } else if (account.BlackDollars < cost) {
+                session.Send("POPUP", true, "Not enough BlackDollars: the jump costs " + cost + ".");
+            } else {
+                int x = item == "EarthJump" ? EarthX : account.X;
+                int y = item == "EarthJump" ? EarthY : account.Y;
+                bool rift = item == "RiftJump" && !account.Rift;
+                account.BlackDollars -= cost;
+                _accounts.Save();
+                Log(account.Name + " bought " + item + " for " + cost + " BlackDollars");
+                session.Send("BANK", account.Credits, account.BlackDollars);
+                session.Send("COOLDOWN", "EarthJump", JumpMS);
+                _jumping.Add(session);
+                Task.Delay(JumpMS).ContinueWith(t => {
+                    lock (_lock) {
+                        _jumping.Remove(session);
+                        if (session.Account != null && FindOnline(session.Account.Name) == session) {
+                            MoveTo(session, x, y, rift);
+                        }
+                    }
+                });
+            }
+        }
+
+        /// <summary>Puts the ship in the sector and tells the mover and the players of the old and new sector.</summary>
+        private void MoveTo(ServerSession session, int x, int y, bool rift) {
+            ServerAccount account = session.Account;
+            ServerAccount old = new ServerAccount { X = account.X, Y = account.Y, Rift = account.Rift };
+            account.X = x;
+            account.Y = y;
+            account.Rift = rift;
+            _accounts.Save();
+            Log(account.Name + " is in " + (x + 1) + "," + (y + 1) + (rift ? " (rift)" : ""));
+            SendLocation(session);
+            foreach (ServerSession other in _online.Values) {
+                if (other == session) {
+                    continue;
+                }
+                if (SameSector(other.Account, account)) {
+                    SendPlayer(session, other.Account);
+                }
+                if (SameSector(other.Account, account) || SameSector(other.Account, old)) {
+                    SendPlayer(other, account);
+                }
+            }
+        }
+
+        /// <summary>SECTOR for the sector and its neighbours, then LOCATION.</summary>
+        private static void SendLocation(ServerSession session) {
+            ServerAccount a = session.Account;
+            for (int x = Math.Max(0, a.X - 1); x <= Math.Min(MapSize - 1, a.X + 1); x++) {
+                for (int y = Math.Max(0, a.Y - 1); y <= Math.Min(MapSize - 1, a.Y + 1); y++) {
+                    SendSector(session, x, y, a.Rift);
+                }
+            }
+            session.Send("LOCATION", a.X, a.Y, a.Rift);
+        }
+
+        /// <summary>
+        /// Rift space is hostile; normal space is normal within 10 sectors of Earth, unfriendly within 25,
+        /// hostile beyond. Starports every tenth sector (Earth has one), an asteroid in about one sector of
+        /// eleven, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
+        /// </summary>
+        private static void SendSector(ServerSession session, int x, int y, bool rift) {
+            int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
+            string sectorClass = rift || fromEarth > 25 ? "Hostile" : fromEarth > 10 ? "Unfriendly" : "Normal";
+            bool invaded = x % 20 == 0 && y % 20 == 0;
+            long seconds = invaded ? InvasionSeconds - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % InvasionSeconds : 0;
+            string asteroid = (x * 7 + y * 3) % 11 != 1 ? "None" : rift ? "DarkMatter_I" : Asteroids[(x + y) % Asteroids.Length];
+            session.Send("SECTOR", x, y, rift, sectorClass, invaded ? "Invade" : "None", seconds, asteroid,
+                !rift && x % 10 == 9 && y % 10 == 9);
+        }
+    }
+}

@@ -1,0 +1,236 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.Map;
+using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+    /// <summary>
+    /// The main scene's map, HUD, moves and jumps, from the start, against the server stand-in.
+    /// </summary>
+    public class MapTests {
+        /// <summary>
+        /// Logged in, jumped to Earth (40,40 as shown), with short server waits.
+        /// </summary>
+        private static Game AtEarth(int moveCooldownMS = 50) {
+            var game = new Game().AtLogin();
+            game.scenes.server.MoveCooldownMS = moveCooldownMS;
+            game.scenes.server.JumpMS = 0;
+            game.CreateAccount("pilot", "secret", "secret");
+            game.Until(() => game.inMainScene);
+            game.Run("call TibButtonBuyJump@EarthJump.OnPress true");
+            game.Until(() => TibProxy.gameState.MyLoc.IsSol);
+            var earth = SectorMap.Instance.SectorCoordsToWorldCoords(39, 39);
+            game.Until(() => Mathf.Abs(SectorMap.Instance.controller.mapCamera.transform.position.x - earth.x) < 0.01f);
+            return game;
+        }
+
+        private static string Line(string shown, string start) {
+            return (shown.Split('\n').FirstOrDefault(l => l.StartsWith(start)) ?? "").TrimEnd();
+        }
+
+        /// <summary>
+        /// Another player on the same server, speaking the protocol.
+        /// </summary>
+        private sealed class OtherPlayer : IDisposable {
+            private readonly TcpClient _client;
+            private readonly StreamWriter _writer;
+
+            public OtherPlayer(int port, string name) {
+                _client = new TcpClient("127.0.0.1", port);
+                _writer = new StreamWriter(_client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
+                Send("CREATE", "1", name, "pw", "0", "1.0.0");
+            }
+
+            public void Send(params string[] fields) {
+                _writer.WriteLine(string.Join("\t", fields));
+            }
+
+            public void Dispose() {
+                _client.Close();
+            }
+        }
+
+        [Fact]
+        public void MapShowsTheLayersPlayersAndTimerAroundTheShip() {
+            using (var game = AtEarth()) {
+                using (var bob = new OtherPlayer(game.scenes.server.Port, "bob")) {
+                    bob.Send("PURCHASE", "EarthJump");
+                    game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 2);
+                    game.Frames(2);
+                    var shown = game.Run("show");
+                    Assert.Matches("^  40,40: map_sector_blue map_border_red .* map_planet map_starport map_my_sector_a \\| players: \\[FFFFFF\\]bob$", Line(shown, "  40,40:"));
+                    Assert.Contains("map_asteroid_", Line(shown, "  41,40:"));
+                    Assert.True(Line(shown, "  41,41:").Length > 10, shown);
+                    Assert.Matches("map_invasion_pirate \\| timer: [0-9]+$", Line(shown, "  41,41:"));
+                    Assert.Contains("map_border_grey", Line(shown, "  39,39:"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ZoomWheelPinchSwipeAndCentreMoveTheMapCamera() {
+            using (var game = AtEarth()) {
+                var controller = SectorMap.Instance.controller;
+                var camera = controller.mapCamera;
+                var size = camera.orthographicSize;
+                game.Run("call MapZoomButton@ZoomIn.OnPress true");
+                game.Frames(5);
+                game.Run("call MapZoomButton@ZoomIn.OnPress false");
+                Assert.True(camera.orthographicSize < size);
+
+                size = camera.orthographicSize;
+                game.Run("call FallthroughNGUIEventHandler.OnScroll -0.5");
+                Assert.Equal(size + 0.5f * controller.scrollWheelFactor, camera.orthographicSize, 3);
+
+                size = camera.orthographicSize;
+                game.Run("call EasyTouch.Raise On_TouchStart2Fingers 640 360 2 0");
+                game.Run("call EasyTouch.Raise On_PinchIn 640 360 2 10");
+                game.Frames(30);
+                game.Run("call EasyTouch.Raise On_PinchEnd 640 360 2 0");
+                Assert.True(camera.orthographicSize > size);
+
+                var home = camera.transform.position;
+                game.Run("call EasyTouch.Raise On_SwipeStart 640 360 1 0");
+                game.Run("call EasyTouch.Raise On_Swipe 340 360 1 0");
+                game.Run("call EasyTouch.Raise On_SwipeEnd 340 360 1 0");
+                game.Frames(10);
+                Assert.True(camera.transform.position.x > home.x + 1);
+                // Idle for the recenter delay: back over the ship.
+                game.Frames(150);
+                Assert.Equal(home.x, camera.transform.position.x, 1);
+
+                game.Run("call EasyTouch.Raise On_SwipeStart 640 360 1 0");
+                game.Run("call EasyTouch.Raise On_Swipe 340 360 1 0");
+                game.Run("call EasyTouch.Raise On_SwipeEnd 340 360 1 0");
+                game.Frames(10);
+                game.Run("call MapZoomButton@ZoomCenterMap.OnPress true");
+                game.Run("call MapZoomButton@ZoomCenterMap.OnPress false");
+                game.Frames(40);
+                Assert.Equal(home.x, camera.transform.position.x, 1);
+            }
+        }
+
+        [Fact]
+        public void TapAndWaypointsKeypadSetTheCourse() {
+            using (var game = AtEarth()) {
+                var course = TibProxy.gameState.Course;
+                course.Pause();
+                // Two tiles right of the centre of the screen: the sector east of the ship.
+                var camera = SectorMap.Instance.controller.mapCamera;
+                var pixels = Screen.height / (2f * camera.orthographicSize) * SectorMap.Instance.tileSize;
+                game.Run($"call EasyTouch.Raise On_SimpleTap {640 + pixels} 360 1 0");
+                Assert.Equal(1, course.Count);
+                Assert.True(course.IsInCourse(TibProxy.gameState.MyLoc.E));
+
+                // Holding the move button opens the dialog.
+                game.Run("call MovementButton.OnPress true");
+                game.Frames(20);
+                var dialog = DialogManager.GetDialog<WaypointsDialog>();
+                Assert.True(dialog.isVisible);
+                game.Run("call WaypointsDialog.OnKeypad_8");
+                game.Run("call WaypointsDialog.OnKeypad_5");
+                Assert.Equal("5", dialog.inputX.text);
+                game.Run("call WaypointsDialog.OnKeypad_0");
+                Assert.Equal("50", dialog.inputX.text);
+                // Tab moves to Y; with Y empty, setting the course does nothing.
+                game.Run("call Input.SetKey Tab true");
+                game.Run("call Input.SetKey Tab false");
+                game.Run("call WaypointsDialog.setCourseBtn.OnPress true");
+                game.Run("call WaypointsDialog.setCourseBtn.OnPress false");
+                Assert.True(dialog.isVisible);
+                game.Run("call WaypointsDialog.OnKeypad_4");
+                game.Run("call WaypointsDialog.OnKeypad_2");
+                Assert.Equal("42", dialog.inputY.text);
+                game.Run("call WaypointsDialog.setCourseBtn.OnPress true");
+                game.Run("call WaypointsDialog.setCourseBtn.OnPress false");
+                Assert.False(dialog.isVisible);
+                Assert.Equal(10, course.Count);
+                game.Frames(2);
+                var shown = game.Run("show");
+                Assert.Contains("map_in_course_a", Line(shown, "  41,41:"));
+                Assert.Contains("map_line_se_on", Line(shown, "  40,40:"));
+                Assert.Contains("FloatingStatus/courseStatus/header: \"Course paused\"", shown);
+                Assert.Contains("FloatingStatus/courseStatus/status: \"Sector 50,42 (10 moves)\"", shown);
+            }
+        }
+
+        [Fact]
+        public void MoveButtonKeysAndCourseMoveTheShipSectorBySector() {
+            using (var game = AtEarth(300)) {
+                var state = TibProxy.gameState;
+                var button = Game.Find<MovementButton>();
+                // No course: a tap asks for one.
+                game.Run("call MovementButton.OnPress true");
+                game.Run("call MovementButton.OnPress false");
+                Assert.Equal(button.courseNeededText, Game.popup.messageText.text);
+                game.Run("call PopupMessageDialog.OnCloseClicked");
+
+                game.Run("call Input.SetAxis East 1");
+                game.Run("call Input.SetAxis East 0");
+                game.Until(() => state.MyLoc.X == 40);
+                game.Frames(1);
+                Assert.EndsWith("s", button.buttonLabel.text);
+                game.Until(() => button.buttonLabel.text == button.jumpReadyText);
+
+                // Two sectors east, set while paused; taps resume, pause and resume the course.
+                state.Course.Pause();
+                state.Course.Set(43, 40);
+                game.Frames(20);
+                Assert.Equal(button.jumpReadyCourseSetText, button.buttonLabel.text);
+                Assert.Equal(40, state.MyLoc.X);
+                game.Run("call MovementButton.OnPress true");
+                game.Run("call MovementButton.OnPress false");
+                game.Until(() => state.MyLoc.X == 41);
+                Assert.Equal(1, state.Course.Count);
+                game.Run("call MovementButton.OnPress true");
+                game.Run("call MovementButton.OnPress false");
+                Assert.True(state.Course.Paused);
+                game.Run("call MovementButton.OnPress true");
+                game.Run("call MovementButton.OnPress false");
+                game.Until(() => state.MyLoc.X == 42);
+                Assert.Equal(0, state.Course.Count);
+                game.Frames(2);
+                var shown = game.Run("show");
+                Assert.Contains("CurrentSector: \"[FFFFFF][43/40]\"", shown);
+                Assert.Contains("map_my_sector_a", Line(shown, "  43,40:"));
+            }
+        }
+
+        [Fact]
+        public void JumpsChargeBlackDollarsAndAreRefusedWithoutThem() {
+            using (var game = AtEarth()) {
+                var state = TibProxy.gameState;
+                Assert.Equal(8, state.Bank.BlackDollars);
+                game.scenes.server.JumpMS = 1500;
+                game.Run("call TibButtonBuyJump@RiftJump.OnPress true");
+                game.Until(() => !state.EarthJumpTime.IsFinished);
+                game.Frames(1);
+                Assert.Equal("01", Game.Find<TibJumpTimer>().GetComponent<UILabel>().text);
+                Assert.Equal(3, state.Bank.BlackDollars);
+                game.Until(() => state.MyLoc.Rift);
+                Assert.Equal(39, state.MyLoc.X);
+
+                // The Earth jump key, back to normal space.
+                game.scenes.server.JumpMS = 0;
+                Input.SetAxis("Earth Jump", 1);
+                game.Frames(1);
+                Input.SetAxis("Earth Jump", 0);
+                game.Until(() => state.MyLoc.IsSol);
+                Assert.Equal(1, state.Bank.BlackDollars);
+
+                game.Run("call TibButtonBuyJump@RiftJump.OnPress true");
+                game.Until(() => Game.popup.isVisible);
+                Assert.Equal("Not enough BlackDollars: the jump costs 5.", Game.popup.messageText.text);
+                Assert.Equal(1, state.Bank.BlackDollars);
+                Assert.True(state.MyLoc.IsSol);
+                Assert.Contains("blackDollarsLabel: \"1\"", game.Run("show"));
+            }
+        }
+    }
+}
