@@ -82,7 +82,8 @@ public class ChatDialog : DialogBase
             return;
         }
 
-        chatInput.BeginMessageTo(string.Format("{0}", player));
+        // The "/name " form a private line needs, as a directory tap gives.
+        BeginMessageInput(player);
     }
 
     public void ShowUniverseChat()
@@ -201,7 +202,7 @@ public class ChatDialog : DialogBase
         if (message.Length == 0)
             return;
 
-        // Assumes a channel has been selected; with no current channel this dereferences null.
+        // OnShow selects a channel when none is, so one is selected here.
         if (currentChannel.isPrivate)
         {
             TibProxy.gameState.DoPrivateChat(message, currentChannel.channelAddress);
@@ -260,6 +261,11 @@ public class ChatDialog : DialogBase
         UICamera.selectedObject = null;
         chatHelpRoot.SetActive(false);
         chatClientRoot.alpha = 1.0f;
+        // The Universe tab is the one selected first.
+        if (_currentChannel == null)
+        {
+            ShowUniverseChat();
+        }
     }
 
     protected override void OnHide() 

@@ -46,7 +46,9 @@ public class ChatEventListener : MonoBehaviour
     // Finish off our string for return
     protected static string ReFormatMarkup(StringBuilder message)
     {
-        // "[-]" closes the last NGUI colour tag, so the colour does not carry into later lines.
+        // The library's markup becomes NGUI's; "[-]" closes the last NGUI colour tag, so the
+        // colour does not carry into later lines.
+        Markup.GetNGUI(message);
         message.Append("[-]");
         return message.ToString();
     }

@@ -88,6 +88,12 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
 
     private void EvaluateValuesExpression()
     {
+        // An expired pin is let go on time, not only at the next event's layout.
+        if (_stuckCell != null && _unstickTime < RealTime.time)
+        {
+            Cleanup();
+        }
+
         // Rebuilds the ordered list at most once per frame, and only after a change.
         if (_lastValuesEvaluationFrame != Time.frameCount && _dataWasModified)
         {
@@ -178,7 +184,7 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
 
     /// <summary>
     /// Unpins an expired cell, then trims the oldest entries until fewer than maxHistory remain,
-    /// e.g. limit 10 leaves 9.
+    /// e.g. limit 10 leaves 9; either change marks the values for a rebuild.
     /// </summary>
     public bool Cleanup()
     {
@@ -188,6 +194,7 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
             {
                 _eventHistory.Add(_stuckCell);
                 _stuckCell = null;
+                dataWasModified = true;
             }
         }
 
@@ -197,6 +204,7 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
             {
                 _eventHistory.RemoveAt(0);
             }
+            dataWasModified = true;
             return true;
         }
         return false;

@@ -695,7 +695,7 @@ public class OnlinePlayersDirectoryIndex : PlayerDirectoryIndex {
 	#region Private/Protected methods
 
 	/// <summary>
-	/// Moderator cells stay clickable in both views. In the group view, clicking a letter heading
+	/// Moderator and friend cells stay clickable in both views. In the group view, clicking a letter heading
 	/// drills into that letter. In the detail view, clicking the heading goes back to the groups,
 	/// and clicking a player opens chat.
 	/// </summary>
@@ -703,7 +703,7 @@ public class OnlinePlayersDirectoryIndex : PlayerDirectoryIndex {
 		if (cellInfo == _mainHeading) {
 			return;
 		}
-		if (_currentView == ViewLevel.Details || ModList.Contains(cellInfo)) {
+		if (_currentView == ViewLevel.Details || ModList.Contains(cellInfo) || FriendsList.Contains(cellInfo)) {
 			if (cellInfo.isHeading) {
 				_filter = string.Empty;
 				_currentView = ViewLevel.Groups;

@@ -125,12 +125,14 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), then its members down to count.
+        /// The first names[0] component (active ones first, then scene objects before prefabs), then
+        /// its members down to count.
         /// </summary>
         private static object Walk(string[] names, int count) {
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
                 .Where(c => c.GetType().Name == names[0])
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .ThenBy(c => Path(c.transform).StartsWith("Prefabs/") ? 1 : 0)
                 .ToList();
             if (components.Count == 0) {
                 throw new ArgumentException("no component " + names[0]);

@@ -17,7 +17,7 @@ namespace Start {
     /// The game's three scenes built in code: boot (persistent objects and the map preload), login
     /// and main. Starts the server stand-in on loopback before the boot scene.
     /// </summary>
-    public class Scenes {
+    public partial class Scenes {
         public const int BootScene = 0;
         public const int LoginScene = 1;
         public const int MainScene = 2;
@@ -94,13 +94,15 @@ namespace Start {
                 w.definedUriLocations["motd"] = WebFile("motd.txt");
                 w.definedUriLocations["serverInfo"] = WebFile("serverInfo.txt");
                 w.definedUriLocations["portraitResources"] = WebFile("portraits/{0}/{1}.png");
+                w.definedUriLocations["chatCommands"] = WebFile("chatCommands.txt");
             }, typeof(DontDestroyOnLoad));
 
             var root = b.Make<SBUIRoot>("UI Root (Persistent)", null, null, typeof(UIPanel), typeof(DontDestroyOnLoad));
             var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
             var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
+            var chat = ChatDialogPrefab(b);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, chat };
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
@@ -230,6 +232,7 @@ namespace Start {
                 t.riftSpace = new Color(0.6f, 0.2f, 1f);
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+            BuildEventLog(b, root.transform);
         }
 
         #endregion

@@ -131,6 +131,14 @@ public static class NGUIMath {
 /// Text helpers of the toolkit: colour codes of the label markup.
 /// </summary>
 public static class NGUIText {
+    public enum Alignment {
+        Automatic,
+        Left,
+        Center,
+        Right,
+        Justified,
+    }
+
     /// <summary>The colour as the six hex digits used in label markup, e.g. "FF8000".</summary>
     public static string EncodeColor(Color c) {
         var r = Mathf.Clamp(Mathf.RoundToInt(c.r * 255f), 0, 255);

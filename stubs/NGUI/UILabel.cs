@@ -22,6 +22,9 @@ public class UILabel : UIWidget {
 
     private string mProcessedText;
 
+    /// <summary>How the lines sit in the widget; kept for the caller, the text stand-in does not shift lines.</summary>
+    public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+
     public string text {
         get { return mText; }
         set {

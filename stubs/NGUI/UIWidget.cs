@@ -20,6 +20,11 @@ public abstract class UIRect : MonoBehaviour {
         public AnchorPoint(float relative) {
             this.relative = relative;
         }
+
+        public void Set(float relative, float absolute) {
+            this.relative = relative;
+            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
+        }
     }
 
     public AnchorPoint leftAnchor = new AnchorPoint(0f);

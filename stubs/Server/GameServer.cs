@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT,
+    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT (chat in GameServer.Chat),
     /// and lets the start and tests kick players, show popups and ask questions.
     /// </summary>
     public partial class GameServer {
@@ -137,6 +137,7 @@ namespace Server {
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
                         _online.Remove(session.Account.Name);
+                        AnnounceOnline(session, false);
                     }
                     _accounts.Save();
                 }
@@ -221,10 +222,12 @@ namespace Server {
                     SendPlayer(session, other.Account);
                 }
             }
+            SendChatWorld(session);
             session.Send("SHIP", account.ShipEntityId, account.PlayerId, account.ShipClass, account.Level,
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
+            AnnounceOnline(session, true);
         }
 
         private void JumpToEarth(ServerSession session, bool accept) {
@@ -252,24 +255,6 @@ namespace Server {
             question.Action(session, accept);
         }
 
-        private void Chat(ServerSession session, string chatType, string text) {
-            ServerAccount sender = session.Account;
-            foreach (ServerSession other in _online.Values) {
-                if (chatType != "Sector" || SameSector(other.Account, sender)) {
-                    other.Send("CHAT", chatType, sender.Name, "", text);
-                }
-            }
-        }
-
-        private void PrivateChat(ServerSession session, string receiver, string text) {
-            ServerSession other = FindOnline(receiver);
-            if (other == null) {
-                session.Send("POPUP", true, receiver + " is not online.");
-                return;
-            }
-            other.Send("CHAT", "Private", session.Account.Name, other.Account.Name, text);
-        }
-
         private int AskQuestion(ServerSession session, string text, QuestionAction action) {
             int id = _nextQuestionId++;
             _questions[id] = new Question { AccountName = session.Account.Name, Action = action };
@@ -284,7 +269,11 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
-            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
+            SendPlayer(session, account, true);
+        }
+
+        private static void SendPlayer(ServerSession session, ServerAccount account, bool online) {
+            session.Send("PLAYER", account.PlayerId, account.Name, online, account.X, account.Y, account.Rift, account.Corporation ?? "");
         }
 
         private static void SendLocation(ServerSession session) {

@@ -20,6 +20,10 @@ namespace Server {
         public int Y { get; set; }
         public bool Rift { get; set; }
 
+        /// <summary>Corporation and alliance names ("" for none); corp and alliance chat go to their members.</summary>
+        public string Corporation { get; set; }
+        public string Alliance { get; set; }
+
         /// <summary>Entity id of the own ship (one ship per account).</summary>
         public int ShipEntityId {
             get { return 100000 + PlayerId; }

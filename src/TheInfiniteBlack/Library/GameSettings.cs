@@ -2,8 +2,7 @@ using System.Collections.Generic;
 
 namespace TheInfiniteBlack.Library {
     /// <summary>
-    /// Game-wide settings the client knows. The protocol does not announce moderators yet, so the
-    /// moderator list is empty.
+    /// Game-wide settings the client knows: the moderators, as the server announces them at login.
     /// </summary>
     public static class GameSettings {
         private static readonly List<string> _moderators = new List<string>();
@@ -13,6 +12,11 @@ namespace TheInfiniteBlack.Library {
         /// </summary>
         public static IEnumerable<string> ModeratorList {
             get { return _moderators; }
+        }
+
+        internal static void SetModerators(IEnumerable<string> names) {
+            _moderators.Clear();
+            _moderators.AddRange(names);
         }
     }
 }

@@ -59,6 +59,7 @@ namespace TheInfiniteBlack.Unity {
         #region Events
 
         public event EventHandler<AcceptDeclineWindowEventArgs> onAcceptDeclineWindowsEvent;
+        public event EventHandler<ChatEventArgs> onChatEvent;
         public event EventHandler<DisconnectEventArgs> onDisconnectEvent;
         public event EventHandler<GameEventArgs> onGameEvent;
         public event EventHandler<LocationChangedEventArgs> onLocationChangedEvent;
@@ -108,8 +109,15 @@ namespace TheInfiniteBlack.Unity {
             SceneManager.Instance.GotoLoginScene();
         }
 
+        /// <summary>
+        /// A chat line also goes to the chat listeners.
+        /// </summary>
         public void Show(GameEventArgs e) {
             Raise(onGameEvent, e);
+            var chat = e as ChatEventArgs;
+            if (chat != null) {
+                Raise(onChatEvent, chat);
+            }
         }
 
         public void Show(LocationChangedEventArgs e) {

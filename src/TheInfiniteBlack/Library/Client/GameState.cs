@@ -187,6 +187,9 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Moderators:
+                        GameSettings.SetModerators(c.Args);
+                        break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -237,7 +240,13 @@ namespace TheInfiniteBlack.Library.Client {
             _ui.Show(new LocationChangedEventArgs(this));
         }
 
+        /// <summary>
+        /// Lines from ignored players are dropped.
+        /// </summary>
         private void ApplyChat(ChatType type, string sender, string receiver, string text) {
+            if (_mySettings != null && _mySettings.Social.IsIgnored(sender)) {
+                return;
+            }
             if (type == ChatType.Private) {
                 AddReply(_myPlayer != null && sender == _myPlayer.Name ? receiver : sender);
             }
@@ -287,18 +296,25 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// Sends a chat line to a channel (private chat goes through DoPrivateChat).
+        /// Sends a chat line to a channel. A line "/name text" is private chat to name, in any
+        /// channel (private chat also goes through DoPrivateChat).
         /// </summary>
         public void DoChat(string text, ChatType type) {
             if (!IsLoggedIn || string.IsNullOrWhiteSpace(text) || type == ChatType.Private) {
+                return;
+            }
+            if (text.StartsWith("/")) {
+                var space = text.IndexOf(' ');
+                if (space > 1) {
+                    DoPrivateChat(text.Substring(space + 1), text.Substring(1, space - 1));
+                }
                 return;
             }
             _net.Send(new Request(Protocol.Chat, type, text));
         }
 
         /// <summary>
-        /// Sends a private chat line and shows it in the own chat (the server only delivers it to
-        /// the receiver).
+        /// Sends a private chat line; the server sends it back to the own chat too.
         /// </summary>
         public void DoPrivateChat(string text, string receiver) {
             if (!IsLoggedIn || string.IsNullOrWhiteSpace(text) || string.IsNullOrWhiteSpace(receiver)
@@ -306,8 +322,6 @@ namespace TheInfiniteBlack.Library.Client {
                 return;
             }
             _net.Send(new Request(Protocol.PrivateChat, receiver, text));
-            AddReply(receiver);
-            _ui.Show(new ChatEventArgs(this, text, receiver, _myPlayer.Name, ChatType.Private));
         }
 
         public void DoPurchase(PurchaseItem item) {

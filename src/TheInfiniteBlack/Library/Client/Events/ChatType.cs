@@ -12,6 +12,8 @@ namespace TheInfiniteBlack.Library.Client.Events {
         Market,
         Event,
         Notice,
-        Global
+        Global,
+        Galaxy,
+        MarketEvent
     }
 }

@@ -22,18 +22,25 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public bool Event { get; set; }
 
         /// <summary>
+        /// Market events (sales, bids), as opposed to players' market chat.
+        /// </summary>
+        public bool MarketEvent { get; set; }
+
+        /// <summary>
         /// Server notices.
         /// </summary>
         public bool Alert { get; set; }
 
         /// <summary>
-        /// Whether chat of this type is shown; Global counts as Universe and Notice as Alert.
+        /// Whether chat of this type is shown; Global and Galaxy count as Universe and Notice as Alert.
         /// </summary>
         internal bool Shows(ChatType type) {
             switch (type) {
                 case ChatType.Server: return Server;
                 case ChatType.Universe: return Universe;
                 case ChatType.Global: return Universe;
+                case ChatType.Galaxy: return Universe;
+                case ChatType.MarketEvent: return MarketEvent;
                 case ChatType.Sector: return Sector;
                 case ChatType.Corp: return Corp;
                 case ChatType.Alliance: return Alliance;
@@ -49,7 +56,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// Shows all kinds, or none.
         /// </summary>
         internal void SetAll(bool value) {
-            Server = Universe = Sector = Corp = Alliance = Private = Market = Event = Alert = value;
+            Server = Universe = Sector = Corp = Alliance = Private = Market = Event = MarketEvent = Alert = value;
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TheInfiniteBlack.Library.Client.Settings {
     /// <summary>
-    /// Chat settings of an account: a filter per chat tab, font sizes and the friend list.
+    /// Chat settings of an account: a filter per chat tab, font sizes, the friend and ignore lists.
     /// </summary>
     public class SocialSettings {
         public const int DefaultChatFontSize = 20;
@@ -18,6 +18,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             MarketChat = new GameEventsFilter();
             EventsChat = new GameEventsFilter();
             FriendList = new List<StringFilter>();
+            IgnoreList = new List<StringFilter>();
             Reset();
         }
 
@@ -42,14 +43,32 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public List<StringFilter> FriendList { get; set; }
 
         /// <summary>
+        /// Players whose chat is not shown.
+        /// </summary>
+        public List<StringFilter> IgnoreList { get; set; }
+
+        public bool FilterProfanity { get; set; }
+
+        /// <summary>
         /// Whether the name is on the friend list, ignoring case.
         /// </summary>
         public bool IsFriend(string name) {
+            return Contains(FriendList, name);
+        }
+
+        /// <summary>
+        /// Whether the name is on the ignore list, ignoring case.
+        /// </summary>
+        public bool IsIgnored(string name) {
+            return Contains(IgnoreList, name);
+        }
+
+        private static bool Contains(List<StringFilter> list, string name) {
             if (string.IsNullOrEmpty(name)) {
                 return false;
             }
-            foreach (var friend in FriendList) {
-                if (string.Equals(friend.Value, name, StringComparison.OrdinalIgnoreCase)) {
+            foreach (var entry in list) {
+                if (string.Equals(entry.Value, name, StringComparison.OrdinalIgnoreCase)) {
                     return true;
                 }
             }
@@ -58,7 +77,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         /// <summary>
         /// Back to the defaults: each tab shows its own chat, the Events tab shows events, notices
-        /// and friends' online status. The friend list is kept.
+        /// and friends' online status. The friend and ignore lists are kept.
         /// </summary>
         internal void Reset() {
             foreach (var filter in new[] { UniverseChat, ServerChat, SectorChat, CorpChat, AllianceChat, MarketChat, EventsChat }) {
@@ -71,6 +90,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             CorpChat.Chat.Corp = true;
             AllianceChat.Chat.Alliance = true;
             MarketChat.Chat.Market = true;
+            MarketChat.Chat.MarketEvent = true;
             EventsChat.Chat.Event = true;
             EventsChat.Chat.Alert = true;
             EventsChat.Misc.FriendOnlineStatus = true;

@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using TheInfiniteBlack.Library.Client.Events;
+using TheInfiniteBlack.Library.Client.Settings;
+using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.Map;
+using TheInfiniteBlack.Unity.UI;
+using Xunit;
+
+namespace Tests {
+    /// <summary>
+    /// Chat, private conversations, the player directory and the event log. "alice" plays the
+    /// client; "bob" is a second player speaking the protocol over his own connection.
+    /// </summary>
+    public class ChatTests {
+        /// <summary>
+        /// A second player: a plain connection that logs in (creates bob) and keeps every line
+        /// the server sends.
+        /// </summary>
+        private sealed class Peer : IDisposable {
+            private readonly TcpClient _client;
+            private readonly StreamWriter _writer;
+            private readonly List<string> _lines = new List<string>();
+
+            public Peer(Game game, string name) {
+                _client = new TcpClient("127.0.0.1", game.scenes.server.Port);
+                _writer = new StreamWriter(_client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
+                var reader = new StreamReader(_client.GetStream());
+                new Thread(() => {
+                    try {
+                        string line;
+                        while ((line = reader.ReadLine()) != null) {
+                            lock (_lines) { _lines.Add(line); }
+                        }
+                    }
+                    catch (IOException) { }
+                }) { IsBackground = true }.Start();
+                Send("CREATE", "0", name, "pw", "0", "test");
+            }
+
+            public void Send(params string[] fields) {
+                _writer.WriteLine(string.Join("\t", fields));
+            }
+
+            public bool Got(string line) {
+                lock (_lines) { return _lines.Contains(line); }
+            }
+
+            public void Dispose() {
+                _client.Close();
+            }
+        }
+
+        private static Game Alice() {
+            var game = new Game().AtLogin();
+            game.CreateAccount("alice", "secret", "secret");
+            game.Until(() => game.inMainScene);
+            return game;
+        }
+
+        private static ChatDialog chat {
+            get { return DialogManager.GetDialog<ChatDialog>(); }
+        }
+
+        private static string[] Lines(ChatChannel channel) {
+            return channel.paragraphs.values.Select(p => p.formattedText).ToArray();
+        }
+
+        private static ChatChannel Channel(ChatType type) {
+            var channels = (Dictionary<string, ChatChannel>)typeof(ChatDialog)
+                .GetField("_commonChatChannels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chat);
+            return channels[type.ToString()];
+        }
+
+        [Fact]
+        public void ChatOpensWithMapInputOffAndTheBackgroundClosesIt() {
+            using (var game = Alice()) {
+                game.Run("call ChatDialog.Show");
+                Assert.True(chat.isVisible);
+                Assert.Equal(1, DialogManager.Instance.openDlgCount);
+                Assert.False(SectorMap.Instance.controller.mapControlEventsEnabled);
+
+                game.Run("call ChatDialog.BackgroundColliderOnClick");
+                Assert.False(chat.isVisible);
+                Assert.True(SectorMap.Instance.controller.mapControlEventsEnabled);
+            }
+        }
+
+        [Fact]
+        public void ChannelsFollowTheSettingsAndTheSideMenuSwitchesChannel() {
+            using (var game = Alice()) {
+                var social = TibProxy.mySettings.Social;
+                Assert.Same(social.SectorChat, Channel(ChatType.Sector).filter);
+                Assert.Same(social.EventsChat, Channel(ChatType.Event).filter);
+                Assert.Equal(social.chatFontSize, chat.view.paragraphFontSize);
+
+                game.Run("call ChatDialog.Show");
+                Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
+                game.Run("call ChatDialog.ShowSectorChat");
+                Assert.Same(Channel(ChatType.Sector).paragraphs, chat.view.data);
+                Assert.Equal("Sector", chat.chatInput.defaultText);
+                Assert.IsType<LocalPlayersDirectoryIndex>(chat.playerDirectory.view.data);
+                game.Run("call ChatDialog.ShowEventsChat");
+                Assert.Equal("", chat.chatInput.defaultText);
+                Assert.IsType<OnlinePlayersDirectoryIndex>(chat.playerDirectory.view.data);
+            }
+        }
+
+        [Fact]
+        public void LinesGoToTheServerByTypeAndComeBackToTheSender() {
+            using (var game = Alice())
+            using (var bob = new Peer(game, "bob")) {
+                game.Run("call ChatDialog.Show");
+                game.Run("set ChatDialog.chatInput.value hello all");
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Until(() => bob.Got("CHAT\tUniverse\talice\t\thello all"));
+                game.Until(() => Lines(Channel(ChatType.Universe)).Length == 1);
+                Assert.Equal("", chat.chatInput.value);
+
+                // The Events tab sends as Sector; bob is elsewhere, so only alice gets it back.
+                game.Run("call ChatDialog.ShowEventsChat");
+                game.Run("set ChatDialog.chatInput.value near");
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Until(() => Lines(Channel(ChatType.Sector)).Length == 1);
+                Assert.Contains("alice: near", Lines(Channel(ChatType.Sector))[0]);
+
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("set ChatDialog.chatInput.value /bob psst");
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Until(() => bob.Got("CHAT\tPrivate\talice\tbob\tpsst"));
+                Assert.False(bob.Got("CHAT\tSector\talice\t\tnear"));
+                Assert.Empty(UnityEngine.Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void LinesReachTheChannelsWhoseFilterShowsThemAndIgnoredPlayersAreDropped() {
+            using (var game = new Game().AtLogin()) {
+                chat.chatChannelMaxSize = 3;
+                chat.chatChannelPruneSize = 2;
+                game.CreateAccount("alice", "secret", "secret");
+                game.Until(() => game.inMainScene);
+                TibProxy.mySettings.Social.ServerChat.Chat.Universe = true;
+                using (var bob = new Peer(game, "bob")) {
+                    bob.Send("CHAT", "Universe", "one");
+                    game.Until(() => Lines(Channel(ChatType.Universe)).Length == 1);
+                    Assert.Equal("[ffffff]bob: one[-][-][-][-][/b][/i][/u][/s]", Lines(Channel(ChatType.Universe))[0]);
+                    Assert.Single(Lines(Channel(ChatType.Server)));
+                    Assert.Empty(Lines(Channel(ChatType.Sector)));
+                    Assert.Equal("[ffffff]bob: one[-][-]", Game.Find<ChatEventListener>().chatOutput.textLabel.text);
+
+                    bob.Send("CHAT", "Universe", "two");
+                    bob.Send("CHAT", "Universe", "three");
+                    game.Until(() => Lines(Channel(ChatType.Universe)).Length == 1 && Lines(Channel(ChatType.Universe))[0].Contains("three"));
+
+                    TibProxy.mySettings.Social.IgnoreList.Add(new StringFilter { Value = "BOB" });
+                    bob.Send("CHAT", "Universe", "four");
+                    bob.Send("CHAT", "Server", "five");
+                    game.Until(() => bob.Got("CHAT\tServer\tbob\t\tfive"));
+                    game.Frames(20);
+                    Assert.DoesNotContain(Lines(Channel(ChatType.Server)), l => l.Contains("five"));
+                }
+            }
+        }
+
+        [Fact]
+        public void PrivateConversationsGetATabEachAndReplyAddressesTheLastSender() {
+            using (var game = Alice())
+            using (var bob = new Peer(game, "bob"))
+            using (var carl = new Peer(game, "carl")) {
+                game.Run("call ChatDialog.Show");
+                carl.Send("PCHAT", "alice", "hi from carl");
+                bob.Send("PCHAT", "alice", "hi from bob");
+                game.Until(() => chat.privateChannels.view.data.Count == 2);
+                var tabs = chat.privateChannels.view.data.values.ToList();
+                Assert.Equal(new[] { "bob", "carl" }, tabs.Select(t => t.key));
+                Assert.Equal(new[] { "\"bob\"", "\"carl\"" }, game.Run("show").Split('\n')
+                    .Where(l => l.Contains("PrivateChannelTab") && l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)));
+
+                game.Run("call ChatDialog.OnReplyButtonPressed");
+                Assert.Equal("/bob ", chat.chatInput.value);
+
+                game.Run("call PrivateChatChannelCell.OnPress true");
+                game.Run("call PrivateChatChannelCell.OnPress false");
+                Assert.Same(tabs[0].chatChannel, chat.currentChannel);
+                Assert.Contains("bob: hi from bob", Lines(chat.currentChannel)[0]);
+                game.Run("set ChatDialog.chatInput.value back at you");
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Until(() => bob.Got("CHAT\tPrivate\talice\tbob\tback at you"));
+                game.Until(() => Lines(tabs[0].chatChannel).Length == 2);
+                Assert.Contains("To bob: back at you", Lines(tabs[0].chatChannel)[0]);
+
+                var output = new StringWriter();
+                var stdout = Console.Out;
+                Console.SetOut(output);
+                try {
+                    game.Run("call PrivateChatChannelCell.OnPress true");
+                    game.Frames(60);
+                }
+                finally {
+                    Console.SetOut(stdout);
+                }
+                Assert.Contains("OpenURL: http://www.game.example/Community/Leaderboards/?server=0&player=bob", output.ToString());
+
+                game.Run("call PrivateChatChannelCell.closeButton.OnPress true");
+                game.Run("call PrivateChatChannelCell.closeButton.OnPress false");
+                Assert.Equal(new[] { "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
+                Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
+            }
+        }
+
+        [Fact]
+        public void TheDirectoryListsOnlinePlayersAddressesThemAndAsksWho() {
+            using (var game = Alice()) {
+                game.Run("call ChatDialog.Show");
+                var directory = chat.playerDirectory.view;
+                using (var bob = new Peer(game, "bob")) {
+                    game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.Online));
+                    game.Frames(2);
+                    Assert.Equal(39, directory.data.Count);
+                    game.Run("call PlayerDirectoryEntryCell.OnPress true");
+                    game.Run("call PlayerDirectoryEntryCell.OnPress false");
+                    Assert.Equal(39, directory.data.Count);
+
+                    var b = directory.data.values.First(v => v.text == "B");
+                    EventDelegate.Execute(((PlayerDirectoryEntryCell)b.mCellView).onClick);
+                    game.Frames(2);
+                    Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "B", "bob" }, directory.data.values.Select(v => v.text));
+
+                    var cell = (PlayerDirectoryEntryCell)directory.data.values.Last().mCellView;
+                    EventDelegate.Execute(cell.onClick);
+                    Assert.Equal("/bob ", chat.chatInput.value);
+
+                    EventDelegate.Execute(cell.onLongPress);
+                    game.Until(() => Lines(Channel(ChatType.Universe)).Any(l => l.Contains("bob is online in sector")));
+                }
+                game.Until(() => directory.data.values.Count() == 3);
+                Assert.DoesNotContain(directory.data.values, v => v.text == "bob");
+                Assert.Empty(UnityEngine.Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheHelpOverlayShowsTheChatCommandsFile() {
+            using (var game = Alice()) {
+                game.Run("call ChatDialog.Show");
+                game.Run("call ChatDialog.ShowChatHelp");
+                var help = chat.chatHelpRoot.GetComponent<ChatHelpOverlay>();
+                game.Until(() => help.content.text.StartsWith("Chat commands"));
+                Assert.Equal(NGUIText.Alignment.Left, help.content.alignment);
+                Assert.Contains("chatInput (hidden) [input]", game.Run("show"));
+
+                game.Run("call ChatDialog.BackgroundColliderOnClick");
+                Assert.False(chat.chatHelpRoot.activeSelf);
+                Assert.True(chat.isVisible);
+            }
+        }
+
+        [Fact]
+        public void TheSideMenuHidesToWidenTheChat() {
+            using (var game = Alice()) {
+                game.Run("call ChatDialog.Show");
+                var right = chat.chatViewRoot.rightAnchor.absolute;
+                game.Run("call ChatDialog.OnToggleSideMenu");
+                Assert.False(chat.sideMenuRoot.activeSelf);
+                Assert.Equal(-6, chat.chatViewRoot.rightAnchor.absolute);
+                game.Run("call ChatDialog.OnToggleSideMenu");
+                Assert.True(chat.sideMenuRoot.activeSelf);
+                Assert.Equal(right, chat.chatViewRoot.rightAnchor.absolute);
+            }
+        }
+
+        [Fact]
+        public void TheEventLogPinsChatLinesTrimsItsHistoryAndMovesForDialogs() {
+            using (var game = Alice())
+            using (var bob = new Peer(game, "bob")) {
+                var log = EventLog.Instance.eventLogView;
+                bob.Send("CHAT", "Universe", "pinned");
+                for (var i = 0; i < 12; i++) {
+                    bob.Send("CHAT", "Market", "sale " + i);
+                }
+                game.Until(() => log.data.Count >= 9 && log.data.values.First().isSticky);
+                Assert.Equal("pinned", ((ChatEventArgs)log.data.values.First().cellData).Text);
+                Assert.Contains("EventLogEntry001: \"[ffffff]bob: pinned", game.Run("show"));
+                // Once its time is up, the pin is history, and later lines go above it.
+                game.Frames(700);
+                bob.Send("CHAT", "Market", "later");
+                game.Until(() => ((ChatEventArgs)log.data.values.First().cellData).Text == "later");
+                game.Frames(2);
+                Assert.Equal(9, log.data.Count);
+
+                var panel = log.panel;
+                var depth = panel.depth;
+                game.Run("call ChatDialog.Show");
+                Assert.Equal(50, panel.depth);
+                Assert.Equal(-400, panel.topAnchor.absolute);
+                game.Run("call EventLogTouchHandler.OnPressDown");
+                Assert.False(chat.isVisible);
+                Assert.Equal(-200, panel.topAnchor.absolute);
+                game.Run("call EventLogTouchHandler.OnPressRelease");
+                Assert.Equal(depth, panel.depth);
+                Assert.Equal(-10, panel.topAnchor.absolute);
+            }
+        }
+    }
+}
