@@ -134,6 +134,7 @@ namespace Server {
             lock (_lock) {
                 _sessions.Remove(session);
                 if (session.Account != null) {
+                    LeaveWorld(session);
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
                         _online.Remove(session.Account.Name);
@@ -171,6 +172,11 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "ATTACK") { Attack(session, ParseInt(Field(f, 1)));
+                } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -287,8 +293,9 @@ namespace Server {
             session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
         }
 
-        private static void SendLocation(ServerSession session) {
+        private void SendLocation(ServerSession session) {
             session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
+            SendSector(session);
         }
 
         private ServerSession FindOnline(string name) {

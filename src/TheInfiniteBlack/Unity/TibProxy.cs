@@ -13,7 +13,7 @@ namespace TheInfiniteBlack.Unity {
     /// socket to the game server, pumps the server's commands into the game state every frame, and
     /// raises each event the library shows as the matching on…Event for the UI.
     /// </summary>
-    public class TibProxy : MonoBehaviour, IUserInterface {
+    public partial class TibProxy : MonoBehaviour, IUserInterface {
         #region Static
 
         public static TibProxy Instance { get; private set; }

@@ -171,6 +171,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Ship:
                         _arrivedShip = new Ship(this, c.GetInt(0));
                         _arrivedShip.Set(_players.GetOrAdd(c.GetInt(1)), ParseEnum<ShipClass>(c.GetString(2)), c.GetFloat(3));
+                        _arrivedShip.SetHull(c.GetInt(4), c.GetInt(5));
                         break;
                     case Protocol.Welcome:
                         ApplyWelcome(_players.GetOrAdd(c.GetInt(0)), c.GetInt(1));
@@ -187,6 +188,14 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Entities: ApplyEntities(); break;
+                    case Protocol.Enter: ApplyEnter(c); break;
+                    case Protocol.ShipData: ApplyShipData(c); break;
+                    case Protocol.Exit: ApplyExit(c); break;
+                    case Protocol.Hull: ApplyHull(c); break;
+                    case Protocol.Combat: ApplyCombat(c); break;
+                    case Protocol.Target: ApplyTarget(c); break;
+                    case Protocol.CooldownStart: ApplyCooldown(c); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;

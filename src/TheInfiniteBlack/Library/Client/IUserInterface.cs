@@ -5,7 +5,7 @@ namespace TheInfiniteBlack.Library.Client {
     /// The game's user interface as the game state sees it: one Show per kind of event. Chat
     /// lines arrive through Show(GameEventArgs).
     /// </summary>
-    public interface IUserInterface {
+    public partial interface IUserInterface {
         void Show(AcceptDeclineWindowEventArgs e);
 
         void Show(DisconnectEventArgs e);

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
+using TheInfiniteBlack.Library.Client.Settings;
 using TheInfiniteBlack.Library.Entities;
 
 namespace TheInfiniteBlack.Library.Client {
     /// <summary>
-    /// The entities in the own player's sector.
+    /// The entities in the own player's sector. Each column lists them as its entity list filter
+    /// says (empty before login).
     /// </summary>
     public class LocalEntities {
         private readonly IGameState _state;
@@ -30,6 +33,53 @@ namespace TheInfiniteBlack.Library.Client {
                 }
                 return null;
             }
+        }
+
+        public Planet Planet {
+            get { return _values.OfType<Planet>().FirstOrDefault(); }
+        }
+
+        public Garrison Garrison {
+            get { return _values.OfType<Garrison>().FirstOrDefault(); }
+        }
+
+        public IEnumerable<Entity> ColumnA {
+            get { return Column(s => s.ColumnA); }
+        }
+
+        public IEnumerable<Entity> ColumnB {
+            get { return Column(s => s.ColumnB); }
+        }
+
+        public IEnumerable<Entity> ColumnC {
+            get { return Column(s => s.ColumnC); }
+        }
+
+        public IEnumerable<Entity> ColumnD {
+            get { return Column(s => s.ColumnD); }
+        }
+
+        /// <summary>
+        /// The entity with this id, or null.
+        /// </summary>
+        public Entity Get(int id) {
+            return _values.FirstOrDefault(e => e.ID == id);
+        }
+
+        private IEnumerable<Entity> Column(System.Func<EntityListSettings, SortedUnitFilter> column) {
+            var settings = _state.MySettings;
+            return settings == null ? Enumerable.Empty<Entity>() : column(settings.EntityList).Apply(_values);
+        }
+
+        protected internal void Remove(Entity entity) {
+            _values.Remove(entity);
+        }
+
+        /// <summary>
+        /// Forgets every entity but the own ship (the sector changed).
+        /// </summary>
+        protected internal void Clear() {
+            _values.RemoveAll(e => e != _state.MyShip);
         }
 
         protected internal void Add(Entity entity) {

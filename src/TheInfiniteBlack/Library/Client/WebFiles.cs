@@ -8,6 +8,13 @@ namespace TheInfiniteBlack.Library.Client {
         public const string LeaderboardUrl = "http://www.game.example/Community/Leaderboards/";
 
         /// <summary>
+        /// The leaderboard page of a known player on a server.
+        /// </summary>
+        public static string GetPlayerLeaderboardUrl(ClientPlayer player, sbyte serverId) {
+            return GetPlayerLeaderboardUrl(player == null ? null : player.Name, serverId);
+        }
+
+        /// <summary>
         /// The leaderboard page of a player on a server. Names starting with "-" are special chat
         /// channels, not players, and get the leaderboard front page.
         /// </summary>

@@ -1,6 +1,7 @@
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
-    /// The asteroid in a sector: none, or a material with grade I to IV.
+    /// The asteroid in a sector: none, or a material with grade I to IV. Each grade is also named
+    /// in words (Rock_I is RockOne).
     /// </summary>
     public enum AsteroidClass : sbyte {
         None,
@@ -23,6 +24,26 @@ namespace TheInfiniteBlack.Library.Entities {
         DarkMatter_I,
         DarkMatter_II,
         DarkMatter_III,
-        DarkMatter_IV
+        DarkMatter_IV,
+        RockOne = Rock_I,
+        RockTwo = Rock_II,
+        RockThree = Rock_III,
+        RockFour = Rock_IV,
+        MetalOne = Metal_I,
+        MetalTwo = Metal_II,
+        MetalThree = Metal_III,
+        MetalFour = Metal_IV,
+        IceOne = Ice_I,
+        IceTwo = Ice_II,
+        IceThree = Ice_III,
+        IceFour = Ice_IV,
+        RadioactiveOne = Radioactive_I,
+        RadioactiveTwo = Radioactive_II,
+        RadioactiveThree = Radioactive_III,
+        RadioactiveFour = Radioactive_IV,
+        DarkMatterOne = DarkMatter_I,
+        DarkMatterTwo = DarkMatter_II,
+        DarkMatterThree = DarkMatter_III,
+        DarkMatterFour = DarkMatter_IV
     }
 }

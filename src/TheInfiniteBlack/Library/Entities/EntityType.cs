@@ -4,6 +4,19 @@ namespace TheInfiniteBlack.Library.Entities {
     /// </summary>
     public enum EntityType : sbyte {
         Ship,
-        StarPort
+        StarPort,
+        Npc,
+        Asteroid,
+        Planet,
+        Garrison,
+        DefensePlatform,
+        Fighter,
+        Intradictor,
+        Mine,
+        Repairdrone,
+        CargoEntity,
+        CopperCargoCrate,
+        GoldCargoCrate,
+        CapturePoint
     }
 }

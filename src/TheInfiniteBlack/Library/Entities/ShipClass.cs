@@ -1,6 +1,7 @@
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
-    /// Ship classes. The numbers of 0..18 name the ship sprites (prefix + number).
+    /// Ship classes. The numbers name the ship sprites and profile images (prefix + number); Command
+    /// and Invalid are no ship.
     /// </summary>
     public enum ShipClass : sbyte {
         AXON = 0,
@@ -24,6 +25,19 @@ namespace TheInfiniteBlack.Library.Entities {
         TYRANT,
         None,
         RCCHEATER,
-        CentaurAccelerator
+        CentaurAccelerator,
+        Balanced,
+        VelocesNovA,
+        HematiteBattlecruiser,
+        DurangoFrigate,
+        TopazCruiser,
+        UnitySuperCarrier,
+        OnyxFang,
+        GarnetBattleRipper,
+        RhodoniteVoidJumper,
+        ItaniteOmniShip,
+        Max,
+        Command = sbyte.MaxValue,
+        Invalid = sbyte.MinValue
     }
 }

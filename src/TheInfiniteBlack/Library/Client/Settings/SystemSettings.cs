@@ -6,6 +6,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public SystemSettings() {
             ShowPortraits = true;
             Background = true;
+            CombatFlash = true;
         }
 
         /// <summary>
@@ -24,5 +25,10 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// Skybox background (true) or a plain colour.
         /// </summary>
         public bool Background { get; set; }
+
+        /// <summary>
+        /// Flash the screen when the own ship is hit.
+        /// </summary>
+        public bool CombatFlash { get; set; }
     }
 }

@@ -1,0 +1,17 @@
+using System;
+
+namespace TheInfiniteBlack.Library.Client.Events {
+    /// <summary>
+    /// The own ship was hit (or repaired): the screen flashes in the attack type's colour.
+    /// </summary>
+    public class CombatFlashEventArgs : EventArgs {
+        public CombatFlashEventArgs(IGameState state, AttackEventType attackType) {
+            State = state;
+            AttackType = attackType;
+        }
+
+        public IGameState State { get; private set; }
+
+        public AttackEventType AttackType { get; private set; }
+    }
+}

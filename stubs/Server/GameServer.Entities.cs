@@ -1,0 +1,397 @@
+// Stand-in for the game's server (a host we do not rebuild): the entities of a few sectors, the ships in them,
+// attacks, follows and repairs, by plain rules. Arrivals and exits are announced whenever a location is sent.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+namespace Server {
+    /// <summary>
+    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH and PURCHASE FullRepair.
+    /// </summary>
+    public partial class GameServer {
+        public const int AttackCooldownMs = 2000;
+        public const int RepairCooldownMs = 30000;
+        /// <summary>BlackDollars a full repair costs.</summary>
+        public const int FullRepairCost = 5;
+        /// <summary>Damage an NPC does back to each attack.</summary>
+        public const int NpcDamage = 4;
+        public const int RespawnMs = 60000;
+
+        private class WorldEntity {
+            public int Id;
+            public string Type;
+            public string Kind;
+            public string Title;
+            public string Relation;
+            public int X;
+            public int Y;
+            public int Hull;
+            public int MaxHull;
+            public float Amount;
+            public DateTime DeadUntil = DateTime.MinValue;
+
+            public bool Alive {
+                get { return DeadUntil <= DateTime.UtcNow; }
+            }
+        }
+
+        /// <summary>The own ship's state of an account while the server runs.</summary>
+        private class ShipState {
+            public int Hull;
+            public int Xp;
+            public int Metals = 50;
+            public int Organics;
+            public int Gas;
+            public int Radioactives;
+            public int DarkMatter;
+            public int Credits = 1000;
+            public int BlackDollars = 20;
+            public int Attacks;
+            public int AttackTarget = -1;
+            public int FollowTarget = -1;
+            public DateTime NextAttack = DateTime.MinValue;
+            public DateTime RepairReady = DateTime.MinValue;
+        }
+
+        private List<WorldEntity> _entities;
+        private readonly Dictionary<string, ShipState> _ships = new Dictionary<string, ShipState>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<ServerSession, Tuple<int, int, bool>> _places = new Dictionary<ServerSession, Tuple<int, int, bool>>();
+        private Timer _combatTimer;
+
+        /// <summary>Hull of a ship (tests and the start read it).</summary>
+        public int HullOf(string name) {
+            lock (_lock) {
+                ServerSession session = FindOnline(name);
+                return session == null ? -1 : Ship(session).Hull;
+            }
+        }
+
+        /// <summary>Hull of a world entity, 0 once destroyed.</summary>
+        public int HullOfEntity(int id) {
+            lock (_lock) {
+                WorldEntity e = World().FirstOrDefault(w => w.Id == id);
+                return e == null || !e.Alive ? 0 : e.Hull;
+            }
+        }
+
+        /// <summary>Moves an online player to a sector, as a move does.</summary>
+        public void MoveTo(string name, int x, int y) {
+            lock (_lock) {
+                ServerSession session = FindOnline(name);
+                if (session != null) {
+                    session.Account.X = x;
+                    session.Account.Y = y;
+                    session.Account.Rift = false;
+                    SendLocation(session);
+                }
+            }
+        }
+
+        private List<WorldEntity> World() {
+            if (_entities == null) {
+                _entities = new List<WorldEntity> {
+                    Entity(1, EarthX, EarthY, "StarPort", "", "Earth Starport", 0),
+                    Entity(2, EarthX, EarthY, "Planet", "Earth", "Earth", 5000),
+                    Entity(3, EarthX, EarthY, "Npc", "PirateScout", "Pirate Scout", 60, "Enemy"),
+                    Entity(4, EarthX, EarthY, "Asteroid", "Metal_II", "Metal Asteroid", 0),
+                    Entity(5, EarthX, EarthY, "CargoEntity", "Metals", "Metals", 0, "Neutral", 25),
+                    Entity(6, EarthX + 1, EarthY, "Npc", "PirateFrigate", "Pirate Frigate", 120, "Enemy", 1),
+                    Entity(7, EarthX + 1, EarthY, "Asteroid", "Ice_I", "Ice Asteroid", 0),
+                    Entity(8, EarthX + 1, EarthY, "Garrison", "", "Garrison", 1000),
+                    Entity(9, EarthX + 1, EarthY, "DefensePlatform", "", "Defense Platform", 300),
+                    Entity(10, EarthX + 1, EarthY, "Fighter", "", "Fighter", 40),
+                    Entity(11, EarthX + 1, EarthY, "Repairdrone", "", "Repair Drone", 40),
+                    Entity(12, EarthX + 1, EarthY, "Mine", "", "Mines", 20),
+                    Entity(13, EarthX + 1, EarthY, "Intradictor", "", "Intradictor", 200),
+                    Entity(14, EarthX + 1, EarthY, "CapturePoint", "", "Capture Point", 500),
+                    Entity(15, EarthX + 1, EarthY, "CargoEntity", "Credits", "Credits", 0, "Neutral", 100),
+                    Entity(16, EarthX + 1, EarthY, "CopperCargoCrate", "", "Copper Crate", 0),
+                    Entity(17, EarthX - 1, EarthY, "Asteroid", "DarkMatter_I", "Dark Matter Asteroid", 0),
+                    Entity(18, EarthX - 1, EarthY, "GoldCargoCrate", "", "Gold Crate", 0),
+                };
+            }
+            return _entities;
+        }
+
+        private static WorldEntity Entity(int id, int x, int y, string type, string kind, string title, int hull,
+            string relation = "Neutral", float amount = 0) {
+            return new WorldEntity { Id = id, X = x, Y = y, Type = type, Kind = kind, Title = title, Hull = hull, MaxHull = hull,
+                Relation = relation, Amount = amount };
+        }
+
+        private ShipState Ship(ServerSession session) {
+            ShipState ship;
+            if (!_ships.TryGetValue(session.Account.Name, out ship)) {
+                ship = new ShipState { Hull = session.Account.MaxHull };
+                _ships[session.Account.Name] = ship;
+            }
+            return ship;
+        }
+
+        private static Tuple<int, int, bool> Place(ServerAccount account) {
+            return Tuple.Create(account.X, account.Y, account.Rift);
+        }
+
+        private List<ServerSession> SessionsAt(Tuple<int, int, bool> place) {
+            return _online.Values.Where(o => Place(o.Account).Equals(place)).ToList();
+        }
+
+        private void Broadcast(Tuple<int, int, bool> place, string name, params object[] fields) {
+            foreach (ServerSession other in SessionsAt(place)) {
+                other.Send(name, fields);
+            }
+        }
+
+        /// <summary>
+        /// After a LOCATION: exits to the old sector, the new sector's entities to the session, its arrival to
+        /// the others there, and the ships following it come along.
+        /// </summary>
+        private void SendSector(ServerSession session) {
+            ServerAccount account = session.Account;
+            ShipState ship = Ship(session);
+            Tuple<int, int, bool> place = Place(account);
+            Tuple<int, int, bool> old;
+            bool moved = _places.TryGetValue(session, out old) && !old.Equals(place);
+            if (moved) {
+                LeaveSector(session, old, "Left");
+                ship.AttackTarget = -1;
+            }
+            _places[session] = place;
+            session.Send("ENTITIES");
+            SendShip(session, session);
+            foreach (WorldEntity e in World().Where(w => w.Alive && w.X == account.X && w.Y == account.Y && !account.Rift)) {
+                SendEntity(session, e);
+            }
+            foreach (ServerSession other in SessionsAt(place).Where(o => o != session)) {
+                SendPlayer(session, other.Account);
+                SendShip(session, other);
+                SendPlayer(other, account);
+                SendShip(other, session);
+            }
+            ServerSession leader = _online.Values.FirstOrDefault(o => o.Account.ShipEntityId == ship.FollowTarget);
+            if (leader == null || !Place(leader.Account).Equals(place)) {
+                ship.FollowTarget = -1;
+            }
+            session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+            if (!moved) {
+                return;
+            }
+            foreach (ServerSession follower in SessionsAt(old).Where(o => Ship(o).FollowTarget == account.ShipEntityId)) {
+                follower.Account.X = account.X;
+                follower.Account.Y = account.Y;
+                follower.Account.Rift = account.Rift;
+                Log(follower.Account.Name + " follows " + account.Name);
+                SendLocation(follower);
+            }
+        }
+
+        /// <summary>The session's ship leaves the place: EXIT to the others, and their attacks on it end.</summary>
+        private void LeaveSector(ServerSession session, Tuple<int, int, bool> place, string exitType) {
+            int shipId = session.Account.ShipEntityId;
+            foreach (ServerSession other in SessionsAt(place).Where(o => o != session)) {
+                other.Send("EXIT", shipId, exitType);
+                ShipState ship = Ship(other);
+                if (ship.AttackTarget == shipId) {
+                    ship.AttackTarget = -1;
+                    other.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+                }
+            }
+        }
+
+        /// <summary>Called when a session closes.</summary>
+        private void LeaveWorld(ServerSession session) {
+            Tuple<int, int, bool> place;
+            if (_places.TryGetValue(session, out place)) {
+                _places.Remove(session);
+                LeaveSector(session, place, "Left");
+            }
+        }
+
+        private void SendEntity(ServerSession session, WorldEntity e) {
+            session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, "", e.Hull, e.MaxHull, e.Kind, e.Amount, -1);
+        }
+
+        /// <summary>ENTER and SHIPDATA of the ship of <paramref name="owner"/> as <paramref name="to"/> sees it.</summary>
+        private void SendShip(ServerSession to, ServerSession owner) {
+            ServerAccount account = owner.Account;
+            ShipState ship = Ship(owner);
+            string relation = to == owner ? "Self" : account.Hardcore ? "Enemy" : "Neutral";
+            to.Send("ENTER", account.ShipEntityId, "Ship", relation, account.Name, "", ship.Hull, account.MaxHull,
+                account.ShipClass, account.Level, account.PlayerId);
+            to.Send("SHIPDATA", account.ShipEntityId, ship.Xp, account.Hardcore, 0, ship.Metals, ship.Organics, ship.Gas,
+                ship.Radioactives, ship.DarkMatter);
+        }
+
+        private void Follow(ServerSession session, int targetId) {
+            ShipState ship = Ship(session);
+            ServerSession leader = SessionsAt(Place(session.Account))
+                .FirstOrDefault(o => o != session && o.Account.ShipEntityId == targetId);
+            ship.FollowTarget = leader == null ? -1 : targetId;
+            session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+        }
+
+        private void Attack(ServerSession session, int targetId) {
+            ShipState ship = Ship(session);
+            ship.AttackTarget = targetId == session.Account.ShipEntityId ? -1 : targetId;
+            session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+            if (ship.AttackTarget < 0) {
+                return;
+            }
+            if (_combatTimer == null) {
+                _combatTimer = new Timer(CombatTick, null, 100, 100);
+            }
+            TryAttack(session);
+        }
+
+        private void CombatTick(object state) {
+            lock (_lock) {
+                foreach (ServerSession session in _online.Values.ToList()) {
+                    if (session.Account != null && Ship(session).AttackTarget >= 0) {
+                        TryAttack(session);
+                    }
+                }
+                foreach (WorldEntity e in World().Where(w => w.DeadUntil != DateTime.MinValue && w.Alive).ToList()) {
+                    e.DeadUntil = DateTime.MinValue;
+                    e.Hull = e.MaxHull;
+                    foreach (ServerSession other in SessionsAt(Tuple.Create(e.X, e.Y, false))) {
+                        SendEntity(other, e);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// One attack when the cooldown is over: 10 damage plus 2 per level above 1, every third a critical
+        /// for double; an NPC hits back. At 0 hull the target is destroyed.
+        /// </summary>
+        private void TryAttack(ServerSession session) {
+            ShipState ship = Ship(session);
+            if (DateTime.UtcNow < ship.NextAttack) {
+                return;
+            }
+            Tuple<int, int, bool> place = Place(session.Account);
+            WorldEntity npc = World().FirstOrDefault(w => w.Id == ship.AttackTarget && w.Alive && w.MaxHull > 0
+                && Tuple.Create(w.X, w.Y, false).Equals(place));
+            ServerSession enemy = SessionsAt(place).FirstOrDefault(o => o != session && o.Account.ShipEntityId == ship.AttackTarget);
+            if (npc == null && enemy == null) {
+                ship.AttackTarget = -1;
+                session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+                return;
+            }
+            ship.Attacks++;
+            ship.NextAttack = DateTime.UtcNow.AddMilliseconds(AttackCooldownMs);
+            session.Send("COOLDOWN", "Attack", AttackCooldownMs);
+            bool critical = ship.Attacks % 3 == 0;
+            int damage = (10 + 2 * (session.Account.Level - 1)) * (critical ? 2 : 1);
+            string type = critical ? "Critical" : "Hit";
+            if (npc != null) {
+                npc.Hull = Math.Max(0, npc.Hull - damage);
+                Broadcast(place, "COMBAT", session.Account.ShipEntityId, npc.Id, type, damage);
+                Broadcast(place, "HULL", npc.Id, npc.Hull, npc.MaxHull);
+                if (npc.Hull == 0) {
+                    Log(session.Account.Name + " destroyed " + npc.Title);
+                    npc.DeadUntil = DateTime.UtcNow.AddMilliseconds(RespawnMs);
+                    Broadcast(place, "EXIT", npc.Id, "Destroyed");
+                    ship.Xp += 50;
+                    SendShip(session, session);
+                    foreach (ServerSession other in SessionsAt(place).Where(o => Ship(o).AttackTarget == npc.Id)) {
+                        Ship(other).AttackTarget = -1;
+                        other.Send("TARGET", -1, Ship(other).FollowTarget);
+                    }
+                } else if (npc.Type == "Npc") {
+                    Damage(session, npc.Id, NpcDamage);
+                }
+            } else {
+                Damage(enemy, session.Account.ShipEntityId, damage, type);
+            }
+        }
+
+        /// <summary>A ship takes damage; at 0 hull it is destroyed and wakes up repaired at Earth.</summary>
+        private void Damage(ServerSession target, int attackerId, int damage, string type = "Hit") {
+            ShipState ship = Ship(target);
+            Tuple<int, int, bool> place = Place(target.Account);
+            ship.Hull = Math.Max(0, ship.Hull - damage);
+            Broadcast(place, "COMBAT", attackerId, target.Account.ShipEntityId, type, damage);
+            Broadcast(place, "HULL", target.Account.ShipEntityId, ship.Hull, target.Account.MaxHull);
+            if (ship.Hull > 0) {
+                return;
+            }
+            Log(target.Account.Name + " was destroyed");
+            LeaveSector(target, place, "Destroyed");
+            _places.Remove(target);
+            ship.Hull = target.Account.MaxHull;
+            ship.AttackTarget = -1;
+            ship.FollowTarget = -1;
+            target.Account.X = EarthX;
+            target.Account.Y = EarthY;
+            target.Account.Rift = false;
+            SendLocation(target);
+        }
+
+        /// <summary>Metal repair of a ship in the sector: 2 hull per metal of the repairing ship.</summary>
+        private void Repair(ServerSession session, int targetId) {
+            ShipState ship = Ship(session);
+            ServerSession owner = SessionsAt(Place(session.Account)).FirstOrDefault(o => o.Account.ShipEntityId == targetId);
+            if (owner == null) {
+                return;
+            }
+            ShipState target = Ship(owner);
+            int missing = owner.Account.MaxHull - target.Hull;
+            if (missing <= 0) {
+                session.Send("POPUP", true, "The hull is already full.");
+                return;
+            }
+            if (ship.Metals <= 0) {
+                session.Send("POPUP", true, "You have no metals to repair with.");
+                return;
+            }
+            int heal = Math.Min(missing, ship.Metals * 2);
+            ship.Metals -= (heal + 1) / 2;
+            Heal(owner, session.Account.ShipEntityId, heal);
+            SendShip(session, session);
+        }
+
+        /// <summary>Repair at the sector's starport: 1 credit per hull point.</summary>
+        private void RepairWith(ServerSession session, int starPortId) {
+            ShipState ship = Ship(session);
+            ServerAccount account = session.Account;
+            bool port = !account.Rift && World().Any(w => w.Id == starPortId && w.Type == "StarPort" && w.X == account.X && w.Y == account.Y);
+            int missing = account.MaxHull - ship.Hull;
+            if (!port) {
+                session.Send("POPUP", true, "There is no starport here.");
+            } else if (missing <= 0) {
+                session.Send("POPUP", true, "The hull is already full.");
+            } else if (ship.Credits <= 0) {
+                session.Send("POPUP", true, "You have no credits to repair with.");
+            } else {
+                int heal = Math.Min(missing, ship.Credits);
+                ship.Credits -= heal;
+                Heal(session, session.Account.ShipEntityId, heal);
+            }
+        }
+
+        /// <summary>Full repair of the own ship for BlackDollars, once per repair cooldown.</summary>
+        private void FullRepair(ServerSession session) {
+            ShipState ship = Ship(session);
+            if (DateTime.UtcNow < ship.RepairReady) {
+                session.Send("POPUP", true, "Full repair is not ready yet.");
+            } else if (ship.BlackDollars < FullRepairCost) {
+                session.Send("POPUP", true, "Not enough BlackDollars.");
+            } else {
+                ship.BlackDollars -= FullRepairCost;
+                ship.RepairReady = DateTime.UtcNow.AddMilliseconds(RepairCooldownMs);
+                session.Send("COOLDOWN", "Repair", RepairCooldownMs);
+                Heal(session, session.Account.ShipEntityId, session.Account.MaxHull - ship.Hull);
+            }
+        }
+
+        private void Heal(ServerSession owner, int byId, int heal) {
+            ShipState ship = Ship(owner);
+            Tuple<int, int, bool> place = Place(owner.Account);
+            ship.Hull += heal;
+            Broadcast(place, "COMBAT", byId, owner.Account.ShipEntityId, "Repair", heal);
+            Broadcast(place, "HULL", owner.Account.ShipEntityId, ship.Hull, owner.Account.MaxHull);
+        }
+    }
+}
