@@ -1,5 +1,4 @@
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Sends press, drag and scroll input from this object to the pooled scroll view above it.

@@ -1,7 +1,6 @@
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Unity;
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Card for a non-player unit; the icon comes from npcClass each frame through UpdateVisuals, not

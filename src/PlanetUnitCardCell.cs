@@ -1,7 +1,6 @@
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Unity;
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Card for a planet; the sprite is updated at once whenever planetClass is assigned.

@@ -1,7 +1,6 @@
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Unity;
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Card for a player ship, showing level, ship type, PvP title colour and an optional special item

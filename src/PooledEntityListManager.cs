@@ -4,7 +4,6 @@ using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.Map;
 using TheInfiniteBlack.Unity.SettingsUI;
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Fills up to four entity columns from game state, showing only the columns enabled in the user's
@@ -151,8 +150,9 @@ public class PooledEntityListManager : MonoBehaviour {
         BindList(listC, out _listC_Data);
         BindList(listD, out _listD_Data);
 
-        // The first fill resets scroll positions.
-        RefreshActiveLists(TibProxy.gameState, true);
+        // The first fill resets scroll positions; it is left to Update, which reads the column
+        // flags first.
+        _resetScrollPosition = true;
 
         _isInitialized = true;
     }

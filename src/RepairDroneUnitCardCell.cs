@@ -1,5 +1,4 @@
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Uses only the shared combat card behaviour.

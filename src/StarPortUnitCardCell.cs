@@ -1,5 +1,4 @@
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Derives from the base cell directly, not the combat card.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
-using Joystick;
 
 /// <summary>
 /// Base for pooled list cards: handles tap versus long press, stopping a flicked list, and pool

@@ -142,8 +142,6 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
             if (_cellInfoLookup.ContainsKey(newEntId))
                 continue;
 
-            // CreateInfo returns null for an unlisted entity type; Add would then read entityId
-            // from null and throw.
             var cellInfo = CreateInfo(_newSortedEntitiesLookup[newEntId]);
 
             Add(cellInfo);
@@ -222,6 +220,8 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
                 return new PlayerShipUnitCardCellInfo(prefShipCard, (Ship)entity);
             case EntityType.StarPort:
                 return new StarPortUnitCardCellInfo(prefStarPortCard, (StarPort)entity);
+            case EntityType.CapturePoint:
+                return new CombatUnitCardCellInfo(prefCapturePointCard, (CombatEntity)entity);
             default:
                 return null;
         }

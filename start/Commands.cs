@@ -95,8 +95,12 @@ namespace Start {
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            MethodInfo method = null;
+            // Private handlers of a base class (a card's OnPress) are found too.
+            for (var t = owner.GetType(); t != null && method == null; t = t.BaseType) {
+                method = t.GetMethods(Members | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             }

@@ -17,7 +17,7 @@ namespace Start {
     /// The game's three scenes built in code: boot (persistent objects and the map preload), login
     /// and main. Starts the server stand-in on loopback before the boot scene.
     /// </summary>
-    public class Scenes {
+    public partial class Scenes {
         public const int BootScene = 0;
         public const int LoginScene = 1;
         public const int MainScene = 2;
@@ -230,6 +230,7 @@ namespace Start {
                 t.riftSpace = new Color(0.6f, 0.2f, 1f);
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+            BuildEntities(b, root);
         }
 
         #endregion

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One entry of a widget's callback list: a C# callback.
+/// One entry of a widget's callback list: a C# callback. Lists of them are serialized (a copied
+/// widget gets its own list); the callback itself is not.
 /// </summary>
+[System.Serializable]
 public class EventDelegate {
     public delegate void Callback();
 

@@ -37,6 +37,11 @@ public static class NGUITools {
     }
 
     /// <summary>The first component of type T on the object or one of its parents, or null.</summary>
+    /// <summary>Whether the behaviour is enabled and its object active in the hierarchy.</summary>
+    public static bool GetActive(Behaviour mb) {
+        return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
+    }
+
     public static T FindInParents<T>(GameObject go) where T : Component {
         return go == null ? null : FindInParents<T>(go.transform);
     }

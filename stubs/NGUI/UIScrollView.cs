@@ -19,7 +19,7 @@ public class UIScrollView : MonoBehaviour {
     /// <summary>Keeps the content within the view after moving.</summary>
     public bool restrictWithinPanel = true;
 
-    /// <summary>Set while the view is pressed (no pointer events are raised in this stand-in).</summary>
+    /// <summary>Set while the view is pressed (Press).</summary>
     protected bool mPressed;
     private UIPanel mPanel;
 
@@ -35,6 +35,56 @@ public class UIScrollView : MonoBehaviour {
                 mPanel = GetComponent<UIPanel>();
             }
             return mPanel;
+        }
+    }
+
+    /// <summary>Speed the content coasts at after a flick or scroll (panel units per frame); it fades each frame.</summary>
+    public Vector3 currentMomentum = Vector3.zero;
+    /// <summary>How far one scroll-wheel step pushes the content.</summary>
+    public float scrollWheelFactor = 0.25f;
+    private bool mDragStarted;
+
+    /// <summary>True while pressed and dragged.</summary>
+    public bool isDragging {
+        get { return mPressed && mDragStarted; }
+    }
+
+    /// <summary>A press starts or ends; the end keeps the content within the view.</summary>
+    public void Press(bool pressed) {
+        mPressed = pressed;
+        mDragStarted = false;
+        if (!pressed && restrictWithinPanel) {
+            RestrictWithinBounds();
+        }
+    }
+
+    /// <summary>The pressed pointer moved: the press is a drag now.</summary>
+    public void Drag() {
+        if (mPressed) {
+            mDragStarted = true;
+        }
+    }
+
+    /// <summary>A scroll-wheel step pushes the content along the vertical axis.</summary>
+    public void Scroll(float delta) {
+        currentMomentum -= new Vector3(0f, delta * scrollWheelFactor, 0f);
+    }
+
+    /// <summary>Coasting: moves by the momentum, which fades, while not pressed.</summary>
+    protected virtual void LateUpdate() {
+        if (mPressed || currentMomentum.magnitude < 0.0001f) {
+            return;
+        }
+        var shift = currentMomentum;
+        if (!canMoveHorizontally) shift.x = 0f;
+        if (!canMoveVertically) shift.y = 0f;
+        MoveRelative(shift);
+        currentMomentum *= 0.9f;
+        if (currentMomentum.magnitude < 0.0001f) {
+            currentMomentum = Vector3.zero;
+            if (restrictWithinPanel) {
+                RestrictWithinBounds();
+            }
         }
     }
 

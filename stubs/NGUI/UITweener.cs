@@ -39,6 +39,10 @@ public abstract class UITweener : MonoBehaviour {
         enabled = true;
     }
 
+    public void PlayForward() {
+        Play(true);
+    }
+
     /// <summary>Puts the tween back at its start for the current direction and applies that.</summary>
     public void ResetToBeginning() {
         mFactor = mDirection < 0f ? 1f : 0f;

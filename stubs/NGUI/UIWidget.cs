@@ -5,6 +5,10 @@ using UnityEngine;
 /// Base of widgets and panels: something with corners, an alpha and four edge anchors.
 /// </summary>
 public abstract class UIRect : MonoBehaviour {
+    public GameObject cachedGameObject {
+        get { return gameObject; }
+    }
+
     /// <summary>
     /// One edge anchor: the edge sits at relative (0 = left/bottom, 1 = right/top) across the
     /// target's rectangle plus absolute pixels.

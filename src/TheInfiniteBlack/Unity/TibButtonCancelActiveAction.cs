@@ -142,10 +142,9 @@ namespace TheInfiniteBlack.Unity
         {
             attackCooldownLabel.text = string.Empty;
             followCooldownLabel.text = string.Empty;
-            // The buttons' objects are deactivated here, while Update only disables the component
-            // and fades it.
-            cancelAttackButton.gameObject.SetActive(false);
-            cancelFollowButton.gameObject.SetActive(false);
+            // The buttons are disabled as Update hides them, so Update can show them again.
+            cancelAttackButton.enabled = false;
+            cancelFollowButton.enabled = false;
         }
         #endregion
     }

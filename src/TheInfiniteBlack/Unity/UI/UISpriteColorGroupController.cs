@@ -41,6 +41,10 @@ namespace TheInfiniteBlack.Unity.UI {
             };
         }
 
+        public void SetColor(int group, Color color) {
+            SetColor(group, 0f, color);
+        }
+
         private List<UISprite> GetGroupSprites(int group) {
             var sprites = new List<UISprite>();
             var members = GetComponentsInChildren<SBUISpriteColorGroup>(true);
