@@ -1,5 +1,5 @@
 // Stand-in for the game's server (a host we do not rebuild): the entities of a few sectors, the ships in them,
-// attacks, follows and repairs, by plain rules. Arrivals and exits are announced whenever a location is sent.
+// attacks, follows, repairs and resource jettison and transfer, by plain rules. Arrivals and exits are announced whenever a location is sent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH and PURCHASE FullRepair.
+    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH, PURCHASE FullRepair, JETTISON and TRANSFER.
     /// </summary>
     public partial class GameServer {
         public const int AttackCooldownMs = 2000;
@@ -384,6 +384,82 @@ namespace Server {
                 session.Send("COOLDOWN", "Repair", RepairCooldownMs);
                 Heal(session, session.Account.ShipEntityId, session.Account.MaxHull - ship.Hull);
             }
+        }
+
+        private static readonly string[] Resources = { "Organics", "Gas", "Metals", "Radioactives", "DarkMatter" };
+
+        private static int[] Amounts(ShipState ship) {
+            return new[] { ship.Organics, ship.Gas, ship.Metals, ship.Radioactives, ship.DarkMatter };
+        }
+
+        private static void SetAmounts(ShipState ship, int[] a) {
+            ship.Organics = a[0];
+            ship.Gas = a[1];
+            ship.Metals = a[2];
+            ship.Radioactives = a[3];
+            ship.DarkMatter = a[4];
+        }
+
+        /// <summary>The requested amounts (fields from index i), each at most what the ship holds; null if any is negative.</summary>
+        private static int[] Requested(string[] f, int i, ShipState ship) {
+            int[] held = Amounts(ship);
+            int[] wanted = new int[5];
+            for (int r = 0; r < 5; r++) {
+                wanted[r] = Math.Min(ParseInt(Field(f, i + r)), held[r]);
+                if (wanted[r] < 0) {
+                    return null;
+                }
+            }
+            return wanted;
+        }
+
+        /// <summary>JETTISON: each resource dropped becomes a cargo entity in the sector.</summary>
+        private void Jettison(ServerSession session, string[] f) {
+            ShipState ship = Ship(session);
+            ServerAccount account = session.Account;
+            int[] wanted = Requested(f, 1, ship);
+            if (wanted == null || account.Rift) {
+                return;
+            }
+            int[] held = Amounts(ship);
+            for (int r = 0; r < 5; r++) {
+                if (wanted[r] == 0) {
+                    continue;
+                }
+                held[r] -= wanted[r];
+                WorldEntity cargo = Entity(World().Max(w => w.Id) + 1, account.X, account.Y, "CargoEntity", Resources[r], Resources[r], 0,
+                    "Neutral", wanted[r]);
+                World().Add(cargo);
+                foreach (ServerSession other in SessionsAt(Place(account))) {
+                    SendEntity(other, cargo);
+                }
+            }
+            SetAmounts(ship, held);
+            SendShip(session, session);
+        }
+
+        /// <summary>TRANSFER: the resources go to a ship in the same sector.</summary>
+        private void Transfer(ServerSession session, string[] f) {
+            ShipState ship = Ship(session);
+            int targetId = ParseInt(Field(f, 1));
+            ServerSession owner = SessionsAt(Place(session.Account)).FirstOrDefault(o => o != session && o.Account.ShipEntityId == targetId);
+            int[] wanted = Requested(f, 2, ship);
+            if (owner == null || wanted == null) {
+                session.Send("POPUP", true, "That ship is not here.");
+                return;
+            }
+            int[] mine = Amounts(ship);
+            int[] theirs = Amounts(Ship(owner));
+            for (int r = 0; r < 5; r++) {
+                mine[r] -= wanted[r];
+                theirs[r] += wanted[r];
+            }
+            SetAmounts(ship, mine);
+            SetAmounts(Ship(owner), theirs);
+            SendShip(session, session);
+            SendShip(owner, owner);
+            SendShip(session, owner);
+            SendShip(owner, session);
         }
 
         private void Heal(ServerSession owner, int byId, int heal) {

@@ -74,6 +74,18 @@ namespace TheInfiniteBlack.Library.Client {
             _net.Send(new Request(Protocol.Follow, target == null ? -1 : target.ID));
         }
 
+        public void DoResourcesJettison(int organics, int gas, int metals, int radioactives, int darkMatter) {
+            if (IsLoggedIn && organics + gas + metals + radioactives + darkMatter > 0) {
+                _net.Send(new Request(Protocol.Jettison, organics, gas, metals, radioactives, darkMatter));
+            }
+        }
+
+        public void DoResourcesTransfer(Ship target, int organics, int gas, int metals, int radioactives, int darkMatter) {
+            if (IsLoggedIn && target != null && target != _myShip && organics + gas + metals + radioactives + darkMatter > 0) {
+                _net.Send(new Request(Protocol.Transfer, target.ID, organics, gas, metals, radioactives, darkMatter));
+            }
+        }
+
         public void ShowEntityDetail(Entity entity) {
             _ui.Show(new ShowEntityDetailEventArgs(this, entity));
         }

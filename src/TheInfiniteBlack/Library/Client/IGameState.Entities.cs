@@ -40,6 +40,16 @@ namespace TheInfiniteBlack.Library.Client {
         void DoFollow(Entity target);
 
         /// <summary>
+        /// Drops resources of the own ship into the sector as cargo.
+        /// </summary>
+        void DoResourcesJettison(int organics, int gas, int metals, int radioactives, int darkMatter);
+
+        /// <summary>
+        /// Gives resources of the own ship to another ship in the sector.
+        /// </summary>
+        void DoResourcesTransfer(Ship target, int organics, int gas, int metals, int radioactives, int darkMatter);
+
+        /// <summary>
         /// Shows the entity's detail (its action overlay or dialog).
         /// </summary>
         void ShowEntityDetail(Entity entity);
