@@ -1,7 +1,6 @@
 using Spellbook.Unity.SBUI;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
-using TheInfiniteBlack.Unity.Screens;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
 
@@ -44,7 +43,7 @@ public class BlackDollarPopupDialog : DialogBase
 
     public void OnCloseClicked()
     {
-        TheInfiniteBlack.Unity.UI.DialogManager.ClosingDialog(this);
+        Hide();
     }
 
     #region Overrides

@@ -13,7 +13,7 @@ public class SteamMicroTxnUi : MonoBehaviour {
 
    public InputField endpointInput;
 
-   void OnStart ()
+   void Start ()
    {
       endpointInput.readOnly = true;
    }

@@ -125,12 +125,14 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), then its members down to count.
+        /// The first names[0] component (active ones first, prefabs last), then its members down to count.
+        /// "Type[object]" takes the component on the object of that name.
         /// </summary>
         private static object Walk(string[] names, int count) {
+            var parts = names[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0])
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
             if (components.Count == 0) {
                 throw new ArgumentException("no component " + names[0]);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using PathologicalGames;
 using Spellbook.Unity.SBUI;
+using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.Login;
 using TheInfiniteBlack.Unity.Map;
@@ -99,8 +100,12 @@ namespace Start {
             var root = b.Make<SBUIRoot>("UI Root (Persistent)", null, null, typeof(UIPanel), typeof(DontDestroyOnLoad));
             var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
             var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
+            var purchases = BlackDollarPurchases(b);
+            var blackDollarPopup = b.Prefab<BlackDollarPopupDialog>("BlackDollarPopupDialog", d => {
+                d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
+            });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject };
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
@@ -112,6 +117,23 @@ namespace Start {
             }, typeof(DontDestroyOnLoad));
 
             BuildMap(b);
+        }
+
+        /// <summary>
+        /// The BlackDollar store dialog: one card per item, in the enum's order.
+        /// </summary>
+        private static BlackDollarPurchasesDialog BlackDollarPurchases(Builder b) {
+            var dialog = b.Prefab<BlackDollarPurchasesDialog>("BlackDollarPurchasesDialog");
+            var items = b.Make<BlackDollarPurchaseItemsView>("Items", dialog.transform);
+            foreach (BlackDollarItemCard.BlackDollarItemType type in Enum.GetValues(typeof(BlackDollarItemCard.BlackDollarItemType))) {
+                b.Make<BlackDollarItemCard>(type.ToString(), items.transform, c => {
+                    c.itemType = type;
+                    c.sortOrder = (int)type;
+                    c.activeColor = new Color(0f, 1f, 0f);
+                    c.inactiveColor = Color.grey;
+                });
+            }
+            return dialog;
         }
 
         private void BuildMap(Builder b) {
@@ -230,6 +252,10 @@ namespace Start {
                 t.riftSpace = new Color(0.6f, 0.2f, 1f);
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+            b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
+            b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
+                s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
+            }, typeof(ActiveDistributions));
         }
 
         #endregion

@@ -171,6 +171,10 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE") {
+                    Purchase(session, Field(f, 1));
+                } else if (name == "SUSPEND") {
+                    Suspend(session, Field(f, 1));
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -210,7 +214,8 @@ namespace Server {
             EnterWorld(session, account);
         }
 
-        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION.</summary>
+        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
+        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -225,6 +230,8 @@ namespace Server {
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
+            SendStore(session);
+            SendCorp(session);
         }
 
         private void JumpToEarth(ServerSession session, bool accept) {
@@ -253,6 +260,9 @@ namespace Server {
         }
 
         private void Chat(ServerSession session, string chatType, string text) {
+            if (CorpCommand(session, text)) {
+                return;
+            }
             ServerAccount sender = session.Account;
             foreach (ServerSession other in _online.Values) {
                 if (chatType != "Sector" || SameSector(other.Account, sender)) {
@@ -284,7 +294,7 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
-            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
+            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, account.Corp, account.Rank);
         }
 
         private static void SendLocation(ServerSession session) {

@@ -9,7 +9,7 @@ namespace Server {
     /// <summary>
     /// One account of the server stand-in: login data, the player and the own ship's place in the world.
     /// </summary>
-    public class ServerAccount {
+    public partial class ServerAccount {
         public string Name { get; set; }
         public string Password { get; set; }
         public bool Hardcore { get; set; }
@@ -53,6 +53,16 @@ namespace Server {
             } else {
                 Save();
             }
+        }
+
+        /// <summary>Every account that matches.</summary>
+        public List<ServerAccount> FindAll(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).FindAll(match);
+        }
+
+        /// <summary>The first account that matches, null for none.</summary>
+        public ServerAccount Find(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).Find(match);
         }
 
         public ServerAccount Find(string name) {

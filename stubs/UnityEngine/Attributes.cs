@@ -24,4 +24,8 @@ namespace UnityEngine {
         public readonly string menuItem;
         public ContextMenu(string itemName) { menuItem = itemName; }
     }
+
+    /// <summary>Lets a script run in the editor too (no editor here, so it has no effect).</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -33,6 +33,8 @@ namespace UnityEngine {
     public static class Application {
         public static string persistentDataPath { get { return Engine.PersistentDataPath; } }
         public static bool isEditor { get { return false; } }
+        /// <summary>Always true: there is no editor, so scripts only run in play mode.</summary>
+        public static bool isPlaying { get { return true; } }
         /// <summary>Prints "OpenURL: url" to standard output instead of opening a browser.</summary>
         public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
         public static void Quit() { Engine.QuitRequested = true; }

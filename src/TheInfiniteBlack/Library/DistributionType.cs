@@ -5,6 +5,7 @@ namespace TheInfiniteBlack.Library {
     public enum DistributionType {
         Android,
         AppleAppStore,
-        iOS
+        iOS,
+        Steam
     }
 }

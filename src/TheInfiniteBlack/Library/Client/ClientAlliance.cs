@@ -17,5 +17,19 @@ namespace TheInfiniteBlack.Library.Client {
         /// The alliance's home sector.
         /// </summary>
         public Sector Location { get; private set; }
+
+        internal void Add(ClientCorporation corp, bool leader) {
+            _members.Add(corp);
+            if (leader) {
+                Leader = corp;
+            }
+        }
+
+        internal void Remove(ClientCorporation corp) {
+            _members.Remove(corp);
+            if (Leader == corp) {
+                Leader = null;
+            }
+        }
     }
 }

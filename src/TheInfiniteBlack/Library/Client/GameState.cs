@@ -187,6 +187,9 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Bank: ApplyBank(c); break;
+                    case Protocol.Buyables: ApplyBuyables(c); break;
+                    case Protocol.Corp: ApplyCorp(GetCorporation(c.GetString(0)), c.GetString(1), c.GetBool(2)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -211,6 +214,7 @@ namespace TheInfiniteBlack.Library.Client {
             player.Online = online;
             player.Location = GetSector(c, 3);
             player.MyCorporation = GetCorporation(c.GetString(6));
+            player.Rank = ParseEnum<CorpRankType>(c.GetString(7));
             if (IsLoggedIn && wasOnline != online) {
                 _ui.Show(new PlayerOnlineStatusChangedEventArgs(this, player, online));
             }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using TheInfiniteBlack.Library.Client;
+using TheInfiniteBlack.Library.Items;
 
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
@@ -24,6 +26,8 @@ namespace TheInfiniteBlack.Library.Entities {
         public float Level {
             get { return _level; }
         }
+
+        public List<EquipmentItem> Inventory { get; } = new List<EquipmentItem>();
 
         /// <summary>
         /// Applies the ship's data from the server.

@@ -25,8 +25,9 @@ namespace TheInfiniteBlack.Library.Network {
     ///   REFUSED  message                                       login/create refused (wrong password, unknown account,
     ///                                                          name taken, empty name/password); server closes the socket after it
     ///   ACCOUNT  name hardcore                                 the account that is logged in
-    ///   PLAYER   playerId name online x y rift corpName        a player the client should know (own player first,
-    ///                                                          then the others in the same sector); corpName may be ""
+    ///   PLAYER   playerId name online x y rift corpName rank   a player the client should know (own player first,
+    ///                                                          then the others in the same sector); corpName may be "";
+    ///                                                          rank = CorpRankType enum name
     ///   SHIP     entityId playerId shipClass level hull maxHull   the own ship (shipClass = ShipClass enum name)
     ///   WELCOME  playerId shipEntityId                         login complete: client sets IsLoggedIn, OnLogin(player, ship),
     ///                                                          raises LoginSuccess

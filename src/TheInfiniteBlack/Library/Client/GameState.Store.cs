@@ -1,0 +1,45 @@
+using TheInfiniteBlack.Library.Network.Commands;
+
+namespace TheInfiniteBlack.Library.Client {
+    /// <summary>
+    /// The bank's money and what was bought with BlackDollars, as the server sends them.
+    /// </summary>
+    public partial class GameState {
+        private readonly ClientBank _bank = new ClientBank();
+        private ClientBuyables _buyables;
+
+        public ClientBank Bank {
+            get { return _bank; }
+        }
+
+        /// <summary>
+        /// Null until the server first sends them (after login).
+        /// </summary>
+        public ClientBuyables Buyables {
+            get { return _buyables; }
+        }
+
+        private void ApplyBank(Command c) {
+            _bank.Credits = c.GetInt(0);
+            _bank.BlackDollars = c.GetInt(1);
+            _bank.ItemCount = c.GetInt(2);
+            _bank.LastChangeFlagID++;
+        }
+
+        private void ApplyBuyables(Command c) {
+            var b = _buyables ?? (_buyables = new ClientBuyables(this));
+            b.HyperDrive = c.GetInt(0);
+            b.SuperCharge = c.GetInt(1);
+            b.Tactics = c.GetInt(2);
+            b.MindSurge = c.GetInt(3);
+            b.Accelerate = c.GetInt(4);
+            b.SuspendHyperDrive = c.GetBool(5);
+            b.SuspendSuperCharge = c.GetBool(6);
+            b.SuspendTactics = c.GetBool(7);
+            b.SuspendMindSurge = c.GetBool(8);
+            b.BankCap = c.GetInt(9);
+            b.InventoryCap = c.GetInt(10);
+            b.LastChangeFlagID++;
+        }
+    }
+}
