@@ -45,8 +45,6 @@ namespace Server {
             public int Gas;
             public int Radioactives;
             public int DarkMatter;
-            public int Credits = 1000;
-            public int BlackDollars = 20;
             public int Attacks;
             public int AttackTarget = -1;
             public int FollowTarget = -1;
@@ -362,11 +360,12 @@ namespace Server {
                 session.Send("POPUP", true, "There is no starport here.");
             } else if (missing <= 0) {
                 session.Send("POPUP", true, "The hull is already full.");
-            } else if (ship.Credits <= 0) {
+            } else if (account.Credits <= 0) {
                 session.Send("POPUP", true, "You have no credits to repair with.");
             } else {
-                int heal = Math.Min(missing, ship.Credits);
-                ship.Credits -= heal;
+                int heal = Math.Min(missing, account.Credits);
+                account.Credits -= heal;
+                SendStore(session);
                 Heal(session, session.Account.ShipEntityId, heal);
             }
         }
@@ -376,10 +375,11 @@ namespace Server {
             ShipState ship = Ship(session);
             if (DateTime.UtcNow < ship.RepairReady) {
                 session.Send("POPUP", true, "Full repair is not ready yet.");
-            } else if (ship.BlackDollars < FullRepairCost) {
+            } else if (session.Account.BlackDollars < FullRepairCost) {
                 session.Send("POPUP", true, "Not enough BlackDollars.");
             } else {
-                ship.BlackDollars -= FullRepairCost;
+                session.Account.BlackDollars -= FullRepairCost;
+                SendStore(session);
                 ship.RepairReady = DateTime.UtcNow.AddMilliseconds(RepairCooldownMs);
                 session.Send("COOLDOWN", "Repair", RepairCooldownMs);
                 Heal(session, session.Account.ShipEntityId, session.Account.MaxHull - ship.Hull);

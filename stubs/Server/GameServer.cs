@@ -172,6 +172,10 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE") {
+                    Purchase(session, Field(f, 1));
+                } else if (name == "SUSPEND") {
+                    Suspend(session, Field(f, 1));
                 } else if (name == "ATTACK") { Attack(session, ParseInt(Field(f, 1)));
                 } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
@@ -218,7 +222,8 @@ namespace Server {
             EnterWorld(session, account);
         }
 
-        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION.</summary>
+        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
+        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -233,6 +238,8 @@ namespace Server {
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
+            SendStore(session);
+            SendCorp(session);
         }
 
         private void JumpToEarth(ServerSession session, bool accept) {
@@ -261,6 +268,9 @@ namespace Server {
         }
 
         private void Chat(ServerSession session, string chatType, string text) {
+            if (CorpCommand(session, text)) {
+                return;
+            }
             ServerAccount sender = session.Account;
             foreach (ServerSession other in _online.Values) {
                 if (chatType != "Sector" || SameSector(other.Account, sender)) {
@@ -292,7 +302,7 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
-            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
+            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, account.Corp, account.Rank);
         }
 
         private void SendLocation(ServerSession session) {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using TheInfiniteBlack.Library.Client;
+using TheInfiniteBlack.Library.Items;
 
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
@@ -31,6 +33,7 @@ namespace TheInfiniteBlack.Library.Entities {
             get { return _level; }
         }
 
+        public List<EquipmentItem> Inventory { get; } = new List<EquipmentItem>();
         public int XP {
             get { return _xp; }
         }
