@@ -79,7 +79,8 @@ namespace Start {
                         continue;
                     }
                     var value = f.GetValue(c) as UnityEngine.Object;
-                    if (value != null) {
+                    // A field hidden from the inspector is never set in a scene file.
+                    if (value != null || f.GetCustomAttribute<HideInInspector>() != null) {
                         continue;
                     }
                     var isPrefab = f.Name.StartsWith("pref", StringComparison.OrdinalIgnoreCase)

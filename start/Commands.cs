@@ -126,10 +126,12 @@ namespace Start {
 
         /// <summary>
         /// The first names[0] component (active ones first), then its members down to count.
+        /// names[0] may be Type@object to take the component of the object with that name.
         /// </summary>
         private static object Walk(string[] names, int count) {
+            var at = names[0].Split('@');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0])
+                .Where(c => c.GetType().Name == at[0] && (at.Length == 1 || c.gameObject.name == at[1]))
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
                 .ToList();
             if (components.Count == 0) {

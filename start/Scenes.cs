@@ -17,7 +17,7 @@ namespace Start {
     /// The game's three scenes built in code: boot (persistent objects and the map preload), login
     /// and main. Starts the server stand-in on loopback before the boot scene.
     /// </summary>
-    public class Scenes {
+    public partial class Scenes {
         public const int BootScene = 0;
         public const int LoginScene = 1;
         public const int MainScene = 2;
@@ -100,7 +100,7 @@ namespace Start {
             var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
             var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject }.Concat(SettingsDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {

@@ -1,31 +1,50 @@
 // Stand-in for the NGUI UI toolkit: EventDelegate, the callback lists widgets fire (onClick, onChange, ...).
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// One entry of a widget's callback list: a C# callback.
+/// One entry of a widget's callback list: a C# callback. A callback to a method of a script is
+/// also kept as that script and method name, which a copy of a prefab points at its own copy.
 /// </summary>
+[System.Serializable]
 public class EventDelegate {
     public delegate void Callback();
 
     /// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
     public bool oneShot;
 
-    private Callback mCallback;
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+    [System.NonSerialized] private Callback mCallback;
 
     public EventDelegate(Callback call) {
         mCallback = call;
+        mTarget = call == null ? null : call.Target as MonoBehaviour;
+        mMethodName = mTarget == null ? null : call.Method.Name;
+    }
+
+    /// <summary>The callback, made from the script and method name when this is a copy.</summary>
+    private Callback callback {
+        get {
+            if (mCallback == null && !Object.IsNull(mTarget)) {
+                var m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                mCallback = (Callback)m.CreateDelegate(typeof(Callback), mTarget);
+            }
+            return mCallback;
+        }
     }
 
     /// <summary>True when there is something to call.</summary>
     public bool isValid {
         get {
-            if (mCallback == null) {
+            var call = callback;
+            if (call == null) {
                 return false;
             }
             // A callback bound to a destroyed component is no longer valid.
-            var obj = mCallback.Target as Object;
-            return !(mCallback.Target is Object) || obj != null;
+            var obj = call.Target as Object;
+            return !(call.Target is Object) || obj != null;
         }
     }
 
@@ -34,12 +53,12 @@ public class EventDelegate {
         if (!isValid) {
             return false;
         }
-        mCallback();
+        callback();
         return true;
     }
 
     private bool Matches(Callback call) {
-        return mCallback != null && mCallback.Equals(call);
+        return callback != null && callback.Equals(call);
     }
 
     /// <summary>Runs every delegate of the list in order; one-shot ones are removed afterwards.</summary>
@@ -69,6 +88,19 @@ public class EventDelegate {
         for (var i = 0; i < list.Count; i++) {
             if (list[i] != null && list[i].isValid) {
                 return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>Removes the callback from the list; false when it was not there.</summary>
+    public static bool Remove(List<EventDelegate> list, Callback callback) {
+        if (list != null) {
+            for (var i = 0; i < list.Count; i++) {
+                if (list[i] != null && list[i].Matches(callback)) {
+                    list.RemoveAt(i);
+                    return true;
+                }
             }
         }
         return false;

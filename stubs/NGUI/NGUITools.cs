@@ -36,6 +36,36 @@ public static class NGUITools {
         }
     }
 
+    /// <summary>Whether the object is active in the hierarchy.</summary>
+    public static bool GetActive(GameObject go) {
+        return go != null && go.activeInHierarchy;
+    }
+
+    public static void Destroy(Object obj) {
+        if (obj != null) {
+            Object.Destroy(obj);
+        }
+    }
+
+    /// <summary>Destroys at once: the object is taken out of its parent first.</summary>
+    public static void DestroyImmediate(Object obj) {
+        var go = obj as GameObject;
+        if (go != null) {
+            go.transform.SetParent(null, false);
+        }
+        Destroy(obj);
+    }
+
+    /// <summary>The camera of the first UICamera that draws the layer, or null.</summary>
+    public static Camera FindCameraForLayer(int layer) {
+        foreach (var cam in Object.FindObjectsOfType<Camera>()) {
+            if ((cam.cullingMask & (1 << layer)) != 0 && cam.GetComponent<UICamera>() != null) {
+                return cam;
+            }
+        }
+        return null;
+    }
+
     /// <summary>The first component of type T on the object or one of its parents, or null.</summary>
     public static T FindInParents<T>(GameObject go) where T : Component {
         return go == null ? null : FindInParents<T>(go.transform);
@@ -56,6 +86,11 @@ public static class NGUITools {
 /// Math helpers of the toolkit: texture coordinates, spring interpolation, pivots.
 /// </summary>
 public static class NGUIMath {
+    /// <summary>A height in pixels as it would be on a 96 dpi screen.</summary>
+    public static int AdjustByDPI(float height) {
+        return Mathf.RoundToInt(height * 96f / Screen.dpi);
+    }
+
     /// <summary>Turns a pixel rectangle (y from the top of the texture) into 0-1 texture coordinates.</summary>
     public static Rect ConvertToTexCoords(Rect rect, int width, int height) {
         if (width == 0 || height == 0) {

@@ -18,6 +18,8 @@ public class UIGrid : MonoBehaviour {
     public float cellHeight = 200f;
     /// <summary>Skips inactive children, so hidden items leave no gap.</summary>
     public bool hideInactive = true;
+    /// <summary>Whether children glide to their cells (here they are placed at once).</summary>
+    public bool animateSmoothly = false;
     /// <summary>Set to lay the children out at the next Update.</summary>
     public bool repositionNow = false;
 

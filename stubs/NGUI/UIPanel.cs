@@ -172,6 +172,11 @@ public class UIRoot : MonoBehaviour {
         }
     }
 
+    /// <summary>Size of one screen pixel in UI pixels.</summary>
+    public float pixelSizeAdjustment {
+        get { return (float)activeHeight / Mathf.Max(1, Screen.height); }
+    }
+
     /// <summary>Scales the root so that activeHeight UI pixels span two world units (an orthographic size of 1).</summary>
     private void UpdateScale() {
         var s = 2f / Mathf.Max(1, activeHeight);

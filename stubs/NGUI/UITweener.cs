@@ -1,4 +1,4 @@
-// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation and UIPlayTween.
+// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenScale, TweenWidth and UIPlayTween.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,6 +38,10 @@ public abstract class UITweener : MonoBehaviour {
         mDelayLeft = delay;
         enabled = true;
     }
+
+    public void PlayForward() { Play(true); }
+
+    public void PlayReverse() { Play(false); }
 
     /// <summary>Puts the tween back at its start for the current direction and applies that.</summary>
     public void ResetToBeginning() {
@@ -110,6 +114,30 @@ public class TweenRotation : UITweener {
     protected override void OnUpdate(float factor, bool isFinished) {
         value = Quaternion.Euler(new Vector3(
             Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
+    }
+}
+
+/// <summary>
+/// Scales its object's transform from one local scale to another.
+/// </summary>
+public class TweenScale : UITweener {
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        transform.localScale = Vector3.Lerp(from, to, factor);
+    }
+}
+
+/// <summary>
+/// Changes its widget's width from one value to another.
+/// </summary>
+public class TweenWidth : UITweener {
+    public int from = 100;
+    public int to = 100;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        GetComponent<UIWidget>().width = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
     }
 }
 

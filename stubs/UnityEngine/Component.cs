@@ -16,6 +16,7 @@ namespace UnityEngine {
         internal override void SetName(string value) { if (_gameObject != null) _gameObject.name = value; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }

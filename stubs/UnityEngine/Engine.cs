@@ -97,6 +97,7 @@ namespace UnityEngine {
             _activeSceneName = "";
             _tick = 0;
             QuitRequested = false;
+            Screen.Reset();
             Time._time = Time._unscaledTime = 0f;
             Time._deltaTime = Time._unscaledDeltaTime = FrameDeltaTime;
             Time._frameCount = 0;

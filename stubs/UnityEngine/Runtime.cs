@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time, Screen, Application, Debug, Input.
+// Stand-in for the Unity engine: Time, Screen, Resolution, PlayerPrefs, Application, Debug, Input.
 using System;
 
 namespace UnityEngine {
@@ -18,13 +18,65 @@ namespace UnityEngine {
     }
 
     /// <summary>
-    /// The display: a fixed-size window unless the host changes it.
+    /// The display: a 1920x1080 monitor showing the game in a 1280x720 window until SetResolution
+    /// changes it.
     /// </summary>
     public static class Screen {
         static int _width = 1280, _height = 720;
         public static int width { get { return _width; } }
         public static int height { get { return _height; } }
         public static float dpi { get { return 96f; } }
+        public static bool fullScreen { get; private set; }
+        public static bool autorotateToPortrait { get; set; }
+        public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
+
+        public static void SetResolution(int width, int height, bool fullscreen) {
+            _width = width;
+            _height = height;
+            fullScreen = fullscreen;
+            Debug.Log("Screen: " + width + "x" + height + (fullscreen ? " full screen" : " windowed"));
+        }
+
+        internal static void Reset() {
+            SetResolution(1280, 720, false);
+            autorotateToPortrait = false;
+        }
+    }
+
+    public struct Resolution {
+        public int width;
+        public int height;
+    }
+
+    /// <summary>
+    /// Small saved values, kept as name=value lines in PlayerPrefs.txt under the persistent data path.
+    /// </summary>
+    public static class PlayerPrefs {
+        static string FilePath { get { return System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+        static System.Collections.Generic.Dictionary<string, string> Load() {
+            var values = new System.Collections.Generic.Dictionary<string, string>();
+            if (System.IO.File.Exists(FilePath)) {
+                foreach (var line in System.IO.File.ReadAllLines(FilePath)) {
+                    var i = line.IndexOf('=');
+                    if (i > 0) values[line.Substring(0, i)] = line.Substring(i + 1);
+                }
+            }
+            return values;
+        }
+
+        public static int GetInt(string key, int defaultValue) {
+            string text;
+            int value;
+            return Load().TryGetValue(key, out text) && int.TryParse(text, out value) ? value : defaultValue;
+        }
+
+        public static void SetInt(string key, int value) {
+            var values = Load();
+            values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+            System.IO.File.WriteAllLines(FilePath, System.Linq.Enumerable.Select(values, kv => kv.Key + "=" + kv.Value));
+        }
     }
 
     /// <summary>

@@ -51,14 +51,13 @@ namespace TheInfiniteBlack.Unity {
         protected override void OnUnRegisterEventHandlers() {
         }
 
-        private void Awake() {}
-
         private void Start() {}
 
         /// <summary>
         /// The camera is looked up on each enable so it matches the dialog's current layer.
         /// </summary>
-        private void OnEnable() {
+        private new void OnEnable() {
+            base.OnEnable();
             _uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
         }
 

@@ -11,7 +11,16 @@ namespace AdvancedInspector {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute {
         public int Priority { get; set; }
+        /// <summary>The member shows only while this method returns true.</summary>
+        public string MethodName { get; set; }
         public InspectAttribute(int priority) { Priority = priority; }
+    }
+
+    /// <summary>Whether a collection member can be folded open in the inspector.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ExpandableAttribute : Attribute {
+        public bool Expandable { get; private set; }
+        public ExpandableAttribute(bool expandable) { Expandable = expandable; }
     }
 
     /// <summary>Limits the values offered for a member to those the named method returns.</summary>

@@ -182,7 +182,7 @@ namespace TheInfiniteBlack.Library.Client {
                         _ui.Show(new PopupWindowEventArgs(this, c.GetString(1), c.GetBool(0)));
                         break;
                     case Protocol.Question:
-                        _ui.Show(new AcceptDeclineWindowEventArgs(this, c.GetInt(0), c.GetString(1)));
+                        ApplyQuestion(c);
                         break;
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));

@@ -19,8 +19,8 @@ namespace TheInfiniteBlack.Unity.SettingsUI
         public int contentPadding = 5;
 
         /// <summary>
-        /// The switches are hidden in the inspector but must be assigned before binding, or
-        /// BindData and AddDelegates throw.
+        /// The switches are hidden in the inspector; the first bind makes them from mSwitchPrefab
+        /// under optionsRoot.
         /// </summary>
         [HideInInspector]
         public UISwitchControl selfSwitch;
@@ -41,6 +41,11 @@ namespace TheInfiniteBlack.Unity.SettingsUI
         /// </summary>
         protected override void BindData()
         {
+            selfSwitch = selfSwitch ?? AddSwitch("Self");
+            friendSwitch = friendSwitch ?? AddSwitch("Friend");
+            enemySwitch = enemySwitch ?? AddSwitch("Enemy");
+            neutralSwitch = neutralSwitch ?? AddSwitch("Neutral");
+
             if (mData == null)
             {
                 return;
@@ -49,6 +54,14 @@ namespace TheInfiniteBlack.Unity.SettingsUI
             friendSwitch.Set(mData.Friend);
             enemySwitch.Set(mData.Enemy);
             neutralSwitch.Set(mData.Neutral);
+        }
+
+        private UISwitchControl AddSwitch(string text)
+        {
+            var s = NGUITools.AddChild(optionsRoot.gameObject, mSwitchPrefab.gameObject).GetComponent<UISwitchControl>();
+            s.name = text;
+            s.controlLabel.text = text;
+            return s;
         }
 
         protected override void UnBindData()

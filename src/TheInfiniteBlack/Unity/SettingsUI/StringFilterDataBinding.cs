@@ -7,8 +7,8 @@ using TheInfiniteBlack.Unity.UI;
 namespace TheInfiniteBlack.Unity.SettingsUI
 {
     /// <summary>
-    /// Binds one StringFilter to a text input; the typed text is written back only when
-    /// DoDataSourceUpdate runs, not on every keystroke.
+    /// Binds one StringFilter to a text input; typing marks it dirty, and the typed text is written
+    /// back when DoDataSourceUpdate runs.
     /// </summary>
     public class StringFilterDataBinding : DataBindingBase<StringFilter>
     {
@@ -30,10 +30,16 @@ namespace TheInfiniteBlack.Unity.SettingsUI
 
         protected override void AddDelegates()
         {
+            // Typing marks the binding dirty, so Update writes the text back.
+            EventDelegate.Add(stringValue.onChange, SetDirty);
         }
 
         protected override void RemoveDelegates()
         {
+            if (stringValue != null)
+            {
+                EventDelegate.Remove(stringValue.onChange, SetDirty);
+            }
         }
     }
 }

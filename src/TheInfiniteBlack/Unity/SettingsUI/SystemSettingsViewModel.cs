@@ -69,10 +69,8 @@ namespace TheInfiniteBlack.Unity.SettingsUI
             music.ForceUpdate();
             combatSound.ForceUpdate();
 
-            // These switches are the reverse of the stored flag: switch on means allow, so
-            // RejectTrades true shows off.
-            rejectTrades.Set(!_socialSettings.RejectTrades);
-            rejectInvites.Set(!_socialSettings.RejectInvites);
+            rejectTrades.Set(_socialSettings.RejectTrades);
+            rejectInvites.Set(_socialSettings.RejectInvites);
             filterProfanity.Set(_socialSettings.FilterProfanity);
         }
 
@@ -124,14 +122,12 @@ namespace TheInfiniteBlack.Unity.SettingsUI
 
             _rejectInvitesCallback = () =>
             {
-                // The same inversion applies when writing back: turning the switch on sets
-                // RejectInvites to false.
-                _socialSettings.RejectInvites = !rejectInvites.value;
+                _socialSettings.RejectInvites = rejectInvites.value;
             };
 
             _rejectTradesCallback = () =>
             {
-                _socialSettings.RejectTrades = !rejectTrades.value;
+                _socialSettings.RejectTrades = rejectTrades.value;
             };
 
             _filterProfanityCallback = () =>

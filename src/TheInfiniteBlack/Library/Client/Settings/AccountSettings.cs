@@ -6,10 +6,13 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public AccountSettings() {
             Social = new SocialSettings();
             EventLog = new GameEventsFilter();
+            EntityList = new EntityListSettings();
             Default();
         }
 
         public SocialSettings Social { get; set; }
+
+        public EntityListSettings EntityList { get; set; }
 
         /// <summary>
         /// What the event log shows.
@@ -21,8 +24,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// </summary>
         public void Default() {
             Social.Reset();
-            EventLog.Chat.SetAll(true);
-            EventLog.Misc.FriendOnlineStatus = true;
+            EventLog.SetAll(true);
+            EntityList.Reset();
         }
     }
 }

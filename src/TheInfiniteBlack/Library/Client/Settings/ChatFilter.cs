@@ -21,6 +21,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         public bool Event { get; set; }
 
+        public bool MarketEvent { get; set; }
+
         /// <summary>
         /// Server notices.
         /// </summary>
@@ -49,7 +51,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// Shows all kinds, or none.
         /// </summary>
         internal void SetAll(bool value) {
-            Server = Universe = Sector = Corp = Alliance = Private = Market = Event = Alert = value;
+            Server = Universe = Sector = Corp = Alliance = Private = Market = Event = MarketEvent = Alert = value;
         }
     }
 }

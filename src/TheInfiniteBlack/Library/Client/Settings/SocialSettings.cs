@@ -18,6 +18,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             MarketChat = new GameEventsFilter();
             EventsChat = new GameEventsFilter();
             FriendList = new List<StringFilter>();
+            IgnoreList = new List<StringFilter>();
             Reset();
         }
 
@@ -42,6 +43,23 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public List<StringFilter> FriendList { get; set; }
 
         /// <summary>
+        /// Players whose chat is dropped.
+        /// </summary>
+        public List<StringFilter> IgnoreList { get; set; }
+
+        public bool FilterProfanity { get; set; }
+
+        /// <summary>
+        /// The client declines invitations without asking.
+        /// </summary>
+        public bool RejectInvites { get; set; }
+
+        /// <summary>
+        /// The client declines trade offers without asking.
+        /// </summary>
+        public bool RejectTrades { get; set; }
+
+        /// <summary>
         /// Whether the name is on the friend list, ignoring case.
         /// </summary>
         public bool IsFriend(string name) {
@@ -58,12 +76,12 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         /// <summary>
         /// Back to the defaults: each tab shows its own chat, the Events tab shows events, notices
-        /// and friends' online status. The friend list is kept.
+        /// and friends' online status; profanity is filtered, trades and invites are asked. The
+        /// friend and ignore lists are kept.
         /// </summary>
         internal void Reset() {
             foreach (var filter in new[] { UniverseChat, ServerChat, SectorChat, CorpChat, AllianceChat, MarketChat, EventsChat }) {
-                filter.Chat.SetAll(false);
-                filter.Misc.FriendOnlineStatus = false;
+                filter.SetAll(false);
             }
             UniverseChat.Chat.Universe = true;
             ServerChat.Chat.Server = true;
@@ -76,6 +94,9 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             EventsChat.Misc.FriendOnlineStatus = true;
             chatFontSize = DefaultChatFontSize;
             eventLogFontSize = DefaultEventLogFontSize;
+            FilterProfanity = true;
+            RejectInvites = false;
+            RejectTrades = false;
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace TheInfiniteBlack.Unity.Login
+namespace TheInfiniteBlack.Unity.UI
 
 {
     /// <summary>
@@ -10,7 +10,7 @@ namespace TheInfiniteBlack.Unity.Login
     /// </summary>
     [RequireComponent(typeof(UIWidget))]
     [RequireComponent(typeof(UIToggle))]
-    public class SelectableButton : MonoBehaviour
+    public class UISelectableButton : MonoBehaviour
     {
 
         public enum ButtonState
@@ -64,6 +64,11 @@ namespace TheInfiniteBlack.Unity.Login
                 stateEcho = state;
                 _hasChanged = true;
             }
+        }
+
+        public void SetState(ButtonState newState)
+        {
+            state = newState;
         }
 
         public void SetToggleTrue()

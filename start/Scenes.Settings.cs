@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using Spellbook.Unity.SBUI;
+using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.SettingsUI;
+using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
+
+namespace Start {
+    /// <summary>
+    /// The settings window, the small dialogs and the widgets, as their prefabs hold them. Taps
+    /// are wired as a prefab's callbacks are: to a script's method.
+    /// </summary>
+    public partial class Scenes {
+        #region Dialogs
+
+        /// <summary>
+        /// The dialog prefabs of the settings: DialogManager makes the dialogs from them.
+        /// </summary>
+        private IEnumerable<GameObject> SettingsDialogs(Builder b) {
+            yield return SettingsWindow(b).gameObject;
+            yield return b.Prefab<ScreenInfoDialog>("ScreenInfoDialogPrefab", null, typeof(UIPanel)).gameObject;
+        }
+
+        private SettingsWindow SettingsWindow(Builder b) {
+            return b.Prefab<SettingsWindow>("SettingsWindowPrefab", w => {
+                var t = w.transform;
+                var general = MenuGroup(b, t, "GeneralTab");
+                var social = MenuGroup(b, t, "SocialTab");
+                w.defaultTab = general.GetComponent<UIToggle>();
+                w.defaultTab.startsActive = true;
+                // The window's own toggle, turned on when it first shows, opens the default tab.
+                EventDelegate.Add(w.GetComponent<UIToggle>().onChange, general.OnToggleChanged);
+
+                var system = b.Make<ListMenuOptionSystem>("SystemPage", t, p => {
+                    p.window = w;
+                    p.dataContext = p.GetComponent<SystemSettingsViewModel>();
+                }, typeof(SystemSettingsViewModel));
+                MenuOption(b, general, "SystemOption", system.Show, system.Hide);
+                EventDelegate.Add(general.onSelect, general.GetComponentInChildren<SettingsUIToggleMenuOption>(true).OnClick);
+                var lists = EntityListsPage(b, w);
+                MenuOption(b, general, "EntityListsOption", lists.Show, lists.Hide);
+
+                var chat = b.Make<ListMenuOptionSocial>("ChatWindowsPage", t, p => {
+                    p.window = w;
+                    p.dataContext = FiltersPage(b, p.transform, out p.attackFiltersRoot, out p.chatFiltersRoot, out p.miscFiltersRoot, out p.unitFiltersRoot);
+                    string[] names = { "Universe", "Server", "Sector", "Corp", "Alliance", "Market", "Events" };
+                    EventDelegate.Callback[] binds = {
+                        p.BindUniverseChatWindowSettings, p.BindServerChatWindowSettings, p.BindSectorChatWindowSettings,
+                        p.BindCorpChatWindowSettings, p.BindAllianceChatWindowSettings, p.BindMarketChatWindowSettings,
+                        p.BindEventsChatWindowSettings,
+                    };
+                    for (var i = 0; i < names.Length; i++) {
+                        var tab = Tab(b, p.transform, names[i] + "Tab", 31, binds[i]);
+                        p.defaultPage = p.defaultPage ?? tab;
+                    }
+                });
+                MenuOption(b, social, "ChatWindowsOption", chat.Show, chat.Hide);
+                var log = b.Make<ListMenuOptionEventLog>("EventLogPage", t, p => {
+                    p.window = w;
+                    p.dataContext = FiltersPage(b, p.transform, out p.attackFiltersRoot, out p.chatFiltersRoot, out p.miscFiltersRoot, out p.unitFiltersRoot);
+                });
+                MenuOption(b, social, "EventLogOption", log.Show, log.Hide);
+                foreach (var collection in new[] { ListMenuOptionStringFilters.StringFilterCollectionType.FriendsList, ListMenuOptionStringFilters.StringFilterCollectionType.IgnoreList }) {
+                    var names = b.Make<ListMenuOptionStringFilters>(collection + "Page", t, p => {
+                        p.window = w;
+                        p.collection = collection;
+                        p.listController = b.Make<StringFilterListController>("list", p.transform, l => l.itemPrefab = b.Prefab<StringFilterListCellView>("NameCell", c => {
+                            c.dataBinding = c.GetComponent<StringFilterDataBinding>();
+                            c.stringInput = c.GetComponent<UIInput>();
+                            c.dataBinding.stringValue = c.stringInput;
+                            c.activateOnGotFocus = new List<GameObject>();
+                            c.activateOnLostFocus = new List<GameObject>();
+                        }, typeof(UIInput)).gameObject);
+                    });
+                    MenuOption(b, social, collection + "Option", names.Show, names.Hide);
+                }
+
+                Button(b, t, "ResetButton", w.ResetAllSettings);
+                Button(b, t, "DevServerButton", w.LogIntoDevServer);
+                Button(b, t, "UiScaleButton", w.ShowUiScaleDialog);
+                Button(b, t, "CloseButton", w.Hide);
+            }, typeof(UIPanel), typeof(UIToggle));
+        }
+
+        /// <summary>
+        /// A menu tab: its toggle (one of a group) opens or closes its options.
+        /// </summary>
+        private static SettingsUIToggleMenuGroup MenuGroup(Builder b, Transform parent, string name) {
+            return b.Make<SettingsUIToggleMenuGroup>(name, parent, g => {
+                g.groupOptions = new List<SettingsUIToggleMenuOption>();
+                g.onSelect = new List<EventDelegate>();
+                g.onDeSelect = new List<EventDelegate>();
+                var toggle = g.GetComponent<UIToggle>();
+                toggle.group = 30;
+                EventDelegate.Add(toggle.onChange, g.OnToggleChanged);
+            }, typeof(UIToggle));
+        }
+
+        private static void MenuOption(Builder b, SettingsUIToggleMenuGroup group, string name, EventDelegate.Callback show, EventDelegate.Callback hide) {
+            b.Make<SettingsUIToggleMenuOption>(name, group.transform, o => {
+                o.parentGroup = group;
+                o.activate = new List<GameObject>();
+                o.onSelect = new List<EventDelegate>();
+                o.onDeSelect = new List<EventDelegate>();
+                EventDelegate.Add(o.onSelect, show);
+                EventDelegate.Add(o.onDeSelect, hide);
+            }, typeof(UILabel)).GetComponent<UILabel>().text = name.Replace("Option", "");
+            // Pages start hidden.
+            ((Component)show.Target).gameObject.SetActive(false);
+        }
+
+        private static UIToggle Tab(Builder b, Transform parent, string name, int group, EventDelegate.Callback onChange) {
+            return b.Make<UIToggle>(name, parent, t => {
+                t.group = group;
+                EventDelegate.Add(t.onChange, onChange);
+            });
+        }
+
+        private static SBUIButton Button(Builder b, Transform parent, string name, EventDelegate.Callback onClick) {
+            return b.Make<SBUIButton>(name, parent, x => {
+                EventDelegate.Add(x.onClick, onClick);
+                x.GetComponent<UILabel>().text = name.Replace("Button", "");
+            }, typeof(UILabel));
+        }
+
+        /// <summary>
+        /// The filter pages of a chat window or the event log: combat (units, attacks), chat and
+        /// other events, each page hidden until its tab opens it.
+        /// </summary>
+        private static GameEventsFilterViewModel FiltersPage(Builder b, Transform parent, out GameObject attack, out GameObject chat, out GameObject misc, out GameObject units) {
+            GameObject a = null, c = null, m = null, u = null;
+            var filters = b.Make<GameEventsFilterViewModel>("filters", parent, f => {
+                var t = f.transform;
+                f.combatFilters = b.Make<CombatFilterViewModel>("combatFilters", t, cf => {
+                    cf.unitFilters = b.Make<UnitFilterViewModel>("unitFilters", t, x => Relations(b, x));
+                    cf.attackFilters = b.Make<AttackFilterViewModel>("attackFilters", t, x => Relations(b, x));
+                });
+                f.chatFilters = b.Make<ChatFilterViewModel>("chatFilters", t);
+                f.miscFilters = b.Make<MiscFilterViewModel>("miscFilters", t, x => Relations(b, x));
+                u = f.combatFilters.unitFilters.gameObject;
+                a = f.combatFilters.attackFilters.gameObject;
+                c = f.chatFilters.gameObject;
+                m = f.miscFilters.gameObject;
+            });
+            attack = a;
+            chat = c;
+            misc = m;
+            units = u;
+            return filters;
+        }
+
+        /// <summary>
+        /// Every relationship row a view model names, each made with its own switch prefab.
+        /// </summary>
+        private static void Relations(Builder b, Component owner) {
+            foreach (var f in owner.GetType().GetFields()) {
+                if (f.FieldType == typeof(RelationshipFilterViewModel)) {
+                    f.SetValue(owner, b.Make<RelationshipFilterViewModel>(f.Name, owner.transform, null, typeof(UIWidget)));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The entity-list page: the global switches and one sort editor shared by the columns.
+        /// </summary>
+        private static ListMenuOptionEntityLists EntityListsPage(Builder b, SettingsWindow window) {
+            return b.Make<ListMenuOptionEntityLists>("EntityListsPage", window.transform, p => {
+                p.window = window;
+                p.dataContext = p.GetComponent<EntityListSettingsViewModel>();
+                p.defaultPage = Tab(b, p.transform, "GlobalTab", 32, p.ShowGlobalEntityListSettings);
+                Tab(b, p.transform, "ColumnATab", 32, p.ShowColumnSortA);
+                Tab(b, p.transform, "ColumnBTab", 32, p.ShowColumnSortB);
+                Tab(b, p.transform, "ColumnCTab", 32, p.ShowColumnSortC);
+                Tab(b, p.transform, "ColumnDTab", 32, p.ShowColumnSortD);
+                p.filterSortController = b.Make<EntityListSortController>("SortOrder", p.transform, s => {
+                    s.listRoot = b.Make<UIGrid>("list", s.transform, g => g.arrangement = UIGrid.Arrangement.Vertical);
+                    foreach (var f in typeof(EntityListSortController).GetFields()) {
+                        if (f.FieldType == typeof(EntityListSortCell) && f.Name != "cellPrefab") {
+                            f.SetValue(s, SortCell(b, s.listRoot.transform, f.Name));
+                        }
+                    }
+                    s.cellPrefab = (EntityListSortCell)typeof(EntityListSortController).GetField("planet").GetValue(s);
+                });
+                Button(b, p.filterSortController.transform, "MoveUpButton", p.filterSortController.OnMoveUpClicked);
+                Button(b, p.filterSortController.transform, "MoveDownButton", p.filterSortController.OnMoveDownClicked);
+            }, typeof(EntityListSettingsViewModel));
+        }
+
+        private static EntityListSortCell SortCell(Builder b, Transform parent, string name) {
+            return b.Make<EntityListSortCell>(name, parent, c => {
+                c.filterName = char.ToUpperInvariant(name[0]) + name.Substring(1);
+                var button = c.GetComponent<UISelectableButton>();
+                button.GetComponent<UIToggle>().group = 33;
+                button.onSelected = new List<EventDelegate>();
+                EventDelegate.Add(button.onSelected, c.OnCellSelected);
+            }, typeof(UIWidget), typeof(UIToggle), typeof(UISelectableButton), typeof(SortedToggleFilterViewModel));
+        }
+
+        #endregion
+    }
+}
