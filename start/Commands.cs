@@ -125,14 +125,14 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), then its members down to count.
-        /// names[0] may be Type@object to take the component of the object with that name.
+        /// The first names[0] component (active ones first, prefabs last), then its members down to count.
+        /// "Type[object]" takes the component on the object of that name.
         /// </summary>
         private static object Walk(string[] names, int count) {
-            var at = names[0].Split('@');
+            var parts = names[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == at[0] && (at.Length == 1 || c.gameObject.name == at[1]))
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
             if (components.Count == 0) {
                 throw new ArgumentException("no component " + names[0]);

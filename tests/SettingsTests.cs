@@ -15,7 +15,7 @@ namespace Tests {
             var game = new Game(dataPath).AtLogin();
             game.CreateAccount("pilot", "secret", "secret");
             game.Until(() => game.inMainScene);
-            game.Run("call SettingsWindow@SettingsWindow.Show");
+            game.Run("call SettingsWindow[SettingsWindow].Show");
             return game;
         }
 
@@ -27,14 +27,14 @@ namespace Tests {
         public void WindowOpensOnItsDefaultTabShowsPagesAndSavesOnClose() {
             using (var game = LoggedIn()) {
                 Assert.True(Game.Find<ListMenuOptionSystem>().gameObject.activeInHierarchy);
-                game.Run("set UIToggle@SocialTab.value true");
-                game.Run("call SettingsUIToggleMenuOption@EventLogOption.OnClick");
+                game.Run("set UIToggle[SocialTab].value true");
+                game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
                 Assert.False(Game.Find<ListMenuOptionSystem>().gameObject.activeInHierarchy);
                 Assert.True(Game.Find<ListMenuOptionEventLog>().gameObject.activeInHierarchy);
 
                 game.Run("set ListMenuOptionEventLog.dataContext.chatFilters.universeSwitch.value false");
-                game.Run("call SBUIButton@CloseButton.OnPress true");
-                game.Run("call SBUIButton@CloseButton.OnPress false");
+                game.Run("call SBUIButton[CloseButton].OnPress true");
+                game.Run("call SBUIButton[CloseButton].OnPress false");
                 Assert.False(DialogManager.GetDialog<SettingsWindow>().gameObject.activeSelf);
                 Assert.Contains("<EventLog>\n        <Chat>\n          <Server>true</Server>\n          <Universe>false</Universe>", accounts(game).Replace("\r", ""));
             }
@@ -53,8 +53,8 @@ namespace Tests {
                 Assert.True(TibProxy.mySettings.Social.RejectTrades);
                 Assert.False(TibProxy.mySettings.Social.RejectInvites);
 
-                game.Run("call SBUIButton@CloseButton.OnPress true");
-                game.Run("call SBUIButton@CloseButton.OnPress false");
+                game.Run("call SBUIButton[CloseButton].OnPress true");
+                game.Run("call SBUIButton[CloseButton].OnPress false");
                 Assert.Equal(SkyboxManager.SkyboxStyle.SolidColor, Game.Find<SkyboxManager>().style);
 
                 game.scenes.server.Ask("pilot", "Trade with bob?", "TRADE");
@@ -68,8 +68,8 @@ namespace Tests {
         [Fact]
         public void ChatWindowFilterSwitchesWriteTheTabsFilter() {
             using (var game = LoggedIn()) {
-                game.Run("call SettingsUIToggleMenuOption@ChatWindowsOption.OnClick");
-                game.Run("set UIToggle@ServerTab.value true");
+                game.Run("call SettingsUIToggleMenuOption[ChatWindowsOption].OnClick");
+                game.Run("set UIToggle[ServerTab].value true");
                 game.Run("call ListMenuOptionSocial.chatFiltersRoot.SetActive true");
                 game.Run("set ListMenuOptionSocial.dataContext.chatFilters.sectorSwitch.value true");
                 game.Run("call ListMenuOptionSocial.unitFiltersRoot.SetActive true");
@@ -86,18 +86,18 @@ namespace Tests {
         [Fact]
         public void FriendsAreAddedEditedAndDeletedAndTheNamesSaved() {
             using (var game = LoggedIn()) {
-                game.Run("call SettingsUIToggleMenuOption@FriendsListOption.OnClick");
+                game.Run("call SettingsUIToggleMenuOption[FriendsListOption].OnClick");
                 game.Run("call ListMenuOptionStringFilters.OnAddClicked");
                 game.Run("set StringFilterListCellView.stringInput.value Bob");
                 Assert.True(TibProxy.mySettings.Social.IsFriend("bob"));
-                game.Run("call SettingsWindow@SettingsWindow.Hide");
-                game.Run("call SettingsWindow@SettingsWindow.Show");
-                game.Run("call SettingsUIToggleMenuOption@FriendsListOption.OnClick");
+                game.Run("call SettingsWindow[SettingsWindow].Hide");
+                game.Run("call SettingsWindow[SettingsWindow].Show");
+                game.Run("call SettingsUIToggleMenuOption[FriendsListOption].OnClick");
                 game.Run("call ListMenuOptionStringFilters.OnAddClicked");
-                game.Run("set StringFilterListCellView@.stringInput.value Carl");
-                game.Run("call StringFilterListCellView@Bob.Delete");
-                game.Run("call SBUIButton@CloseButton.OnPress true");
-                game.Run("call SBUIButton@CloseButton.OnPress false");
+                game.Run("set StringFilterListCellView[].stringInput.value Carl");
+                game.Run("call StringFilterListCellView[Bob].Delete");
+                game.Run("call SBUIButton[CloseButton].OnPress true");
+                game.Run("call SBUIButton[CloseButton].OnPress false");
 
                 Assert.Contains("<FriendList>\n          <StringFilter>\n            <Value>Carl</Value>\n          </StringFilter>\n        </FriendList>", accounts(game).Replace("\r", ""));
             }

@@ -1,11 +1,9 @@
 namespace TheInfiniteBlack.Library.Client.Settings {
     /// <summary>
-    /// The entity lists beside the map: four columns, what a tap on a unit does, hiding while the
-    /// map scrolls, and the lists' scale.
+    /// The entity list columns (A on, the others off by default), their scale, and what a tap on a
+    /// card does.
     /// </summary>
     public class EntityListSettings {
-        public const float DefaultScale = 1f;
-
         public EntityListSettings() {
             ColumnA = new SortedUnitFilter();
             ColumnB = new SortedUnitFilter();
@@ -24,25 +22,27 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         public bool HideOnMapScroll { get; set; }
 
+        /// <summary>
+        /// A tap on a card of another side attacks it.
+        /// </summary>
         public bool TapToAttack { get; set; }
 
+        /// <summary>
+        /// A tap on a card of the own side repairs it.
+        /// </summary>
         public bool TapToRepair { get; set; }
 
         public float Scale { get; set; }
 
-        /// <summary>
-        /// Two columns shown, every type in the default order; a tap attacks enemies and repairs
-        /// friends.
-        /// </summary>
-        internal void Reset() {
+        public void Reset() {
             ColumnA.Reset(true);
-            ColumnB.Reset(true);
+            ColumnB.Reset(false);
             ColumnC.Reset(false);
             ColumnD.Reset(false);
             HideOnMapScroll = false;
             TapToAttack = true;
             TapToRepair = true;
-            Scale = DefaultScale;
+            Scale = 1f;
         }
     }
 }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
+using TheInfiniteBlack.Library.Entities;
 
 namespace TheInfiniteBlack.Library.Client.Settings {
     /// <summary>
-    /// One entity-list column: whether it is shown, and per unit type (and side) whether and in
-    /// which order it lists it. The sort orders of a column are always 0..21, each once.
+    /// One entity list column: on or off, and for each kind of entity (ships, fighters and repair
+    /// drones by relation) whether it shows and where it sorts. The sort orders are 0..21, each once.
     /// </summary>
     public class SortedUnitFilter {
         public SortedUnitFilter() {
@@ -29,6 +31,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             CapturePoint = new SortedToggleFilter();
             Cargo = new SortedToggleFilter();
             Asteroid = new SortedToggleFilter();
+            Reset(false);
         }
 
         public bool Enabled { get; set; }
@@ -57,25 +60,84 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public SortedToggleFilter Asteroid { get; set; }
 
         /// <summary>
-        /// The 22 entries in their default order.
+        /// Every kind shown, in the order listed above.
         /// </summary>
-        internal IEnumerable<SortedToggleFilter> All() {
-            return new[] {
-                ShipSelf, ShipFriend, ShipEnemy, ShipNeutral, FighterSelf, FighterFriend, FighterEnemy, FighterNeutral,
-                RepairDroneSelf, RepairDroneFriend, RepairDroneEnemy, RepairDroneNeutral, Planet, Garrison, Intradictor,
-                DefensePlatform, Mines, NPC, StarPort, CapturePoint, Cargo, Asteroid,
-            };
+        public void Reset(bool enabled) {
+            Enabled = enabled;
+            var order = 0;
+            foreach (var filter in All) {
+                filter.Value = true;
+                filter.SortOrder = order++;
+            }
+        }
+
+        private IEnumerable<SortedToggleFilter> All {
+            get {
+                return new[] {
+                    ShipSelf, ShipFriend, ShipEnemy, ShipNeutral, FighterSelf, FighterFriend, FighterEnemy, FighterNeutral,
+                    RepairDroneSelf, RepairDroneFriend, RepairDroneEnemy, RepairDroneNeutral, Planet, Garrison, Intradictor,
+                    DefensePlatform, Mines, NPC, StarPort, CapturePoint, Cargo, Asteroid
+                };
+            }
         }
 
         /// <summary>
-        /// Shown or not; every type listed, in the default order.
+        /// The entities this column shows, by sort order (arrival order within one kind).
         /// </summary>
-        internal void Reset(bool enabled) {
-            Enabled = enabled;
-            var order = 0;
-            foreach (var filter in All()) {
-                filter.Value = true;
-                filter.SortOrder = order++;
+        public IEnumerable<Entity> Apply(IEnumerable<Entity> entities) {
+            return entities.Select(e => new { Entity = e, Filter = Get(e) })
+                .Where(x => x.Filter != null && x.Filter.Value)
+                .OrderBy(x => x.Filter.SortOrder)
+                .Select(x => x.Entity)
+                .ToList();
+        }
+
+        private SortedToggleFilter Get(Entity entity) {
+            switch (entity.Type) {
+                case EntityType.Ship:
+                    return ByRelation(entity.Relation, ShipSelf, ShipFriend, ShipEnemy, ShipNeutral);
+                case EntityType.Fighter:
+                    return ByRelation(entity.Relation, FighterSelf, FighterFriend, FighterEnemy, FighterNeutral);
+                case EntityType.Repairdrone:
+                    return ByRelation(entity.Relation, RepairDroneSelf, RepairDroneFriend, RepairDroneEnemy, RepairDroneNeutral);
+                case EntityType.Planet:
+                    return Planet;
+                case EntityType.Garrison:
+                    return Garrison;
+                case EntityType.Intradictor:
+                    return Intradictor;
+                case EntityType.DefensePlatform:
+                    return DefensePlatform;
+                case EntityType.Mine:
+                    return Mines;
+                case EntityType.Npc:
+                    return NPC;
+                case EntityType.StarPort:
+                    return StarPort;
+                case EntityType.CapturePoint:
+                    return CapturePoint;
+                case EntityType.CargoEntity:
+                case EntityType.CopperCargoCrate:
+                case EntityType.GoldCargoCrate:
+                    return Cargo;
+                case EntityType.Asteroid:
+                    return Asteroid;
+                default:
+                    return null;
+            }
+        }
+
+        private static SortedToggleFilter ByRelation(RelationType relation, SortedToggleFilter self, SortedToggleFilter friend,
+            SortedToggleFilter enemy, SortedToggleFilter neutral) {
+            switch (relation) {
+                case RelationType.Self:
+                    return self;
+                case RelationType.Friend:
+                    return friend;
+                case RelationType.Enemy:
+                    return enemy;
+                default:
+                    return neutral;
             }
         }
     }
