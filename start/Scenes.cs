@@ -105,7 +105,7 @@ namespace Start {
                 d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
             });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject }.Concat(SettingsDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {

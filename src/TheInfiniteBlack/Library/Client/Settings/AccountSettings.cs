@@ -24,9 +24,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// </summary>
         public void Default() {
             Social.Reset();
+            EventLog.SetAll(true);
             EntityList.Reset();
-            EventLog.Chat.SetAll(true);
-            EventLog.Misc.FriendOnlineStatus = true;
         }
     }
 }
