@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
@@ -9,7 +12,7 @@ using Xunit;
 namespace Tests {
     /// <summary>
     /// BlackDollars: real-money purchases (always declined), the web store, spending BlackDollars
-    /// on the server, distribution gating and the Steam panel.
+    /// on the server, distribution gating and the Steam panel; the corp and alliance roster.
     /// </summary>
     public class StoreTests {
         private static Game LoggedIn(string name, Action<Game> atLogin = null) {
@@ -112,6 +115,69 @@ namespace Tests {
                 game.Frames(20);
                 Assert.Equal(bank, TibProxy.gameState.Bank.LastChangeFlagID);
                 Assert.False(Game.popup.isVisible);
+            }
+        }
+
+        /// <summary>
+        /// A second player speaking the protocol straight to the server.
+        /// </summary>
+        private static StreamWriter Player(Game game, string name, params string[] chat) {
+            var client = new TcpClient("127.0.0.1", game.scenes.server.Port);
+            var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            writer.WriteLine("CREATE\t0\t" + name + "\tpw\t0\t1.0.0");
+            var reader = new StreamReader(client.GetStream());
+            foreach (var line in chat) {
+                writer.WriteLine("CHAT\tCorp\t" + line);
+                while (!reader.ReadLine().StartsWith("CORP")) {
+                }
+            }
+            return writer;
+        }
+
+        /// <summary>
+        /// Cell texts; a corp or alliance heading keeps its first text (its label shows the name).
+        /// </summary>
+        private static string[] Roster(PlayerDirectoryIndex index) {
+            return index.values.Select(i => i.isHeading ? i.text : i.player.Name).ToArray();
+        }
+
+        [Fact]
+        public void TheCorpRosterListsItsOnlineMembersByRankAndTheAllianceItsCorps() {
+            using (var game = new Game().AtLogin()) {
+                var bo = Player(game, "bo", ":corp Vanguard");
+                Player(game, "cy", ":corp Vanguard").Dispose();
+                game.Until(() => !game.scenes.server.IsOnline("cy"));
+                game.CreateAccount("ann", "secret", "secret");
+                game.Until(() => game.inMainScene);
+                var state = TibProxy.gameState;
+                state.DoChat(":corp Vanguard", ChatType.Corp);
+                game.Until(() => state.MyPlayer.MyCorporation != null && state.Players.Values.Any(p => p.Name == "bo"));
+
+                var heading = new GameObject("heading").transform;
+                var corp = new CorpDirectoryIndex(heading);
+                var alliance = new AllianceDirectoryIndex(heading);
+                // As the directory does when it opens: every online player, afresh.
+                Action open = () => {
+                    corp.Clear();
+                    foreach (var p in state.Players.Values.Where(p => p.Online)) {
+                        corp.Add(new PlayerDirectoryCellInfo(heading, p));
+                    }
+                    game.Frames(1);
+                };
+                open();
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "> NO CORP <", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Roster(corp));
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -" }, Roster(alliance));
+
+                state.DoChat(":alliance Union", ChatType.Corp);
+                game.Until(() => Game.popup.isVisible);
+                Assert.Equal("Only a corporation's leader can join an alliance.", Game.popup.messageText.text);
+                bo.WriteLine("CHAT\tCorp\t:alliance Union");
+                game.Until(() => state.MyPlayer.MyAlliance != null);
+                open();
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "> NO ALLIANCE <", "> NO CORP <", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Roster(alliance));
+                Assert.True(state.MyPlayer.MyCorporation.IsAllianceLeader);
+                bo.Dispose();
+                corp.Clear();
             }
         }
     }
