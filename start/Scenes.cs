@@ -18,7 +18,7 @@ namespace Start {
     /// The game's three scenes built in code: boot (persistent objects and the map preload), login
     /// and main. Starts the server stand-in on loopback before the boot scene.
     /// </summary>
-    public class Scenes {
+    public partial class Scenes {
         public const int BootScene = 0;
         public const int LoginScene = 1;
         public const int MainScene = 2;
@@ -105,7 +105,7 @@ namespace Start {
                 d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
             });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject }.Concat(SettingsDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
