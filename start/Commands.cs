@@ -95,8 +95,12 @@ namespace Start {
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            MethodInfo method = null;
+            // Private handlers of a base class (a card's OnPress) are found too.
+            for (var t = owner.GetType(); t != null && method == null; t = t.BaseType) {
+                method = t.GetMethods(Members | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             }
@@ -125,14 +129,14 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first, then scene objects before prefabs), then
-        /// its members down to count.
+        /// The first names[0] component (active ones first, prefabs last), then its members down to count.
+        /// "Type[object]" takes the component on the object of that name.
         /// </summary>
         private static object Walk(string[] names, int count) {
+            var parts = names[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0])
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
-                .ThenBy(c => Path(c.transform).StartsWith("Prefabs/") ? 1 : 0)
+                .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
             if (components.Count == 0) {
                 throw new ArgumentException("no component " + names[0]);

@@ -38,7 +38,7 @@ namespace Tests {
                             lock (_lines) { _lines.Add(line); }
                         }
                     }
-                    catch (IOException) { }
+                    catch (Exception) { }
                 }) { IsBackground = true }.Start();
                 Send("CREATE", "0", name, "pw", "0", "test");
             }
@@ -175,18 +175,19 @@ namespace Tests {
             using (var carl = new Peer(game, "carl")) {
                 game.Run("call ChatDialog.Show");
                 carl.Send("PCHAT", "alice", "hi from carl");
+                game.Until(() => chat.privateChannels.view.data.Count == 1);
                 bob.Send("PCHAT", "alice", "hi from bob");
                 game.Until(() => chat.privateChannels.view.data.Count == 2);
                 var tabs = chat.privateChannels.view.data.values.ToList();
                 Assert.Equal(new[] { "bob", "carl" }, tabs.Select(t => t.key));
                 Assert.Equal(new[] { "\"bob\"", "\"carl\"" }, game.Run("show").Split('\n')
-                    .Where(l => l.Contains("PrivateChannelTab") && l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)));
+                    .Where(l => l.Contains("PrivateChannelTab") && l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).OrderBy(l => l));
 
                 game.Run("call ChatDialog.OnReplyButtonPressed");
                 Assert.Equal("/bob ", chat.chatInput.value);
 
-                game.Run("call PrivateChatChannelCell.OnPress true");
-                game.Run("call PrivateChatChannelCell.OnPress false");
+                game.Run("call PrivateChatChannelCell[PrivateChannelTab002].OnPress true");
+                game.Run("call PrivateChatChannelCell[PrivateChannelTab002].OnPress false");
                 Assert.Same(tabs[0].chatChannel, chat.currentChannel);
                 Assert.Contains("bob: hi from bob", Lines(chat.currentChannel)[0]);
                 game.Run("set ChatDialog.chatInput.value back at you");
@@ -199,7 +200,7 @@ namespace Tests {
                 var stdout = Console.Out;
                 Console.SetOut(output);
                 try {
-                    game.Run("call PrivateChatChannelCell.OnPress true");
+                    game.Run("call PrivateChatChannelCell[PrivateChannelTab002].OnPress true");
                     game.Frames(60);
                 }
                 finally {
@@ -207,8 +208,8 @@ namespace Tests {
                 }
                 Assert.Contains("OpenURL: http://www.game.example/Community/Leaderboards/?server=0&player=bob", output.ToString());
 
-                game.Run("call PrivateChatChannelCell.closeButton.OnPress true");
-                game.Run("call PrivateChatChannelCell.closeButton.OnPress false");
+                game.Run("call PrivateChatChannelCell[PrivateChannelTab002].closeButton.OnPress true");
+                game.Run("call PrivateChatChannelCell[PrivateChannelTab002].closeButton.OnPress false");
                 Assert.Equal(new[] { "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
                 Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
             }

@@ -13,6 +13,9 @@ namespace Server {
         /// the sender alone, on the same channel.
         /// </summary>
         private void Chat(ServerSession session, string chatType, string text) {
+            if (CorpCommand(session, text)) {
+                return;
+            }
             ServerAccount sender = session.Account;
             if (text.StartsWith(":who ", StringComparison.OrdinalIgnoreCase)) {
                 session.Send("CHAT", chatType, "", "", Who(text.Substring(5).Trim()));
@@ -33,7 +36,7 @@ namespace Server {
             List<ServerSession> to = new List<ServerSession>();
             if (receiver.StartsWith("-")) {
                 foreach (ServerSession other in _online.Values) {
-                    if (SameGroup(sender.Corporation, other.Account.Corporation)) {
+                    if (SameGroup(sender.Corp, other.Account.Corp)) {
                         to.Add(other);
                     }
                 }
@@ -66,7 +69,7 @@ namespace Server {
                 case "Sector":
                     return SameSector(sender, other);
                 case "Corp":
-                    return SameGroup(sender.Corporation, other.Corporation);
+                    return SameGroup(sender.Corp, other.Corp);
                 case "Alliance":
                     return SameGroup(sender.Alliance, other.Alliance);
                 default:
@@ -87,7 +90,7 @@ namespace Server {
             if (!IsOnline(account.Name)) {
                 return account.Name + " is offline.";
             }
-            string corp = string.IsNullOrEmpty(account.Corporation) ? "" : ", corporation " + account.Corporation;
+            string corp = string.IsNullOrEmpty(account.Corp) ? "" : ", corporation " + account.Corp;
             return account.Name + " is online in sector " + (account.X + 1) + "," + (account.Y + 1)
                 + (account.Rift ? " (rift)" : "") + ", " + account.ShipClass + " level " + account.Level + corp + ".";
         }

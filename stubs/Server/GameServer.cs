@@ -134,6 +134,7 @@ namespace Server {
             lock (_lock) {
                 _sessions.Remove(session);
                 if (session.Account != null) {
+                    LeaveWorld(session);
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
                         _online.Remove(session.Account.Name);
@@ -172,6 +173,17 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE") {
+                    Purchase(session, Field(f, 1));
+                } else if (name == "SUSPEND") {
+                    Suspend(session, Field(f, 1));
+                } else if (name == "ATTACK") { Attack(session, ParseInt(Field(f, 1)));
+                } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
+                } else if (name == "JETTISON") { Jettison(session, f);
+                } else if (name == "TRANSFER") { Transfer(session, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -211,7 +223,8 @@ namespace Server {
             EnterWorld(session, account);
         }
 
-        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION.</summary>
+        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
+        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -227,6 +240,8 @@ namespace Server {
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
+            SendStore(session);
+            SendCorp(session);
             AnnounceOnline(session, true);
         }
 
@@ -273,11 +288,12 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account, bool online) {
-            session.Send("PLAYER", account.PlayerId, account.Name, online, account.X, account.Y, account.Rift, account.Corporation ?? "");
+            session.Send("PLAYER", account.PlayerId, account.Name, online, account.X, account.Y, account.Rift, account.Corp, account.Rank);
         }
 
-        private static void SendLocation(ServerSession session) {
+        private void SendLocation(ServerSession session) {
             session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
+            SendSector(session);
         }
 
         private ServerSession FindOnline(string name) {

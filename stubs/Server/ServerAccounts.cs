@@ -9,7 +9,7 @@ namespace Server {
     /// <summary>
     /// One account of the server stand-in: login data, the player and the own ship's place in the world.
     /// </summary>
-    public class ServerAccount {
+    public partial class ServerAccount {
         public string Name { get; set; }
         public string Password { get; set; }
         public bool Hardcore { get; set; }
@@ -19,10 +19,6 @@ namespace Server {
         public int X { get; set; }
         public int Y { get; set; }
         public bool Rift { get; set; }
-
-        /// <summary>Corporation and alliance names ("" for none); corp and alliance chat go to their members.</summary>
-        public string Corporation { get; set; }
-        public string Alliance { get; set; }
 
         /// <summary>Entity id of the own ship (one ship per account).</summary>
         public int ShipEntityId {
@@ -57,6 +53,16 @@ namespace Server {
             } else {
                 Save();
             }
+        }
+
+        /// <summary>Every account that matches.</summary>
+        public List<ServerAccount> FindAll(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).FindAll(match);
+        }
+
+        /// <summary>The first account that matches, null for none.</summary>
+        public ServerAccount Find(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).Find(match);
         }
 
         public ServerAccount Find(string name) {
