@@ -96,8 +96,12 @@ namespace Start {
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = (owner as Type ?? owner.GetType()).GetMethods(Members | BindingFlags.Static)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            MethodInfo method = null;
+            // Private handlers of a base class (a card's OnPress) are found too, and a static class's methods.
+            for (var t = owner as Type ?? owner.GetType(); t != null && method == null; t = t.BaseType) {
+                method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             }
@@ -126,19 +130,18 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), or the static class of the engine of
-        /// that name, then its members down to count.
+        /// The first names[0] component (active ones first, prefabs last), then its members down to count.
+        /// "Type[object]" takes the component on the object of that name. The static class of the
+        /// engine of that name (Input) stands for itself.
         /// </summary>
         private static object Walk(string[] names, int count) {
-            // Component@object picks the component on the object of that name.
-            var at = names[0].Split('@');
-            names[0] = at[0];
+            var parts = names[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0] && (at.Length == 1 || c.gameObject.name == at[1]))
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
             // A static class of the engine (Input) stands for itself: its static members are called.
-            var type = typeof(GameObject).Assembly.GetType("UnityEngine." + names[0]);
+            var type = typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
             if (components.Count == 0 && (type == null || !type.IsAbstract)) {
                 throw new ArgumentException("no component " + names[0]);
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using PathologicalGames;
 using Spellbook.Unity.SBUI;
+using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.Login;
 using TheInfiniteBlack.Unity.Map;
@@ -17,7 +18,7 @@ namespace Start {
     /// The game's three scenes built in code: boot (persistent objects and the map preload), login
     /// and main. Starts the server stand-in on loopback before the boot scene.
     /// </summary>
-    public class Scenes {
+    public partial class Scenes {
         public const int BootScene = 0;
         public const int LoginScene = 1;
         public const int MainScene = 2;
@@ -94,14 +95,21 @@ namespace Start {
                 w.definedUriLocations["motd"] = WebFile("motd.txt");
                 w.definedUriLocations["serverInfo"] = WebFile("serverInfo.txt");
                 w.definedUriLocations["portraitResources"] = WebFile("portraits/{0}/{1}.png");
+                w.definedUriLocations["chatCommands"] = WebFile("chatCommands.txt");
             }, typeof(DontDestroyOnLoad));
 
             var root = b.Make<SBUIRoot>("UI Root (Persistent)", null, null, typeof(UIPanel), typeof(DontDestroyOnLoad));
             var popup = b.Prefab<PopupMessageDialog>("PopupMessageDialog");
             var acceptDecline = b.Prefab<AcceptDeclineDialog>("AcceptDeclineDialog");
+            var chat = ChatDialogPrefab(b);
             var waypoints = Waypoints(b);
+            var pad = b.Prefab<OnScreenNumericPad>("OnScreenNumericPad");
+            var purchases = BlackDollarPurchases(b);
+            var blackDollarPopup = b.Prefab<BlackDollarPopupDialog>("BlackDollarPopupDialog", d => {
+                d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
+            });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, waypoints.gameObject };
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
@@ -115,6 +123,23 @@ namespace Start {
             }, typeof(DontDestroyOnLoad));
 
             BuildMap(b);
+        }
+
+        /// <summary>
+        /// The BlackDollar store dialog: one card per item, in the enum's order.
+        /// </summary>
+        private static BlackDollarPurchasesDialog BlackDollarPurchases(Builder b) {
+            var dialog = b.Prefab<BlackDollarPurchasesDialog>("BlackDollarPurchasesDialog");
+            var items = b.Make<BlackDollarPurchaseItemsView>("Items", dialog.transform);
+            foreach (BlackDollarItemCard.BlackDollarItemType type in Enum.GetValues(typeof(BlackDollarItemCard.BlackDollarItemType))) {
+                b.Make<BlackDollarItemCard>(type.ToString(), items.transform, c => {
+                    c.itemType = type;
+                    c.sortOrder = (int)type;
+                    c.activeColor = new Color(0f, 1f, 0f);
+                    c.inactiveColor = Color.grey;
+                });
+            }
+            return dialog;
         }
 
         private void BuildMap(Builder b) {
@@ -278,6 +303,12 @@ namespace Start {
                 t.riftSpace = new Color(0.6f, 0.2f, 1f);
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
+            BuildEntities(b, root);
+            b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
+            b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
+                s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
+            }, typeof(ActiveDistributions));
+            BuildEventLog(b, root.transform);
             BuildHud(b, root);
         }
 
@@ -304,7 +335,9 @@ namespace Start {
                 b.Make<MapZoomButton>("Zoom" + type, root.transform, z => z.type = type, typeof(UILabel))
                     .GetComponent<UILabel>().text = type == MapZoomButton.ZoomType.In ? "+" : type == MapZoomButton.ZoomType.Out ? "-" : "Center";
             }
-            Key(b, root.transform, "RiftViewButton", "Rift", SectorMap.Instance.ToggleUniverseView);
+            var window = b.Make<mainGameWindow>("mainGameWindow", root.transform);
+            Key(b, root.transform, "RiftViewButton", "Rift", window.ToggleRiftView);
+            Key(b, root.transform, "SetCourseButton", "Course", window.ShowSetCourseDialog);
             var jumps = b.Make<Transform>("JumpButtons", root.transform);
             foreach (var type in new[] { TibButtonBuyJump.JumpType.Earth, TibButtonBuyJump.JumpType.Rift, TibButtonBuyJump.JumpType.Corp }) {
                 b.Make<TibButtonBuyJump>(type + "Jump", jumps, j => j.jumpType = type, typeof(UILabel))

@@ -23,7 +23,7 @@ namespace Tests {
             game.scenes.server.JumpMS = 0;
             game.CreateAccount("pilot", "secret", "secret");
             game.Until(() => game.inMainScene);
-            game.Run("call TibButtonBuyJump@EarthJump.OnPress true");
+            game.Run("call TibButtonBuyJump[EarthJump].OnPress true");
             game.Until(() => TibProxy.gameState.MyLoc.IsSol);
             var earth = SectorMap.Instance.SectorCoordsToWorldCoords(39, 39);
             game.Until(() => Mathf.Abs(SectorMap.Instance.controller.mapCamera.transform.position.x - earth.x) < 0.01f);
@@ -79,9 +79,9 @@ namespace Tests {
                 var controller = SectorMap.Instance.controller;
                 var camera = controller.mapCamera;
                 var size = camera.orthographicSize;
-                game.Run("call MapZoomButton@ZoomIn.OnPress true");
+                game.Run("call MapZoomButton[ZoomIn].OnPress true");
                 game.Frames(5);
-                game.Run("call MapZoomButton@ZoomIn.OnPress false");
+                game.Run("call MapZoomButton[ZoomIn].OnPress false");
                 Assert.True(camera.orthographicSize < size);
 
                 size = camera.orthographicSize;
@@ -109,8 +109,8 @@ namespace Tests {
                 game.Run("call EasyTouch.Raise On_Swipe 340 360 1 0");
                 game.Run("call EasyTouch.Raise On_SwipeEnd 340 360 1 0");
                 game.Frames(10);
-                game.Run("call MapZoomButton@ZoomCenterMap.OnPress true");
-                game.Run("call MapZoomButton@ZoomCenterMap.OnPress false");
+                game.Run("call MapZoomButton[ZoomCenterMap].OnPress true");
+                game.Run("call MapZoomButton[ZoomCenterMap].OnPress false");
                 game.Frames(40);
                 Assert.Equal(home.x, camera.transform.position.x, 1);
             }
@@ -128,9 +128,8 @@ namespace Tests {
                 Assert.Equal(1, course.Count);
                 Assert.True(course.IsInCourse(TibProxy.gameState.MyLoc.E));
 
-                // Holding the move button opens the dialog.
-                game.Run("call MovementButton.OnPress true");
-                game.Frames(20);
+                game.Run("call SBUIButton[SetCourseButton].OnPress true");
+                game.Run("call SBUIButton[SetCourseButton].OnPress false");
                 var dialog = DialogManager.GetDialog<WaypointsDialog>();
                 Assert.True(dialog.isVisible);
                 game.Run("call WaypointsDialog.OnKeypad_8");
@@ -175,7 +174,7 @@ namespace Tests {
                 game.Run("call Input.SetAxis East 0");
                 game.Until(() => state.MyLoc.X == 40);
                 game.Frames(1);
-                Assert.EndsWith("s", button.buttonLabel.text);
+                Assert.NotEqual(button.jumpReadyText, button.buttonLabel.text);
                 game.Until(() => button.buttonLabel.text == button.jumpReadyText);
 
                 // Two sectors east, set while paused; taps resume, pause and resume the course.
@@ -206,13 +205,13 @@ namespace Tests {
         public void JumpsChargeBlackDollarsAndAreRefusedWithoutThem() {
             using (var game = AtEarth()) {
                 var state = TibProxy.gameState;
-                Assert.Equal(8, state.Bank.BlackDollars);
+                Assert.Equal(20, state.Bank.BlackDollars);
                 game.scenes.server.JumpMS = 1500;
-                game.Run("call TibButtonBuyJump@RiftJump.OnPress true");
+                game.Run("call TibButtonBuyJump[RiftJump].OnPress true");
                 game.Until(() => !state.EarthJumpTime.IsFinished);
                 game.Frames(1);
                 Assert.Equal("01", Game.Find<TibJumpTimer>().GetComponent<UILabel>().text);
-                Assert.Equal(3, state.Bank.BlackDollars);
+                Assert.Equal(10, state.Bank.BlackDollars);
                 game.Until(() => state.MyLoc.Rift);
                 Assert.Equal(39, state.MyLoc.X);
 
@@ -222,14 +221,14 @@ namespace Tests {
                 game.Frames(1);
                 Input.SetAxis("Earth Jump", 0);
                 game.Until(() => state.MyLoc.IsSol);
-                Assert.Equal(1, state.Bank.BlackDollars);
+                Assert.Equal(5, state.Bank.BlackDollars);
 
-                game.Run("call TibButtonBuyJump@RiftJump.OnPress true");
+                game.Run("call TibButtonBuyJump[RiftJump].OnPress true");
                 game.Until(() => Game.popup.isVisible);
-                Assert.Equal("Not enough BlackDollars: the jump costs 5.", Game.popup.messageText.text);
-                Assert.Equal(1, state.Bank.BlackDollars);
+                Assert.Equal("Not enough BlackDollars: the jump costs 10.", Game.popup.messageText.text);
+                Assert.Equal(5, state.Bank.BlackDollars);
                 Assert.True(state.MyLoc.IsSol);
-                Assert.Contains("blackDollarsLabel: \"1\"", game.Run("show"));
+                Assert.Contains("blackDollarsLabel: \"5\"", game.Run("show"));
             }
         }
     }

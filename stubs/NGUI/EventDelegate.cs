@@ -1,10 +1,11 @@
 // Stand-in for the NGUI UI toolkit: EventDelegate, the callback lists widgets fire (onClick, onChange, ...).
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// One entry of a widget's callback list: a C# callback. A method of a component is kept as that
-/// component and the method's name, so a copied prefab calls its own copy of the component.
+/// One entry of a widget's callback list: a C# callback. A callback to a method of a script is
+/// also kept as that script and method name, which a copy of a prefab points at its own copy.
 /// </summary>
 [System.Serializable]
 public class EventDelegate {
@@ -15,10 +16,7 @@ public class EventDelegate {
 
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
-    private Callback mCallback;
-
-    private EventDelegate() {
-    }
+    [System.NonSerialized] private Callback mCallback;
 
     public EventDelegate(Callback call) {
         mCallback = call;
@@ -26,13 +24,12 @@ public class EventDelegate {
         mMethodName = mTarget == null ? null : call.Method.Name;
     }
 
-    /// <summary>The callback, bound again to the target after a copy.</summary>
+    /// <summary>The callback, made from the script and method name when this is a copy.</summary>
     private Callback callback {
         get {
             if (mCallback == null && !Object.IsNull(mTarget)) {
-                var method = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance
-                    | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-                mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+                var m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                mCallback = (Callback)m.CreateDelegate(typeof(Callback), mTarget);
             }
             return mCallback;
         }
@@ -41,13 +38,13 @@ public class EventDelegate {
     /// <summary>True when there is something to call.</summary>
     public bool isValid {
         get {
-            var mCallback = callback;
-            if (mCallback == null) {
+            var call = callback;
+            if (call == null) {
                 return false;
             }
             // A callback bound to a destroyed component is no longer valid.
-            var obj = mCallback.Target as Object;
-            return !(mCallback.Target is Object) || obj != null;
+            var obj = call.Target as Object;
+            return !(call.Target is Object) || obj != null;
         }
     }
 
@@ -91,6 +88,19 @@ public class EventDelegate {
         for (var i = 0; i < list.Count; i++) {
             if (list[i] != null && list[i].isValid) {
                 return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>Removes the callback from the list; false when it was not there.</summary>
+    public static bool Remove(List<EventDelegate> list, Callback callback) {
+        if (list != null) {
+            for (var i = 0; i < list.Count; i++) {
+                if (list[i] != null && list[i].Matches(callback)) {
+                    list.RemoveAt(i);
+                    return true;
+                }
             }
         }
         return false;

@@ -10,9 +10,6 @@ namespace Server {
     /// MOVE and the jumps of PURCHASE.
     /// </summary>
     public partial class GameServer {
-        /// <summary>BlackDollars a new account starts with, and its credits.</summary>
-        public const int StarterBlackDollars = 10;
-        public const int StarterCredits = 1000;
         /// <summary>An invasion ends and starts over every this many seconds.</summary>
         public const int InvasionSeconds = 600;
 
@@ -24,7 +21,7 @@ namespace Server {
         private static readonly string[] Asteroids = { "Rock_I", "Metal_I", "Ice_I", "Radioactive_I" };
 
         private static readonly Dictionary<string, int> JumpCosts = new Dictionary<string, int> {
-            { "EarthJump", 2 }, { "RiftJump", 5 }, { "CorpJump", 2 }
+            { "EarthJump", 5 }, { "RiftJump", 10 }, { "CorpJump", 5 }
         };
 
         private readonly Dictionary<ServerSession, DateTime> _moveReady = new Dictionary<ServerSession, DateTime>();
@@ -47,29 +44,25 @@ namespace Server {
             MoveTo(session, x, y, rift);
         }
 
-        /// <summary>Buys an item; the jumps are sold here.</summary>
-        private void Purchase(ServerSession session, string item) {
-            int cost;
-            if (!JumpCosts.TryGetValue(item, out cost)) {
-                Log(session.Account.Name + ": " + item + " is not for sale");
-                session.Send("POPUP", true, item + " is not for sale.");
-                return;
-            }
+        /// <summary>Buys a jump: charged at once, made when the jump time ends; refused without the funds.</summary>
+        private void Jump(ServerSession session, string item) {
+            int cost = JumpCosts[item];
             ServerAccount account = session.Account;
-            if (item == "CorpJump") {
+            if (item == "CorpJump" && account.Corp.Length == 0) {
                 session.Send("POPUP", true, "You are not in a corporation.");
             } else if (_jumping.Contains(session)) {
                 session.Send("POPUP", true, "A jump is already under way.");
             } else if (account.BlackDollars < cost) {
                 session.Send("POPUP", true, "Not enough BlackDollars: the jump costs " + cost + ".");
             } else {
-                int x = item == "EarthJump" ? EarthX : account.X;
-                int y = item == "EarthJump" ? EarthY : account.Y;
+                // A corp jump goes to the corp's garrison, which stands beside Earth.
+                int x = item == "EarthJump" ? EarthX : item == "CorpJump" ? EarthX + 1 : account.X;
+                int y = item == "RiftJump" ? account.Y : EarthY;
                 bool rift = item == "RiftJump" && !account.Rift;
                 account.BlackDollars -= cost;
                 _accounts.Save();
                 Log(account.Name + " bought " + item + " for " + cost + " BlackDollars");
-                session.Send("BANK", account.Credits, account.BlackDollars);
+                SendStore(session);
                 session.Send("COOLDOWN", "EarthJump", JumpMS);
                 _jumping.Add(session);
                 Task.Delay(JumpMS).ContinueWith(t => {
@@ -83,7 +76,7 @@ namespace Server {
             }
         }
 
-        /// <summary>Puts the ship in the sector and tells the mover and the players of the old and new sector.</summary>
+        /// <summary>Puts the ship in the sector and sends its location; the players of the old sector learn it left.</summary>
         private void MoveTo(ServerSession session, int x, int y, bool rift) {
             ServerAccount account = session.Account;
             ServerAccount old = new ServerAccount { X = account.X, Y = account.Y, Rift = account.Rift };
@@ -94,27 +87,20 @@ namespace Server {
             Log(account.Name + " is in " + (x + 1) + "," + (y + 1) + (rift ? " (rift)" : ""));
             SendLocation(session);
             foreach (ServerSession other in _online.Values) {
-                if (other == session) {
-                    continue;
-                }
-                if (SameSector(other.Account, account)) {
-                    SendPlayer(session, other.Account);
-                }
-                if (SameSector(other.Account, account) || SameSector(other.Account, old)) {
+                if (other != session && SameSector(other.Account, old)) {
                     SendPlayer(other, account);
                 }
             }
         }
 
-        /// <summary>SECTOR for the sector and its neighbours, then LOCATION.</summary>
-        private static void SendLocation(ServerSession session) {
+        /// <summary>SECTOR for the own sector and its neighbours (before each LOCATION).</summary>
+        private static void SendMap(ServerSession session) {
             ServerAccount a = session.Account;
             for (int x = Math.Max(0, a.X - 1); x <= Math.Min(MapSize - 1, a.X + 1); x++) {
                 for (int y = Math.Max(0, a.Y - 1); y <= Math.Min(MapSize - 1, a.Y + 1); y++) {
-                    SendSector(session, x, y, a.Rift);
+                    SendMapSector(session, x, y, a.Rift);
                 }
             }
-            session.Send("LOCATION", a.X, a.Y, a.Rift);
         }
 
         /// <summary>
@@ -122,7 +108,7 @@ namespace Server {
         /// hostile beyond. Starports every tenth sector (Earth has one), an asteroid in about one sector of
         /// eleven, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
         /// </summary>
-        private static void SendSector(ServerSession session, int x, int y, bool rift) {
+        private static void SendMapSector(ServerSession session, int x, int y, bool rift) {
             int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
             string sectorClass = rift || fromEarth > 25 ? "Hostile" : fromEarth > 10 ? "Unfriendly" : "Normal";
             bool invaded = x % 20 == 0 && y % 20 == 0;

@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT,
+    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT (chat in GameServer.Chat),
     /// and lets the start and tests kick players, show popups and ask questions.
     /// </summary>
     public partial class GameServer {
@@ -135,9 +135,11 @@ namespace Server {
                 _sessions.Remove(session);
                 _moveReady.Remove(session);
                 if (session.Account != null) {
+                    LeaveWorld(session);
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
                         _online.Remove(session.Account.Name);
+                        AnnounceOnline(session, false);
                     }
                     _accounts.Save();
                 }
@@ -174,8 +176,19 @@ namespace Server {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "MOVE") {
                     Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
+                } else if (name == "PURCHASE" && JumpCosts.ContainsKey(Field(f, 1))) {
+                    Jump(session, Field(f, 1));
                 } else if (name == "PURCHASE") {
                     Purchase(session, Field(f, 1));
+                } else if (name == "SUSPEND") {
+                    Suspend(session, Field(f, 1));
+                } else if (name == "ATTACK") { Attack(session, ParseInt(Field(f, 1)));
+                } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
+                } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
+                } else if (name == "JETTISON") { Jettison(session, f);
+                } else if (name == "TRANSFER") { Transfer(session, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -215,7 +228,8 @@ namespace Server {
             EnterWorld(session, account);
         }
 
-        /// <summary>ACCOUNT, PLAYER (own, then others in the sector, who are told of the newcomer), BANK, SHIP, WELCOME, LOCATION.</summary>
+        /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
+        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -224,14 +238,16 @@ namespace Server {
             foreach (ServerSession other in _online.Values) {
                 if (other != session && SameSector(other.Account, account)) {
                     SendPlayer(session, other.Account);
-                    SendPlayer(other, account);
                 }
             }
-            session.Send("BANK", account.Credits, account.BlackDollars);
+            SendChatWorld(session);
             session.Send("SHIP", account.ShipEntityId, account.PlayerId, account.ShipClass, account.Level,
                 account.MaxHull, account.MaxHull);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
+            SendStore(session);
+            SendCorp(session);
+            AnnounceOnline(session, true);
         }
 
         private void JumpToEarth(ServerSession session, bool accept) {
@@ -255,24 +271,6 @@ namespace Server {
             question.Action(session, accept);
         }
 
-        private void Chat(ServerSession session, string chatType, string text) {
-            ServerAccount sender = session.Account;
-            foreach (ServerSession other in _online.Values) {
-                if (chatType != "Sector" || SameSector(other.Account, sender)) {
-                    other.Send("CHAT", chatType, sender.Name, "", text);
-                }
-            }
-        }
-
-        private void PrivateChat(ServerSession session, string receiver, string text) {
-            ServerSession other = FindOnline(receiver);
-            if (other == null) {
-                session.Send("POPUP", true, receiver + " is not online.");
-                return;
-            }
-            other.Send("CHAT", "Private", session.Account.Name, other.Account.Name, text);
-        }
-
         private int AskQuestion(ServerSession session, string text, QuestionAction action) {
             int id = _nextQuestionId++;
             _questions[id] = new Question { AccountName = session.Account.Name, Action = action };
@@ -287,7 +285,17 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
-            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, "");
+            SendPlayer(session, account, true);
+        }
+
+        private static void SendPlayer(ServerSession session, ServerAccount account, bool online) {
+            session.Send("PLAYER", account.PlayerId, account.Name, online, account.X, account.Y, account.Rift, account.Corp, account.Rank);
+        }
+
+        private void SendLocation(ServerSession session) {
+            SendMap(session);
+            session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
+            SendSector(session);
         }
 
         private ServerSession FindOnline(string name) {

@@ -9,7 +9,7 @@ namespace Server {
     /// <summary>
     /// One account of the server stand-in: login data, the player and the own ship's place in the world.
     /// </summary>
-    public class ServerAccount {
+    public partial class ServerAccount {
         public string Name { get; set; }
         public string Password { get; set; }
         public bool Hardcore { get; set; }
@@ -19,8 +19,6 @@ namespace Server {
         public int X { get; set; }
         public int Y { get; set; }
         public bool Rift { get; set; }
-        public int Credits { get; set; }
-        public int BlackDollars { get; set; }
 
         /// <summary>Entity id of the own ship (one ship per account).</summary>
         public int ShipEntityId {
@@ -57,6 +55,16 @@ namespace Server {
             }
         }
 
+        /// <summary>Every account that matches.</summary>
+        public List<ServerAccount> FindAll(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).FindAll(match);
+        }
+
+        /// <summary>The first account that matches, null for none.</summary>
+        public ServerAccount Find(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).Find(match);
+        }
+
         public ServerAccount Find(string name) {
             ServerAccount account;
             return name != null && _accounts.TryGetValue(name, out account) ? account : null;
@@ -73,8 +81,7 @@ namespace Server {
             }
             ServerAccount account = new ServerAccount {
                 Name = name, Password = password, Hardcore = hardcore, PlayerId = playerId,
-                ShipClass = shipClass, Level = 1, X = x, Y = y, Rift = false,
-                Credits = GameServer.StarterCredits, BlackDollars = GameServer.StarterBlackDollars
+                ShipClass = shipClass, Level = 1, X = x, Y = y, Rift = false
             };
             _accounts[name] = account;
             Save();

@@ -1,20 +1,20 @@
 using System;
-using System.Diagnostics;
+using System.Globalization;
 
 namespace TheInfiniteBlack.Library.Client {
     /// <summary>
-    /// A wait the server started (a move, a jump): how long is left, on the library's own clock.
+    /// A wait that ends at a moment of the client's clock: set from the remaining milliseconds the
+    /// server sends.
     /// </summary>
     public class Cooldown {
-        private readonly Stopwatch _clock = new Stopwatch();
-        private long _durationMS;
+        private DateTime _end = DateTime.MinValue;
 
         public bool IsFinished {
             get { return RemainingMS <= 0; }
         }
 
         public long RemainingMS {
-            get { return Math.Max(0, _durationMS - _clock.ElapsedMilliseconds); }
+            get { return Math.Max(0L, (long)(_end - DateTime.UtcNow).TotalMilliseconds); }
         }
 
         public float RemainingSeconds {
@@ -22,18 +22,18 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// Starts the wait over with this many milliseconds left.
+        /// Seconds with one decimal, e.g. "3.2".
         /// </summary>
-        internal void Set(long ms) {
-            _durationMS = ms;
-            _clock.Restart();
+        public string RemainingSecondsString {
+            get { return RemainingSeconds.ToString("0.0", CultureInfo.InvariantCulture); }
         }
 
-        /// <summary>
-        /// The seconds left with a tenth, e.g. "2.4s"; "Ready" when finished.
-        /// </summary>
+        public void Set(long remainingMS) {
+            _end = DateTime.UtcNow.AddMilliseconds(remainingMS);
+        }
+
         public override string ToString() {
-            return IsFinished ? "Ready" : RemainingSeconds.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
+            return RemainingSecondsString;
         }
     }
 }

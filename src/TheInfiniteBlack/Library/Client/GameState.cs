@@ -171,7 +171,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Ship:
                         _arrivedShip = new Ship(this, c.GetInt(0));
                         _arrivedShip.Set(_players.GetOrAdd(c.GetInt(1)), ParseEnum<ShipClass>(c.GetString(2)), c.GetFloat(3));
-                        _arrivedShip.Hull = c.GetInt(4); _arrivedShip.MaxHull = c.GetInt(5);
+                        _arrivedShip.SetHull(c.GetInt(4), c.GetInt(5));
                         break;
                     case Protocol.Welcome:
                         ApplyWelcome(_players.GetOrAdd(c.GetInt(0)), c.GetInt(1));
@@ -183,14 +183,26 @@ namespace TheInfiniteBlack.Library.Client {
                         _ui.Show(new PopupWindowEventArgs(this, c.GetString(1), c.GetBool(0)));
                         break;
                     case Protocol.Question:
-                        _ui.Show(new AcceptDeclineWindowEventArgs(this, c.GetInt(0), c.GetString(1)));
+                        ApplyQuestion(c);
                         break;
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
-                    case Protocol.Sector: ApplySector(c); break;
-                    case Protocol.Cooldown: ApplyCooldown(c); break;
+                    case Protocol.Moderators:
+                        GameSettings.SetModerators(c.Args);
+                        break;
                     case Protocol.Bank: ApplyBank(c); break;
+                    case Protocol.Buyables: ApplyBuyables(c); break;
+                    case Protocol.Corp: ApplyCorp(GetCorporation(c.GetString(0)), c.GetString(1), c.GetBool(2)); break;
+                    case Protocol.Entities: ApplyEntities(); break;
+                    case Protocol.Enter: ApplyEnter(c); break;
+                    case Protocol.ShipData: ApplyShipData(c); break;
+                    case Protocol.Exit: ApplyExit(c); break;
+                    case Protocol.Hull: ApplyHull(c); break;
+                    case Protocol.Combat: ApplyCombat(c); break;
+                    case Protocol.Target: ApplyTarget(c); break;
+                    case Protocol.CooldownStart: ApplyCooldown(c); break;
+                    case Protocol.Sector: ApplySector(c); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -215,6 +227,7 @@ namespace TheInfiniteBlack.Library.Client {
             player.Online = online;
             player.Location = GetSector(c, 3);
             player.MyCorporation = GetCorporation(c.GetString(6));
+            player.Rank = ParseEnum<CorpRankType>(c.GetString(7));
             if (IsLoggedIn && wasOnline != online) {
                 _ui.Show(new PlayerOnlineStatusChangedEventArgs(this, player, online));
             }
@@ -241,7 +254,13 @@ namespace TheInfiniteBlack.Library.Client {
             _ui.Show(new LocationChangedEventArgs(this));
         }
 
+        /// <summary>
+        /// Lines from ignored players are dropped.
+        /// </summary>
         private void ApplyChat(ChatType type, string sender, string receiver, string text) {
+            if (_mySettings != null && _mySettings.Social.IsIgnored(sender)) {
+                return;
+            }
             if (type == ChatType.Private) {
                 AddReply(_myPlayer != null && sender == _myPlayer.Name ? receiver : sender);
             }
@@ -291,18 +310,25 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// Sends a chat line to a channel (private chat goes through DoPrivateChat).
+        /// Sends a chat line to a channel. A line "/name text" is private chat to name, in any
+        /// channel (private chat also goes through DoPrivateChat).
         /// </summary>
         public void DoChat(string text, ChatType type) {
             if (!IsLoggedIn || string.IsNullOrWhiteSpace(text) || type == ChatType.Private) {
+                return;
+            }
+            if (text.StartsWith("/")) {
+                var space = text.IndexOf(' ');
+                if (space > 1) {
+                    DoPrivateChat(text.Substring(space + 1), text.Substring(1, space - 1));
+                }
                 return;
             }
             _net.Send(new Request(Protocol.Chat, type, text));
         }
 
         /// <summary>
-        /// Sends a private chat line and shows it in the own chat (the server only delivers it to
-        /// the receiver).
+        /// Sends a private chat line; the server sends it back to the own chat too.
         /// </summary>
         public void DoPrivateChat(string text, string receiver) {
             if (!IsLoggedIn || string.IsNullOrWhiteSpace(text) || string.IsNullOrWhiteSpace(receiver)
@@ -310,8 +336,6 @@ namespace TheInfiniteBlack.Library.Client {
                 return;
             }
             _net.Send(new Request(Protocol.PrivateChat, receiver, text));
-            AddReply(receiver);
-            _ui.Show(new ChatEventArgs(this, text, receiver, _myPlayer.Name, ChatType.Private));
         }
 
         public void DoPurchase(PurchaseItem item) {

@@ -2,36 +2,46 @@ using UnityEngine;
 
 namespace TheInfiniteBlack.Unity.UI {
     /// <summary>
-    /// Tints one colour group of the UISpriteColorGroupController above it for a button's state:
-    /// normal, pressed or disabled. Several can sit on one button, one per group.
+    /// Tints one colour group of the UISpriteColorGroupController on this object by the button's
+    /// state: normal, pressed while pressed, disabled while not enabled. SetPressed can hold the
+    /// pressed look until it is set again.
     /// </summary>
+    [RequireComponent(typeof(UISpriteColorGroupController))]
     public class UISpriteColorGroupControllerEventListener : MonoBehaviour {
         public int groupId;
-        public Color normal = Color.white;
-        public Color pressed = Color.grey;
-        public Color disabled = Color.grey;
-        public float duration = 0.1f;
+        public Color normalColor = Color.white;
+        public Color pressedColor = Color.grey;
+        public Color disabledColor = Color.grey;
 
         private bool _isEnabled = true;
+        private bool _isHeld;
 
         public bool isEnabled {
             get { return _isEnabled; }
             set {
                 _isEnabled = value;
-                SetPressed(false, true);
+                Apply(value ? normalColor : disabledColor);
             }
         }
 
         /// <summary>
-        /// Shows the pressed or the normal colour; immediate skips the fade.
+        /// Shows the pressed or normal look and enables the button; with hold, presses leave the
+        /// look alone until the next SetPressed.
         /// </summary>
-        public void SetPressed(bool isPressed, bool immediate) {
-            var controller = NGUITools.FindInParents<UISpriteColorGroupController>(gameObject);
-            if (controller == null) {
-                return;
+        public void SetPressed(bool isPressed, bool hold) {
+            _isEnabled = true;
+            _isHeld = hold;
+            Apply(isPressed ? pressedColor : normalColor);
+        }
+
+        private void OnPress(bool isPressed) {
+            if (_isEnabled && !_isHeld) {
+                Apply(isPressed ? pressedColor : normalColor);
             }
-            var color = !_isEnabled ? disabled : isPressed ? pressed : normal;
-            controller.SetColor(groupId, immediate ? 0f : duration, color);
+        }
+
+        private void Apply(Color color) {
+            GetComponent<UISpriteColorGroupController>().SetColor(groupId, color);
         }
     }
 }

@@ -12,21 +12,20 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         public SocialSettings Social { get; set; }
 
+        public EntityListSettings EntityList { get; set; }
+
         /// <summary>
         /// What the event log shows.
         /// </summary>
         public GameEventsFilter EventLog { get; set; }
-
-        public EntityListSettings EntityList { get; set; }
 
         /// <summary>
         /// Restores every default in place (the objects the UI holds stay the same).
         /// </summary>
         public void Default() {
             Social.Reset();
-            EventLog.Chat.SetAll(true);
-            EventLog.Misc.FriendOnlineStatus = true;
-            EntityList.HideOnMapScroll = true;
+            EventLog.SetAll(true);
+            EntityList.Reset();
         }
     }
 }
