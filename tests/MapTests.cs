@@ -26,7 +26,8 @@ namespace Tests {
             game.Run("call TibButtonBuyJump[EarthJump].OnPress true");
             game.Until(() => TibProxy.gameState.MyLoc.IsSol);
             var earth = SectorMap.Instance.SectorCoordsToWorldCoords(39, 39);
-            game.Until(() => Mathf.Abs(SectorMap.Instance.controller.mapCamera.transform.position.x - earth.x) < 0.01f);
+            game.Until(() => Mathf.Abs(SectorMap.Instance.controller.mapCamera.transform.position.x - earth.x) < 0.01f
+                && Game.Find<TibJumpTimer>().gameObject.activeInHierarchy);
             return game;
         }
 
@@ -229,6 +230,95 @@ namespace Tests {
                 Assert.Equal(5, state.Bank.BlackDollars);
                 Assert.True(state.MyLoc.IsSol);
                 Assert.Contains("blackDollarsLabel: \"5\"", game.Run("show"));
+            }
+        }
+
+        [Fact]
+        public void HudShowsMoneyCargoHullSectorAndPing() {
+            using (var game = AtEarth()) {
+                var shown = game.Run("show");
+                Assert.Contains("InfoBar/creditsLabel: \"1,000\"", shown);
+                Assert.Contains("InfoBar/blackDollarsLabel: \"20\"", shown);
+                Assert.Contains($"InfoBar/metalsLabel: \"{TibProxy.gameState.MyShip.Metals}\"", shown);
+                Assert.Contains("InfoBar/hullLabel: \"100\"", shown);
+                Assert.Equal(Color.white, Game.Find<InfoBar>().hullLabel.color);
+                Assert.Contains("CurrentSector: \"[FFFFFF][40/40]\"", shown);
+                Assert.Contains($"Ping: \"{TibProxy.gameState.Net.Ping}ms\"", shown);
+                Assert.DoesNotContain("courseStatus", shown);
+
+                game.Run("call TibButtonBuyJump[RiftJump].OnPress true");
+                game.Until(() => TibProxy.gameState.MyLoc.Rift);
+                game.Frames(1);
+                var rift = NGUIText.EncodeColor(Game.Find<CurrentSectorText>().riftSpace);
+                Assert.Contains($"CurrentSector: \"[{rift}][40/40]\"", game.Run("show"));
+            }
+        }
+
+        [Fact]
+        public void RiftViewTogglesTheMapAndSkyboxAndReturns() {
+            using (var game = AtEarth()) {
+                var skybox = SkyboxManager.Instance;
+                game.Run("call SBUIButton[RiftViewButton].OnPress true");
+                game.Run("call SBUIButton[RiftViewButton].OnPress false");
+                Assert.True(SectorMap.Instance.riftSpace);
+                Assert.Same(skybox.riftSkyboxMaterial, skybox.skybox.material);
+                // The ship is in normal space: the view comes back after the recenter delay.
+                game.Frames(200);
+                Assert.False(SectorMap.Instance.riftSpace);
+                Assert.Same(skybox.normalSkyboxMaterial, skybox.skybox.material);
+
+                TibProxy.accountManager.systemSettings.Background = false;
+                TibProxy.accountManager.SaveAll();
+                Assert.Equal(SkyboxManager.SkyboxStyle.SolidColor, skybox.style);
+                Assert.False(skybox.skybox.enabled);
+            }
+        }
+
+        [Fact]
+        public void GridLinesEveryFiveSectorsHalvedWhenZoomedOutAndSwitchedBySetting() {
+            using (var game = AtEarth()) {
+                var grid = Game.Find<MapGrid>();
+                Assert.Equal(30, grid.lines.Count);
+                Assert.All(grid.lines, l => Assert.Equal(15, l.text.Count));
+                var x5 = grid.lines.First(l => l.name == "X:5");
+                var x10 = grid.lines.First(l => l.name == "X:10");
+                Assert.True(x5.gameObject.activeSelf);
+
+                SectorMap.Instance.controller.mapCamera.orthographicSize = grid.halfDetailViewThreshold + 1;
+                game.Frames(1);
+                Assert.False(x5.gameObject.activeSelf);
+                Assert.True(x10.gameObject.activeSelf);
+
+                TibProxy.accountManager.systemSettings.Gridlines = false;
+                TibProxy.accountManager.SaveAll();
+                Assert.False(grid.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ListsHideWhileTheMapIsDraggedAndDelayedHudShowsAfterItsFrames() {
+            using (var game = new Game().AtLogin()) {
+                game.CreateAccount("pilot", "secret", "secret");
+                game.Until(() => Game.Find<ActivateAfterDelay>() != null);
+                game.Frames(2);
+                var delayed = Game.Find<ActivateAfterDelay>();
+                Assert.All(delayed.targets, t => Assert.False(t.activeSelf));
+                game.Frames(delayed.delayFrames);
+                Assert.All(delayed.targets, t => Assert.True(t.activeSelf));
+                game.Until(() => game.inMainScene);
+
+                var panels = Engine.AllObjects.First(o => o.name == "Panels");
+                TibProxy.mySettings.EntityList.HideOnMapScroll = true;
+                game.Run("call EasyTouch.Raise On_SwipeStart 640 360 1 0");
+                Assert.False(panels.activeSelf);
+                game.Run("call EasyTouch.Raise On_SwipeEnd 640 360 1 0");
+                Assert.True(panels.activeSelf);
+                TibProxy.mySettings.EntityList.HideOnMapScroll = false;
+                game.Run("call EasyTouch.Raise On_SwipeStart 640 360 1 0");
+                Assert.True(panels.activeSelf);
+
+                TibProxy.Instance.Disconnect("User Logoff", true);
+                Assert.All(delayed.targets, t => Assert.False(t.activeSelf));
             }
         }
     }
