@@ -8,7 +8,6 @@ using TheInfiniteBlack.Library.Client;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
-using TheInfiniteBlack.Unity.UI.ItemViews;
 
 /// <summary>
 /// Lists banked items of one category at a time and keeps the list in step with bank changes by

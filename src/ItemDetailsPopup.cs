@@ -1,9 +1,7 @@
 using System;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Entities;
-using TheInfiniteBlack.Library.Fleets;
 using TheInfiniteBlack.Library.Items;
-using TheInfiniteBlack.Library.Star_Map;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;

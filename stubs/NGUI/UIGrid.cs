@@ -1,4 +1,5 @@
-// Stand-in for the NGUI UI toolkit: UIGrid (lays children out in cells) and UITextList (paragraphs in a label).
+// Stand-in for the NGUI UI toolkit: UIGrid (lays children out in cells), UITable (stacks children by their
+// heights) and UITextList (paragraphs in a label).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,6 +59,34 @@ public class UIGrid : MonoBehaviour {
 
     private void Start() {
         Reposition();
+    }
+
+    private void Update() {
+        if (repositionNow) {
+            Reposition();
+        }
+    }
+}
+
+/// <summary>
+/// Stacks its active children, in sibling order, top to bottom, each below the previous one's
+/// widget height.
+/// </summary>
+public class UITable : MonoBehaviour {
+    /// <summary>Set to lay the children out at the next Update.</summary>
+    public bool repositionNow = false;
+
+    public void Reposition() {
+        repositionNow = false;
+        float y = 0f;
+        for (var i = 0; i < transform.childCount; i++) {
+            var c = transform.GetChild(i);
+            if (c.gameObject.activeSelf) {
+                c.localPosition = new Vector3(c.localPosition.x, -y, c.localPosition.z);
+                var w = c.GetComponent<UIWidget>();
+                y += w != null ? w.height : 0f;
+            }
+        }
     }
 
     private void Update() {

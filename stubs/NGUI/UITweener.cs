@@ -1,4 +1,4 @@
-// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation and UIPlayTween.
+// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenPosition, TweenHeight and UIPlayTween.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,7 +28,7 @@ public abstract class UITweener : MonoBehaviour {
     private float mDelayLeft = -1f;
 
     /// <summary>Change of the factor per second: 1/duration, negative when playing backwards.</summary>
-    private float amountPerDelta {
+    public float amountPerDelta {
         get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
     }
 
@@ -37,6 +37,18 @@ public abstract class UITweener : MonoBehaviour {
         mDirection = forward ? 1f : -1f;
         mDelayLeft = delay;
         enabled = true;
+    }
+
+    public AnimationOrTween.Direction direction {
+        get { return mDirection < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
+    }
+
+    public void PlayForward() {
+        Play(true);
+    }
+
+    public void PlayReverse() {
+        Play(false);
     }
 
     /// <summary>Puts the tween back at its start for the current direction and applies that.</summary>
@@ -114,6 +126,33 @@ public class TweenRotation : UITweener {
 }
 
 /// <summary>
+/// Moves its object's local position from one point to another.
+/// </summary>
+public class TweenPosition : UITweener {
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        transform.localPosition = Vector3.Lerp(from, to, factor);
+    }
+}
+
+/// <summary>
+/// Changes the height of its object's widget from one value to another.
+/// </summary>
+public class TweenHeight : UITweener {
+    public int from = 100;
+    public int to = 100;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        var widget = GetComponent<UIWidget>();
+        if (widget != null) {
+            widget.height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
+        }
+    }
+}
+
+/// <summary>
 /// Plays the tweens of a target object (of one group, optionally in its children too) and runs
 /// onFinished once all of them have finished.
 /// </summary>
@@ -158,5 +197,14 @@ public class UIPlayTween : MonoBehaviour {
         mWaiting = false;
         mPlaying.Clear();
         EventDelegate.Execute(onFinished);
+    }
+}
+
+namespace AnimationOrTween {
+    /// <summary>The way a tween plays.</summary>
+    public enum Direction {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
     }
 }

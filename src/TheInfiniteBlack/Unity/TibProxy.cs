@@ -61,6 +61,7 @@ namespace TheInfiniteBlack.Unity {
         public event EventHandler<AcceptDeclineWindowEventArgs> onAcceptDeclineWindowsEvent;
         public event EventHandler<DisconnectEventArgs> onDisconnectEvent;
         public event EventHandler<GameEventArgs> onGameEvent;
+        public event EventHandler<InventoryChangedEventArgs> onInventoryChangedEvent;
         public event EventHandler<LocationChangedEventArgs> onLocationChangedEvent;
         public event EventHandler<LoginSuccessEventArgs> onLoginSuccessEvent;
         public event EventHandler<PlayerOnlineStatusChangedEventArgs> onPlayerOnlineStatusChangedEvent;
@@ -110,6 +111,10 @@ namespace TheInfiniteBlack.Unity {
 
         public void Show(GameEventArgs e) {
             Raise(onGameEvent, e);
+        }
+
+        public void Show(InventoryChangedEventArgs e) {
+            Raise(onInventoryChangedEvent, e);
         }
 
         public void Show(LocationChangedEventArgs e) {

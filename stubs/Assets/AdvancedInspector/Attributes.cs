@@ -33,4 +33,11 @@ namespace AdvancedInspector {
         public bool Expandable { get; set; } = true;
         public GroupAttribute(string name) { Name = name; }
     }
+
+    /// <summary>Whether a member's value can be unfolded in the inspector.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ExpandableAttribute : Attribute {
+        public bool Expandable { get; private set; }
+        public ExpandableAttribute(bool expandable) { Expandable = expandable; }
+    }
 }

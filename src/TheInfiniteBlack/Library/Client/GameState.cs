@@ -187,6 +187,9 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Inventory: ApplyInventory(c); break;
+                    case Protocol.Bank: ApplyBank(c); break;
+                    case Protocol.Buyables: _buyables.SetCaps(c.GetInt(0), c.GetInt(1)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;

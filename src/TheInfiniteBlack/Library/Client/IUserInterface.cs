@@ -12,6 +12,8 @@ namespace TheInfiniteBlack.Library.Client {
 
         void Show(GameEventArgs e);
 
+        void Show(InventoryChangedEventArgs e);
+
         void Show(LocationChangedEventArgs e);
 
         void Show(LoginSuccessEventArgs e);

@@ -4,7 +4,7 @@ namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
     /// A player's ship: its class and level.
     /// </summary>
-    public class Ship : PlayerCombatEntity {
+    public partial class Ship : PlayerCombatEntity {
         private ShipClass _class;
         private bool _pvpFlag;
         private int _xp;

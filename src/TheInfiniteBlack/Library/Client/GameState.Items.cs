@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using TheInfiniteBlack.Library.Client.Events;
+using TheInfiniteBlack.Library.Entities;
+using TheInfiniteBlack.Library.Items;
+using TheInfiniteBlack.Library.Network;
+using TheInfiniteBlack.Library.Network.Commands;
+
+namespace TheInfiniteBlack.Library.Client {
+    /// <summary>
+    /// Items: the bank, the bought capacities, and the item requests. Each request is sent only
+    /// when the item is where the request needs it; the server applies it and answers with the
+    /// new inventory and bank.
+    /// </summary>
+    public partial class GameState {
+        private readonly ClientBank _bank = new ClientBank();
+        private readonly ClientBuyables _buyables = new ClientBuyables();
+
+        public ClientBank Bank {
+            get { return _bank; }
+        }
+
+        public ClientBuyables Buyables {
+            get { return _buyables; }
+        }
+
+        public void DoItemEquip(EquipmentItem item) {
+            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.Equip, item.Code)); }
+        }
+
+        public void DoItemUnequip(EquipmentItem item) {
+            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) == item) { _net.Send(new Request(Protocol.Unequip, item.Code)); }
+        }
+
+        public void DoItemToBank(EquipmentItem item) {
+            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.ToBank, item.Code)); }
+        }
+
+        public void DoItemFromBank(EquipmentItem item) {
+            if (IsLoggedIn && item != null && _bank.Items.Contains(item)) { _net.Send(new Request(Protocol.FromBank, item.Code)); }
+        }
+
+        public void DoItemJettison(EquipmentItem item) {
+            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.Jettison, item.Code)); }
+        }
+
+        public void DoItemSell(StarPort starPort, EquipmentItem item) {
+            if (starPort != null && starPort == _local.StarPort && (InInventory(item) || (item != null && _bank.Items.Contains(item)))) {
+                _net.Send(new Request(Protocol.SellItem, starPort.ID, item.Code));
+            }
+        }
+
+        /// <summary>
+        /// Sent when the item can be engineered that way and the bank holds its BlackDollar cost.
+        /// </summary>
+        public void DoItemEngineer(EngineeringType type, EquipmentItem item) {
+            if ((InInventory(item) || (IsLoggedIn && item != null && _bank.Items.Contains(item)))
+                && item.CanUpgrade(type) && item.GetEngineeringCost(type) <= _bank.BlackDollars) {
+                _net.Send(new Request(Protocol.Engineer, type, item.Code));
+            }
+        }
+
+        private bool InInventory(EquipmentItem item) {
+            return IsLoggedIn && item != null && _myShip.Inventory.Contains(item);
+        }
+
+        /// <summary>
+        /// INVENTORY of the own ship, the arriving own ship or a ship in the sector.
+        /// </summary>
+        private void ApplyInventory(Command c) {
+            var id = c.GetInt(0);
+            var ship = _myShip != null && _myShip.ID == id ? _myShip
+                : _arrivedShip != null && _arrivedShip.ID == id ? _arrivedShip
+                : _local.Values.OfType<Ship>().FirstOrDefault(s => s.ID == id);
+            if (ship == null) {
+                return;
+            }
+            var items = new List<EquipmentItem>();
+            var equipped = new List<EquipmentItem>();
+            for (var i = 2; i < c.Args.Length; i++) {
+                var code = c.Args[i];
+                var item = EquipmentItem.Parse(code.TrimStart('*'));
+                items.Add(item);
+                if (code.StartsWith("*")) {
+                    equipped.Add(item);
+                }
+            }
+            ship.SetItems(items, equipped, c.GetInt(1));
+            _ui.Show(new InventoryChangedEventArgs(this, ship));
+        }
+
+        private void ApplyBank(Command c) {
+            var items = new List<EquipmentItem>();
+            for (var i = 2; i < c.Args.Length; i++) {
+                items.Add(EquipmentItem.Parse(c.Args[i]));
+            }
+            _bank.Set(c.GetInt(0), c.GetInt(1), items);
+            if (_myShip != null) {
+                _ui.Show(new InventoryChangedEventArgs(this, _myShip));
+            }
+        }
+    }
+}

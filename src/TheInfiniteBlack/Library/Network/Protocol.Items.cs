@@ -1,0 +1,39 @@
+namespace TheInfiniteBlack.Library.Network {
+    /// <summary>
+    /// Items: the ship's inventory and equipment, the bank, selling and engineering. An item field
+    /// is the item's Code (see EquipmentItem), e.g. "Weapon.0.3.None.Rare.100.0.0"; a request
+    /// names the first matching item the player has there.
+    /// <code>
+    /// Client -> server
+    ///   EQUIP    item                   equip an inventory item (swaps out the item in its slot);
+    ///                                   refused (POPUP) past the ship's equip points
+    ///   UNEQUIP  item                   take an equipped item off (it stays in the inventory)
+    ///   TOBANK   item                   move an unequipped inventory item to the bank (bank cap)
+    ///   FROMBANK item                   move a banked item to the inventory (inventory cap)
+    ///   JETTISON item                   drop an unequipped inventory item as cargo in the sector
+    ///   SELLITEM starPortId item        scrap an unequipped inventory (or bank) item at the local
+    ///                                   starport for its StarPortSellValue in credits
+    ///   ENGINEER engineeringType item   engineer an inventory or bank item for its BlackDollar cost
+    ///                                   (engineeringType = EngineeringType enum name)
+    ///
+    /// Server -> client
+    ///   INVENTORY shipEntityId maxEP item...   every item aboard; an equipped one is prefixed "*"
+    ///   BANK      credits blackDollars item... the bank's money and items
+    ///   BUYABLES  inventoryCap bankCap          the bought capacities
+    /// </code>
+    /// After each item request the server sends the INVENTORY and BANK that result.
+    /// </summary>
+    public static partial class Protocol {
+        public const string Equip = "EQUIP";
+        public const string Unequip = "UNEQUIP";
+        public const string ToBank = "TOBANK";
+        public const string FromBank = "FROMBANK";
+        public const string Jettison = "JETTISON";
+        public const string SellItem = "SELLITEM";
+        public const string Engineer = "ENGINEER";
+
+        public const string Inventory = "INVENTORY";
+        public const string Bank = "BANK";
+        public const string Buyables = "BUYABLES";
+    }
+}
