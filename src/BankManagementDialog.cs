@@ -124,7 +124,7 @@ public class BankManagementDialog : DialogBase
 		itemsScrollView.context = _viewContext;
 		// Slot usage is read once here, so the label does not follow later bank changes while
 		// open.
-		title.text = string.Format("{0}' Bank", TibProxy.gameState.MyPlayer.Name);
+		title.text = string.Format("{0}'s Bank", TibProxy.gameState.MyPlayer.Name);
 		var cap = TibProxy.gameState.Buyables.BankCap;
 		var uc = TibProxy.gameState.Bank.ItemCount;
         space.text = string.Format("{0} of {1} bank slots used", uc, cap);

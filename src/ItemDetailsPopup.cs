@@ -24,6 +24,8 @@ public class ItemDetailsPopup : DialogBase {
 
     public ItemDetailsContext context { get; private set; }
 
+    private ItemDetailsItemCard _itemCard;
+
     /// <summary>
     /// The rarity and rank panels sit one and two depths above the main panel so their lists draw
     /// on top of it.
@@ -90,6 +92,18 @@ public class ItemDetailsPopup : DialogBase {
         
         InitializeRarityListing();
         InitializeRankListing();
+    }
+
+    /// <summary>
+    /// The item card (made once from its prefab) shows the base item.
+    /// </summary>
+    protected override void OnShow() {
+        if (_itemCard == null) {
+            _itemCard = NGUITools.AddChild(gameObject, itemCardPrefab.gameObject).GetComponent<ItemDetailsItemCard>();
+        }
+        if (context.baseItem != null) {
+            _itemCard.item = context.baseItem;
+        }
     }
 
     protected override void OnHide() {

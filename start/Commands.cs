@@ -90,13 +90,20 @@ namespace Start {
         }
 
         /// <summary>
-        /// Calls Component[.field...].Method with the arguments converted to its parameters.
+        /// Calls Component[.field...].Method with the arguments converted to its parameters. A method
+        /// taking only an object[] (a dialog's Show) gets every argument: a Component.member path's
+        /// value, else a whole number, else the text.
         /// </summary>
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
             var method = owner.GetType().GetMethods(Members)
                 .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            var list = owner.GetType().GetMethods(Members)
+                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
+            if (method == null && list != null) {
+                return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
+            }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             }
@@ -125,12 +132,14 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first), then its members down to count.
+        /// The first names[0] component (active ones first, then scene objects before prefabs), then
+        /// its members down to count.
         /// </summary>
         private static object Walk(string[] names, int count) {
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
                 .Where(c => c.GetType().Name == names[0])
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .ThenBy(c => Path(c.transform).StartsWith("Prefabs/") ? 1 : 0)
                 .ToList();
             if (components.Count == 0) {
                 throw new ArgumentException("no component " + names[0]);
@@ -143,12 +152,21 @@ namespace Start {
             return current;
         }
 
+        private static object Value(string text) {
+            int number;
+            if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
+                return number;
+            }
+            var names = text.Split('.');
+            return names.Length > 1 ? Walk(names, names.Length) : text;
+        }
+
         /// <summary>
         /// The field, or else the property, of that name on the type or a base type.
         /// </summary>
         private static MemberInfo Member(Type type, string name) {
             for (var t = type; t != null; t = t.BaseType) {
-                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly);
                 if (member != null) {
                     return member;
                 }

@@ -74,6 +74,20 @@ public class EventDelegate {
         return false;
     }
 
+    /// <summary>Removes the callback from the list; false when it was not there.</summary>
+    public static bool Remove(List<EventDelegate> list, Callback callback) {
+        if (list == null) {
+            return false;
+        }
+        for (var i = 0; i < list.Count; i++) {
+            if (list[i] != null && list[i].Matches(callback)) {
+                list.RemoveAt(i);
+                return true;
+            }
+        }
+        return false;
+    }
+
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) {
         return Add(list, callback, false);
     }

@@ -9,7 +9,7 @@ namespace Server {
     /// <summary>
     /// One account of the server stand-in: login data, the player and the own ship's place in the world.
     /// </summary>
-    public class ServerAccount {
+    public partial class ServerAccount {
         public string Name { get; set; }
         public string Password { get; set; }
         public bool Hardcore { get; set; }

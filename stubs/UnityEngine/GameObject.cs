@@ -99,6 +99,11 @@ namespace UnityEngine {
             return (T)(object)GetComponent(typeof(T));
         }
 
+        /// <summary>The object itself, as a component's gameObject is.</summary>
+        public GameObject gameObject {
+            get { return this; }
+        }
+
         public Component GetComponent(Type type) {
             foreach (var c in _components) {
                 if (!IsNull(c) && type.IsInstanceOfType(c)) return c;
@@ -131,6 +136,10 @@ namespace UnityEngine {
                 if (found != null) return found;
             }
             return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() {
+            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) {

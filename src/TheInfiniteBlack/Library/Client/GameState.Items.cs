@@ -71,13 +71,13 @@ namespace TheInfiniteBlack.Library.Client {
             var id = c.GetInt(0);
             var ship = _myShip != null && _myShip.ID == id ? _myShip
                 : _arrivedShip != null && _arrivedShip.ID == id ? _arrivedShip
-                : _local.Values.OfType<Ship>().FirstOrDefault(s => s.ID == id);
+                : _local.Get(id) as Ship;
             if (ship == null) {
                 return;
             }
             var items = new List<EquipmentItem>();
             var equipped = new List<EquipmentItem>();
-            for (var i = 2; i < c.Args.Length; i++) {
+            for (var i = 1; i < c.Args.Length; i++) {
                 var code = c.Args[i];
                 var item = EquipmentItem.Parse(code.TrimStart('*'));
                 items.Add(item);
@@ -85,7 +85,7 @@ namespace TheInfiniteBlack.Library.Client {
                     equipped.Add(item);
                 }
             }
-            ship.SetItems(items, equipped, c.GetInt(1));
+            ship.SetItems(items, equipped);
             _ui.Show(new InventoryChangedEventArgs(this, ship));
         }
 

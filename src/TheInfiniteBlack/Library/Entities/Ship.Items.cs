@@ -15,12 +15,6 @@ namespace TheInfiniteBlack.Library.Entities {
             get { return _inventory; }
         }
 
-        public int MaxEP { get; private set; }
-
-        public int UsedEP {
-            get { return _equipped.Values.Sum(i => i.EPCost); }
-        }
-
         /// <summary>
         /// The item in the slot of that type, or null.
         /// </summary>
@@ -30,15 +24,17 @@ namespace TheInfiniteBlack.Library.Entities {
         }
 
         /// <summary>
-        /// Applies the items aboard from the server; equipped ones are in the inventory too.
+        /// Applies the items aboard from the server (equipped ones are in the inventory too); the
+        /// used equip points follow the equipped items.
         /// </summary>
-        internal void SetItems(List<EquipmentItem> inventory, IEnumerable<EquipmentItem> equipped, int maxEP) {
+        internal void SetItems(List<EquipmentItem> inventory, IEnumerable<EquipmentItem> equipped) {
             _inventory = inventory;
             _equipped.Clear();
             foreach (var item in equipped) {
                 _equipped[item.Type] = item;
             }
-            MaxEP = maxEP;
+            _usedEP = _equipped.Values.Sum(i => i.EPCost);
+            Changed();
         }
     }
 }

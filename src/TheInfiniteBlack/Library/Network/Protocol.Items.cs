@@ -7,6 +7,7 @@ namespace TheInfiniteBlack.Library.Network {
     /// Client -> server
     ///   EQUIP    item                   equip an inventory item (swaps out the item in its slot);
     ///                                   refused (POPUP) past the ship's equip points
+    ///                                   (MaxEP: the class's base equip points plus the level)
     ///   UNEQUIP  item                   take an equipped item off (it stays in the inventory)
     ///   TOBANK   item                   move an unequipped inventory item to the bank (bank cap)
     ///   FROMBANK item                   move a banked item to the inventory (inventory cap)
@@ -17,7 +18,7 @@ namespace TheInfiniteBlack.Library.Network {
     ///                                   (engineeringType = EngineeringType enum name)
     ///
     /// Server -> client
-    ///   INVENTORY shipEntityId maxEP item...   every item aboard; an equipped one is prefixed "*"
+    ///   INVENTORY shipEntityId item...   every item aboard; an equipped one is prefixed "*"
     ///   BANK      credits blackDollars item... the bank's money and items
     ///   BUYABLES  inventoryCap bankCap          the bought capacities
     /// </code>
