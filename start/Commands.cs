@@ -69,6 +69,7 @@ namespace Start {
                     }
                 }
             }
+            sb.Append(MapView.Around());
             return sb.ToString();
         }
 
@@ -97,11 +98,15 @@ namespace Start {
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            MethodInfo method = null;
+            // Private handlers of a base class (a card's OnPress) are found too, and a static class's methods.
+            for (var t = owner as Type ?? owner.GetType(); t != null && method == null; t = t.BaseType) {
+                method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
             var list = owner.GetType().GetMethods(Members)
                 .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
-            if (method == null && list != null) {
+            if (list != null && (method == null || method == list)) {
                 return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
             }
             if (method == null) {
@@ -112,7 +117,7 @@ namespace Start {
             for (var i = 0; i < args.Length; i++) {
                 values[i] = Convert(args[i], ps[i].ParameterType);
             }
-            return method.Invoke(owner, values);
+            return method.Invoke(method.IsStatic ? null : owner, values);
         }
 
         /// <summary>
@@ -132,19 +137,22 @@ namespace Start {
         }
 
         /// <summary>
-        /// The first names[0] component (active ones first, then scene objects before prefabs), then
-        /// its members down to count.
+        /// The first names[0] component (active ones first, prefabs last), then its members down to count.
+        /// "Type[object]" takes the component on the object of that name. The static class of the
+        /// engine of that name (Input) stands for itself.
         /// </summary>
         private static object Walk(string[] names, int count) {
+            var parts = names[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
-                .Where(c => c.GetType().Name == names[0])
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
-                .ThenBy(c => Path(c.transform).StartsWith("Prefabs/") ? 1 : 0)
+                .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
-            if (components.Count == 0) {
+            // A static class of the engine (Input) stands for itself: its static members are called.
+            var type = typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
+            if (components.Count == 0 && (type == null || !type.IsAbstract)) {
                 throw new ArgumentException("no component " + names[0]);
             }
-            object current = components[0];
+            object current = components.Count > 0 ? components[0] : type;
             for (var i = 1; i < count; i++) {
                 var member = Member(current.GetType(), names[i]);
                 current = member is FieldInfo field ? field.GetValue(current) : ((PropertyInfo)member).GetValue(current);

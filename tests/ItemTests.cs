@@ -23,8 +23,8 @@ namespace Tests {
                 game.Frames(3);
                 var show = game.Run("show");
                 Assert.Contains("ItemManagementDialog/titleLabel: \"pilot's AXON\"", show);
-                Assert.Contains("inventorySlotsLabel: \"7 of 20 Inventory Slots\"", show);
-                Assert.Contains("bankSlotsLabel: \"2 of 30 Bank Slots\"", show);
+                Assert.Contains("inventorySlotsLabel: \"7 of 10 Inventory Slots\"", show);
+                Assert.Contains("bankSlotsLabel: \"2 of 20 Bank Slots\"", show);
                 Assert.Contains("equipmentPointsLabel: \"4 of 11 EquipPoints\"", show);
                 Assert.Contains("cellGrid/ItemCell004/title: \"[0070dd]Rare Hold III[-]\"", show);
 

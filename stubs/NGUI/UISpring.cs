@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI toolkit: SpringPosition and SpringPanel (move an object or a scroll view's
-// panel toward a target over a few frames), UICenterOnChild, UIScrollBar and UIEventTrigger.
+// panel toward a target over a few frames), UIScrollBar and UIEventTrigger.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,22 +55,6 @@ public class SpringPanel : MonoBehaviour {
         var panel = GetComponent<UIPanel>();
         if (panel != null) {
             panel.clipOffset -= new Vector2(after.x - before.x, after.y - before.y);
-        }
-    }
-}
-
-/// <summary>
-/// Centers a scroll view on one of its children. Nothing drags in this stand-in, so the view is
-/// centered from the start: onFinished runs once, at Start.
-/// </summary>
-public class UICenterOnChild : MonoBehaviour {
-    public delegate void OnCenterCallback();
-
-    public OnCenterCallback onFinished;
-
-    private void Start() {
-        if (onFinished != null) {
-            onFinished();
         }
     }
 }

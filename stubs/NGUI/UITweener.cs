@@ -1,4 +1,5 @@
-// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenPosition, TweenHeight and UIPlayTween.
+// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenPosition, TweenScale, TweenWidth, TweenHeight
+// and UIPlayTween.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,13 +44,9 @@ public abstract class UITweener : MonoBehaviour {
         get { return mDirection < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
     }
 
-    public void PlayForward() {
-        Play(true);
-    }
+    public void PlayForward() { Play(true); }
 
-    public void PlayReverse() {
-        Play(false);
-    }
+    public void PlayReverse() { Play(false); }
 
     /// <summary>Puts the tween back at its start for the current direction and applies that.</summary>
     public void ResetToBeginning() {
@@ -126,6 +123,18 @@ public class TweenRotation : UITweener {
 }
 
 /// <summary>
+/// Scales its object's transform from one local scale to another.
+/// </summary>
+public class TweenScale : UITweener {
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        transform.localScale = Vector3.Lerp(from, to, factor);
+    }
+}
+
+/// <summary>
 /// Moves its object's local position from one point to another.
 /// </summary>
 public class TweenPosition : UITweener {
@@ -138,17 +147,26 @@ public class TweenPosition : UITweener {
 }
 
 /// <summary>
-/// Changes the height of its object's widget from one value to another.
+/// Changes its widget's width from one value to another.
+/// </summary>
+public class TweenWidth : UITweener {
+    public int from = 100;
+    public int to = 100;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        GetComponent<UIWidget>().width = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
+    }
+}
+
+/// <summary>
+/// Changes its widget's height from one value to another.
 /// </summary>
 public class TweenHeight : UITweener {
     public int from = 100;
     public int to = 100;
 
     protected override void OnUpdate(float factor, bool isFinished) {
-        var widget = GetComponent<UIWidget>();
-        if (widget != null) {
-            widget.height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
-        }
+        GetComponent<UIWidget>().height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
     }
 }
 

@@ -5,6 +5,10 @@ using UnityEngine;
 /// Base of widgets and panels: something with corners, an alpha and four edge anchors.
 /// </summary>
 public abstract class UIRect : MonoBehaviour {
+    public GameObject cachedGameObject {
+        get { return gameObject; }
+    }
+
     /// <summary>
     /// One edge anchor: the edge sits at relative (0 = left/bottom, 1 = right/top) across the
     /// target's rectangle plus absolute pixels.
@@ -19,6 +23,11 @@ public abstract class UIRect : MonoBehaviour {
 
         public AnchorPoint(float relative) {
             this.relative = relative;
+        }
+
+        public void Set(float relative, float absolute) {
+            this.relative = relative;
+            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
         }
     }
 

@@ -19,15 +19,12 @@ namespace Server {
     }
 
     /// <summary>
-    /// EQUIP, UNEQUIP, TOBANK, FROMBANK, JETTISON, SELLITEM and ENGINEER; each answers with INVENTORY and BANK.
+    /// EQUIP, UNEQUIP, TOBANK, FROMBANK, JETTISONITEM, SELLITEM and ENGINEER; each answers with INVENTORY and BANK.
     /// </summary>
     public partial class GameServer {
-        public const int InventoryCap = 20;
-        public const int BankCap = 30;
+        private static readonly string[] ItemRequests = { "EQUIP", "UNEQUIP", "TOBANK", "FROMBANK", "JETTISONITEM", "SELLITEM", "ENGINEER" };
 
-        private static readonly string[] ItemRequests = { "EQUIP", "UNEQUIP", "TOBANK", "FROMBANK", "JETTISON", "SELLITEM", "ENGINEER" };
-
-        /// <summary>INVENTORY, BANK and BUYABLES of the own ship; a new ship first gets its starting items.</summary>
+        /// <summary>INVENTORY of the own ship; a new ship first gets its starting items.</summary>
         private void SendItems(ServerSession session) {
             ServerAccount account = session.Account;
             if (account.Inventory == null) {
@@ -47,15 +44,14 @@ namespace Server {
                 };
                 _accounts.Save();
             }
-            session.Send("BUYABLES", InventoryCap, BankCap);
-            SendInventory(session);
+            session.Send("INVENTORY", new object[] { account.ShipEntityId }.Concat(account.Inventory).ToArray());
         }
 
-        private void SendInventory(ServerSession session) {
-            ServerAccount account = session.Account;
-            ShipState ship = Ship(session);
-            session.Send("INVENTORY", new object[] { account.ShipEntityId }.Concat(account.Inventory).ToArray());
-            session.Send("BANK", new object[] { ship.Credits, ship.BlackDollars }.Concat(account.Bank).ToArray());
+        /// <summary>BANK: the money and the banked items.</summary>
+        private static void SendBank(ServerSession session) {
+            ServerAccount a = session.Account;
+            List<string> bank = a.Bank ?? new List<string>();
+            session.Send("BANK", new object[] { a.Credits, a.BlackDollars, bank.Count }.Concat(bank).ToArray());
         }
 
         /// <summary>Applies one item request; a request the player's items do not allow is refused with a popup.</summary>
@@ -87,10 +83,10 @@ namespace Server {
             } else if (name == "UNEQUIP") {
                 Replace(account.Inventory, "*" + code, code);
             } else if (name == "TOBANK" && aboard) {
-                refusal = account.Bank.Count >= BankCap ? "Your bank is full." : Move(account.Inventory, account.Bank, code);
+                refusal = account.Bank.Count >= account.BankCap ? "Your bank is full." : Move(account.Inventory, account.Bank, code);
             } else if (name == "FROMBANK" && account.Bank.Contains(code)) {
-                refusal = account.Inventory.Count >= InventoryCap ? "Your inventory is full." : Move(account.Bank, account.Inventory, code);
-            } else if (name == "JETTISON" && aboard) {
+                refusal = account.Inventory.Count >= account.InventoryCap ? "Your inventory is full." : Move(account.Bank, account.Inventory, code);
+            } else if (name == "JETTISONITEM" && aboard) {
                 refusal = Jettison(session, item);
             } else if (name == "SELLITEM") {
                 refusal = Scrap(session, ParseInt(Field(f, 1)), item, code);
@@ -101,7 +97,8 @@ namespace Server {
                 session.Send("POPUP", true, refusal);
             }
             _accounts.Save();
-            SendInventory(session);
+            SendItems(session);
+            SendBank(session);
         }
 
         /// <summary>The item leaves the inventory and floats in the sector as cargo.</summary>
@@ -130,24 +127,23 @@ namespace Server {
             if (!account.Inventory.Remove(code) && !account.Bank.Remove(code)) {
                 return "You do not have " + item.LongName + " to scrap.";
             }
-            Ship(session).Credits += item.StarPortSellValue;
+            account.Credits += item.StarPortSellValue;
             return null;
         }
 
         /// <summary>Engineers an unequipped inventory or a banked item: pays its BlackDollar cost, then replaces or destroys it.</summary>
         private string Engineer(ServerSession session, string typeName, EquipmentItem item, string code) {
             ServerAccount account = session.Account;
-            ShipState ship = Ship(session);
             EngineeringType type;
             List<string> list = account.Inventory.Contains(code) ? account.Inventory : account.Bank.Contains(code) ? account.Bank : null;
             if (list == null || !System.Enum.TryParse(typeName, out type) || !item.CanUpgrade(type)) {
                 return "That item cannot be engineered that way.";
             }
             int cost = item.GetEngineeringCost(type);
-            if (cost > ship.BlackDollars) {
+            if (cost > account.BlackDollars) {
                 return "Not enough BlackDollars: engineering costs " + cost + ".";
             }
-            ship.BlackDollars -= cost;
+            account.BlackDollars -= cost;
             EquipmentItem result = item.GetUpgrade(type);
             if (result == null) {
                 list.Remove(code);

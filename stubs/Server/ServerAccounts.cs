@@ -55,6 +55,16 @@ namespace Server {
             }
         }
 
+        /// <summary>Every account that matches.</summary>
+        public List<ServerAccount> FindAll(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).FindAll(match);
+        }
+
+        /// <summary>The first account that matches, null for none.</summary>
+        public ServerAccount Find(Predicate<ServerAccount> match) {
+            return new List<ServerAccount>(_accounts.Values).Find(match);
+        }
+
         public ServerAccount Find(string name) {
             ServerAccount account;
             return name != null && _accounts.TryGetValue(name, out account) ? account : null;

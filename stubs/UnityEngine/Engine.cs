@@ -97,10 +97,12 @@ namespace UnityEngine {
             _activeSceneName = "";
             _tick = 0;
             QuitRequested = false;
+            Screen.Reset();
             Time._time = Time._unscaledTime = 0f;
             Time._deltaTime = Time._unscaledDeltaTime = FrameDeltaTime;
             Time._frameCount = 0;
             Time.timeScale = 1f;
+            Input.Reset();
         }
 
         #region Internal

@@ -5,13 +5,24 @@ using System;
 namespace AdvancedInspector {
     /// <summary>Marks a class as drawn by the advanced inspector.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
-    public class AdvancedInspectorAttribute : Attribute { }
+    public class AdvancedInspectorAttribute : Attribute {
+        public bool InspectDefaultItems { get; set; }
+    }
 
     /// <summary>Shows a member in the inspector at the given priority.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute {
         public int Priority { get; set; }
+        /// <summary>The member shows only while this method returns true.</summary>
+        public string MethodName { get; set; }
         public InspectAttribute(int priority) { Priority = priority; }
+    }
+
+    /// <summary>Whether a collection member can be folded open in the inspector.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ExpandableAttribute : Attribute {
+        public bool Expandable { get; private set; }
+        public ExpandableAttribute(bool expandable) { Expandable = expandable; }
     }
 
     /// <summary>Limits the values offered for a member to those the named method returns.</summary>
@@ -34,10 +45,18 @@ namespace AdvancedInspector {
         public GroupAttribute(string name) { Name = name; }
     }
 
-    /// <summary>Whether a member's value can be unfolded in the inspector.</summary>
+    /// <summary>Names the method that creates a new list element in the inspector.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-    public class ExpandableAttribute : Attribute {
-        public bool Expandable { get; private set; }
-        public ExpandableAttribute(bool expandable) { Expandable = expandable; }
+    public class ConstructorAttribute : Attribute {
+        public string MethodName { get; private set; }
+        public ConstructorAttribute(string methodName) { MethodName = methodName; }
+    }
+
+    public delegate void GenericEventHandler();
+
+    /// <summary>An object that tells the inspector its data changed.</summary>
+    public interface IDataChanged {
+        event GenericEventHandler OnDataChanged;
+        void DataChanged();
     }
 }

@@ -8,22 +8,11 @@ using TheInfiniteBlack.Library.Network.Commands;
 
 namespace TheInfiniteBlack.Library.Client {
     /// <summary>
-    /// Items: the bank, the bought capacities, and the item requests. Each request is sent only
+    /// Items: the ship's and the bank's items, and the item requests. Each request is sent only
     /// when the item is where the request needs it; the server applies it and answers with the
     /// new inventory and bank.
     /// </summary>
     public partial class GameState {
-        private readonly ClientBank _bank = new ClientBank();
-        private readonly ClientBuyables _buyables = new ClientBuyables();
-
-        public ClientBank Bank {
-            get { return _bank; }
-        }
-
-        public ClientBuyables Buyables {
-            get { return _buyables; }
-        }
-
         public void DoItemEquip(EquipmentItem item) {
             if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.Equip, item.Code)); }
         }
@@ -41,7 +30,7 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         public void DoItemJettison(EquipmentItem item) {
-            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.Jettison, item.Code)); }
+            if (InInventory(item) && _myShip.GetEquippedItem(item.Type) != item) { _net.Send(new Request(Protocol.JettisonItem, item.Code)); }
         }
 
         public void DoItemSell(StarPort starPort, EquipmentItem item) {
@@ -89,15 +78,15 @@ namespace TheInfiniteBlack.Library.Client {
             _ui.Show(new InventoryChangedEventArgs(this, ship));
         }
 
-        private void ApplyBank(Command c) {
+        /// <summary>
+        /// The items from field i on.
+        /// </summary>
+        private static List<EquipmentItem> GetItems(Command c, int i) {
             var items = new List<EquipmentItem>();
-            for (var i = 2; i < c.Args.Length; i++) {
+            for (; i < c.Args.Length; i++) {
                 items.Add(EquipmentItem.Parse(c.Args[i]));
             }
-            _bank.Set(c.GetInt(0), c.GetInt(1), items);
-            if (_myShip != null) {
-                _ui.Show(new InventoryChangedEventArgs(this, _myShip));
-            }
+            return items;
         }
     }
 }

@@ -3,10 +3,6 @@ using TheInfiniteBlack.Library.Items;
 
 namespace TheInfiniteBlack.Library.Client {
     public partial interface IGameState {
-        ClientBank Bank { get; }
-
-        ClientBuyables Buyables { get; }
-
         void DoItemEquip(EquipmentItem item);
 
         void DoItemUnequip(EquipmentItem item);

@@ -11,7 +11,7 @@ namespace TheInfiniteBlack.Library.Network {
     ///   UNEQUIP  item                   take an equipped item off (it stays in the inventory)
     ///   TOBANK   item                   move an unequipped inventory item to the bank (bank cap)
     ///   FROMBANK item                   move a banked item to the inventory (inventory cap)
-    ///   JETTISON item                   drop an unequipped inventory item as cargo in the sector
+    ///   JETTISONITEM item               drop an unequipped inventory item as cargo in the sector
     ///   SELLITEM starPortId item        scrap an unequipped inventory (or bank) item at the local
     ///                                   starport for its StarPortSellValue in credits
     ///   ENGINEER engineeringType item   engineer an inventory or bank item for its BlackDollar cost
@@ -19,8 +19,7 @@ namespace TheInfiniteBlack.Library.Network {
     ///
     /// Server -> client
     ///   INVENTORY shipEntityId item...   every item aboard; an equipped one is prefixed "*"
-    ///   BANK      credits blackDollars item... the bank's money and items
-    ///   BUYABLES  inventoryCap bankCap          the bought capacities
+    ///   BANK      credits blackDollars itemCount item...   the bank (see the store's messages) with its items
     /// </code>
     /// After each item request the server sends the INVENTORY and BANK that result.
     /// </summary>
@@ -29,12 +28,10 @@ namespace TheInfiniteBlack.Library.Network {
         public const string Unequip = "UNEQUIP";
         public const string ToBank = "TOBANK";
         public const string FromBank = "FROMBANK";
-        public const string Jettison = "JETTISON";
+        public const string JettisonItem = "JETTISONITEM";
         public const string SellItem = "SELLITEM";
         public const string Engineer = "ENGINEER";
 
         public const string Inventory = "INVENTORY";
-        public const string Bank = "BANK";
-        public const string Buyables = "BUYABLES";
     }
 }

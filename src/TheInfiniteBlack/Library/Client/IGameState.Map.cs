@@ -1,0 +1,19 @@
+namespace TheInfiniteBlack.Library.Client {
+    public partial interface IGameState {
+        /// <summary>
+        /// Time until a bought jump is made.
+        /// </summary>
+        Cooldown EarthJumpTime { get; }
+
+        string CourseStatusHeader { get; }
+
+        string CourseStatus { get; }
+
+        string HarvestStatus { get; }
+
+        /// <summary>
+        /// Shows the text in a popup the player can close.
+        /// </summary>
+        void ShowAlert(string text);
+    }
+}
