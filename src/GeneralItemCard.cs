@@ -93,6 +93,8 @@ public class GeneralItemCard : EquipmentItemCardBase {
  public override void InitializeCard(EquipmentItem itm) {
   base.InitializeCard(itm);
   ResetVisualState();
+  // An item in one of the own ship's slots is equipped, which shows unequip instead of equip.
+  isEquipped = viewContext == ItemViewContext.InventorySelf && TibProxy.gameState.MyShip.GetEquippedItem(itm.Type) == itm;
  }
 
  protected override void UpdateVisuals() {

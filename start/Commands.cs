@@ -91,7 +91,9 @@ namespace Start {
         }
 
         /// <summary>
-        /// Calls Component[.field...].Method with the arguments converted to its parameters.
+        /// Calls Component[.field...].Method with the arguments converted to its parameters. A method
+        /// taking only an object[] (a dialog's Show) gets every argument: a Component.member path's
+        /// value, else a whole number, else the text.
         /// </summary>
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
@@ -101,6 +103,11 @@ namespace Start {
             for (var t = owner as Type ?? owner.GetType(); t != null && method == null; t = t.BaseType) {
                 method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
+            var list = owner.GetType().GetMethods(Members)
+                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
+            if (list != null && (method == null || method == list)) {
+                return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
             }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
@@ -153,12 +160,21 @@ namespace Start {
             return current;
         }
 
+        private static object Value(string text) {
+            int number;
+            if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
+                return number;
+            }
+            var names = text.Split('.');
+            return names.Length > 1 ? Walk(names, names.Length) : text;
+        }
+
         /// <summary>
         /// The field, or else the property, of that name on the type or a base type.
         /// </summary>
         private static MemberInfo Member(Type type, string name) {
             for (var t = type; t != null; t = t.BaseType) {
-                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly);
                 if (member != null) {
                     return member;
                 }

@@ -93,12 +93,24 @@ public class UIScrollView : MonoBehaviour {
         get { return mPressed; }
     }
 
-    private bool canMoveHorizontally {
+    public bool canMoveHorizontally {
         get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; }
     }
 
-    private bool canMoveVertically {
+    public bool canMoveVertically {
         get { return movement == Movement.Vertical || movement == Movement.Unrestricted; }
+    }
+
+    /// <summary>The content's extent in the panel's space.</summary>
+    public Bounds bounds {
+        get {
+            Vector3 min, max;
+            var b = new Bounds();
+            if (GetContent(out min, out max)) {
+                b.SetMinMax(min, max);
+            }
+            return b;
+        }
     }
 
     /// <summary>Forgets the content's measured extent; it is measured again when next needed.</summary>

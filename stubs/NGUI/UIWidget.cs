@@ -53,6 +53,11 @@ public abstract class UIRect : MonoBehaviour {
         }
     }
 
+    /// <summary>The nearest rect above this one.</summary>
+    public UIRect parent {
+        get { return transform.parent == null ? null : NGUITools.FindInParents<UIRect>(transform.parent); }
+    }
+
     /// <summary>True when any edge is anchored to a target.</summary>
     private bool isAnchored {
         get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; }
@@ -162,6 +167,15 @@ public class UIWidget : UIRect {
             var y1 = y0 + mHeight;
             return new[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
         }
+    }
+
+    /// <summary>Shown: enabled, in an active hierarchy and not fully transparent.</summary>
+    public bool isVisible {
+        get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; }
+    }
+
+    /// <summary>Asks for a redraw; this stand-in draws nothing, so there is nothing to redo.</summary>
+    public void MarkAsChanged() {
     }
 
     /// <summary>Rounds position and size to whole pixels.</summary>

@@ -130,10 +130,10 @@ namespace Server {
             SendStore(session);
         }
 
-        /// <summary>BANK and BUYABLES.</summary>
+        /// <summary>BANK (with the banked items) and BUYABLES.</summary>
         private static void SendStore(ServerSession session) {
             ServerAccount a = session.Account;
-            session.Send("BANK", a.Credits, a.BlackDollars, 0);
+            SendBank(session);
             List<object> fields = new List<object>();
             foreach (string boost in Boosts) {
                 int count;

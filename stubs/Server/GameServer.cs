@@ -189,6 +189,7 @@ namespace Server {
                 } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
                 } else if (name == "JETTISON") { Jettison(session, f);
                 } else if (name == "TRANSFER") { Transfer(session, f);
+                } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -243,6 +244,7 @@ namespace Server {
             SendChatWorld(session);
             session.Send("SHIP", account.ShipEntityId, account.PlayerId, account.ShipClass, account.Level,
                 account.MaxHull, account.MaxHull);
+            SendItems(session);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
             SendStore(session);

@@ -62,6 +62,7 @@ namespace TheInfiniteBlack.Unity {
         public event EventHandler<ChatEventArgs> onChatEvent;
         public event EventHandler<DisconnectEventArgs> onDisconnectEvent;
         public event EventHandler<GameEventArgs> onGameEvent;
+        public event EventHandler<InventoryChangedEventArgs> onInventoryChangedEvent;
         public event EventHandler<LocationChangedEventArgs> onLocationChangedEvent;
         public event EventHandler<LoginSuccessEventArgs> onLoginSuccessEvent;
         public event EventHandler<PlayerOnlineStatusChangedEventArgs> onPlayerOnlineStatusChangedEvent;
@@ -118,6 +119,10 @@ namespace TheInfiniteBlack.Unity {
             if (chat != null) {
                 Raise(onChatEvent, chat);
             }
+        }
+
+        public void Show(InventoryChangedEventArgs e) {
+            Raise(onInventoryChangedEvent, e);
         }
 
         public void Show(LocationChangedEventArgs e) {
