@@ -3,8 +3,6 @@ using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Library.Items;
-using TheInfiniteBlack.Library.Net.Events;
-using TheInfiniteBlack.Library.Net.Protocol.Payloads;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
@@ -46,6 +44,11 @@ public class GarrisonTechView : MonoBehaviour
         set
         {
             _dialogContext = value;
+            // Cards made in Awake before the dialog handed its context over take the new one too.
+            foreach (GarrisonTechCard card in techListingRoot.GetComponentsInChildren<GarrisonTechCard>(true))
+            {
+                card.context = value;
+            }
 
             if (_dialogContext.garrison == null)
             {
@@ -55,8 +58,8 @@ public class GarrisonTechView : MonoBehaviour
     }
 
     /// <summary>
-    /// One card is created per TechnologyType value. Each card keeps the context object it was
-    /// given here, so replacing dialogContext later does not reach existing cards.
+    /// One card is created per TechnologyType value, with the context of the moment; replacing
+    /// dialogContext later hands the new one to the cards too.
     /// </summary>
     private void InitializeCards()
     {

@@ -43,6 +43,14 @@ public class GeneralEquipmentItemScrollView : MonoBehaviour
 		cellGrid.Reposition();
 	}
 
+	/// <summary>
+	/// Moves the list back within its view (after its length changed).
+	/// </summary>
+	public void RestrictWithinBounds(bool instant)
+	{
+		GetComponent<UIScrollView>().RestrictWithinBounds(instant);
+	}
+
 	public void ClearData()
 	{
 		selectedGameObject = null;
@@ -83,6 +91,7 @@ public class GeneralEquipmentItemScrollView : MonoBehaviour
 		Set(cell.durability, sb => sb.Append(item.Durability).Append('%'));
 		Set(cell.creditValue, sb => sb.AppendFormat("${0:#,0}", item.StarPortSellValue));
 		Set(cell.actualCreditValue, sb => sb.AppendFormat("${0:#,0}", item.ActualCreditValue));
+		Set(cell.actualBlackDollarValue, sb => sb.AppendFormat("{0:#,0} BD", item.BlackDollarValue()));
 	}
 
 	private static void Set(UILabel label, Action<StringBuilder> append)

@@ -1,11 +1,8 @@
 using Newtonsoft.Json;
 using Spellbook.Unity.SBUI;
-using Spellbook.Unity.UI;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
-using TheInfiniteBlack.Unity.Setup;
 using TheInfiniteBlack.Unity.UI;
-using TheInfiniteBlack.Unity.SDS;
 using UnityEngine;
 using TheInfiniteBlack.Library.Entities;
 

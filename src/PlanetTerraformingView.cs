@@ -1,12 +1,9 @@
 using Newtonsoft.Json;
 using Spellbook.Unity.SBUI;
-using Spellbook.Unity.UI;
 using System;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
-using TheInfiniteBlack.Unity.Setup;
 using TheInfiniteBlack.Unity.UI;
-using TheInfiniteBlack.Unity.SDS;
 using UnityEngine;
 using TheInfiniteBlack.Library.Entities;
 
@@ -40,7 +37,7 @@ public class PlanetTerraformingView : MonoBehaviour {
         int firstLocked = int.MinValue;
         // Scans classes 0 to 17 in order, so the earliest unbuildable class is reported as the
         // next unlock.
-        for  (int i=0; i<18; i++) {
+        for  (int i=0; i<19; i++) {
             if (!dialogContext.planet.Class.CanBuildShip((ShipClass)i)) {
                 firstLocked = i;
                 break;

@@ -256,16 +256,16 @@ public class ResourceMarketView : MonoBehaviour
             NGUITools.SetActiveSelf(maxBtn.gameObject, halfQty < maxQty && 2 < maxQty);
         }
 
-        // Filling stops at the first disabled button component, so the values of the later buttons
-        // are left as they were.
-        if (!singleBtn.enabled)
+        // Filling stops at the first hidden button, so the values of the later buttons are left as
+        // they were.
+        if (!singleBtn.gameObject.activeSelf)
         {
             return;
         }
         singleBtn.quantity = isSelling ? -1 : 1;
         singleBtn.cost = isSelling ? resourceType.SellValue(1) : -resourceType.BuyCost(1);
 
-        if (!halfBtn.enabled)
+        if (!halfBtn.gameObject.activeSelf)
         {
             return;
         }
@@ -282,7 +282,7 @@ public class ResourceMarketView : MonoBehaviour
             halfBtn.cost = isSelling ? resourceType.SellValue(halfQty) : -resourceType.BuyCost(halfQty);
         }
 
-        if (!maxBtn.enabled)
+        if (!maxBtn.gameObject.activeSelf)
         {
             return;
         }

@@ -73,12 +73,17 @@ public class StarportDialogContext : IItemScrollViewContext, IGeneralScrollViewC
     }
 
     /// <summary>
-    /// Only this resource's own holding is subtracted from capacity. Example: capacity 100 with 30
-    /// metals gives maxBuyMetals 70.
+    /// The whole cargo is subtracted from capacity. Example: capacity 100 with 30 metals and
+    /// nothing else gives maxBuyMetals 70.
     /// </summary>
     public int maxBuyMetals
     {
-        get { return shipCargoSpace - shipMetals; }
+        get { return shipCargoSpace - shipCargo; }
+    }
+
+    private int shipCargo
+    {
+        get { return shipMetals + shipOrganics + shipGas + shipRadioactives + shipDarkmatter; }
     }
 
     /// <summary>
@@ -105,7 +110,7 @@ public class StarportDialogContext : IItemScrollViewContext, IGeneralScrollViewC
 
     public int maxBuyOrganics
     {
-        get { return shipCargoSpace - shipOrganics; }
+        get { return shipCargoSpace - shipCargo; }
     }
 
     public int halfBuyOrganics
@@ -125,7 +130,7 @@ public class StarportDialogContext : IItemScrollViewContext, IGeneralScrollViewC
 
     public int maxBuyGas
     {
-        get { return shipCargoSpace - shipGas; }
+        get { return shipCargoSpace - shipCargo; }
     }
 
     public int halfBuyGas
@@ -145,7 +150,7 @@ public class StarportDialogContext : IItemScrollViewContext, IGeneralScrollViewC
 
     public int maxBuyRadioactives
     {
-        get { return shipCargoSpace - shipRadioactives; }
+        get { return shipCargoSpace - shipCargo; }
     }
 
     public int halfBuyRadioactives
@@ -165,7 +170,7 @@ public class StarportDialogContext : IItemScrollViewContext, IGeneralScrollViewC
 
     public int maxBuyDarkmatter
     {
-        get { return shipCargoSpace - shipDarkmatter; }
+        get { return shipCargoSpace - shipCargo; }
     }
 
     public int halfBuyDarkmatter

@@ -65,7 +65,7 @@ public class TradeDialog : TheInfiniteBlack.Unity.UI.DialogBase
         _trade.B.Player = target;
         _trade.IsFinal = false;
 
-        myOfferCard.tradeComponent = _trade.MyOffer;
+        myOfferCard.tradeComponent = _trade.MyOffer.Copy();
         theirOfferCard.tradeComponent = _trade.TheirOffer;
     }
 
@@ -74,8 +74,9 @@ public class TradeDialog : TheInfiniteBlack.Unity.UI.DialogBase
     #region Public Methods
 
     /// <summary>
-    /// Copies the card values into the offer before sending. Any change clears IsFinal, so an
-    /// edited offer is sent as a fresh proposal rather than a final acceptance of the old terms.
+    /// Copies the card values into the offer before sending. The card edits a copy of the offer,
+    /// so any change clears IsFinal, and an edited offer is sent as a fresh proposal rather than a
+    /// final acceptance of the old terms.
     /// </summary>
     public void AcceptTrade()
     {
@@ -275,7 +276,7 @@ public class TradeDialog : TheInfiniteBlack.Unity.UI.DialogBase
         blackDollarsInputBackground.enabled = blackDollarsInput.isSelected;
 
         // Shows the item slot when an item is offered and the select button otherwise.
-        if (_trade == null || _trade.MyOffer.Item == null)
+        if (_trade == null || myOfferCard.item == null)
         {
             NGUITools.SetActiveSelf(selectedItemRoot, false);
             NGUITools.SetActiveSelf(itemSelectButtonRoot, true);
@@ -305,7 +306,7 @@ public class TradeDialog : TheInfiniteBlack.Unity.UI.DialogBase
     {
         // The server's trade replaces any local one, and both cards are rebound to its offers.
         _trade = e;
-        myOfferCard.tradeComponent = _trade.MyOffer;
+        myOfferCard.tradeComponent = _trade.MyOffer.Copy();
         theirOfferCard.tradeComponent = _trade.TheirOffer;
 
         if (null != _trade.TheirOffer)

@@ -120,6 +120,17 @@ public class UIToggle : MonoBehaviour {
         }
     }
 
+    /// <summary>The toggle that is on in the group, or null.</summary>
+    public static UIToggle GetActiveToggle(int group) {
+        for (var i = 0; i < list.size; i++) {
+            var t = list.buffer[i];
+            if (t != null && t.group == group && t.value) {
+                return t;
+            }
+        }
+        return null;
+    }
+
     private int CountActiveInGroup() {
         var n = 0;
         for (var i = 0; i < list.size; i++) {

@@ -199,6 +199,10 @@ public class UIScrollView : MonoBehaviour {
     /// Moves the content the least it takes to stay within the view: content larger than the
     /// view covers it, smaller content lies inside it. Returns true when it moved.
     /// </summary>
+    public bool RestrictWithinBounds(bool instant) {
+        return RestrictWithinBounds();
+    }
+
     private bool RestrictWithinBounds() {
         Vector3 min, max;
         var p = panel;

@@ -107,6 +107,10 @@ public abstract class UIRect : MonoBehaviour {
 /// widgets.
 /// </summary>
 public class UIWidget : UIRect {
+    public Transform cachedTransform {
+        get { return transform; }
+    }
+
     public enum Pivot {
         TopLeft,
         Top,

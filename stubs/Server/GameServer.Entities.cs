@@ -107,6 +107,7 @@ namespace Server {
                     Entity(16, EarthX + 1, EarthY, "CopperCargoCrate", "", "Copper Crate", 0),
                     Entity(17, EarthX - 1, EarthY, "Asteroid", "DarkMatter_I", "Dark Matter Asteroid", 0),
                     Entity(18, EarthX - 1, EarthY, "GoldCargoCrate", "", "Gold Crate", 0),
+                    Entity(40, EarthX + 1, EarthY, "Planet", "Rocky", "New Haven", 3000),
                 };
             }
             return _entities;
@@ -208,6 +209,7 @@ namespace Server {
 
         private void SendEntity(ServerSession session, WorldEntity e) {
             session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, "", e.Hull, e.MaxHull, e.Kind, e.Amount, -1);
+            SendEntityDetails(session, e);
         }
 
         /// <summary>ENTER and SHIPDATA of the ship of <paramref name="owner"/> as <paramref name="to"/> sees it.</summary>

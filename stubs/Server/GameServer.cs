@@ -190,6 +190,7 @@ namespace Server {
                 } else if (name == "JETTISON") { Jettison(session, f);
                 } else if (name == "TRANSFER") { Transfer(session, f);
                 } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
+                } else if (TradeRequests.Contains(name)) { HandleTrade(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();

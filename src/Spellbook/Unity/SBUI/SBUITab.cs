@@ -21,14 +21,25 @@ namespace Spellbook.Unity.SBUI {
         }
 
         /// <summary>
-        /// A tap selects a tab that has a toggle before its click handlers run.
+        /// Turns the tab off (a pooled tab is used again).
+        /// </summary>
+        public void ResetToggle() {
+            toggle.value = false;
+        }
+
+        /// <summary>
+        /// A tap selects a tab that has a toggle before its click handlers run, which see that
+        /// toggle as UIToggle.current.
         /// </summary>
         protected override void DoClick() {
             var t = GetComponent<UIToggle>();
+            var previous = UIToggle.current;
             if (t != null) {
                 t.value = true;
+                UIToggle.current = t;
             }
             base.DoClick();
+            UIToggle.current = previous;
         }
     }
 }

@@ -193,6 +193,7 @@ namespace TheInfiniteBlack.Library.Client {
             }
             ship.SetDetails(c.GetInt(1), c.GetBool(2), c.GetInt(3));
             ship.SetCargo(c.GetInt(4), c.GetInt(5), c.GetInt(6), c.GetInt(7), c.GetInt(8));
+            _ui.Show(new ResourcesChangedEventArgs(this, ship));
         }
 
         private void ApplyExit(Command c) {

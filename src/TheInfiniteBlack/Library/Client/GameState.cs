@@ -204,6 +204,12 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Target: ApplyTarget(c); break;
                     case Protocol.CooldownStart: ApplyCooldown(c); break;
                     case Protocol.Sector: ApplySector(c); break;
+                    case Protocol.StarPort: ApplyStarPort(c); break;
+                    case Protocol.Planet: ApplyPlanet(c); break;
+                    case Protocol.Garrison: ApplyGarrison(c); break;
+                    case Protocol.Ships: ApplyShips(c); break;
+                    case Protocol.Trade: ApplyTrade(c); break;
+                    case Protocol.TradeFailed: _ui.Show(new TradeFailedEventArgs(this, c.GetString(0))); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;

@@ -18,8 +18,22 @@ namespace TheInfiniteBlack.Library.Entities {
             get { return _class; }
         }
 
+        public bool IsEarth {
+            get { return _class == PlanetClass.Earth; }
+        }
+
+        /// <summary>
+        /// Terraforming progress to the next class, 0 to 1.
+        /// </summary>
+        public float Progress { get; private set; }
+
         internal void SetClass(PlanetClass planetClass) {
             _class = planetClass;
+        }
+
+        internal void SetProgress(float progress) {
+            Progress = progress;
+            Changed();
         }
     }
 }

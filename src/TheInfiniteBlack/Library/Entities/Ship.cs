@@ -60,6 +60,13 @@ namespace TheInfiniteBlack.Library.Entities {
         }
 
         /// <summary>
+        /// How many resources the ship holds in all.
+        /// </summary>
+        public int ResourceCapacity {
+            get { return _class.ResourceCapacity(); }
+        }
+
+        /// <summary>
         /// The class's base equip points plus one per whole level.
         /// </summary>
         public int MaxEP {

@@ -1,7 +1,7 @@
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
     /// Ship classes. The numbers name the ship sprites and profile images (prefix + number); Command
-    /// and Invalid are no ship.
+    /// and Invalid are no ship, nor are None, NONE, BASE_STATION and Debris.
     /// </summary>
     public enum ShipClass : sbyte {
         AXON = 0,
@@ -37,6 +37,13 @@ namespace TheInfiniteBlack.Library.Entities {
         RhodoniteVoidJumper,
         ItaniteOmniShip,
         Max,
+        BASE_STATION,
+        Debris,
+        Commodore,
+        Stalker,
+        Phantom,
+        Vega,
+        NONE,
         Command = sbyte.MaxValue,
         Invalid = sbyte.MinValue
     }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using TheInfiniteBlack.Library.Client;
+using TheInfiniteBlack.Library.Items;
 
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
@@ -10,6 +12,16 @@ namespace TheInfiniteBlack.Library.Entities {
 
         public override EntityType Type {
             get { return EntityType.StarPort; }
+        }
+
+        /// <summary>
+        /// The items it sells.
+        /// </summary>
+        public List<EquipmentItem> Inventory { get; private set; } = new List<EquipmentItem>();
+
+        internal void SetInventory(List<EquipmentItem> items) {
+            Inventory = items;
+            Changed();
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using TheInfiniteBlack.Library.Entities;
 
 namespace TheInfiniteBlack.Library.Client.Events {
     /// <summary>
@@ -10,5 +12,12 @@ namespace TheInfiniteBlack.Library.Client.Events {
         }
 
         public IGameState State { get; private set; }
+
+        /// <summary>
+        /// The entities the client knows in the own sector.
+        /// </summary>
+        public List<Entity> Entites {
+            get { return new List<Entity>(State.Local.Values); }
+        }
     }
 }

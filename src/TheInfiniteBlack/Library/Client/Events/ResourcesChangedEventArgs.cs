@@ -1,0 +1,18 @@
+using System;
+using TheInfiniteBlack.Library.Entities;
+
+namespace TheInfiniteBlack.Library.Client.Events {
+    /// <summary>
+    /// A ship's cargo changed.
+    /// </summary>
+    public class ResourcesChangedEventArgs : EventArgs {
+        public ResourcesChangedEventArgs(IGameState state, Entity source) {
+            State = state;
+            Source = source;
+        }
+
+        public IGameState State { get; private set; }
+
+        public Entity Source { get; private set; }
+    }
+}
