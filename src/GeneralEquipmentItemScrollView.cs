@@ -34,11 +34,13 @@ public class GeneralEquipmentItemScrollView : MonoBehaviour
 		ClearData();
 		itemActionContext = actionContext;
 		_items.AddRange(items);
-		foreach (EquipmentItem item in items)
+		for (int i = 0; i < items.Count; i++)
 		{
 			GeneralEquipmentItemCell cell = cellSpawnPool.Spawn(prefItemCell, cellGrid.transform).GetComponent<GeneralEquipmentItemCell>();
+			// Pooled cells come back in any order; the name tells the cell's place in the list.
+			cell.name = string.Format("ItemCell{0}", i + 1);
 			cell.scrollView = this;
-			Fill(cell, item);
+			Fill(cell, items[i]);
 		}
 		cellGrid.Reposition();
 	}

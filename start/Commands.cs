@@ -104,9 +104,8 @@ namespace Start {
                 method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
             }
-            var list = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
-            if (list != null && (method == null || method == list)) {
+            var list = method ?? owner.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1);
+            if (list != null && list.GetParameters().Length == 1 && list.GetParameters()[0].ParameterType == typeof(object[])) {
                 return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
             }
             if (method == null) {

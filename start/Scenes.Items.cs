@@ -45,7 +45,11 @@ namespace Start {
             yield return b.Prefab<ItemEngineeringDialog>("ItemEngineeringDialog", d => {
                 d.itemListingView = b.Make<EngineeringItemListingView>("itemListingView", d.transform, l => {
                     l.itemScrollView = b.Make<EngineeringItemScrollView>("itemScrollView", l.transform,
-                        v => ItemList(b, v, b.Prefab<EngineeringItemCard>("EngineeringItemCard", null, typeof(UIWidget)).transform));
+                        v => ItemList(b, v, b.Prefab<EngineeringItemCard>("EngineeringItemCard", c => {
+                            c.toggle = c.GetComponent<UIToggle>();
+                            c.itemEngineering = Button(b, c.transform, "itemEngineering", c.SelectForEngineering);
+                            c.itemDetails = Button(b, c.transform, "itemDetails", c.ShowItemProgress);
+                        }, typeof(UIWidget), typeof(UIToggle)).transform));
                 });
                 d.itemEngineeringView = b.Make<ItemEngineeringView>("itemEngineeringView", d.transform, v => {
                     v.rankUp = EngineeringTab(b, v, "rankUp", EngineeringType.RankUp);
@@ -87,6 +91,13 @@ namespace Start {
                 c.specialNote = b.Make<UILabel>("specialNote", b.Make<UIWidget>("noteRow", c.transform).transform);
                 c.actionBarTween = b.Make<TweenHeight>("actionBar", c.transform, t => t.from = 0, typeof(UIWidget));
                 c.actionBarGrid = b.Make<UIGrid>("actionBarGrid", c.actionBarTween.transform);
+                c.toggle = c.GetComponent<UIToggle>();
+                c.toBank = Button(b, c.transform, "toBank", c.ItemToBank);
+                c.toInventory = Button(b, c.transform, "toInventory", c.ItemToInventory);
+                c.toAuction = Button(b, c.transform, "toAuction", c.AuctionItem);
+                c.scrap = Button(b, c.transform, "scrap", c.SellItem);
+                c.jettison = Button(b, c.transform, "jettison", c.JettisonItem);
+                c.upgrade = Button(b, c.transform, "upgrade", c.UpgradeItem);
             }, typeof(UIWidget), typeof(UIToggle)).transform;
         }
 

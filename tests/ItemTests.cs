@@ -1,4 +1,6 @@
 using System.Linq;
+using Server;
+using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
 using Xunit;
@@ -16,6 +18,37 @@ namespace Tests {
             return game;
         }
 
+        /// <summary>
+        /// The own ship's inventory in the item dialog, as the action overlay opens it; the cell
+        /// whose item is the n-th of the list is selected, as a tap on it does.
+        /// </summary>
+        private static void ShowInventory(Game game) {
+            game.Run("call ItemManagementDialog.Hide");
+            game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 1");
+            game.Frames(3);
+        }
+
+        private static void Select(Game game, int n) {
+            // A cell shows (and keeps a selection) from its second frame on.
+            game.Frames(2);
+            game.Run($"set GeneralEquipmentItemCell[ItemCell{n}]._toggle.value true");
+        }
+
+        /// <summary>
+        /// Runs the line and waits for the server's new inventory and bank.
+        /// </summary>
+        private static void Do(Game game, string line) {
+            var inventory = TibProxy.gameState.MyShip.Inventory;
+            var bank = TibProxy.gameState.Bank.LastChangeFlagID;
+            game.Run(line);
+            game.Until(() => TibProxy.gameState.MyShip.Inventory != inventory && TibProxy.gameState.Bank.LastChangeFlagID != bank);
+            game.Frames(3);
+        }
+
+        private static EquipmentItem Item(string name) {
+            return TibProxy.gameState.MyShip.Inventory.FirstOrDefault(i => i.LongName == name);
+        }
+
         [Fact]
         public void ItemManagementListsInventoryAndEquippedItems() {
             using (var game = LoggedIn()) {
@@ -26,7 +59,7 @@ namespace Tests {
                 Assert.Contains("inventorySlotsLabel: \"7 of 10 Inventory Slots\"", show);
                 Assert.Contains("bankSlotsLabel: \"2 of 20 Bank Slots\"", show);
                 Assert.Contains("equipmentPointsLabel: \"4 of 11 EquipPoints\"", show);
-                Assert.Contains("cellGrid/ItemCell004/title: \"[0070dd]Rare Hold III[-]\"", show);
+                Assert.Contains("cellGrid/ItemCell4/title: \"[0070dd]Rare Hold III[-]\"", show);
 
                 game.Run("call ItemManagementDialog.Hide");
                 game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 0");
@@ -34,6 +67,115 @@ namespace Tests {
                 var cells = Game.Find<GeneralEquipmentItemScrollView>().GetComponentsInChildren<GeneralEquipmentItemCell>();
                 Assert.Equal(new[] { "Common Laser II", "Uncommon Plating I", "Junk Thruster" }, cells.Select(c => c.item.LongName));
                 Assert.All(cells, c => Assert.True(c.isEquipped));
+            }
+        }
+    
+        [Fact]
+        public void EquipWithinTheEquipPointsAndUnequip() {
+            using (var game = LoggedIn()) {
+                var ship = TibProxy.gameState.MyShip;
+                ShowInventory(game);
+                Select(game, 7);
+                Do(game, "call ItemManagementDialog.EquipSelectedItem");
+                Assert.Equal("Not enough equip points: Junk Railgun XIV needs 17 of 11.", Game.popup.messageText.text);
+                Assert.Null(ship.GetEquippedItem(ItemType.Storage));
+
+                ShowInventory(game);
+                Select(game, 4);
+                Do(game, "call ItemManagementDialog.EquipSelectedItem");
+                Assert.Same(Item("Rare Hold III"), ship.GetEquippedItem(ItemType.Storage));
+                Assert.Contains("equipmentPointsLabel: \"5 of 11 EquipPoints\"", game.Run("show"));
+
+                game.Run("call ItemManagementDialog.equippedFilterToggle.Set true");
+                Select(game, 3);
+                Do(game, "call ItemManagementDialog.UnEquipSelectedItem");
+                Assert.Null(ship.GetEquippedItem(ItemType.Storage));
+                Assert.Equal(4, ship.UsedEP);
+            }
+        }
+
+        [Fact]
+        public void ItemsMoveToTheBankAndBack() {
+            using (var game = LoggedIn()) {
+                ShowInventory(game);
+                Select(game, 5);
+                Do(game, "call ItemManagementDialog.SelectedItemToBank");
+                Assert.Contains("bankSlotsLabel: \"3 of 20 Bank Slots\"", game.Run("show"));
+                Assert.Null(Item("Common Drill"));
+
+                game.Run("call ItemManagementDialog.Hide");
+                game.Run("call BankManagementDialog.Show");
+                game.Run("call BankManagementDialog.ShowHarvesters");
+                Assert.Equal("pilot's Bank", Game.Find<BankManagementDialog>().title.text);
+                Assert.Equal("3 of 20 bank slots used", Game.Find<BankManagementDialog>().space.text);
+                game.Run("call GeneralItemCard.toInventory.OnPress true");
+                Do(game, "call GeneralItemCard.toInventory.OnPress false");
+                Assert.NotNull(Item("Common Drill"));
+                Assert.Empty(Game.Find<BankItemScrollView>().GetComponentsInChildren<GeneralItemCard>());
+            }
+        }
+
+        [Fact]
+        public void JettisonDropsCargoAndScrapSellsAtAStarport() {
+            using (var game = LoggedIn()) {
+                var state = TibProxy.gameState;
+                ShowInventory(game);
+                Select(game, 6);
+                Do(game, "call ItemManagementDialog.JettisonSelectedItem");
+                Assert.Null(Item("Uncommon Targeting"));
+                Assert.Contains(state.Local.Values, e => e is CargoEntity && e.Title == "Uncommon Targeting");
+
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX, GameServer.EarthY);
+                game.Until(() => state.Local.StarPort != null);
+                ShowInventory(game);
+                Select(game, 4);
+                Do(game, "call ItemManagementDialog.ScrapSelectedItem");
+                Assert.Null(Item("Rare Hold III"));
+                Assert.Equal(2000, state.Bank.Credits);
+            }
+        }
+
+        [Fact]
+        public void ItemDetailsShowRankAndRarityVariants() {
+            using (var game = LoggedIn()) {
+                ShowInventory(game);
+                game.Run("call ItemDetailsPopup.Show GeneralEquipmentItemCell[ItemCell7].item");
+                game.Frames(2);
+                var popup = Game.Find<ItemDetailsPopup>();
+                Assert.Equal(14, popup.context.selectedRank);
+                Assert.Equal("[9d9d9d]Junk Railgun XIV[-]", popup.itemDetails.title.text);
+                Assert.Equal("Railgun", Game.Find<ItemDetailsItemCard>().text.text);
+
+                game.Run("call ItemDetailsRarityCard[3-Rare].OnClick");
+                game.Frames(2);
+                Assert.Equal("[0070dd]Rare Railgun XIV[-]", popup.itemDetails.title.text);
+                Assert.Equal("12", popup.itemDetails.equipPoints.text);
+            }
+        }
+
+        [Fact]
+        public void EngineeringPreviewsAndExecutesAndDestroyAsksFirst() {
+            using (var game = LoggedIn()) {
+                var state = TibProxy.gameState;
+                ShowInventory(game);
+                Select(game, 5);
+                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
+                game.Run("call ItemEngineeringView.ShowRepairResults");
+                var view = Game.Find<ItemEngineeringView>();
+                Assert.Equal("3 BlackDollars", view.engineeringCostLabel.text);
+                Do(game, "call ItemEngineeringView.ExecuteEngineering");
+                Assert.Equal(100, state.MyShip.Inventory[4].Durability);
+                Assert.Equal(22, state.Bank.BlackDollars);
+
+                ShowInventory(game);
+                Select(game, 7);
+                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
+                game.Run("call ItemEngineeringView.RequestDeconstruct");
+                Assert.True(view.execute.gameObject.activeSelf);
+                game.Run("call ItemEngineeringView.CancelEngineering");
+                Assert.False(view.execute.gameObject.activeSelf);
+                game.Frames(20);
+                Assert.NotNull(Item("Junk Railgun XIV"));
             }
         }
     }

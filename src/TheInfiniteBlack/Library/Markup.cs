@@ -4,12 +4,19 @@ namespace TheInfiniteBlack.Library {
     /// <summary>
     /// The library's text markup and its conversion to the UI's colour codes. Library text marks a
     /// colour span as &lt;c=rrggbb&gt;…&lt;/c&gt; and bold as &lt;b&gt;…&lt;/b&gt;; GetNGUI rewrites
-    /// these in place to [rrggbb]…[-] and [b]…[/b].
+    /// these in place to [rrggbb]…[-] and [b]…[/b], and the codes [g] and [r] to the good and bad
+    /// colours.
     /// </summary>
     public static class Markup {
         public const string Bold = "<b>";
         public const string EndBold = "</b>";
         public const string EndColor = "</c>";
+
+        /// <summary>
+        /// The UI colours the short codes [g] (good, as item pros) and [r] (bad, as cons) stand for.
+        /// </summary>
+        public const string Good = "[00ff00]";
+        public const string Bad = "[ff4400]";
 
         /// <summary>
         /// Opening tag of a colour span, e.g. Color("ff0000") is "&lt;c=ff0000&gt;".
@@ -54,6 +61,11 @@ namespace TheInfiniteBlack.Library {
                         i += EndBold.Length;
                         continue;
                     }
+                }
+                if (text[i] == '[' && i + 2 < text.Length && text[i + 2] == ']' && (text[i + 1] == 'g' || text[i + 1] == 'r')) {
+                    result.Append(text[i + 1] == 'g' ? Good : Bad);
+                    i += 3;
+                    continue;
                 }
                 result.Append(text[i]);
                 i++;
