@@ -19,7 +19,34 @@ namespace Start {
         /// </summary>
         private IEnumerable<GameObject> SettingsDialogs(Builder b) {
             yield return SettingsWindow(b).gameObject;
+            yield return b.Prefab<SystemDialog>("SystemDialogPrefab", d => {
+                var t = d.transform;
+                Button(b, t, "SettingsButton", d.ShowSettingsDialog);
+                Button(b, t, "BlackDollarsButton", d.BuyBlackDollars);
+                Button(b, t, "ArmoryButton", d.OpenArmory);
+                Button(b, t, "TutorialButton", d.OpenTutorial);
+                Button(b, t, "ForumsButton", d.OpenForums);
+                Button(b, t, "WikiButton", d.OpenWiki);
+                Button(b, t, "ExitButton", d.ExitGame);
+                Button(b, t, "LogOffButton", d.ExitToMOTD);
+                Button(b, t, "CloseButton", d.Hide);
+            }, typeof(UIPanel)).gameObject;
             yield return b.Prefab<ScreenInfoDialog>("ScreenInfoDialogPrefab", null, typeof(UIPanel)).gameObject;
+            yield return b.Prefab<UnifiedScaleDialog>("UnifiedScaleDialogPrefab", d => {
+                d.uiScalerAlias = "ui";
+                d.entityListScalerAlias = "entityList";
+                d.defaultChatFontSize = 20;
+                d.minChatFontSize = 10;
+                d.maxChatFontSize = 30;
+                d.defaultEventLogFontSize = 16;
+                d.minEventLogFontSize = 10;
+                d.maxEventLogFontSize = 24;
+                Button(b, d.transform, "UiScaleDefaultButton", d.OnUiScaleDefaultClicked);
+                Button(b, d.transform, "EntityListScaleDefaultButton", d.OnEntityListScaleDefaultClicked);
+                Button(b, d.transform, "ChatFontSizeDefaultButton", d.OnChatFontSizeDefaultClicked);
+                Button(b, d.transform, "EventLogFontSizeDefaultButton", d.OnEventLogFontSizeDefaultClicked);
+                Button(b, d.transform, "CloseButton", d.Hide);
+            }, typeof(UIPanel)).gameObject;
         }
 
         private SettingsWindow SettingsWindow(Builder b) {
@@ -195,6 +222,72 @@ namespace Start {
                 button.onSelected = new List<EventDelegate>();
                 EventDelegate.Add(button.onSelected, c.OnCellSelected);
             }, typeof(UIWidget), typeof(UIToggle), typeof(UISelectableButton), typeof(SortedToggleFilterViewModel));
+        }
+
+        #endregion
+
+        #region Widgets
+
+        /// <summary>
+        /// The persistent UI's camera, drawing the default layer the UI is built on; the touch
+        /// input is told about it.
+        /// </summary>
+        private static void BuildUICamera(Builder b, Transform root) {
+            b.Make<UICamera>("UICamera", root, c => c.GetComponent<Camera>().cullingMask = 1, typeof(Camera));
+            b.Make<UserInterfaceScaler>("UIScaler", root, s => {
+                s.alias = "ui";
+                s.min = 0.5f;
+                s.max = 2f;
+            });
+        }
+
+        /// <summary>
+        /// The main scene's small widgets: version, clock, full screen, music, keypad, links,
+        /// tooltips, the message box and the scalers.
+        /// </summary>
+        private static void BuildSettingsWidgets(Builder b, Transform root) {
+            root.gameObject.AddComponent<ScalableUserInterfaceTransform>();
+            b.Make<EntityListScaler>("EntityListScale", root, s => {
+                s.alias = "entityList";
+                s.min = 0.5f;
+                s.max = 1.5f;
+            });
+            b.Make<UIVersion>("Version", root, null, typeof(UILabel));
+            b.Make<SBUIClock>("Clock", root, null, typeof(UILabel));
+            b.Make<UIFullScreen>("FullScreen", root);
+            b.Make<UIMusicVolume>("MusicVolume", root, null, typeof(UISlider));
+            var reset = b.Make<UIResetInput>("ResetInput", root);
+            b.Make<DelegateObjectActivation>("Activation", root);
+            b.Make<ShowTutorial>("Tutorial", root);
+            b.Make<ShowForums>("Forums", root);
+            var keys = b.Make<UIGrid>("Keypad", root);
+            for (var i = 0; i < 10; i++) {
+                var digit = i.ToString();
+                var key = b.Make<OnScreenKeyboardKey>("Key" + i, keys.transform, k => k.keyLabel = k.GetComponent<UILabel>(), typeof(SBUIButton), typeof(UILabel));
+                key.keyLabel.text = digit;
+                EventDelegate.Add(key.onClick, () => reset.input.value += digit);
+            }
+            var tip = b.Make<SBUIToolTip>("ToolTip", root, t => t.text = "Tap to open the system menu", typeof(UIWidget));
+            b.Make<SBUITooltipListener>("SystemMenuButton", root, l => {
+                l.toolTip = tip;
+                l.showOn = SBUITooltipListener.ShowEvent.OnHover;
+            });
+            b.Make<SBUICalloutTooltip>("Callout", root, c => {
+                c.labelText = "New: the system menu";
+                c.pointerEndLength = 100;
+                c.tooltipStartScale = new Vector3(1, 0, 1);
+                c.tooltipEndScale = Vector3.one;
+                c.pointerTransitionDuration = c.tooltipTransitionDuration = 0.2f;
+                c.showDuration = 2f;
+            }).gameObject.SetActive(false);
+            var box = b.Make<UIPanel>("MessageBox", root);
+            b.Make<UIMessageBox>("MessageBoxWindow", box.transform, m => m.panel = box);
+            box.gameObject.SetActive(false);
+            b.Make<SBFoldoutMenu>("FoldoutMenu", root, null, typeof(SBUIButton));
+            b.Make<ScreenManagerDebugWindow>("ScreenDebug", root, w => {
+                w.minScaleHeight = 320;
+                w.maxScaleHeight = 1536;
+            });
         }
 
         #endregion

@@ -78,7 +78,7 @@ namespace Start {
 
             b.Make<TibProxy>("TibProxy", null, p => {
                 p.serverHost = settings.serverHost;
-                p.devServerHost = settings.serverHost;
+                p.devServerHost = settings.devServerHost;
                 p.serverPort = server != null ? server.Port : settings.serverPort;
                 p.clientVersion = settings.clientVersion;
             }, typeof(DontDestroyOnLoad));
@@ -104,6 +104,7 @@ namespace Start {
             var blackDollarPopup = b.Prefab<BlackDollarPopupDialog>("BlackDollarPopupDialog", d => {
                 d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
             });
+            BuildUICamera(b, root.transform);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
                 d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject }.Concat(SettingsDialogs(b)).ToArray();
             });
@@ -167,7 +168,7 @@ namespace Start {
             var loading = b.Make<SBUIRoot>("UI Root (Loading)", null, null, typeof(UIPanel));
             b.Make<MapLoadProgress>("MapLoadProgress", loading.transform, p => p.map = map, typeof(UISlider));
             b.Make<MapLoadTime>("MapLoadTime", loading.transform, t => t.map = map);
-            b.Make<AddEasyTouchNGUICameras>("EasyTouch", null, e => e.forLayers = new LayerMask[0], typeof(DontDestroyOnLoad));
+            b.Make<AddEasyTouchNGUICameras>("EasyTouch", null, e => e.forLayers = new LayerMask[] { 1 }, typeof(DontDestroyOnLoad));
         }
 
         private static SceneInfo Scene(string alias, int buildIndex) {
@@ -253,6 +254,7 @@ namespace Start {
             });
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
             b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
+            BuildSettingsWidgets(b, root.transform);
             b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
                 s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
             }, typeof(ActiveDistributions));

@@ -11,6 +11,11 @@ namespace Start {
         public string serverHost = "127.0.0.1";
 
         /// <summary>
+        /// The test server the settings window's dev-server login switches to.
+        /// </summary>
+        public string devServerHost = "127.0.0.1";
+
+        /// <summary>
         /// 0 picks any free port.
         /// </summary>
         public int serverPort;

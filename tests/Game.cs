@@ -23,6 +23,7 @@ namespace Tests {
         public Game(string dataPath = null, Action<Scenes> beforeStart = null) {
             Engine.Reset();
             typeof(TibProxy).GetProperty("gameState").SetValue(null, null);
+            typeof(TibProxy).GetProperty("UseDevServer").SetValue(null, false);
             _ownsData = dataPath == null;
             this.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             scenes = new Scenes(new StartSettings { serverPort = 0, dataPath = this.dataPath });

@@ -1,9 +1,12 @@
+using System;
 using System.IO;
+using System.Linq;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Client.Settings;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.SettingsUI;
 using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
 using Xunit;
 
 namespace Tests {
@@ -17,6 +20,26 @@ namespace Tests {
             game.Until(() => game.inMainScene);
             game.Run("call SettingsWindow[SettingsWindow].Show");
             return game;
+        }
+
+        private static void Tap(Game game, string button) {
+            game.Run($"call SBUIButton[{button}].OnPress true");
+            game.Run($"call SBUIButton[{button}].OnPress false");
+        }
+
+        /// <summary>
+        /// What the engine prints (opened web pages) while the action runs.
+        /// </summary>
+        private static string Printed(Action action) {
+            var old = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try {
+                action();
+            } finally {
+                Console.SetOut(old);
+            }
+            return printed.ToString();
         }
 
         private static string accounts(Game game) {
@@ -100,6 +123,145 @@ namespace Tests {
                 game.Run("call SBUIButton[CloseButton].OnPress false");
 
                 Assert.Contains("<FriendList>\n          <StringFilter>\n            <Value>Carl</Value>\n          </StringFilter>\n        </FriendList>", accounts(game).Replace("\r", ""));
+            }
+        }
+
+        [Fact]
+        public void SystemMenuOpensPagesSettingsAndLogsOff() {
+            using (var game = LoggedIn()) {
+                game.Run("call SettingsWindow[SettingsWindow].Hide");
+                game.Run("call SystemDialog[SystemDialog].Show");
+                Assert.Equal("OpenURL: http://www.studio.example/tutorial.php?mobile=1\n", Printed(() => Tap(game, "TutorialButton")));
+                Assert.Contains("OpenURL: https://www.studio.example/wiki/", Printed(() => Tap(game, "WikiButton")));
+                Tap(game, "BlackDollarsButton");
+                Assert.True(DialogManager.GetDialog<BlackDollarPopupDialog>().gameObject.activeSelf);
+                Tap(game, "SettingsButton");
+                Assert.False(DialogManager.GetDialog<SystemDialog>().gameObject.activeSelf);
+                Assert.True(DialogManager.GetDialog<SettingsWindow>().gameObject.activeSelf);
+
+                game.Run("call SystemDialog[SystemDialog].Show");
+                Tap(game, "LogOffButton");
+                game.AtLogin();
+                Assert.False(TibProxy.gameState.IsLoggedIn);
+            }
+        }
+
+        [Fact]
+        public void EntityListPageWritesItsSwitchesAndMovesAUnitTypeInAColumn() {
+            using (var game = LoggedIn()) {
+                game.Run("call SettingsUIToggleMenuOption[EntityListsOption].OnClick");
+                game.Run("set EntityListSettingsViewModel.hideOnMapScroll.value true");
+                game.Run("set EntityListSettingsViewModel.tapToAttack.value false");
+                game.Run("set UIToggle[ColumnBTab].value true");
+                game.Run("call EntityListSortController.planet.OnCellSelected");
+                Tap(game, "MoveUpButton");
+                Tap(game, "MoveUpButton");
+                game.Run("call EntityListSortController.asteroid.OnCellSelected");
+                Tap(game, "MoveDownButton");
+
+                var lists = TibProxy.mySettings.EntityList;
+                Assert.True(lists.HideOnMapScroll);
+                Assert.False(lists.TapToAttack);
+                Assert.Equal(10, lists.ColumnB.Planet.SortOrder);
+                Assert.Equal(11, lists.ColumnB.RepairDroneEnemy.SortOrder);
+                Assert.Equal(12, lists.ColumnB.RepairDroneNeutral.SortOrder);
+                Assert.Equal(21, lists.ColumnB.Asteroid.SortOrder);
+                Assert.Equal(12, lists.ColumnA.Planet.SortOrder);
+                Assert.Equal("[10] Planet", Game.Find<EntityListSortController>().planet.name);
+            }
+        }
+
+        [Fact]
+        public void ResetAndDevServerLoginAskFirst() {
+            using (var game = LoggedIn()) {
+                game.Run("set SystemSettingsViewModel.filterProfanity.value false");
+                Tap(game, "ResetButton");
+                var ask = DialogManager.GetDialog<AcceptDeclineDialog>();
+                Assert.True(ask.gameObject.activeSelf);
+                Assert.False(TibProxy.mySettings.Social.FilterProfanity);
+                game.Run("call AcceptDeclineDialog.acceptButton.OnPress true");
+                game.Run("call AcceptDeclineDialog.acceptButton.OnPress false");
+                Assert.True(TibProxy.mySettings.Social.FilterProfanity);
+
+                game.Run("set TibProxy.devServerHost dev.invalid");
+                Tap(game, "DevServerButton");
+                Assert.True(TibProxy.gameState.IsLoggedIn);
+                game.Run("call AcceptDeclineDialog.acceptButton.OnPress true");
+                game.Run("call AcceptDeclineDialog.acceptButton.OnPress false");
+                game.AtLogin();
+                Assert.True(TibProxy.UseDevServer);
+                game.Login("pilot", "secret");
+                game.Until(() => Game.popup.isVisible);
+                Assert.Equal("Unable to connect to the server.", Game.popup.messageText.text);
+            }
+        }
+
+        [Fact]
+        public void SettingsAreKeptAfterARestartAndTheMusicSliderFollowsThem() {
+            var data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            try {
+                using (var game = LoggedIn(data)) {
+                    game.Run("set SystemSettingsViewModel.background.value false");
+                    game.Run("set SystemSettingsViewModel.music.value 0.25");
+                    Tap(game, "CloseButton");
+                }
+                using (var game = new Game(data).AtLogin()) {
+                    Assert.Equal(SkyboxManager.SkyboxStyle.SolidColor, Game.Find<SkyboxManager>().style);
+                    game.Login("pilot", "secret");
+                    game.Until(() => game.inMainScene);
+                    var music = Game.Find<UIMusicVolume>().GetComponent<UISlider>();
+                    Assert.Equal(0.25f, music.value);
+                    game.Run("set UIMusicVolume.mSlider.value 0.75");
+                    Assert.Equal(0.75f, TibProxy.accountManager.systemSettings.Music);
+                }
+            } finally {
+                Directory.Delete(data, true);
+            }
+        }
+
+        [Fact]
+        public void SmallWidgetsShowAndAnswerTaps() {
+            using (var game = LoggedIn()) {
+                game.Run("call SettingsWindow[SettingsWindow].Hide");
+                var shown = game.Run("show");
+                Assert.Contains("UI Root/Version: \"Build 100\"", shown);
+                Assert.Matches("UI Root/Clock: \"\\d\\d:\\d\\d:\\d\\d\"", shown);
+
+                Tap(game, "Key1");
+                Tap(game, "Key2");
+                Assert.Equal("12", Game.Find<UIResetInput>().input.value);
+                game.Run("call UIResetInput.OnClick");
+                Assert.Equal("", Game.Find<UIResetInput>().input.value);
+
+                game.Run("call UIFullScreen.OnClickBtn FullScreen");
+                Assert.True(Screen.fullScreen);
+                Assert.Contains("FullScreen/label: \"Windowed\"", game.Run("show"));
+                Assert.Contains("FS=1", File.ReadAllText(Path.Combine(game.dataPath, "PlayerPrefs.txt")));
+
+                game.Run("call DelegateObjectActivation.Deactivate");
+                Assert.False(Game.Find<DelegateObjectActivation>().gameObject.activeSelf);
+                game.Run("call DelegateObjectActivation.Activate");
+                Assert.True(Game.Find<DelegateObjectActivation>().gameObject.activeSelf);
+
+                game.Frames(300);
+                var tip = Game.Find<SBUIToolTip>().GetComponent<UIWidget>();
+                Assert.Equal(0f, tip.alpha);
+                game.Run("call SBUITooltipListener.OnHover true");
+                Assert.Equal(1f, tip.alpha);
+                game.Run("call SBUICalloutTooltip.Show false");
+                Assert.True(Game.Find<SBUICalloutTooltip>().gameObject.activeSelf);
+
+                UIMessageBox.Show("Note", "Saved.");
+                Assert.Contains("MessageBoxWindow/content: \"Saved.\"", game.Run("show"));
+            }
+        }
+
+        [Fact]
+        public void TouchInputGetsTheUICameras() {
+            using (var game = new Game().AtLogin()) {
+                var touch = Game.Find<EasyTouch>();
+                Assert.Equal(1, touch.nGUILayers.value);
+                Assert.Equal(new[] { Game.Find<UICamera>().cachedCamera }, touch.nGUICameras);
             }
         }
     }
