@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH, PURCHASE FullRepair, JETTISON and TRANSFER.
+    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH, PURCHASE FullRepair, RJETTISON and RTRANSFER.
     /// </summary>
     public partial class GameServer {
         public const int AttackCooldownMs = 2000;
@@ -386,7 +386,7 @@ namespace Server {
             }
         }
 
-        private static readonly string[] Resources = { "Organics", "Gas", "Metals", "Radioactives", "DarkMatter" };
+        private static readonly string[] ResourceNames = { "Organics", "Gas", "Metals", "Radioactives", "DarkMatter" };
 
         private static int[] Amounts(ShipState ship) {
             return new[] { ship.Organics, ship.Gas, ship.Metals, ship.Radioactives, ship.DarkMatter };
@@ -413,8 +413,8 @@ namespace Server {
             return wanted;
         }
 
-        /// <summary>JETTISON: each resource dropped becomes a cargo entity in the sector.</summary>
-        private void Jettison(ServerSession session, string[] f) {
+        /// <summary>RJETTISON: each resource dropped becomes a cargo entity in the sector.</summary>
+        private void JettisonResources(ServerSession session, string[] f) {
             ShipState ship = Ship(session);
             ServerAccount account = session.Account;
             int[] wanted = Requested(f, 1, ship);
@@ -427,7 +427,7 @@ namespace Server {
                     continue;
                 }
                 held[r] -= wanted[r];
-                WorldEntity cargo = Entity(World().Max(w => w.Id) + 1, account.X, account.Y, "CargoEntity", Resources[r], Resources[r], 0,
+                WorldEntity cargo = Entity(World().Max(w => w.Id) + 1, account.X, account.Y, "CargoEntity", ResourceNames[r], ResourceNames[r], 0,
                     "Neutral", wanted[r]);
                 World().Add(cargo);
                 foreach (ServerSession other in SessionsAt(Place(account))) {
@@ -438,8 +438,8 @@ namespace Server {
             SendShip(session, session);
         }
 
-        /// <summary>TRANSFER: the resources go to a ship in the same sector.</summary>
-        private void Transfer(ServerSession session, string[] f) {
+        /// <summary>RTRANSFER: the resources go to a ship in the same sector.</summary>
+        private void TransferResources(ServerSession session, string[] f) {
             ShipState ship = Ship(session);
             int targetId = ParseInt(Field(f, 1));
             ServerSession owner = SessionsAt(Place(session.Account)).FirstOrDefault(o => o != session && o.Account.ShipEntityId == targetId);

@@ -181,8 +181,8 @@ namespace Server {
                 } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
                 } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
-                } else if (name == "JETTISON") { Jettison(session, f);
-                } else if (name == "TRANSFER") { Transfer(session, f);
+                } else if (name == "RJETTISON") { JettisonResources(session, f);
+                } else if (name == "RTRANSFER") { TransferResources(session, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();

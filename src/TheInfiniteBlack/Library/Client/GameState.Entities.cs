@@ -76,13 +76,13 @@ namespace TheInfiniteBlack.Library.Client {
 
         public void DoResourcesJettison(int organics, int gas, int metals, int radioactives, int darkMatter) {
             if (IsLoggedIn && organics + gas + metals + radioactives + darkMatter > 0) {
-                _net.Send(new Request(Protocol.Jettison, organics, gas, metals, radioactives, darkMatter));
+                _net.Send(new Request(Protocol.JettisonResources, organics, gas, metals, radioactives, darkMatter));
             }
         }
 
         public void DoResourcesTransfer(Ship target, int organics, int gas, int metals, int radioactives, int darkMatter) {
             if (IsLoggedIn && target != null && target != _myShip && organics + gas + metals + radioactives + darkMatter > 0) {
-                _net.Send(new Request(Protocol.Transfer, target.ID, organics, gas, metals, radioactives, darkMatter));
+                _net.Send(new Request(Protocol.TransferResources, target.ID, organics, gas, metals, radioactives, darkMatter));
             }
         }
 

@@ -9,8 +9,8 @@ namespace TheInfiniteBlack.Library.Network {
     ///   FOLLOW   entityId                      follow the ship (-1 stops): when it moves, the own ship moves with it
     ///   REPAIR   entityId                      metal repair of the ship (1 metal per 2 hull)
     ///   REPAIRWITH starPortId                  repair at the starport of the own sector (1 credit per hull)
-    ///   JETTISON organics gas metals radioactives darkMatter   drop own resources into the sector as cargo
-    ///   TRANSFER entityId organics gas metals radioactives darkMatter   give own resources to a ship in the sector
+    ///   RJETTISON organics gas metals radioactives darkMatter   drop own resources into the sector as cargo
+    ///   RTRANSFER entityId organics gas metals radioactives darkMatter   give own resources to a ship in the sector
     ///   PURCHASE FullRepair                    full repair of the own ship for BlackDollars, with the repair cooldown
     ///
     /// Server -> client
@@ -30,8 +30,8 @@ namespace TheInfiniteBlack.Library.Network {
     public static partial class Protocol {
         public const string Attack = "ATTACK";
         public const string Follow = "FOLLOW";
-        public const string Jettison = "JETTISON";
-        public const string Transfer = "TRANSFER";
+        public const string JettisonResources = "RJETTISON";
+        public const string TransferResources = "RTRANSFER";
 
         public const string Entities = "ENTITIES";
         public const string Enter = "ENTER";
