@@ -22,11 +22,12 @@ public class UnitCardCellPooledScrollView : PooledScrollViewBase<UnitCardCellInf
 	}
 
 	/// <summary>
-	/// True while the list coasts after a flick or is dragged.
+	/// True while the user drags the list; a list that only coasts is not scrolling, so a tap on
+	/// it stops it.
 	/// </summary>
 	public bool isScrolling
 	{
-		get { return isDragging || currentMomentum.magnitude >= 0.01f; }
+		get { return isDragging; }
 	}
 
 	protected override void LateUpdate()

@@ -52,6 +52,9 @@ namespace Server {
             public DateTime RepairReady = DateTime.MinValue;
         }
 
+        /// <summary>Milliseconds between two attacks of a ship (tests shorten it).</summary>
+        public int attackCooldownMs = AttackCooldownMs;
+
         private List<WorldEntity> _entities;
         private readonly Dictionary<string, ShipState> _ships = new Dictionary<string, ShipState>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<ServerSession, Tuple<int, int, bool>> _places = new Dictionary<ServerSession, Tuple<int, int, bool>>();
@@ -237,7 +240,7 @@ namespace Server {
                 return;
             }
             if (_combatTimer == null) {
-                _combatTimer = new Timer(CombatTick, null, 100, 100);
+                _combatTimer = new Timer(CombatTick, null, 20, 20);
             }
             TryAttack(session);
         }
@@ -278,8 +281,8 @@ namespace Server {
                 return;
             }
             ship.Attacks++;
-            ship.NextAttack = DateTime.UtcNow.AddMilliseconds(AttackCooldownMs);
-            session.Send("COOLDOWN", "Attack", AttackCooldownMs);
+            ship.NextAttack = DateTime.UtcNow.AddMilliseconds(attackCooldownMs);
+            session.Send("COOLDOWN", "Attack", attackCooldownMs);
             bool critical = ship.Attacks % 3 == 0;
             int damage = (10 + 2 * (session.Account.Level - 1)) * (critical ? 2 : 1);
             string type = critical ? "Critical" : "Hit";

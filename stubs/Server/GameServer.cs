@@ -172,6 +172,7 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
                 } else if (name == "PURCHASE") {
                     Purchase(session, Field(f, 1));
                 } else if (name == "SUSPEND") {
@@ -180,7 +181,6 @@ namespace Server {
                 } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
-                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
                 } else if (name == "RJETTISON") { JettisonResources(session, f);
                 } else if (name == "RTRANSFER") { TransferResources(session, f);
                 } else if (name == "LOGOUT") {
