@@ -220,7 +220,7 @@ namespace Server {
             string relation = to == owner ? "Self" : account.Hardcore ? "Enemy" : "Neutral";
             to.Send("ENTER", account.ShipEntityId, "Ship", relation, account.Name, "", ship.Hull, account.MaxHull,
                 account.ShipClass, account.Level, account.PlayerId);
-            to.Send("SHIPDATA", account.ShipEntityId, ship.Xp, account.Hardcore, 0, ship.Metals, ship.Organics, ship.Gas,
+            to.Send("SHIPDATA", account.ShipEntityId, ship.Xp, account.Hardcore, UsedEquipPoints(account), ship.Metals, ship.Organics, ship.Gas,
                 ship.Radioactives, ship.DarkMatter);
         }
 

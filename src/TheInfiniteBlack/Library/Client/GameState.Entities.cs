@@ -242,9 +242,13 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         private void ApplyCooldown(Command c) {
-            var cooldown = c.GetString(0) == "Attack" ? _attackCooldown : c.GetString(0) == "Repair" ? _repairCooldown : null;
+            var cooldown = c.GetString(0) == "Attack" ? _attackCooldown : c.GetString(0) == "Repair" ? _repairCooldown
+                : c.GetString(0) == Protocol.MoveCooldown ? _moveCooldown : c.GetString(0) == Protocol.EarthJumpCooldown ? _earthJumpTime : null;
             if (cooldown != null) {
                 cooldown.Set(c.GetInt(1));
+            }
+            if (cooldown == _moveCooldown) {
+                _course.OnMoveAnswered();
             }
         }
 

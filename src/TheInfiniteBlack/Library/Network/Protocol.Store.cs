@@ -8,7 +8,7 @@ namespace TheInfiniteBlack.Library.Network {
     ///   SUSPEND  itemName                                      suspend or resume a boost (HyperDrive, SuperCharge, Tactics, MindSurge)
     ///
     /// Server -> client (after login and after each purchase or suspend)
-    ///   BANK     credits blackDollars itemCount                the bank
+    ///   BANK     credits blackDollars itemCount item...        the bank, and the banked items (see the item messages)
     ///   BUYABLES hyperDrive superCharge tactics mindSurge accelerate
     ///            suspendHyperDrive suspendSuperCharge suspendTactics suspendMindSurge bankCap inventoryCap
     /// </code>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TheInfiniteBlack.Library.Client.Settings {
     /// <summary>
-    /// Chat settings of an account: a filter per chat tab, font sizes and the friend list.
+    /// Chat settings of an account: a filter per chat tab, font sizes, the friend and ignore lists.
     /// </summary>
     public class SocialSettings {
         public const int DefaultChatFontSize = 20;
@@ -63,11 +63,22 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// Whether the name is on the friend list, ignoring case.
         /// </summary>
         public bool IsFriend(string name) {
+            return Contains(FriendList, name);
+        }
+
+        /// <summary>
+        /// Whether the name is on the ignore list, ignoring case.
+        /// </summary>
+        public bool IsIgnored(string name) {
+            return Contains(IgnoreList, name);
+        }
+
+        private static bool Contains(List<StringFilter> list, string name) {
             if (string.IsNullOrEmpty(name)) {
                 return false;
             }
-            foreach (var friend in FriendList) {
-                if (string.Equals(friend.Value, name, StringComparison.OrdinalIgnoreCase)) {
+            foreach (var entry in list) {
+                if (string.Equals(entry.Value, name, StringComparison.OrdinalIgnoreCase)) {
                     return true;
                 }
             }
@@ -89,6 +100,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             CorpChat.Chat.Corp = true;
             AllianceChat.Chat.Alliance = true;
             MarketChat.Chat.Market = true;
+            MarketChat.Chat.MarketEvent = true;
             EventsChat.Chat.Event = true;
             EventsChat.Chat.Alert = true;
             EventsChat.Misc.FriendOnlineStatus = true;
