@@ -48,9 +48,12 @@ namespace Tests {
             game.CreateAccount("pilot", "secret", "secret");
             game.Until(() => game.inMainScene);
             game.scenes.server.MoveTo("pilot", GameServer.EarthX, GameServer.EarthY);
-            game.Until(() => game.Run("show").Contains("NpcCard"));
+            game.Until(() => Titles.All(game.Run("show").Contains));
             return game;
         }
+
+        private static readonly string[] Titles = new[] { "Earth", "Pirate Scout", "Earth Starport", "Metals", "Metal Asteroid" }
+            .Select(t => "titleLabel: \"" + t + "\"").ToArray();
 
         private static T Entity<T>() where T : Entity {
             return TibProxy.gameState.Local.Values.OfType<T>().First();
@@ -60,11 +63,7 @@ namespace Tests {
         public void ListsShowTheSectorsEntitiesAndFollowArrivalsAndExits() {
             using (var game = AtEarth())
             using (var bob = new OtherPlayer(game, "bob", false)) {
-                var show = game.Run("show");
-                Assert.Contains("ListA/ShipCard001/titleLabel: \"pilot\"", show);
-                foreach (var title in new[] { "Earth", "Pirate Scout", "Earth Starport", "Metals", "Metal Asteroid" }) {
-                    Assert.Contains("titleLabel: \"" + title + "\"", show);
-                }
+                Assert.Contains("ListA/ShipCard001/titleLabel: \"pilot\"", game.Run("show"));
                 var list = Game.Find<PooledEntityListManager>().listA;
                 Assert.Equal(6, list.data.Count);
                 Assert.False(Game.Find<PooledEntityListManager>().listB.gameObject.activeSelf);
@@ -165,8 +164,7 @@ namespace Tests {
                 Assert.Contains("BlackDollarRepairButton/repairTimer: \"29\"", game.Run("show"));
                 hit();
                 game.Run("call TibButtonBlackDollarRepair.OnPress true");
-                game.Until(() => Game.popup.isVisible);
-                Assert.Equal("Full repair is not ready yet.", Game.popup.messageText.text);
+                game.Until(() => Game.popup.isVisible && Game.popup.messageText.text == "Full repair is not ready yet.");
                 Assert.True(ship.Hull < ship.MaxHull);
             }
         }
