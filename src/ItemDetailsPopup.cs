@@ -1,9 +1,7 @@
 using System;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Entities;
-using TheInfiniteBlack.Library.Fleets;
 using TheInfiniteBlack.Library.Items;
-using TheInfiniteBlack.Library.Star_Map;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
@@ -25,6 +23,8 @@ public class ItemDetailsPopup : DialogBase {
     public ItemDetailsRankCard rankCardPrefab;
 
     public ItemDetailsContext context { get; private set; }
+
+    private ItemDetailsItemCard _itemCard;
 
     /// <summary>
     /// The rarity and rank panels sit one and two depths above the main panel so their lists draw
@@ -92,6 +92,18 @@ public class ItemDetailsPopup : DialogBase {
         
         InitializeRarityListing();
         InitializeRankListing();
+    }
+
+    /// <summary>
+    /// The item card (made once from its prefab) shows the base item.
+    /// </summary>
+    protected override void OnShow() {
+        if (_itemCard == null) {
+            _itemCard = NGUITools.AddChild(gameObject, itemCardPrefab.gameObject).GetComponent<ItemDetailsItemCard>();
+        }
+        if (context.baseItem != null) {
+            _itemCard.item = context.baseItem;
+        }
     }
 
     protected override void OnHide() {

@@ -80,8 +80,10 @@ public class ItemEngineeringView : MonoBehaviour
 	
 	public void CancelEngineering()
 	{
-		// Out-of-range value so no real engineering type stays pending.
+		// Out-of-range value so no real engineering type stays pending, and nothing is left to execute.
 		_pendingEngineeringType = (EngineeringType)sbyte.MinValue;
+		NGUITools.SetActiveSelf(engineeringCostRoot, false);
+		NGUITools.SetActiveSelf(execute.gameObject, false);
 	}
 	
 	public void RequistUnbind()
@@ -111,17 +113,12 @@ public class ItemEngineeringView : MonoBehaviour
 				engineeredItemCard.Show(up);
 				break;
 				
-			// Destroy and Unbind are sent straight away with no preview or confirm step.
+			// Destroy and Unbind have no preview; Execute confirms them, Cancel drops them.
 			case EngineeringType.Destroy:
-				NGUITools.SetActiveSelf(engineeringCostRoot, false);
-				NGUITools.SetActiveSelf(execute.gameObject, false);
-				TibProxy.gameState.DoItemEngineer(EngineeringType.Destroy, _dialogContext.selectedInventoryItem);
-				break;
-				
 			case EngineeringType.Unbind:
 				NGUITools.SetActiveSelf(engineeringCostRoot, false);
-				NGUITools.SetActiveSelf(execute.gameObject, false);
-				TibProxy.gameState.DoItemEngineer(EngineeringType.Unbind, _dialogContext.selectedInventoryItem);
+				NGUITools.SetActiveSelf(execute.gameObject, true);
+				engineeredItemCard.Hide();
 				break;
 		}
 	}

@@ -69,6 +69,7 @@ namespace Start {
                     }
                 }
             }
+            sb.Append(MapView.Around());
             return sb.ToString();
         }
 
@@ -90,13 +91,24 @@ namespace Start {
         }
 
         /// <summary>
-        /// Calls Component[.field...].Method with the arguments converted to its parameters.
+        /// Calls Component[.field...].Method with the arguments converted to its parameters. A method
+        /// taking only an object[] (a dialog's Show) gets every argument: a Component.member path's
+        /// value, else a whole number, else the text.
         /// </summary>
         public static object Call(string target, string[] args) {
             var names = target.Split('.');
             var owner = Walk(names, names.Length - 1);
-            var method = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            MethodInfo method = null;
+            // Private handlers of a base class (a card's OnPress) are found too, and a static class's methods.
+            for (var t = owner as Type ?? owner.GetType(); t != null && method == null; t = t.BaseType) {
+                method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
+            }
+            var list = owner.GetType().GetMethods(Members)
+                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
+            if (list != null && (method == null || method == list)) {
+                return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
+            }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             }
@@ -105,7 +117,7 @@ namespace Start {
             for (var i = 0; i < args.Length; i++) {
                 values[i] = Convert(args[i], ps[i].ParameterType);
             }
-            return method.Invoke(owner, values);
+            return method.Invoke(method.IsStatic ? null : owner, values);
         }
 
         /// <summary>
@@ -126,7 +138,8 @@ namespace Start {
 
         /// <summary>
         /// The first names[0] component (active ones first, prefabs last), then its members down to count.
-        /// "Type[object]" takes the component on the object of that name.
+        /// "Type[object]" takes the component on the object of that name. The static class of the
+        /// engine of that name (Input) stands for itself.
         /// </summary>
         private static object Walk(string[] names, int count) {
             var parts = names[0].TrimEnd(']').Split('[');
@@ -134,10 +147,12 @@ namespace Start {
                 .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
                 .ToList();
-            if (components.Count == 0) {
+            // A static class of the engine (Input) stands for itself: its static members are called.
+            var type = typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
+            if (components.Count == 0 && (type == null || !type.IsAbstract)) {
                 throw new ArgumentException("no component " + names[0]);
             }
-            object current = components[0];
+            object current = components.Count > 0 ? components[0] : type;
             for (var i = 1; i < count; i++) {
                 var member = Member(current.GetType(), names[i]);
                 current = member is FieldInfo field ? field.GetValue(current) : ((PropertyInfo)member).GetValue(current);
@@ -145,12 +160,21 @@ namespace Start {
             return current;
         }
 
+        private static object Value(string text) {
+            int number;
+            if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
+                return number;
+            }
+            var names = text.Split('.');
+            return names.Length > 1 ? Walk(names, names.Length) : text;
+        }
+
         /// <summary>
         /// The field, or else the property, of that name on the type or a base type.
         /// </summary>
         private static MemberInfo Member(Type type, string name) {
             for (var t = type; t != null; t = t.BaseType) {
-                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                var member = (MemberInfo)t.GetField(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.Static | BindingFlags.DeclaredOnly);
                 if (member != null) {
                     return member;
                 }

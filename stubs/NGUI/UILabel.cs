@@ -22,6 +22,9 @@ public class UILabel : UIWidget {
 
     private string mProcessedText;
 
+    /// <summary>How the lines sit in the widget; kept for the caller, the text stand-in does not shift lines.</summary>
+    public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+
     public string text {
         get { return mText; }
         set {
@@ -71,7 +74,7 @@ public class UILabel : UIWidget {
     }
 
     /// <summary>Wraps the text and resizes the widget as the overflow asks.</summary>
-    private void ProcessText() {
+    public void ProcessText() {
         var lines = new List<string>();
         var paragraphs = (mText ?? string.Empty).Replace("\r\n", "\n").Split('\n');
         if (mOverflow == Overflow.ResizeFreely) {

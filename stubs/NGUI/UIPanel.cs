@@ -19,6 +19,38 @@ public class UIPanel : UIRect {
     /// <summary>How far the clip rectangle has been moved by scrolling.</summary>
     public Vector2 clipOffset = Vector2.zero;
 
+    /// <summary>Width of the soft edge of the clip rectangle.</summary>
+    public Vector2 clipSoftness = Vector2.zero;
+
+    public Transform cachedTransform {
+        get { return transform; }
+    }
+
+    public GameObject cachedGameObject {
+        get { return gameObject; }
+    }
+
+    /// <summary>The clip rectangle moved by scrolling: centre (x, y) and size (z, w).</summary>
+    public Vector4 finalClipRegion {
+        get { return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, width, height); }
+    }
+
+    /// <summary>
+    /// How far the panel's content must move so the rectangle min..max (in the panel's space)
+    /// lies within the visible rectangle.
+    /// </summary>
+    public Vector3 CalculateConstrainOffset(Vector3 min, Vector3 max) {
+        var c = localCorners;
+        return new Vector3(Constrain(min.x, max.x, c[0].x, c[2].x), Constrain(min.y, max.y, c[0].y, c[2].y), 0f);
+    }
+
+    private static float Constrain(float min, float max, float viewMin, float viewMax) {
+        if (max - min > viewMax - viewMin) {
+            return viewMax - max;
+        }
+        return min < viewMin ? viewMin - min : max > viewMax ? viewMax - max : 0f;
+    }
+
     /// <summary>The depth one above every enabled panel's, for putting a panel on top.</summary>
     public static int nextUnusedDepth {
         get {

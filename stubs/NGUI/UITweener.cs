@@ -1,4 +1,5 @@
-// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenScale, TweenWidth and UIPlayTween.
+// Stand-in for the NGUI UI toolkit: UITweener, TweenRotation, TweenPosition, TweenScale, TweenWidth, TweenHeight
+// and UIPlayTween.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,7 +29,7 @@ public abstract class UITweener : MonoBehaviour {
     private float mDelayLeft = -1f;
 
     /// <summary>Change of the factor per second: 1/duration, negative when playing backwards.</summary>
-    private float amountPerDelta {
+    public float amountPerDelta {
         get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
     }
 
@@ -37,6 +38,10 @@ public abstract class UITweener : MonoBehaviour {
         mDirection = forward ? 1f : -1f;
         mDelayLeft = delay;
         enabled = true;
+    }
+
+    public AnimationOrTween.Direction direction {
+        get { return mDirection < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
     }
 
     public void PlayForward() { Play(true); }
@@ -130,6 +135,18 @@ public class TweenScale : UITweener {
 }
 
 /// <summary>
+/// Moves its object's local position from one point to another.
+/// </summary>
+public class TweenPosition : UITweener {
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        transform.localPosition = Vector3.Lerp(from, to, factor);
+    }
+}
+
+/// <summary>
 /// Changes its widget's width from one value to another.
 /// </summary>
 public class TweenWidth : UITweener {
@@ -138,6 +155,18 @@ public class TweenWidth : UITweener {
 
     protected override void OnUpdate(float factor, bool isFinished) {
         GetComponent<UIWidget>().width = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
+    }
+}
+
+/// <summary>
+/// Changes its widget's height from one value to another.
+/// </summary>
+public class TweenHeight : UITweener {
+    public int from = 100;
+    public int to = 100;
+
+    protected override void OnUpdate(float factor, bool isFinished) {
+        GetComponent<UIWidget>().height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
     }
 }
 
@@ -186,5 +215,14 @@ public class UIPlayTween : MonoBehaviour {
         mWaiting = false;
         mPlaying.Clear();
         EventDelegate.Execute(onFinished);
+    }
+}
+
+namespace AnimationOrTween {
+    /// <summary>The way a tween plays.</summary>
+    public enum Direction {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
     }
 }

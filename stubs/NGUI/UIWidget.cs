@@ -5,6 +5,10 @@ using UnityEngine;
 /// Base of widgets and panels: something with corners, an alpha and four edge anchors.
 /// </summary>
 public abstract class UIRect : MonoBehaviour {
+    public GameObject cachedGameObject {
+        get { return gameObject; }
+    }
+
     /// <summary>
     /// One edge anchor: the edge sits at relative (0 = left/bottom, 1 = right/top) across the
     /// target's rectangle plus absolute pixels.
@@ -19,6 +23,11 @@ public abstract class UIRect : MonoBehaviour {
 
         public AnchorPoint(float relative) {
             this.relative = relative;
+        }
+
+        public void Set(float relative, float absolute) {
+            this.relative = relative;
+            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
         }
     }
 
@@ -42,6 +51,11 @@ public abstract class UIRect : MonoBehaviour {
             }
             return c;
         }
+    }
+
+    /// <summary>The nearest rect above this one.</summary>
+    public UIRect parent {
+        get { return transform.parent == null ? null : NGUITools.FindInParents<UIRect>(transform.parent); }
     }
 
     /// <summary>True when any edge is anchored to a target.</summary>
@@ -153,6 +167,15 @@ public class UIWidget : UIRect {
             var y1 = y0 + mHeight;
             return new[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
         }
+    }
+
+    /// <summary>Shown: enabled, in an active hierarchy and not fully transparent.</summary>
+    public bool isVisible {
+        get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; }
+    }
+
+    /// <summary>Asks for a redraw; this stand-in draws nothing, so there is nothing to redo.</summary>
+    public void MarkAsChanged() {
     }
 
     /// <summary>Rounds position and size to whole pixels.</summary>

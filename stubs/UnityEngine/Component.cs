@@ -80,6 +80,15 @@ namespace UnityEngine {
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) {
+            if (routine != null) Coroutines.Stop(routine);
+        }
+
+        /// <summary>Stops the coroutine started with this very enumerator, if it runs.</summary>
+        public void StopCoroutine(IEnumerator routine) {
+            Coroutines.Stop(this, routine);
+        }
+
         public void StopAllCoroutines() {
             Coroutines.StopAll(this);
         }

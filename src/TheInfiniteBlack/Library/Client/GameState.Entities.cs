@@ -74,6 +74,18 @@ namespace TheInfiniteBlack.Library.Client {
             _net.Send(new Request(Protocol.Follow, target == null ? -1 : target.ID));
         }
 
+        public void DoResourcesJettison(int organics, int gas, int metals, int radioactives, int darkMatter) {
+            if (IsLoggedIn && organics + gas + metals + radioactives + darkMatter > 0) {
+                _net.Send(new Request(Protocol.JettisonResources, organics, gas, metals, radioactives, darkMatter));
+            }
+        }
+
+        public void DoResourcesTransfer(Ship target, int organics, int gas, int metals, int radioactives, int darkMatter) {
+            if (IsLoggedIn && target != null && target != _myShip && organics + gas + metals + radioactives + darkMatter > 0) {
+                _net.Send(new Request(Protocol.TransferResources, target.ID, organics, gas, metals, radioactives, darkMatter));
+            }
+        }
+
         public void ShowEntityDetail(Entity entity) {
             _ui.Show(new ShowEntityDetailEventArgs(this, entity));
         }
@@ -230,9 +242,13 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         private void ApplyCooldown(Command c) {
-            var cooldown = c.GetString(0) == "Attack" ? _attackCooldown : c.GetString(0) == "Repair" ? _repairCooldown : null;
+            var cooldown = c.GetString(0) == "Attack" ? _attackCooldown : c.GetString(0) == "Repair" ? _repairCooldown
+                : c.GetString(0) == Protocol.MoveCooldown ? _moveCooldown : c.GetString(0) == Protocol.EarthJumpCooldown ? _earthJumpTime : null;
             if (cooldown != null) {
                 cooldown.Set(c.GetInt(1));
+            }
+            if (cooldown == _moveCooldown) {
+                _course.OnMoveAnswered();
             }
         }
 
