@@ -247,11 +247,6 @@ namespace Start {
         /// </summary>
         private static void BuildSettingsWidgets(Builder b, Transform root) {
             root.gameObject.AddComponent<ScalableUserInterfaceTransform>();
-            b.Make<EntityListScaler>("EntityListScale", root, s => {
-                s.alias = "entityList";
-                s.min = 0.5f;
-                s.max = 1.5f;
-            });
             b.Make<UIVersion>("Version", root, null, typeof(UILabel));
             b.Make<SBUIClock>("Clock", root, null, typeof(UILabel));
             b.Make<UIFullScreen>("FullScreen", root);
