@@ -1,8 +1,12 @@
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using Server;
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
 using Xunit;
 
 namespace Tests {
@@ -67,9 +71,28 @@ namespace Tests {
                 var cells = Game.Find<GeneralEquipmentItemScrollView>().GetComponentsInChildren<GeneralEquipmentItemCell>();
                 Assert.Equal(new[] { "Common Laser II", "Uncommon Plating I", "Junk Thruster" }, cells.Select(c => c.item.LongName));
                 Assert.All(cells, c => Assert.True(c.isEquipped));
+                game.Run("call ItemManagementDialog.Hide");
+
+                // Another ship in the sector: its items, read only.
+                using (var other = new TcpClient("127.0.0.1", game.scenes.server.Port)) {
+                    var state = TibProxy.gameState;
+                    new StreamWriter(other.GetStream()) { NewLine = "\n", AutoFlush = true }.WriteLine("CREATE\t0\tother\tpw\t0\ttest");
+                    game.Until(() => game.scenes.server.IsOnline("other"));
+                    game.scenes.server.MoveTo("other", state.MyLoc.X, state.MyLoc.Y);
+                    Ship ship = null;
+                    game.Until(() => (ship = state.Local.Values.OfType<Ship>().FirstOrDefault(s => s != state.MyShip && s.Inventory.Count > 0)) != null);
+
+                    DialogManager.GetDialog<ItemManagementDialog>().Show(new object[] { ship, 1 });
+                    game.Frames(3);
+                    show = game.Run("show");
+                    Assert.Contains("ItemManagementDialog/titleLabel: \"other's AXON\"", show);
+                    Assert.Contains("inventorySlotsLabel: \"7 Items\"", show);
+                    Assert.DoesNotContain("bankFilterToggle", show);
+                    Assert.All(Game.Find<GeneralEquipmentItemScrollView>().GetComponentsInChildren<BoxCollider>(), c => Assert.False(c.enabled));
+                }
             }
         }
-    
+
         [Fact]
         public void EquipWithinTheEquipPointsAndUnequip() {
             using (var game = LoggedIn()) {

@@ -222,6 +222,7 @@ namespace Server {
                 account.ShipClass, account.Level, account.PlayerId);
             to.Send("SHIPDATA", account.ShipEntityId, ship.Xp, account.Hardcore, UsedEquipPoints(account), ship.Metals, ship.Organics, ship.Gas,
                 ship.Radioactives, ship.DarkMatter);
+            SendInventory(to, account);
         }
 
         private void Follow(ServerSession session, int targetId) {

@@ -19,7 +19,8 @@ namespace Server {
     }
 
     /// <summary>
-    /// EQUIP, UNEQUIP, TOBANK, FROMBANK, JETTISONITEM, SELLITEM and ENGINEER; each answers with INVENTORY and BANK.
+    /// EQUIP, UNEQUIP, TOBANK, FROMBANK, JETTISONITEM, SELLITEM and ENGINEER; each answers with BANK, and with
+    /// INVENTORY to everyone in the sector (who sees the ship's items).
     /// </summary>
     public partial class GameServer {
         private static readonly string[] ItemRequests = { "EQUIP", "UNEQUIP", "TOBANK", "FROMBANK", "JETTISONITEM", "SELLITEM", "ENGINEER" };
@@ -44,7 +45,14 @@ namespace Server {
                 };
                 _accounts.Save();
             }
-            session.Send("INVENTORY", new object[] { account.ShipEntityId }.Concat(account.Inventory).ToArray());
+            SendInventory(session, account);
+        }
+
+        /// <summary>INVENTORY of the owner's ship, to a player who sees it.</summary>
+        private static void SendInventory(ServerSession to, ServerAccount owner) {
+            if (owner.Inventory != null) {
+                to.Send("INVENTORY", new object[] { owner.ShipEntityId }.Concat(owner.Inventory).ToArray());
+            }
         }
 
         /// <summary>BANK: the money and the banked items.</summary>
@@ -97,7 +105,9 @@ namespace Server {
                 session.Send("POPUP", true, refusal);
             }
             _accounts.Save();
-            SendItems(session);
+            foreach (ServerSession other in SessionsAt(Place(account))) {
+                SendInventory(other, account);
+            }
             SendBank(session);
         }
 

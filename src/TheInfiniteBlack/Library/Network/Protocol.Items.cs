@@ -18,10 +18,12 @@ namespace TheInfiniteBlack.Library.Network {
     ///                                   (engineeringType = EngineeringType enum name)
     ///
     /// Server -> client
-    ///   INVENTORY shipEntityId item...   every item aboard; an equipped one is prefixed "*"
+    ///   INVENTORY shipEntityId item...   every item aboard the own ship or a ship in the sector; an
+    ///                                    equipped one is prefixed "*"
     ///   BANK      credits blackDollars itemCount item...   the bank (see the store's messages) with its items
     /// </code>
-    /// After each item request the server sends the INVENTORY and BANK that result.
+    /// After each item request the server sends the BANK that results, and the INVENTORY to everyone
+    /// in the sector.
     /// </summary>
     public static partial class Protocol {
         public const string Equip = "EQUIP";
