@@ -31,7 +31,20 @@ namespace Start {
                     v.panel.baseClipRegion = new Vector4(0, 280, 600, 560);
                 }, typeof(UIPanel));
                 d.chatInput = b.Make<UIChatInput>("chatInput", d.chatViewRoot.transform);
+                EventDelegate.Add(d.chatInput.onSubmit, d.OnInputSubmit);
+                Key(b, d.transform, "Background", "", d.BackgroundColliderOnClick);
+                Key(b, d.chatViewRoot.transform, "WidenButton", "<>", d.OnToggleSideMenu);
+                Key(b, d.chatViewRoot.transform, "ScaleButton", "Aa", d.OpenScaleDialogAsPopup);
                 d.sideMenuRoot = b.Make<ChatDialogSideMenu>("sideMenu", d.chatClientRoot.transform).gameObject;
+                var tabs = new EventDelegate.Callback[] {
+                    d.ShowUniverseChat, d.ShowServerChat, d.ShowSectorChat, d.ShowCorpChat, d.ShowAllianceChat, d.ShowMarketChat, d.ShowEventsChat,
+                };
+                foreach (var show in tabs) {
+                    var name = show.Method.Name.Substring(4).Replace("Chat", "");
+                    Key(b, d.sideMenuRoot.transform, name + "Tab", name, show);
+                }
+                Key(b, d.sideMenuRoot.transform, "ReplyButton", "Reply", d.OnReplyButtonPressed);
+                Key(b, d.sideMenuRoot.transform, "HelpButton", "?", d.ShowChatHelp);
                 d.privateChannels = b.Make<PrivateChatChannelManager>("privateChannels", d.sideMenuRoot.transform, m => {
                     m.prefParagraph = paragraph.transform;
                     m.prefPrivateChannelTab = tab.transform;

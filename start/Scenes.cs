@@ -338,6 +338,7 @@ namespace Start {
             var window = b.Make<mainGameWindow>("mainGameWindow", root.transform);
             Key(b, root.transform, "RiftViewButton", "Rift", window.ToggleRiftView);
             Key(b, root.transform, "SetCourseButton", "Course", window.ShowSetCourseDialog);
+            Key(b, root.transform, "ChatButton", "Chat", window.ShowChatClient);
             var jumps = b.Make<Transform>("JumpButtons", root.transform);
             foreach (var type in new[] { TibButtonBuyJump.JumpType.Earth, TibButtonBuyJump.JumpType.Rift, TibButtonBuyJump.JumpType.Corp }) {
                 b.Make<TibButtonBuyJump>(type + "Jump", jumps, j => j.jumpType = type, typeof(UILabel))

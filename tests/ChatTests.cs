@@ -77,17 +77,27 @@ namespace Tests {
             return channels[type.ToString()];
         }
 
+        private static void Tap(Game game, string button) {
+            game.Run($"call SBUIButton[{button}].OnPress true");
+            game.Run($"call SBUIButton[{button}].OnPress false");
+        }
+
         [Fact]
-        public void ChatOpensWithMapInputOffAndTheBackgroundClosesIt() {
+        public void TheChatButtonOrEnterOpensChatWithMapInputOffAndTheBackgroundClosesIt() {
             using (var game = Alice()) {
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 Assert.True(chat.isVisible);
                 Assert.Equal(1, DialogManager.Instance.openDlgCount);
                 Assert.False(SectorMap.Instance.controller.mapControlEventsEnabled);
+                Assert.False(KeyboardMapController.Instance.isEnabled);
 
-                game.Run("call ChatDialog.BackgroundColliderOnClick");
+                Tap(game, "Background");
                 Assert.False(chat.isVisible);
                 Assert.True(SectorMap.Instance.controller.mapControlEventsEnabled);
+
+                game.Run("call Input.SetKey Return true");
+                game.Run("call Input.SetKey Return false");
+                Assert.True(chat.isVisible);
             }
         }
 
@@ -99,13 +109,13 @@ namespace Tests {
                 Assert.Same(social.EventsChat, Channel(ChatType.Event).filter);
                 Assert.Equal(social.chatFontSize, chat.view.paragraphFontSize);
 
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
-                game.Run("call ChatDialog.ShowSectorChat");
+                Tap(game, "SectorTab");
                 Assert.Same(Channel(ChatType.Sector).paragraphs, chat.view.data);
                 Assert.Equal("Sector", chat.chatInput.defaultText);
                 Assert.IsType<LocalPlayersDirectoryIndex>(chat.playerDirectory.view.data);
-                game.Run("call ChatDialog.ShowEventsChat");
+                Tap(game, "EventsTab");
                 Assert.Equal("", chat.chatInput.defaultText);
                 Assert.IsType<OnlinePlayersDirectoryIndex>(chat.playerDirectory.view.data);
             }
@@ -115,23 +125,23 @@ namespace Tests {
         public void LinesGoToTheServerByTypeAndComeBackToTheSender() {
             using (var game = Alice())
             using (var bob = new Peer(game, "bob")) {
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 game.Run("set ChatDialog.chatInput.value hello all");
-                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("call ChatDialog.chatInput.Submit");
                 game.Until(() => bob.Got("CHAT\tUniverse\talice\t\thello all"));
                 game.Until(() => Lines(Channel(ChatType.Universe)).Length == 1);
                 Assert.Equal("", chat.chatInput.value);
 
                 // The Events tab sends as Sector; bob is elsewhere, so only alice gets it back.
-                game.Run("call ChatDialog.ShowEventsChat");
+                Tap(game, "EventsTab");
                 game.Run("set ChatDialog.chatInput.value near");
-                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("call ChatDialog.chatInput.Submit");
                 game.Until(() => Lines(Channel(ChatType.Sector)).Length == 1);
                 Assert.Contains("alice: near", Lines(Channel(ChatType.Sector))[0]);
 
-                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("call ChatDialog.chatInput.Submit");
                 game.Run("set ChatDialog.chatInput.value /bob psst");
-                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("call ChatDialog.chatInput.Submit");
                 game.Until(() => bob.Got("CHAT\tPrivate\talice\tbob\tpsst"));
                 Assert.False(bob.Got("CHAT\tSector\talice\t\tnear"));
                 Assert.Empty(UnityEngine.Engine.Exceptions);
@@ -173,7 +183,7 @@ namespace Tests {
             using (var game = Alice())
             using (var bob = new Peer(game, "bob"))
             using (var carl = new Peer(game, "carl")) {
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 carl.Send("PCHAT", "alice", "hi from carl");
                 game.Until(() => chat.privateChannels.view.data.Count == 1);
                 bob.Send("PCHAT", "alice", "hi from bob");
@@ -183,7 +193,7 @@ namespace Tests {
                 Assert.Equal(new[] { "\"bob\"", "\"carl\"" }, game.Run("show").Split('\n')
                     .Where(l => l.Contains("PrivateChannelTab") && l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).OrderBy(l => l));
 
-                game.Run("call ChatDialog.OnReplyButtonPressed");
+                Tap(game, "ReplyButton");
                 Assert.Equal("/bob ", chat.chatInput.value);
 
                 game.Run("call PrivateChatChannelCell[PrivateChannelTab002].OnPress true");
@@ -191,7 +201,7 @@ namespace Tests {
                 Assert.Same(tabs[0].chatChannel, chat.currentChannel);
                 Assert.Contains("bob: hi from bob", Lines(chat.currentChannel)[0]);
                 game.Run("set ChatDialog.chatInput.value back at you");
-                game.Run("call ChatDialog.OnInputSubmit");
+                game.Run("call ChatDialog.chatInput.Submit");
                 game.Until(() => bob.Got("CHAT\tPrivate\talice\tbob\tback at you"));
                 game.Until(() => Lines(tabs[0].chatChannel).Length == 2);
                 Assert.Contains("To bob: back at you", Lines(tabs[0].chatChannel)[0]);
@@ -218,7 +228,7 @@ namespace Tests {
         [Fact]
         public void TheDirectoryListsOnlinePlayersAddressesThemAndAsksWho() {
             using (var game = Alice()) {
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 var directory = chat.playerDirectory.view;
                 using (var bob = new Peer(game, "bob")) {
                     game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.Online));
@@ -249,14 +259,14 @@ namespace Tests {
         [Fact]
         public void TheHelpOverlayShowsTheChatCommandsFile() {
             using (var game = Alice()) {
-                game.Run("call ChatDialog.Show");
-                game.Run("call ChatDialog.ShowChatHelp");
+                Tap(game, "ChatButton");
+                Tap(game, "HelpButton");
                 var help = chat.chatHelpRoot.GetComponent<ChatHelpOverlay>();
                 game.Until(() => help.content.text.StartsWith("Chat commands"));
                 Assert.Equal(NGUIText.Alignment.Left, help.content.alignment);
                 Assert.Contains("chatInput (hidden) [input]", game.Run("show"));
 
-                game.Run("call ChatDialog.BackgroundColliderOnClick");
+                Tap(game, "Background");
                 Assert.False(chat.chatHelpRoot.activeSelf);
                 Assert.True(chat.isVisible);
             }
@@ -265,12 +275,12 @@ namespace Tests {
         [Fact]
         public void TheSideMenuHidesToWidenTheChat() {
             using (var game = Alice()) {
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 var right = chat.chatViewRoot.rightAnchor.absolute;
-                game.Run("call ChatDialog.OnToggleSideMenu");
+                Tap(game, "WidenButton");
                 Assert.False(chat.sideMenuRoot.activeSelf);
                 Assert.Equal(-6, chat.chatViewRoot.rightAnchor.absolute);
-                game.Run("call ChatDialog.OnToggleSideMenu");
+                Tap(game, "WidenButton");
                 Assert.True(chat.sideMenuRoot.activeSelf);
                 Assert.Equal(right, chat.chatViewRoot.rightAnchor.absolute);
             }
@@ -297,7 +307,7 @@ namespace Tests {
 
                 var panel = log.panel;
                 var depth = panel.depth;
-                game.Run("call ChatDialog.Show");
+                Tap(game, "ChatButton");
                 Assert.Equal(50, panel.depth);
                 Assert.Equal(-400, panel.topAnchor.absolute);
                 game.Run("call EventLogTouchHandler.OnPressDown");
