@@ -75,6 +75,27 @@ namespace Tests {
         }
 
         [Fact]
+        public void PlayerListCountsTheNamesItLeavesOutPerRelation() {
+            using (var game = AtEarth()) {
+                var friends = TibProxy.gameState.MySettings.Social.FriendList;
+                var others = new[] { "f1", "f2", "f3", "f4", "n1", "n2" }.Select(n => new OtherPlayer(game.scenes.server.Port, n)).ToList();
+                try {
+                    foreach (var name in new[] { "f1", "f2", "f3", "f4" }) {
+                        friends.Add(new TheInfiniteBlack.Library.Client.Settings.StringFilter { Value = name });
+                    }
+                    others.ForEach(o => o.Send("PURCHASE", "EarthJump"));
+                    game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 7);
+                    game.Frames(2);
+                    // Four friends fill the list's four lines; the two others are counted.
+                    Assert.EndsWith(", ... 2 more", Line(game.Run("show"), "  40,40:"));
+                }
+                finally {
+                    others.ForEach(o => o.Dispose());
+                }
+            }
+        }
+
+        [Fact]
         public void ZoomWheelPinchSwipeAndCentreMoveTheMapCamera() {
             using (var game = AtEarth()) {
                 var controller = SectorMap.Instance.controller;
@@ -242,6 +263,10 @@ namespace Tests {
                 Assert.Contains($"InfoBar/metalsLabel: \"{TibProxy.gameState.MyShip.Metals}\"", shown);
                 Assert.Contains("InfoBar/hullLabel: \"100\"", shown);
                 Assert.Equal(Color.white, Game.Find<InfoBar>().hullLabel.color);
+                // A new screen size gets its best-fit height, and later changes still apply.
+                Screen.SetResolution(768, 1024, false);
+                game.Frames(1);
+                Assert.Equal(1280, UnityEngine.Object.FindObjectsOfType<SBUIRoot>(false).First(r => r.managedScale).manualHeight);
                 Assert.Contains("CurrentSector: \"[FFFFFF][40/40]\"", shown);
                 Assert.Contains($"Ping: \"{TibProxy.gameState.Net.Ping}ms\"", shown);
                 Assert.DoesNotContain("courseStatus", shown);
