@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH, PURCHASE FullRepair, JETTISON and TRANSFER.
+    /// The sectors' entities and combat: ATTACK, FOLLOW, REPAIR, REPAIRWITH, PURCHASE FullRepair, RJETTISON and RTRANSFER.
     /// </summary>
     public partial class GameServer {
         public const int AttackCooldownMs = 2000;
@@ -51,6 +51,9 @@ namespace Server {
             public DateTime NextAttack = DateTime.MinValue;
             public DateTime RepairReady = DateTime.MinValue;
         }
+
+        /// <summary>Milliseconds between two attacks of a ship (tests shorten it).</summary>
+        public int attackCooldownMs = AttackCooldownMs;
 
         private List<WorldEntity> _entities;
         private readonly Dictionary<string, ShipState> _ships = new Dictionary<string, ShipState>(StringComparer.OrdinalIgnoreCase);
@@ -237,7 +240,7 @@ namespace Server {
                 return;
             }
             if (_combatTimer == null) {
-                _combatTimer = new Timer(CombatTick, null, 100, 100);
+                _combatTimer = new Timer(CombatTick, null, 20, 20);
             }
             TryAttack(session);
         }
@@ -278,8 +281,8 @@ namespace Server {
                 return;
             }
             ship.Attacks++;
-            ship.NextAttack = DateTime.UtcNow.AddMilliseconds(AttackCooldownMs);
-            session.Send("COOLDOWN", "Attack", AttackCooldownMs);
+            ship.NextAttack = DateTime.UtcNow.AddMilliseconds(attackCooldownMs);
+            session.Send("COOLDOWN", "Attack", attackCooldownMs);
             bool critical = ship.Attacks % 3 == 0;
             int damage = (10 + 2 * (session.Account.Level - 1)) * (critical ? 2 : 1);
             string type = critical ? "Critical" : "Hit";
@@ -386,7 +389,7 @@ namespace Server {
             }
         }
 
-        private static readonly string[] Resources = { "Organics", "Gas", "Metals", "Radioactives", "DarkMatter" };
+        private static readonly string[] ResourceNames = { "Organics", "Gas", "Metals", "Radioactives", "DarkMatter" };
 
         private static int[] Amounts(ShipState ship) {
             return new[] { ship.Organics, ship.Gas, ship.Metals, ship.Radioactives, ship.DarkMatter };
@@ -413,8 +416,8 @@ namespace Server {
             return wanted;
         }
 
-        /// <summary>JETTISON: each resource dropped becomes a cargo entity in the sector.</summary>
-        private void Jettison(ServerSession session, string[] f) {
+        /// <summary>RJETTISON: each resource dropped becomes a cargo entity in the sector.</summary>
+        private void JettisonResources(ServerSession session, string[] f) {
             ShipState ship = Ship(session);
             ServerAccount account = session.Account;
             int[] wanted = Requested(f, 1, ship);
@@ -427,7 +430,7 @@ namespace Server {
                     continue;
                 }
                 held[r] -= wanted[r];
-                WorldEntity cargo = Entity(World().Max(w => w.Id) + 1, account.X, account.Y, "CargoEntity", Resources[r], Resources[r], 0,
+                WorldEntity cargo = Entity(World().Max(w => w.Id) + 1, account.X, account.Y, "CargoEntity", ResourceNames[r], ResourceNames[r], 0,
                     "Neutral", wanted[r]);
                 World().Add(cargo);
                 foreach (ServerSession other in SessionsAt(Place(account))) {
@@ -438,8 +441,8 @@ namespace Server {
             SendShip(session, session);
         }
 
-        /// <summary>TRANSFER: the resources go to a ship in the same sector.</summary>
-        private void Transfer(ServerSession session, string[] f) {
+        /// <summary>RTRANSFER: the resources go to a ship in the same sector.</summary>
+        private void TransferResources(ServerSession session, string[] f) {
             ShipState ship = Ship(session);
             int targetId = ParseInt(Field(f, 1));
             ServerSession owner = SessionsAt(Place(session.Account)).FirstOrDefault(o => o != session && o.Account.ShipEntityId == targetId);

@@ -174,6 +174,7 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
                 } else if (name == "MOVE") {
                     Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
                 } else if (name == "PURCHASE" && JumpCosts.ContainsKey(Field(f, 1))) {
@@ -186,9 +187,8 @@ namespace Server {
                 } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
-                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
-                } else if (name == "JETTISON") { Jettison(session, f);
-                } else if (name == "TRANSFER") { Transfer(session, f);
+                } else if (name == "RJETTISON") { JettisonResources(session, f);
+                } else if (name == "RTRANSFER") { TransferResources(session, f);
                 } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
