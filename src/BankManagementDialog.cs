@@ -8,7 +8,6 @@ using TheInfiniteBlack.Library.Client;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.UI;
-using TheInfiniteBlack.Unity.UI.ItemViews;
 
 /// <summary>
 /// Lists banked items of one category at a time and keeps the list in step with bank changes by
@@ -125,7 +124,7 @@ public class BankManagementDialog : DialogBase
 		itemsScrollView.context = _viewContext;
 		// Slot usage is read once here, so the label does not follow later bank changes while
 		// open.
-		title.text = string.Format("{0}' Bank", TibProxy.gameState.MyPlayer.Name);
+		title.text = string.Format("{0}'s Bank", TibProxy.gameState.MyPlayer.Name);
 		var cap = TibProxy.gameState.Buyables.BankCap;
 		var uc = TibProxy.gameState.Bank.ItemCount;
         space.text = string.Format("{0} of {1} bank slots used", uc, cap);

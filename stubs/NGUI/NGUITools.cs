@@ -91,6 +91,24 @@ public static class NGUITools {
 /// Math helpers of the toolkit: texture coordinates, spring interpolation, pivots.
 /// </summary>
 public static class NGUIMath {
+    /// <summary>The bounds of the widgets under content (active ones), in relativeTo's space.</summary>
+    public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content) {
+        var b = new Bounds();
+        var any = false;
+        foreach (var w in content.GetComponentsInChildren<UIWidget>()) {
+            foreach (var corner in w.worldCorners) {
+                var v = relativeTo.InverseTransformPoint(corner);
+                if (any) {
+                    b.Encapsulate(v);
+                } else {
+                    b = new Bounds(v, Vector3.zero);
+                    any = true;
+                }
+            }
+        }
+        return b;
+    }
+
     /// <summary>A height in pixels as it would be on a 96 dpi screen.</summary>
     public static int AdjustByDPI(float height) {
         return Mathf.RoundToInt(height * 96f / Screen.dpi);

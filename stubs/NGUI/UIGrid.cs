@@ -75,7 +75,11 @@ public class UIGrid : MonoBehaviour {
 /// </summary>
 public class UITextList : MonoBehaviour {
     public UILabel textLabel;
+    public UIScrollBar scrollBar;
     public int paragraphHistory = 100;
+
+    /// <summary>How far the text is scrolled: 0 at the top, 1 at the bottom.</summary>
+    public float scrollValue { get; set; }
 
     private readonly List<string> mParagraphs = new List<string>();
 

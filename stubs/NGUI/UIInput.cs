@@ -8,6 +8,11 @@ using UnityEngine;
 /// onSubmit.
 /// </summary>
 public class UIInput : MonoBehaviour {
+    public enum Validation {
+        None,
+        Integer,
+    }
+
     /// <summary>The input whose onChange or onSubmit is running.</summary>
     public static UIInput current;
 
@@ -19,6 +24,9 @@ public class UIInput : MonoBehaviour {
     [SerializeField] protected string mDefaultText = string.Empty;
     /// <summary>Selects all text when the field gets the focus.</summary>
     public bool selectAllTextOnFocus = true;
+
+    /// <summary>What the text may hold: with Integer, only a leading minus and digits are kept.</summary>
+    public Validation validation = Validation.None;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
@@ -86,6 +94,15 @@ public class UIInput : MonoBehaviour {
     /// <summary>Sets the text; with notify, a changed text runs onChange.</summary>
     protected void Set(string text, bool notify) {
         text = text ?? string.Empty;
+        if (validation == Validation.Integer) {
+            var digits = new System.Text.StringBuilder();
+            for (var i = 0; i < text.Length; i++) {
+                if (char.IsDigit(text[i]) || (text[i] == '-' && digits.Length == 0)) {
+                    digits.Append(text[i]);
+                }
+            }
+            text = digits.ToString();
+        }
         if (mValue == text) {
             UpdateLabel();
             return;

@@ -74,7 +74,7 @@ public class UILabel : UIWidget {
     }
 
     /// <summary>Wraps the text and resizes the widget as the overflow asks.</summary>
-    private void ProcessText() {
+    public void ProcessText() {
         var lines = new List<string>();
         var paragraphs = (mText ?? string.Empty).Replace("\r\n", "\n").Split('\n');
         if (mOverflow == Overflow.ResizeFreely) {

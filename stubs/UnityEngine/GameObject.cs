@@ -134,6 +134,10 @@ namespace UnityEngine {
             return null;
         }
 
+        public T[] GetComponentsInChildren<T>() {
+            return GetComponentsInChildren<T>(false);
+        }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive) {
             var list = new List<T>();
             CollectInChildren(typeof(T), includeInactive, list);

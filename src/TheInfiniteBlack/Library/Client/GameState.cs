@@ -188,6 +188,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
                         break;
+                    case Protocol.Inventory: ApplyInventory(c); break;
                     case Protocol.Moderators:
                         GameSettings.SetModerators(c.Args);
                         break;
