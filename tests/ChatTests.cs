@@ -222,6 +222,14 @@ namespace Tests {
                 game.Run("call PrivateChatChannelCell[PrivateChannelTab002].closeButton.OnPress false");
                 Assert.Equal(new[] { "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
                 Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
+
+                // A corporation's rank channel is a tab of its own.
+                game.Run("set ChatDialog.chatInput.value :corp Pilots");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Run("set ChatDialog.chatInput.value /-LEADERS- to the leaders");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Until(() => chat.privateChannels.view.data.Count == 2);
+                Assert.Equal(new[] { "-LEADERS-", "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
             }
         }
 
@@ -249,6 +257,18 @@ namespace Tests {
 
                     EventDelegate.Execute(cell.onLongPress);
                     game.Until(() => Lines(Channel(ChatType.Universe)).Any(l => l.Contains("bob is online in sector")));
+
+                    game.Run("set ChatDialog.chatInput.value :corp Pilots");
+                    game.Run("call ChatDialog.chatInput.Submit");
+                    game.Until(() => TibProxy.gameState.MyPlayer.MyCorporation != null);
+                    bob.Send("CHAT", "Universe", ":corp Pilots");
+                    game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.MyCorporation != null));
+                    Tap(game, "CorpTab");
+                    Assert.Equal(new[] { "- LEADERS -", "alice", "- RECRUITS -", "bob" }, directory.data.values.Skip(3).Select(v => v.text));
+                    game.Run("set ChatDialog.chatInput.value to the corp");
+                    game.Run("call ChatDialog.chatInput.Submit");
+                    game.Until(() => bob.Got("CHAT\tCorp\talice\t\tto the corp"));
+                    Tap(game, "UniverseTab");
                 }
                 game.Until(() => directory.data.values.Count() == 3);
                 Assert.DoesNotContain(directory.data.values, v => v.text == "bob");
@@ -273,7 +293,7 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheSideMenuHidesToWidenTheChat() {
+        public void TheSideMenuHidesToWidenTheChatAndTheScalePopupOpensOverIt() {
             using (var game = Alice()) {
                 Tap(game, "ChatButton");
                 var right = chat.chatViewRoot.rightAnchor.absolute;
@@ -283,6 +303,15 @@ namespace Tests {
                 Tap(game, "WidenButton");
                 Assert.True(chat.sideMenuRoot.activeSelf);
                 Assert.Equal(right, chat.chatViewRoot.rightAnchor.absolute);
+
+                var top = UIPanel.nextUnusedDepth;
+                Tap(game, "ScaleButton");
+                var scale = DialogManager.GetDialog<UnifiedScaleDialog>();
+                Assert.True(scale.isVisible);
+                Assert.True(chat.isVisible);
+                Assert.Equal(top, scale.panel.depth);
+                scale.chatFontSizeSlider.value = 1f;
+                Assert.Equal(30, chat.view.paragraphFontSize);
             }
         }
 
