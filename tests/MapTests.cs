@@ -71,6 +71,10 @@ namespace Tests {
                     Assert.Matches("map_invasion_pirate \\| timer: [0-9]+$", Line(shown, "  41,41:"));
                     Assert.Contains("map_border_grey", Line(shown, "  39,39:"));
                 }
+                // The other player logged off: gone from the sector and its list.
+                game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 1);
+                game.Frames(2);
+                Assert.DoesNotContain("players:", Line(game.Run("show"), "  40,40:"));
             }
         }
 

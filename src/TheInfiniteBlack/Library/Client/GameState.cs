@@ -226,7 +226,8 @@ namespace TheInfiniteBlack.Library.Client {
             var online = c.GetBool(2);
             player.SetName(c.GetString(1));
             player.Online = online;
-            player.Location = GetSector(c, 3);
+            // A player who went offline is in no sector.
+            player.Location = online ? GetSector(c, 3) : null;
             player.MyCorporation = GetCorporation(c.GetString(6));
             player.Rank = ParseEnum<CorpRankType>(c.GetString(7));
             if (IsLoggedIn && wasOnline != online) {

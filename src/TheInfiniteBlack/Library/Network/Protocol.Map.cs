@@ -18,7 +18,8 @@ namespace TheInfiniteBlack.Library.Network {
     ///   COOLDOWN name ms                      also Move (next move) and EarthJump (until the jump is made)
     /// </code>
     /// After a move or jump the server sends the new location, the PLAYER lines of the players in the new
-    /// sector, and a PLAYER line of the mover to the players of the old and the new sector.
+    /// sector, and a PLAYER line of the mover to the players of the old and the new sector. A PLAYER line
+    /// with online 0 takes the player off the map.
     /// </summary>
     public static partial class Protocol {
         public const string Sector = "SECTOR";
