@@ -73,7 +73,7 @@ public class PortraitCache
 
         if (TryGetPortrait(playerName, out portrait))
         {
-            portrait.SetTexture(texture);
+            portrait.SetTexture(texture, defaultTexture);
             portrait.expireTime = RealTime.time + _expireTime;
         }
         else
@@ -145,7 +145,7 @@ public class PortraitCache
 
     public void UpdatePortrait(PortraitCacheEntry portrait, Texture2D texture2D)
     {
-        portrait.SetTexture(texture2D);
+        portrait.SetTexture(texture2D, defaultTexture);
         portrait.expireTime = RealTime.time + _expireTime;
 
         SortCache();

@@ -17,15 +17,15 @@ public class PortraitCacheEntry : IComparable<PortraitCacheEntry>
     }
 
     /// <summary>
-    /// The new texture is only stored if a texture is already present. When the current texture is
-    /// null the call does nothing. The old texture is destroyed, even if it is a shared default.
+    /// Stores the new texture and destroys the old one, unless the old one is the cache's shared
+    /// default.
     /// </summary>
-    public void SetTexture(Texture2D texture2D)
+    public void SetTexture(Texture2D texture2D, Texture2D defaultTexture)
     {
-        if (this.texture != null)
+        var oldTexture = this.texture;
+        this.texture = texture2D;
+        if (oldTexture != null && oldTexture != defaultTexture && oldTexture != texture2D)
         {
-            var oldTexture = this.texture;
-            this.texture = texture2D;
             GameObject.Destroy(oldTexture);
         }
     }

@@ -51,21 +51,19 @@ public class ShipDetailsDialog : DialogBase
     }
 
     /// <summary>
-    /// Shows the ItemManagementDialog in InventoryList mode for the current _ship
-    /// Hides this dialog.
+    /// Shows the ItemManagementDialog in InventoryList mode for the current _ship; showing it closes
+    /// this dialog with the others.
     /// </summary>
     public void ShowInventory() {
         DialogManager.ShowDialog<ItemManagementDialog>(_ship, ItemManagementDialog.DisplayMode.Inventory);
-        Hide();
     }
 
     /// <summary>
-    /// Shows the ItemManagementDialog in EquippedItemList mode for the current _ship
-    /// Hides this dialog.
+    /// Shows the ItemManagementDialog in EquippedItemList mode for the current _ship; showing it closes
+    /// this dialog with the others.
     /// </summary>
     public void ShowEquipped() {
         DialogManager.ShowDialog<ItemManagementDialog>(_ship, ItemManagementDialog.DisplayMode.EquippedItems);
-        Hide();
     }
 
     protected void UpdateVisuals() {

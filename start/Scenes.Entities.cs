@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Spellbook.Unity.SBUI;
+using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.SettingsUI;
 using TheInfiniteBlack.Unity.UI;
@@ -60,6 +61,62 @@ namespace Start {
                 d.stun = new Color(0f, 0.5f, 1f);
                 d.collide = d.deflect = d.ram = d.grapple = d.degrapple = new Color(1f, 1f, 0f);
             }, typeof(UIPanel), typeof(TweenAlpha));
+        }
+
+        /// <summary>
+        /// The dialogs a card leads to, as prefabs of the dialog manager: the ship action overlay,
+        /// ship details, and the jettison and transfer dialogs the overlay opens.
+        /// </summary>
+        private static IEnumerable<GameObject> EntityDialogs(Builder b) {
+            yield return b.Prefab<ActionOverlayDialog>("ActionOverlayDialog", d => {
+                d.button_1_1 = OverlayButton(b, d.transform, "button_1_1");
+                d.button_1_2 = OverlayButton(b, d.transform, "button_1_2");
+                d.button_1_3 = OverlayButton(b, d.transform, "button_1_3");
+                d.button_2_1 = OverlayButton(b, d.transform, "button_2_1");
+                d.button_2_2 = OverlayButton(b, d.transform, "button_2_2");
+                d.button_2_3 = OverlayButton(b, d.transform, "button_2_3");
+            }, typeof(UIWidgetDepthGroupController)).gameObject;
+
+            yield return b.Prefab<ShipDetailsDialog>("ShipDetailsDialog", d => {
+                d.shipImagePath = "ships";
+                foreach (var type in new[] { ItemType.Weapon, ItemType.Armor, ItemType.Storage, ItemType.Harvester, ItemType.Engine, ItemType.Computer, ItemType.Special }) {
+                    b.Make<EquipmentItemSlot>(type + "Slot", d.transform, slot => {
+                        slot.itemType = type;
+                        b.Make<UITexture>("icon", slot.transform);
+                        b.Make<UILabel>("label", slot.transform);
+                    }, typeof(BoxCollider));
+                }
+            }).gameObject;
+
+            yield return b.Prefab<JettisonResourcesDialog>("JettisonResourcesDialog").gameObject;
+            yield return b.Prefab<TransferResourcesDialog>("TransferResourcesDialog").gameObject;
+        }
+
+        /// <summary>
+        /// An overlay button: its icon is the button component the icon colours and sprites go to.
+        /// </summary>
+        private static ActionOverlayDialogButton OverlayButton(Builder b, Transform parent, string name) {
+            return b.Make<ActionOverlayDialogButton>(name, parent, btn => {
+                btn.icon = b.Make<UISprite>("icon", btn.transform);
+                btn.label = b.Make<UILabel>("label", btn.transform);
+                btn.components = new[] {
+                    new SBUIButtonComponent {
+                        target = btn.icon.gameObject,
+                        normal = new SBUIButtonComponentVisualState(),
+                        pressed = new SBUIButtonComponentVisualState(),
+                        hover = new SBUIButtonComponentVisualState(),
+                        disabled = new SBUIButtonComponentVisualState()
+                    }
+                };
+            }, typeof(UIToggle));
+        }
+
+        /// <summary>
+        /// The portrait cache of one size (the action overlay's and ship details' portraits): ten
+        /// portraits for five minutes, a blank default.
+        /// </summary>
+        private static PortraitCacheInfo Portraits(int size) {
+            return new PortraitCacheInfo { imageSize = size, maxCacheSize = 10, cacheExpireTime = 300f, defaultTexture = new Texture2D(size, size) };
         }
 
         /// <summary>

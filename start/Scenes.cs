@@ -109,11 +109,12 @@ namespace Start {
                 d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
             });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).ToArray();
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
-                p.cacheDefinitions = new PortraitCacheInfo[0];
+                p.defaultCacheExpireTime = 300f;
+                p.cacheDefinitions = new[] { Portraits(128), Portraits(256) };
             }, typeof(DontDestroyOnLoad));
 
             b.Make<SkyboxManager>("SkyboxManager", null, s => {

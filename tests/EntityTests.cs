@@ -126,6 +126,8 @@ namespace Tests {
 
                 game.Run("call TibButtonCancelActiveAction.OnCancelFollow");
                 game.Until(() => TibProxy.gameState.MyFollowTarget == null);
+                // The server gets the cancel a moment later.
+                System.Threading.Thread.Sleep(100);
                 game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 game.Frames(50);
                 Assert.Equal(GameServer.EarthX + 1, TibProxy.gameState.MyLoc.X);
@@ -183,6 +185,124 @@ namespace Tests {
                 Assert.Equal(TheInfiniteBlack.Library.AttackEventType.Hit, types[0]);
                 Assert.True(flash.enabled);
             }
+        }
+        private static string[] OverlayLabels() {
+            var overlay = Game.Find<ActionOverlayDialog>();
+            return new[] { overlay.button_1_1, overlay.button_1_2, overlay.button_1_3, overlay.button_2_1, overlay.button_2_2, overlay.button_2_3 }
+                .Where(b => b.gameObject.activeSelf).Select(b => b.text).ToArray();
+        }
+
+        [Fact]
+        public void TheOverlayShowsEachRelationsButtonsAndTheyAct() {
+            using (var game = AtEarth())
+            using (var bob = new OtherPlayer(game, "bob", true))
+            using (var carl = new OtherPlayer(game, "carl", false)) {
+                game.Run("call PlayerShipUnitCardCell.OnPress true");
+                game.Frames(60);
+                var overlay = Game.Find<ActionOverlayDialog>();
+                Assert.True(overlay.isVisible);
+                Assert.Equal("pilot", overlay.title.text);
+                Assert.Equal("LVL 1.00", overlay.level.text);
+                Assert.Equal("100 XP to Level 2", overlay.levelProgress.text);
+                Assert.Equal("50", overlay.metals.text);
+                Assert.Equal(new[] { "REPAIR", "INVENTORY", "MY INFO", "AUCTION", "JETTISON" }, OverlayLabels());
+                game.Run("call ActionOverlayDialog.button_2_3.OnPress true");
+                game.Run("call ActionOverlayDialog.button_2_3.OnPress false");
+                Assert.True(Game.Find<JettisonResourcesDialog>().isVisible);
+
+                game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
+                game.scenes.server.MoveTo("carl", GameServer.EarthX, GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.Local.Values.OfType<Ship>().Count() == 3);
+                var ships = TibProxy.gameState.Local.Values.OfType<Ship>().ToDictionary(s => s.Title);
+
+                ships["bob"].OnLongPress();
+                game.Frames(2);
+                Assert.Equal(new[] { "ATTACK", "FOLLOW", "REPAIR", "INFO", "TRANSFER", "TRADE" }, OverlayLabels());
+                game.Run("set ActionOverlayDialog.button_1_1.isSelected true");
+                Assert.Same(ships["bob"], TibProxy.gameState.MyAttackTarget);
+                game.Run("set ActionOverlayDialog.button_1_1.isSelected false");
+                Assert.Null(TibProxy.gameState.MyAttackTarget);
+
+                ships["carl"].OnLongPress();
+                game.Frames(2);
+                Assert.Equal(new[] { "ATTACK", "FOLLOW", "INFO", "TRANSFER", "TRADE" }, OverlayLabels());
+                game.Run("set ActionOverlayDialog.button_1_2.isSelected true");
+                game.Until(() => TibProxy.gameState.MyFollowTarget == ships["carl"]);
+                game.Run("call ActionOverlayDialog.button_2_2.OnPress true");
+                game.Run("call ActionOverlayDialog.button_2_2.OnPress false");
+                Assert.True(Game.Find<TransferResourcesDialog>().isVisible);
+
+                TibProxy.mySettings.Social.FriendList.Add(new TheInfiniteBlack.Library.Client.Settings.StringFilter { Value = "carl" });
+                ships["carl"].OnLongPress();
+                game.Frames(2);
+                Assert.Equal(new[] { "REPAIR", "FOLLOW", "INFO", "TRANSFER", "TRADE" }, OverlayLabels());
+                Assert.True(overlay.button_1_2.isSelected);
+            }
+        }
+
+        [Fact]
+        public void ShipDetailsShowTheStatsAndTheInventoryKeepsTheMapControlsOff() {
+            using (var game = AtEarth()) {
+                var ship = TibProxy.gameState.MyShip;
+                ship.OnLongPress();
+                game.Frames(2);
+                game.Run("call ActionOverlayDialog.button_2_1.OnPress true");
+                game.Run("call ActionOverlayDialog.button_2_1.OnPress false");
+                var details = Game.Find<ShipDetailsDialog>();
+                Assert.True(details.isVisible);
+                Assert.Equal("pilot", details.title.text);
+                Assert.Equal("AXON", details.shipClass.text);
+                Assert.Equal($"{ship.UsedEP} of {ship.MaxEP} Equip Points", details.equipPoints.text);
+                Assert.StartsWith("Level: 1.00\nWeapon: ", details.offensiveStats.text);
+                Assert.StartsWith("Hull: 100 / 100\nArmor: ", details.defensiveStats.text);
+                Assert.Equal(256, details.image.mainTexture.width);
+
+                details.ShowInventory();
+                game.Frames(2);
+                Assert.False(details.isVisible);
+                Assert.True(Game.Find<ItemManagementDialog>().isVisible);
+                Assert.False(TheInfiniteBlack.Unity.Map.SectorMap.Instance.controller.mapControlEventsEnabled);
+            }
+        }
+
+        [Fact]
+        public void PortraitsLoadBySizeShowTheDefaultWhenOffAndLoadAfterAFailure() {
+            var web = Path.Combine(Path.GetTempPath(), "game-tests-web-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(web, "portraits", "64"));
+            foreach (var file in new[] { "motd.txt", "serverInfo.txt" }) {
+                File.Copy(Path.Combine(Start.StartSettings.ProjectRoot(), "stubs", "web", file), Path.Combine(web, file));
+            }
+            File.Copy(Path.Combine(Start.StartSettings.ProjectRoot(), "stubs", "web", "portraits", "128", "pilot.png"), Path.Combine(web, "portraits", "64", "pilot.png"));
+            try {
+                using (var game = new Game(null, s => s.settings.webRoot = web).AtLogin()) {
+                    var manager = PortraitManager.Instance;
+                    manager.defaultCacheExpireTime = 0f;
+                    var portrait = new GameObject("portrait", typeof(UITexture)).GetComponent<UITexture>();
+                    Func<string, int, Texture> load = (name, size) => {
+                        portrait.mainTexture = null;
+                        var done = false;
+                        manager.StartCoroutine(Then(manager.LoadPortrait(name, size, portrait), () => done = true));
+                        game.Until(() => done);
+                        return portrait.mainTexture;
+                    };
+
+                    Assert.Equal(128, load("pilot", 64).width);
+                    Assert.Null(load("ann", 64));
+                    File.Copy(Path.Combine(web, "portraits", "64", "pilot.png"), Path.Combine(web, "portraits", "64", "ann.png"));
+                    Assert.Equal(128, load("ann", 64).width);
+
+                    TibProxy.accountManager.systemSettings.ShowPortraits = false;
+                    Assert.Same(manager.cacheDefinitions[0].defaultTexture, load("pilot", 128));
+                }
+            }
+            finally {
+                Directory.Delete(web, true);
+            }
+        }
+
+        private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action then) {
+            yield return routine;
+            then();
         }
     }
 }

@@ -119,6 +119,16 @@ public class UIWidget : UIRect {
         BottomRight,
     }
 
+    /// <summary>Which side a size change keeps the aspect ratio from (Free: none).</summary>
+    public enum AspectRatioSource {
+        Free,
+        BasedOnWidth,
+        BasedOnHeight,
+    }
+
+    /// <summary>Recorded only; sizes are set as given.</summary>
+    public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
+
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
