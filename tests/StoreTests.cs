@@ -36,6 +36,13 @@ namespace Tests {
                 Assert.Contains("Purchase of 10 BlackDollars failed: PaymentDeclined", game.Run("show"));
                 game.Frames(20);
                 Assert.Equal(before, TibProxy.gameState.Bank.BlackDollars);
+                game.Run("call PopupMessageDialog.closeButton.OnClick");
+                game.Run("call BlackDollarPopupDialog.ShowOnTop");
+                game.Run("call BlackDollarPopupDialog.PurchaseFiveHundredBlackDollars");
+                Assert.False(DialogManager.GetDialog<BlackDollarPopupDialog>().isVisible);
+                Assert.Contains("Purchase of 500 BlackDollars failed: PaymentDeclined", game.Run("show"));
+                game.Frames(20);
+                Assert.Equal(before, TibProxy.gameState.Bank.BlackDollars);
                 var orders = File.ReadAllText(Path.Combine(game.dataPath, InAppPurchaseManager.PendingOrdersFileName));
                 Assert.Contains("<orders />", orders);
             }

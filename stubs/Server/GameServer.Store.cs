@@ -71,14 +71,10 @@ namespace Server {
             };
         }
 
-        /// <summary>Charges the item's cost and applies it; refused without the funds.</summary>
+        /// <summary>Charges the store item's cost and applies it; refused without the funds.</summary>
         private void Purchase(ServerSession session, string itemName) {
             ServerAccount account = session.Account;
-            StoreItem item;
-            if (!Store.TryGetValue(itemName, out item)) {
-                Log(account.Name + ": unknown purchase " + itemName);
-                return;
-            }
+            StoreItem item = Store[itemName];
             if (account.BlackDollars < item.Cost) {
                 session.Send("POPUP", true, "You need " + item.Cost + " BlackDollars; you have " + account.BlackDollars + ".");
                 return;

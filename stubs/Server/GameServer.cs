@@ -172,7 +172,7 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
-                } else if (name == "PURCHASE") {
+                } else if (name == "PURCHASE" && Store.ContainsKey(Field(f, 1))) {
                     Purchase(session, Field(f, 1));
                 } else if (name == "SUSPEND") {
                     Suspend(session, Field(f, 1));
