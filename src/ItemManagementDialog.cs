@@ -287,7 +287,7 @@ public class ItemManagementDialog : DialogBase
 	}
 
 	/// <summary>
-	/// Lists only these seven slot types, in this fixed order. Empty slots are skipped, so the list
+	/// Lists the seven slot types, in this fixed order. Empty slots are skipped, so the list
 	/// can hold zero to seven items.
 	/// </summary>
 	private void UpdateEquippedItems()
@@ -297,13 +297,13 @@ public class ItemManagementDialog : DialogBase
 		{
 			return;
 		}
-		EquipmentItem equippedItem = _ship.GetEquippedItem(ItemType.Power);
-		EquipmentItem equippedItem2 = _ship.GetEquippedItem(ItemType.Life);
-		EquipmentItem equippedItem3 = _ship.GetEquippedItem(ItemType.Structure);
-		EquipmentItem equippedItem4 = _ship.GetEquippedItem(ItemType.RangeSensor);
-		EquipmentItem equippedItem5 = _ship.GetEquippedItem(ItemType.SpecialSensor);
-		EquipmentItem equippedItem6 = _ship.GetEquippedItem(ItemType.Propulsion);
-		EquipmentItem equippedItem7 = _ship.GetEquippedItem(ItemType.Cloaking);
+		EquipmentItem equippedItem = _ship.GetEquippedItem(ItemType.Weapon);
+		EquipmentItem equippedItem2 = _ship.GetEquippedItem(ItemType.Armor);
+		EquipmentItem equippedItem3 = _ship.GetEquippedItem(ItemType.Storage);
+		EquipmentItem equippedItem4 = _ship.GetEquippedItem(ItemType.Harvester);
+		EquipmentItem equippedItem5 = _ship.GetEquippedItem(ItemType.Engine);
+		EquipmentItem equippedItem6 = _ship.GetEquippedItem(ItemType.Computer);
+		EquipmentItem equippedItem7 = _ship.GetEquippedItem(ItemType.Special);
 		if (equippedItem != null)
 		{
 			_currentItemList.Add(equippedItem);

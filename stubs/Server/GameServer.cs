@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace Server {
     /// <summary>
-    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT,
+    /// The game-server stand-in: accepts clients, handles LOGIN, CREATE, ALIVE, ANSWER, CHAT, PCHAT and LOGOUT (chat in GameServer.Chat),
     /// and lets the start and tests kick players, show popups and ask questions.
     /// </summary>
     public partial class GameServer {
@@ -133,11 +133,13 @@ namespace Server {
         internal void Forget(ServerSession session) {
             lock (_lock) {
                 _sessions.Remove(session);
+                _moveReady.Remove(session);
                 if (session.Account != null) {
                     LeaveWorld(session);
                     ServerSession current;
                     if (_online.TryGetValue(session.Account.Name, out current) && current == session) {
                         _online.Remove(session.Account.Name);
+                        AnnounceOnline(session, false);
                     }
                     _accounts.Save();
                 }
@@ -172,6 +174,11 @@ namespace Server {
                     Chat(session, Field(f, 1), Field(f, 2));
                 } else if (name == "PCHAT") {
                     PrivateChat(session, Field(f, 1), Field(f, 2));
+                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
+                } else if (name == "MOVE") {
+                    Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
+                } else if (name == "PURCHASE" && JumpCosts.ContainsKey(Field(f, 1))) {
+                    Jump(session, Field(f, 1));
                 } else if (name == "PURCHASE" && Store.ContainsKey(Field(f, 1))) {
                     Purchase(session, Field(f, 1));
                 } else if (name == "SUSPEND") {
@@ -180,7 +187,9 @@ namespace Server {
                 } else if (name == "FOLLOW") { Follow(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIR") { Repair(session, ParseInt(Field(f, 1)));
                 } else if (name == "REPAIRWITH") { RepairWith(session, ParseInt(Field(f, 1)));
-                } else if (name == "PURCHASE" && Field(f, 1) == "FullRepair") { FullRepair(session);
+                } else if (name == "RJETTISON") { JettisonResources(session, f);
+                } else if (name == "RTRANSFER") { TransferResources(session, f);
+                } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -232,23 +241,22 @@ namespace Server {
                     SendPlayer(session, other.Account);
                 }
             }
+            SendChatWorld(session);
             session.Send("SHIP", account.ShipEntityId, account.PlayerId, account.ShipClass, account.Level,
                 account.MaxHull, account.MaxHull);
+            SendItems(session);
             session.Send("WELCOME", account.PlayerId, account.ShipEntityId);
             SendLocation(session);
             SendStore(session);
             SendCorp(session);
+            AnnounceOnline(session, true);
         }
 
         private void JumpToEarth(ServerSession session, bool accept) {
             ServerAccount account = session.Account;
             if (accept) {
-                account.X = EarthX;
-                account.Y = EarthY;
-                account.Rift = false;
-                _accounts.Save();
                 Log(account.Name + " jumped to Earth");
-                SendLocation(session);
+                MoveTo(session, EarthX, EarthY, false);
             } else {
                 session.Send("POPUP", true, "You stay in sector " + (account.X + 1) + "," + (account.Y + 1) + ".");
             }
@@ -265,27 +273,6 @@ namespace Server {
             question.Action(session, accept);
         }
 
-        private void Chat(ServerSession session, string chatType, string text) {
-            if (CorpCommand(session, text)) {
-                return;
-            }
-            ServerAccount sender = session.Account;
-            foreach (ServerSession other in _online.Values) {
-                if (chatType != "Sector" || SameSector(other.Account, sender)) {
-                    other.Send("CHAT", chatType, sender.Name, "", text);
-                }
-            }
-        }
-
-        private void PrivateChat(ServerSession session, string receiver, string text) {
-            ServerSession other = FindOnline(receiver);
-            if (other == null) {
-                session.Send("POPUP", true, receiver + " is not online.");
-                return;
-            }
-            other.Send("CHAT", "Private", session.Account.Name, other.Account.Name, text);
-        }
-
         private int AskQuestion(ServerSession session, string text, QuestionAction action) {
             int id = _nextQuestionId++;
             _questions[id] = new Question { AccountName = session.Account.Name, Action = action };
@@ -300,10 +287,15 @@ namespace Server {
         }
 
         private static void SendPlayer(ServerSession session, ServerAccount account) {
-            session.Send("PLAYER", account.PlayerId, account.Name, true, account.X, account.Y, account.Rift, account.Corp, account.Rank);
+            SendPlayer(session, account, true);
+        }
+
+        private static void SendPlayer(ServerSession session, ServerAccount account, bool online) {
+            session.Send("PLAYER", account.PlayerId, account.Name, online, account.X, account.Y, account.Rift, account.Corp, account.Rank);
         }
 
         private void SendLocation(ServerSession session) {
+            SendMap(session);
             session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
             SendSector(session);
         }

@@ -68,6 +68,12 @@ namespace UnityEngine {
             _running.Remove(co);
         }
 
+        internal static void Stop(MonoBehaviour owner, IEnumerator root) {
+            foreach (var co in _running) {
+                if (co._owner == owner && co._root == root) co._done = true;
+            }
+        }
+
         internal static void StopAll(MonoBehaviour owner) {
             foreach (var co in _running.ToArray()) {
                 if (co._owner == (object)owner) Stop(co);

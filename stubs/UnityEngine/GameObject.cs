@@ -40,6 +40,7 @@ namespace UnityEngine {
         internal override void SetName(string value) { _goName = value ?? ""; }
 
         public Transform transform { get { return _transform; } }
+        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string t) { return tag == t; }
@@ -131,6 +132,10 @@ namespace UnityEngine {
                 if (found != null) return found;
             }
             return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() {
+            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) {

@@ -13,6 +13,11 @@ namespace PathologicalGames {
         readonly Dictionary<Transform, Transform> _prefabOf = new Dictionary<Transform, Transform>();
         readonly List<Transform> _despawned = new List<Transform>();
 
+        /// <summary>Spawns under the pool.</summary>
+        public Transform Spawn(Transform prefab) {
+            return Spawn(prefab, null);
+        }
+
         /// <summary>Spawns under the parent (the pool if null), keeping the prefab's local placement.</summary>
         public Transform Spawn(Transform prefab, Transform parent) {
             var t = Take(prefab, parent);

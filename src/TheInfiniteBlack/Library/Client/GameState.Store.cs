@@ -1,3 +1,4 @@
+using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Network.Commands;
 
 namespace TheInfiniteBlack.Library.Client {
@@ -23,7 +24,11 @@ namespace TheInfiniteBlack.Library.Client {
             _bank.Credits = c.GetInt(0);
             _bank.BlackDollars = c.GetInt(1);
             _bank.ItemCount = c.GetInt(2);
+            _bank.SetItems(GetItems(c, 3));
             _bank.LastChangeFlagID++;
+            if (_myShip != null) {
+                _ui.Show(new InventoryChangedEventArgs(this, _myShip));
+            }
         }
 
         private void ApplyBuyables(Command c) {

@@ -1,12 +1,10 @@
-using System.Collections.Generic;
 using TheInfiniteBlack.Library.Client;
-using TheInfiniteBlack.Library.Items;
 
 namespace TheInfiniteBlack.Library.Entities {
     /// <summary>
     /// A player's ship: its class, level, experience, cargo and equip points.
     /// </summary>
-    public class Ship : PlayerCombatEntity {
+    public partial class Ship : PlayerCombatEntity {
         private ShipClass _class;
         private bool _pvpFlag;
         private int _xp;
@@ -33,7 +31,6 @@ namespace TheInfiniteBlack.Library.Entities {
             get { return _level; }
         }
 
-        public List<EquipmentItem> Inventory { get; } = new List<EquipmentItem>();
         public int XP {
             get { return _xp; }
         }
