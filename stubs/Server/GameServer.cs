@@ -179,7 +179,7 @@ namespace Server {
                     Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
                 } else if (name == "PURCHASE" && JumpCosts.ContainsKey(Field(f, 1))) {
                     Jump(session, Field(f, 1));
-                } else if (name == "PURCHASE") {
+                } else if (name == "PURCHASE" && Store.ContainsKey(Field(f, 1))) {
                     Purchase(session, Field(f, 1));
                 } else if (name == "SUSPEND") {
                     Suspend(session, Field(f, 1));
