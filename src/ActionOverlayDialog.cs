@@ -210,7 +210,7 @@ public class ActionOverlayDialog : DialogBase
                 // Toggle buttons install DoFollow(ship) for on and DoFollow(null) for off. The
                 // change handler runs every Update and re-syncs the pressed look with
                 // MyFollowTarget when it changes elsewhere, without firing those actions again.
-                button_1_2.Show("FOLLOW", "gen_follow", true).SetIconColors(purpleActive, purpleActive, purpleActive, Color.clear).SetIconColors(Color.white, Color.black, Color.white, Color.clear).InitializeToggleState(0, TibProxy.gameState.MyFollowTarget == ship, () => TibProxy.gameState.DoFollow(ship), () => TibProxy.gameState.DoFollow(null)).SetHandleToggleChange((btn) => { bool isFollowing = TibProxy.gameState.MyFollowTarget == ship; btn.SetToggleState(isFollowing); });
+                button_1_2.Show("FOLLOW", "gen_follow", true).SetIconColors(purpleActive, purpleActive, purpleActive, Color.clear).InitializeToggleState(0, TibProxy.gameState.MyFollowTarget == ship, () => TibProxy.gameState.DoFollow(ship), () => TibProxy.gameState.DoFollow(null)).SetHandleToggleChange((btn) => { bool isFollowing = TibProxy.gameState.MyFollowTarget == ship; btn.SetToggleState(isFollowing); });
                 button_1_3.Hide();
 
                 button_2_1.Show("INFO", "gen_scan").SetIconColors(Color.white, Color.black, Color.white, Color.clear).AddOnClickDelegate(() =>  DialogManager.ShowDialog<ShipDetailsDialog>(ship));
