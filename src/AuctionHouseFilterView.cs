@@ -8,11 +8,11 @@ using TheInfiniteBlack.Unity.UI;
 public class AuctionHouseFilterView : DialogViewBase<AuctionHouseDialogContext>
 {
     /// <summary>
-    /// Both start at the enum default and keep the last choice; nothing clears them between
+    /// Both start unpicked (Unknown) and keep the last choice; nothing clears them between
     /// submissions.
     /// </summary>
-    private ItemRarity _selectedRarity;
-    private ItemType _selectedItemType;
+    private ItemRarity _selectedRarity = ItemRarity.Unknown;
+    private ItemType _selectedItemType = ItemType.Unknown;
 
     // Called by View UI signals
     public void OnWeaponSelected()

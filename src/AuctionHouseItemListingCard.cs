@@ -4,8 +4,6 @@ using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Client;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Unity;
-using TheInfiniteBlack.Unity.CV;
-using TheInfiniteBlack.Unity.Foundation;
 using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
 using System;

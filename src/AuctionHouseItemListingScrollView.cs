@@ -90,10 +90,12 @@ public class AuctionHouseItemListingScrollView : GeneralScrollViewBase<ClientAuc
     }
 
     /// <summary>
-    /// Resets state so the next UpdateListing starts a fresh staged build.
+    /// Resets state so the next UpdateListing starts a fresh staged build; a build still running
+    /// is stopped, so it spawns no cards of its own.
     /// </summary>
     public override void Clear()
     {
+        StopAllCoroutines();
         _isInitialized = false;
         _isLoading = false;
         cardScrollView.ResetPosition();

@@ -46,13 +46,11 @@ public class CreateAuctionDialogContext : DialogContextBase<CreateAuctionDialog>
     {
         get
         {
-            // Reset auction changed status
-            _auctionChangeLastFrameChecked = Time.frameCount;
-
-            // The frame is stamped just before the check, so the check always passes and every
-            // read returns true.
+            // A change reads true for the rest of the frame it is first read in.
             if (_auctionHasChanged || _auctionChangeLastFrameChecked == Time.frameCount)
             {
+                // Reset auction changed status
+                _auctionChangeLastFrameChecked = Time.frameCount;
                 _auctionHasChanged = false;
                 return true;
             }

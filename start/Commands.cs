@@ -43,8 +43,9 @@ namespace Start {
         /// </summary>
         public static string Show() {
             var sb = new StringBuilder();
-            // An input shows its value through its label; the value is printed once, with the input.
-            var inputLabels = new HashSet<UILabel>(UnityEngine.Object.FindObjectsOfType<UIInput>(true).Select(i => i.label));
+            // An input shows its value through its label; the value is printed once, with the input
+            // (a disabled input's label is printed as a label).
+            var inputLabels = new HashSet<UILabel>(UnityEngine.Object.FindObjectsOfType<UIInput>(true).Where(i => i.enabled).Select(i => i.label));
             foreach (var go in Engine.AllObjects.Where(o => o.activeInHierarchy)) {
                 var hidden = Hidden(go.transform) ? " (hidden)" : "";
                 var path = Path(go.transform);

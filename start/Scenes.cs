@@ -109,7 +109,7 @@ namespace Start {
                 d.messageText = b.Make<UILabel>("messageText", d.transform, l => l.text = "Buy BlackDollars");
             });
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).ToArray();
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(AuctionDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {

@@ -22,7 +22,7 @@ namespace Tests {
         /// A second player: a plain connection that logs in (creates bob) and keeps every line
         /// the server sends.
         /// </summary>
-        private sealed class Peer : IDisposable {
+        internal sealed class Peer : IDisposable {
             private readonly TcpClient _client;
             private readonly StreamWriter _writer;
             private readonly List<string> _lines = new List<string>();

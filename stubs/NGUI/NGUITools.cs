@@ -36,6 +36,13 @@ public static class NGUITools {
         }
     }
 
+    /// <summary>Activates or deactivates each child of the object.</summary>
+    public static void SetActiveChildren(GameObject go, bool state) {
+        foreach (Transform child in go.transform) {
+            child.gameObject.SetActive(state);
+        }
+    }
+
     /// <summary>Whether the object is active in the hierarchy.</summary>
     public static bool GetActive(GameObject go) {
         return go != null && go.activeInHierarchy;

@@ -174,6 +174,14 @@ public class UIWidget : UIRect {
         get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; }
     }
 
+    /// <summary>The widget's rectangle as bounds in relativeTo's space.</summary>
+    public Bounds CalculateBounds(Transform relativeTo) {
+        var c = localCorners;
+        var b = new Bounds(relativeTo.InverseTransformPoint(transform.TransformPoint(c[0])), Vector3.zero);
+        b.Encapsulate(relativeTo.InverseTransformPoint(transform.TransformPoint(c[2])));
+        return b;
+    }
+
     /// <summary>Asks for a redraw; this stand-in draws nothing, so there is nothing to redo.</summary>
     public void MarkAsChanged() {
     }

@@ -190,6 +190,7 @@ namespace Server {
                 } else if (name == "JETTISON") { Jettison(session, f);
                 } else if (name == "TRANSFER") { Transfer(session, f);
                 } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
+                } else if (AuctionRequests.Contains(name)) { HandleAuction(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -230,7 +231,7 @@ namespace Server {
         }
 
         /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
-        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
+        /// (BANK, BUYABLES), the corp (PLAYER of its online members, CORP) and the own auctions (AUCTION).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -249,6 +250,7 @@ namespace Server {
             SendLocation(session);
             SendStore(session);
             SendCorp(session);
+            SendAuctions(session);
             AnnounceOnline(session, true);
         }
 

@@ -50,6 +50,11 @@ namespace TheInfiniteBlack.Library.Client {
         public CorpRankType Rank { get; internal set; }
 
         /// <summary>
+        /// Moves when the player's name becomes known.
+        /// </summary>
+        public int LastChangeFlagID { get; internal set; }
+
+        /// <summary>
         /// Self for the own player; Friend for members of the own corporation or alliance and for
         /// names on the friend list; otherwise Neutral.
         /// </summary>

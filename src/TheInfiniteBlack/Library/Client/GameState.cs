@@ -204,6 +204,8 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Target: ApplyTarget(c); break;
                     case Protocol.CooldownStart: ApplyCooldown(c); break;
                     case Protocol.Sector: ApplySector(c); break;
+                    case Protocol.Auction: ApplyAuction(c); break;
+                    case Protocol.AuctionEnd: _auctions.Remove(c.GetInt(0)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -294,6 +296,7 @@ namespace TheInfiniteBlack.Library.Client {
             character.Corporation = player.MyCorporation == null ? string.Empty : player.MyCorporation.Name;
             character.LastActivity = DateTime.Now;
             _accounts.SaveAll();
+            RequestWatchedAuctions();
             _ui.Show(new LoginSuccessEventArgs(this));
         }
 

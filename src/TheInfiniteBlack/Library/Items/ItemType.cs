@@ -12,7 +12,9 @@ namespace TheInfiniteBlack.Library.Items {
         Harvester,
         Engine,
         Computer,
-        Special
+        Special,
+        Artifact,
+        Collectible
     }
 
     public static class ItemTypeExtensions {

@@ -7,6 +7,7 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             Social = new SocialSettings();
             EventLog = new GameEventsFilter();
             EntityList = new EntityListSettings();
+            AuctionWatch = new AuctionWatchList();
             Default();
         }
 
@@ -18,6 +19,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// What the event log shows.
         /// </summary>
         public GameEventsFilter EventLog { get; set; }
+
+        public AuctionWatchList AuctionWatch { get; set; }
 
         /// <summary>
         /// Restores every default in place (the objects the UI holds stay the same).
