@@ -204,7 +204,8 @@ namespace Tests {
                 var state = TibProxy.gameState;
                 game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 1");
                 game.Frames(3);
-                game.Run("set UIToggle[ItemCell004].value true");
+                game.Frames(2);
+                game.Run("set GeneralEquipmentItemCell[ItemCell4]._toggle.value true");
                 game.Run("call ItemManagementDialog.SelectedItemToAuction");
                 game.Frames(3);
                 var show = game.Run("show");
