@@ -110,7 +110,7 @@ namespace Start {
             });
             BuildUICamera(b, root.transform);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).ToArray();
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).Concat(AuctionDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
