@@ -119,6 +119,16 @@ public class UIWidget : UIRect {
         BottomRight,
     }
 
+    /// <summary>Which side a size change keeps the aspect ratio from (Free: none).</summary>
+    public enum AspectRatioSource {
+        Free,
+        BasedOnWidth,
+        BasedOnHeight,
+    }
+
+    /// <summary>Recorded only; sizes are set as given.</summary>
+    public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
+
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
@@ -172,6 +182,14 @@ public class UIWidget : UIRect {
     /// <summary>Shown: enabled, in an active hierarchy and not fully transparent.</summary>
     public bool isVisible {
         get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; }
+    }
+
+    /// <summary>The widget's rectangle as bounds in relativeTo's space.</summary>
+    public Bounds CalculateBounds(Transform relativeTo) {
+        var c = localCorners;
+        var b = new Bounds(relativeTo.InverseTransformPoint(transform.TransformPoint(c[0])), Vector3.zero);
+        b.Encapsulate(relativeTo.InverseTransformPoint(transform.TransformPoint(c[2])));
+        return b;
     }
 
     /// <summary>Asks for a redraw; this stand-in draws nothing, so there is nothing to redo.</summary>
