@@ -238,22 +238,24 @@ namespace Tests {
             using (var game = Alice()) {
                 Tap(game, "ChatButton");
                 var directory = chat.playerDirectory.view;
+                TibProxy.mySettings.Social.FriendList.Add(new StringFilter { Value = "bob" });
+                using (var mod = new Peer(game, "Moderator"))
                 using (var bob = new Peer(game, "bob")) {
-                    game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.Online));
+                    game.Until(() => TibProxy.gameState.Players.Values.Count(p => p.Online) == 3);
                     game.Frames(2);
-                    Assert.Equal(39, directory.data.Count);
-                    game.Run("call PlayerDirectoryEntryCell.OnPress true");
-                    game.Run("call PlayerDirectoryEntryCell.OnPress false");
-                    Assert.Equal(39, directory.data.Count);
+                    Assert.Equal(new[] { "- MODERATORS -", "Moderator", "- FRIENDS -", "bob", "- ONLINE -", "A" }, directory.data.values.Take(6).Select(v => v.text));
+                    Assert.Equal(41, directory.data.Count);
+                    Assert.Contains(Lines(Channel(ChatType.Event)), l => l.Contains("bob[-] is now online."));
+
+                    // A friend is addressed from the groups too.
+                    var cell = (PlayerDirectoryEntryCell)directory.data.values.ElementAt(3).mCellView;
+                    EventDelegate.Execute(cell.onClick);
+                    Assert.Equal("/bob ", chat.chatInput.value);
 
                     var b = directory.data.values.First(v => v.text == "B");
                     EventDelegate.Execute(((PlayerDirectoryEntryCell)b.mCellView).onClick);
                     game.Frames(2);
-                    Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "B", "bob" }, directory.data.values.Select(v => v.text));
-
-                    var cell = (PlayerDirectoryEntryCell)directory.data.values.Last().mCellView;
-                    EventDelegate.Execute(cell.onClick);
-                    Assert.Equal("/bob ", chat.chatInput.value);
+                    Assert.Equal(new[] { "- MODERATORS -", "Moderator", "- FRIENDS -", "bob", "B", "bob" }, directory.data.values.Select(v => v.text));
 
                     EventDelegate.Execute(cell.onLongPress);
                     game.Until(() => Lines(Channel(ChatType.Universe)).Any(l => l.Contains("bob is online in sector")));
@@ -264,7 +266,7 @@ namespace Tests {
                     bob.Send("CHAT", "Universe", ":corp Pilots");
                     game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.MyCorporation != null));
                     Tap(game, "CorpTab");
-                    Assert.Equal(new[] { "- LEADERS -", "alice", "- RECRUITS -", "bob" }, directory.data.values.Skip(3).Select(v => v.text));
+                    Assert.Equal(new[] { "- LEADERS -", "alice", "- RECRUITS -", "bob" }, directory.data.values.Skip(5).Select(v => v.text));
                     game.Run("set ChatDialog.chatInput.value to the corp");
                     game.Run("call ChatDialog.chatInput.Submit");
                     game.Until(() => bob.Got("CHAT\tCorp\talice\t\tto the corp"));
