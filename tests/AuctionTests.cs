@@ -60,7 +60,10 @@ namespace Tests {
                 game.Login("pilot", "secret");
                 game.Until(() => game.inMainScene && TibProxy.gameState.Auctions.Get(200001) != null);
 
-                game.Run("call AuctionHouseDialog.Show");
+                game.Run("call PlayerShipUnitCardCell.OnPress true");
+                game.Frames(60);
+                game.Run("call ActionOverlayDialog.button_2_2.OnPress true");
+                game.Run("call ActionOverlayDialog.button_2_2.OnPress false");
                 game.Until(() => Cards().Length > 0);
                 game.Frames(5);
                 var card = Cards().Single();
