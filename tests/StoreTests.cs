@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Unity;
@@ -25,11 +26,27 @@ namespace Tests {
             return game;
         }
 
+        /// <summary>
+        /// What the action prints to standard output (the engine stand-in prints opened links).
+        /// </summary>
+        private static string Printed(Action action) {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try {
+                action();
+            }
+            finally {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         [Fact]
         public void BuyingBlackDollarsWithRealMoneyIsDeclinedAndCreditsNothing() {
             using (var game = LoggedIn("buyer")) {
                 var before = TibProxy.gameState.Bank.BlackDollars;
-                game.Run("call BlackDollarPurchasesDialog.Show");
+                game.Run("call mainGameWindow.ShowBlackDollarPurchaseDialog");
                 game.Run("call BlackDollarPurchasesDialog.PurchaseTenBlackDollars");
 
                 Assert.True(Game.popup.isVisible);
@@ -51,16 +68,9 @@ namespace Tests {
         [Fact]
         public void WebStoreOpensWithThePlayersNameAndThePopupClosesToItsDepth() {
             using (var game = LoggedIn("webby")) {
-                var output = new StringWriter();
-                var console = Console.Out;
-                Console.SetOut(output);
-                try {
-                    game.Run("call BlackDollarPurchasesDialog.OpenBlackDollarPurchasePage");
-                }
-                finally {
-                    Console.SetOut(console);
-                }
-                Assert.Contains("OpenURL: https://store.example/purchase/tib/blackdollars.php?playername=webby&mobile=1", output.ToString());
+                game.Run("call mainGameWindow.ShowBlackDollarPurchaseDialog");
+                var printed = Printed(() => game.Run("call BlackDollarPurchasesDialog.OpenBlackDollarPurchasePage"));
+                Assert.Contains("OpenURL: https://store.example/purchase/tib/blackdollars.php?playername=webby&mobile=1", printed);
 
                 var popup = DialogManager.GetDialog<BlackDollarPopupDialog>();
                 var depth = popup.panelDepth;
@@ -79,7 +89,7 @@ namespace Tests {
             using (var game = LoggedIn("booster")) {
                 var state = TibProxy.gameState;
                 Assert.Equal(25, state.Bank.BlackDollars);
-                game.Run("call BlackDollarPurchasesDialog.Show");
+                game.Run("call mainGameWindow.ShowBlackDollarPurchaseDialog");
                 game.Run("call BlackDollarItemCard[HyperDrive].purchaseButton.OnPress true");
                 game.Run("call BlackDollarItemCard[HyperDrive].purchaseButton.OnPress false");
                 game.Until(() => state.Buyables.HyperDrive == 1);
@@ -102,12 +112,19 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheSteamPanelShowsOnlyForTheSteamDistribution() {
+        public void TheDistributionPicksTheSteamPanelAndTheSystemMenusStore() {
             using (var game = LoggedIn("droid")) {
                 Assert.False(Game.Find<SteamMicroTxnUi>().gameObject.activeSelf);
+                game.Run("call mainGameWindow.ShowSystemDialog");
+                game.Run("call SystemDialog.BuyBlackDollars");
+                Assert.True(DialogManager.GetDialog<BlackDollarPopupDialog>().isVisible);
+                Assert.Equal("Purchase BlackDollars", DialogManager.GetDialog<BlackDollarPopupDialog>().messageText.text);
             }
             using (var game = LoggedIn("valve", g => g.Run("set TibProxy.distribution Steam"))) {
                 Assert.True(Game.Find<SteamMicroTxnUi>().gameObject.activeSelf);
+                game.Run("call mainGameWindow.ShowSystemDialog");
+                Assert.Contains("playername=valve&mobile=1", Printed(() => game.Run("call SystemDialog.BuyBlackDollars")));
+                Assert.False(DialogManager.GetDialog<BlackDollarPopupDialog>().isVisible);
             }
         }
 
@@ -141,11 +158,24 @@ namespace Tests {
             return writer;
         }
 
+        private static void Tap(Game game, string button) {
+            game.Run("call SBUIButton[" + button + "].OnPress true");
+            game.Run("call SBUIButton[" + button + "].OnPress false");
+            game.Frames(5);
+        }
+
+        private static void Say(Game game, string line) {
+            game.Run("set ChatDialog.chatInput.value " + line);
+            game.Run("call ChatDialog.chatInput.Submit");
+        }
+
         /// <summary>
-        /// Cell texts; a corp or alliance heading keeps its first text (its label shows the name).
+        /// The directory's rows as shown, top first, without markup.
         /// </summary>
-        private static string[] Roster(PlayerDirectoryIndex index) {
-            return index.values.Select(i => i.isHeading ? i.text : i.player.Name).ToArray();
+        private static string[] Directory(Game game) {
+            return UnityEngine.Object.FindObjectsOfType<PlayerDirectoryEntryCell>().Where(c => c.gameObject.activeInHierarchy)
+                .OrderByDescending(c => c.transform.localPosition.y)
+                .Select(c => Regex.Replace(c.label.text, @"\[[^\]]*\]", "")).ToArray();
         }
 
         [Fact]
@@ -157,34 +187,26 @@ namespace Tests {
                 game.CreateAccount("ann", "secret", "secret");
                 game.Until(() => game.inMainScene);
                 var state = TibProxy.gameState;
-                state.DoChat(":corp Vanguard", ChatType.Corp);
+                Tap(game, "ChatButton");
+                Say(game, ":corp Vanguard");
                 game.Until(() => state.MyPlayer.MyCorporation != null && state.Players.Values.Any(p => p.Name == "bo"));
+                Tap(game, "CorpTab");
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "Vanguard", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Directory(game));
+                Tap(game, "AllianceTab");
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -" }, Directory(game));
 
-                var heading = new GameObject("heading").transform;
-                var corp = new CorpDirectoryIndex(heading);
-                var alliance = new AllianceDirectoryIndex(heading);
-                // As the directory does when it opens: every online player, afresh.
-                Action open = () => {
-                    corp.Clear();
-                    foreach (var p in state.Players.Values.Where(p => p.Online)) {
-                        corp.Add(new PlayerDirectoryCellInfo(heading, p));
-                    }
-                    game.Frames(1);
-                };
-                open();
-                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "> NO CORP <", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Roster(corp));
-                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -" }, Roster(alliance));
-
-                state.DoChat(":alliance Union", ChatType.Corp);
+                Say(game, ":alliance Union");
                 game.Until(() => Game.popup.isVisible);
                 Assert.Equal("Only a corporation's leader can join an alliance.", Game.popup.messageText.text);
                 bo.WriteLine("CHAT\tCorp\t:alliance Union");
                 game.Until(() => state.MyPlayer.MyAlliance != null);
-                open();
-                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "> NO ALLIANCE <", "> NO CORP <", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Roster(alliance));
+                // The directory lists afresh when it opens again.
+                Tap(game, "Background");
+                Tap(game, "ChatButton");
+                Tap(game, "AllianceTab");
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "- ALLIANCE -", "Vanguard", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Directory(game));
                 Assert.True(state.MyPlayer.MyCorporation.IsAllianceLeader);
                 bo.Dispose();
-                corp.Clear();
             }
         }
     }
