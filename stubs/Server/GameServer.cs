@@ -179,7 +179,7 @@ namespace Server {
                     Move(session, ParseInt(Field(f, 1)), ParseInt(Field(f, 2)), Field(f, 3) == "1");
                 } else if (name == "PURCHASE" && JumpCosts.ContainsKey(Field(f, 1))) {
                     Jump(session, Field(f, 1));
-                } else if (name == "PURCHASE") {
+                } else if (name == "PURCHASE" && Store.ContainsKey(Field(f, 1))) {
                     Purchase(session, Field(f, 1));
                 } else if (name == "SUSPEND") {
                     Suspend(session, Field(f, 1));
@@ -190,6 +190,7 @@ namespace Server {
                 } else if (name == "RJETTISON") { JettisonResources(session, f);
                 } else if (name == "RTRANSFER") { TransferResources(session, f);
                 } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
+                } else if (AuctionRequests.Contains(name)) { HandleAuction(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
                     session.Close();
@@ -230,7 +231,7 @@ namespace Server {
         }
 
         /// <summary>ACCOUNT, PLAYER (own, then others in the sector), SHIP, WELCOME, LOCATION, then the store
-        /// (BANK, BUYABLES) and the corp (PLAYER of its online members, CORP).</summary>
+        /// (BANK, BUYABLES), the corp (PLAYER of its online members, CORP) and the own auctions (AUCTION).</summary>
         private void EnterWorld(ServerSession session, ServerAccount account) {
             session.Account = account;
             _online[account.Name] = session;
@@ -249,6 +250,7 @@ namespace Server {
             SendLocation(session);
             SendStore(session);
             SendCorp(session);
+            SendAuctions(session);
             AnnounceOnline(session, true);
         }
 

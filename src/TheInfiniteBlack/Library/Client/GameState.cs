@@ -204,6 +204,8 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Target: ApplyTarget(c); break;
                     case Protocol.CooldownStart: ApplyCooldown(c); break;
                     case Protocol.Sector: ApplySector(c); break;
+                    case Protocol.Auction: ApplyAuction(c); break;
+                    case Protocol.AuctionEnd: _auctions.Remove(c.GetInt(0)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -226,7 +228,8 @@ namespace TheInfiniteBlack.Library.Client {
             var online = c.GetBool(2);
             player.SetName(c.GetString(1));
             player.Online = online;
-            player.Location = GetSector(c, 3);
+            // A player who went offline is in no sector.
+            player.Location = online ? GetSector(c, 3) : null;
             player.MyCorporation = GetCorporation(c.GetString(6));
             player.Rank = ParseEnum<CorpRankType>(c.GetString(7));
             if (IsLoggedIn && wasOnline != online) {
@@ -294,6 +297,7 @@ namespace TheInfiniteBlack.Library.Client {
             character.Corporation = player.MyCorporation == null ? string.Empty : player.MyCorporation.Name;
             character.LastActivity = DateTime.Now;
             _accounts.SaveAll();
+            RequestWatchedAuctions();
             _ui.Show(new LoginSuccessEventArgs(this));
         }
 
