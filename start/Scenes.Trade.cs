@@ -35,7 +35,10 @@ namespace Start {
             }, typeof(UIPanel)).gameObject;
 
             yield return b.Prefab<PlanetDialog>("PlanetDialog", d => {
+                // The views show their ships in the dialog's one profile picture.
+                d.shipProfile = b.Make<ShipProfileTexture>("shipProfile", d.transform);
                 d.terraformingView = b.Make<PlanetTerraformingView>("terraformingView", d.transform, v => {
+                    v.shipProfile = d.shipProfile;
                     v.viewTitle = "Terraforming";
                     ResearchButtons(b, v.transform, ResearchButton.ResearchTargetType.Planet);
                 });
@@ -51,6 +54,7 @@ namespace Start {
                     v.notPurchasableWithCurrencyColor = Color.grey;
                 });
                 d.shipListingView = b.Make<PlanetShipListingView>("shipListingView", d.transform, v => {
+                    v.shipProfile = d.shipProfile;
                     v.prefShipCard = b.Prefab<ShipFactoryShipCard>("ShipFactoryShipCard", c => {
                         c.toggle = c.GetComponent<UIToggle>();
                         c.toggle.group = 51;

@@ -210,6 +210,8 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Ships: ApplyShips(c); break;
                     case Protocol.Trade: ApplyTrade(c); break;
                     case Protocol.TradeFailed: _ui.Show(new TradeFailedEventArgs(this, c.GetString(0))); break;
+                    case Protocol.Auction: ApplyAuction(c); break;
+                    case Protocol.AuctionEnd: _auctions.Remove(c.GetInt(0)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -232,7 +234,8 @@ namespace TheInfiniteBlack.Library.Client {
             var online = c.GetBool(2);
             player.SetName(c.GetString(1));
             player.Online = online;
-            player.Location = GetSector(c, 3);
+            // A player who went offline is in no sector.
+            player.Location = online ? GetSector(c, 3) : null;
             player.MyCorporation = GetCorporation(c.GetString(6));
             player.Rank = ParseEnum<CorpRankType>(c.GetString(7));
             if (IsLoggedIn && wasOnline != online) {
@@ -300,6 +303,7 @@ namespace TheInfiniteBlack.Library.Client {
             character.Corporation = player.MyCorporation == null ? string.Empty : player.MyCorporation.Name;
             character.LastActivity = DateTime.Now;
             _accounts.SaveAll();
+            RequestWatchedAuctions();
             _ui.Show(new LoginSuccessEventArgs(this));
         }
 
