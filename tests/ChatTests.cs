@@ -19,8 +19,8 @@ namespace Tests {
     /// </summary>
     public class ChatTests {
         /// <summary>
-        /// A second player: a plain connection that logs in (creates bob) and keeps every line
-        /// the server sends.
+        /// A second player: a plain connection that logs in (creates bob, and waits until he is
+        /// online) and keeps every line the server sends.
         /// </summary>
         internal sealed class Peer : IDisposable {
             private readonly TcpClient _client;
@@ -41,6 +41,7 @@ namespace Tests {
                     catch (Exception) { }
                 }) { IsBackground = true }.Start();
                 Send("CREATE", "0", name, "pw", "0", "test");
+                game.Until(() => game.scenes.server.IsOnline(name));
             }
 
             public void Send(params string[] fields) {

@@ -220,6 +220,7 @@ namespace Tests {
                 Assert.Equal(new[] { "ATTACK", "FOLLOW", "REPAIR", "INFO", "TRANSFER", "TRADE" }, OverlayLabels());
                 game.Run("set ActionOverlayDialog.button_1_1.isSelected true");
                 Assert.Same(ships["bob"], TibProxy.gameState.MyAttackTarget);
+                game.Until(() => ships["bob"].Hull < ships["bob"].MaxHull);
                 game.Run("set ActionOverlayDialog.button_1_1.isSelected false");
                 Assert.Null(TibProxy.gameState.MyAttackTarget);
 

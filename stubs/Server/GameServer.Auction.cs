@@ -193,16 +193,16 @@ namespace Server {
             }
         }
 
-        /// <summary>The item goes to the receiver's bank; every client that knows the auction hears it ended.</summary>
+        /// <summary>The item goes to the receiver's bank; every client that knows the auction hears it ended (after its bank).</summary>
         private string EndAuction(ServerAccount owner, ServerAuction auction, ServerAccount receiver) {
             owner.Auctions.Remove(auction);
             receiver.Bank.Add(auction.Item);
             foreach (ServerSession other in _online.Values) {
-                if (Sent(other).Remove(auction.Id)) {
-                    other.Send("AUCTIONEND", auction.Id);
-                }
                 if (other.Account == owner || other.Account == receiver) {
                     SendBank(other);
+                }
+                if (Sent(other).Remove(auction.Id)) {
+                    other.Send("AUCTIONEND", auction.Id);
                 }
             }
             return null;
