@@ -201,5 +201,19 @@ namespace Tests {
                 Assert.NotNull(Item("Junk Railgun XIV"));
             }
         }
+    
+        [Fact]
+        public void ShipDetailsSlotsShowTheEquippedItems() {
+            using (var game = LoggedIn()) {
+                game.Run("call TibProxy.gameState.MyShip.OnLongPress");
+                game.Frames(2);
+                game.Run("call ActionOverlayDialog.button_2_1.OnPress true");
+                game.Run("call ActionOverlayDialog.button_2_1.OnPress false");
+                var show = game.Run("show");
+                Assert.Contains("ShipDetailsDialog/WeaponSlot/label: \"[ffffff]Common Laser II[-]\"", show);
+                Assert.Contains("ShipDetailsDialog/StorageSlot/label: \"Storage\"", show);
+                Assert.True(DialogManager.GetDialog<ShipDetailsDialog>().transform.Find("WeaponSlot").GetComponent<BoxCollider>().enabled);
+            }
+        }
     }
 }

@@ -114,8 +114,14 @@ namespace TheInfiniteBlack.Library.Items {
             get { return MakeCode(Type, _class, _rank, _ship, Rarity, Durability, NoDrop, BindOnEquip); }
         }
 
+        /// <summary>
+        /// The name in its rarity's colour, already in the UI's colour codes, so a caller that
+        /// shows it as it is (the ship's slots) shows it coloured too.
+        /// </summary>
         public void AppendName(StringBuilder sb) {
-            sb.Append(Rarity.GetMarkup()).Append(LongName).Append(Markup.EndColor);
+            var name = new StringBuilder(Rarity.GetMarkup()).Append(LongName).Append(Markup.EndColor);
+            name.GetNGUI();
+            sb.Append(name);
         }
 
         public void AppendSubTitle(StringBuilder sb) {
