@@ -1,4 +1,3 @@
-using Library.Extensions;
 using UnityEngine;
 
 /// <summary>

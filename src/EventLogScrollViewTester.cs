@@ -25,6 +25,7 @@ public class EventLogScrollViewTester : MonoBehaviour
         var chatLine = string.IsNullOrEmpty(chatLine2) ? chatLine1 : string.Format("{0}\n{1}", chatLine1, chatLine2);
         // Numbering each line by messageCount makes added entries easy to tell apart.
         var evt = new ChatEventArgs(TibProxy.gameState, string.Format("{0}: {1}", messageCount, chatLine), receiver, sender, chatTypeToAdd);
+        scrollView.AddCell(new EventLogCellInfo(prefEventLogEntry, evt, Mathf.RoundToInt(scrollView.panel.width)));
         messageCount++;
         chatTypeToAdd = ChatType.Galaxy;
     }

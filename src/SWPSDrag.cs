@@ -108,23 +108,23 @@ public class SWPSDrag : MonoBehaviour
   {
     if (moveType != MoveType.FixedUpdate) return;
 
-    // moveType picks which loop computes nextPos. Each step moves at most Time.deltaTime world
+    // moveType picks which loop moves the object. Each step moves at most Time.deltaTime world
     // units.
-    nextPos           = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime);
+    Move();
   }
 
   void Update ()
   {
     if (moveType != MoveType.Update) return;
 
-    nextPos           = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime);
+    Move();
   }
 
   void LateUpdate ()
   {
     if (moveType != MoveType.LateUpdate) return;
 
-    nextPos           = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime);
+    Move();
   }
 
   void OnDrawGizmos ()

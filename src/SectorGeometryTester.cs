@@ -95,7 +95,7 @@ public class SectorGeometryTester : MonoBehaviour {
         var mapWidth = Mathf.Ceil((float)mapSize/sectionSize);
         var nodeScale = (float)tileSize/spriteSize;
 
-        var geometryBuilderBuilder = new SectorGeometryBuilder(atlas, orderedLayers, tileSize, spriteSize);
+        var geometryBuilderBuilder = _geometryBuilderBuilder = new SectorGeometryBuilder(atlas, orderedLayers, tileSize, spriteSize);
 
         var lastPos = transform.localPosition;
 
@@ -116,6 +116,7 @@ public class SectorGeometryTester : MonoBehaviour {
 
     [Inspect(34)]
     void DrawMap() {
+        BuildSection(sectionSize, 0, 0);
     }
 
     void Awake() {

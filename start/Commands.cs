@@ -33,6 +33,9 @@ namespace Start {
                     Set(parts[1], parts.Length > 2 ? parts[2] : "");
                     frames(1);
                     return "";
+                case "add":
+                    Add(parts[1], parts.Length > 2 ? parts[2] : null);
+                    return "";
                 default:
                     throw new ArgumentException("unknown command: " + parts[0]);
             }
@@ -118,6 +121,22 @@ namespace Start {
                 values[i] = Convert(args[i], ps[i].ParameterType);
             }
             return method.Invoke(method.IsStatic ? null : owner, values);
+        }
+
+        /// <summary>
+        /// Adds the component on a new object of its name (under the named object, if given), as a
+        /// developer drops one into the running scene: its fields keep their defaults until set.
+        /// </summary>
+        public static Component Add(string type, string parent) {
+            var t = typeof(TheInfiniteBlack.Unity.TibProxy).Assembly.GetTypes().FirstOrDefault(c => c.Name == type && typeof(Component).IsAssignableFrom(c));
+            if (t == null) {
+                throw new ArgumentException("no component type " + type);
+            }
+            var go = new GameObject(type);
+            if (parent != null) {
+                go.transform.SetParent((Engine.AllObjects.FirstOrDefault(o => o.name == parent) ?? throw new ArgumentException("no object " + parent)).transform, false);
+            }
+            return go.AddComponent(t);
         }
 
         /// <summary>

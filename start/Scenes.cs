@@ -50,7 +50,7 @@ namespace Start {
             if (!string.IsNullOrEmpty(settings.dataPath)) {
                 Engine.PersistentDataPath = settings.dataPath;
             }
-            if (settings.launchServer) {
+            if (settings.launchServer && !settings.mock) {
                 server = new Server.GameServer(Path.Combine(Application.persistentDataPath, "server"));
                 server.Start(IPAddress.Parse(settings.serverHost), settings.serverPort);
             }
@@ -76,12 +76,18 @@ namespace Start {
         private void BuildBoot() {
             var b = new Builder(true);
 
-            b.Make<TibProxy>("TibProxy", null, p => {
+            Action<TibProxy> proxy = p => {
                 p.serverHost = settings.serverHost;
                 p.devServerHost = settings.devServerHost;
                 p.serverPort = server != null ? server.Port : settings.serverPort;
                 p.clientVersion = settings.clientVersion;
-            }, typeof(DontDestroyOnLoad));
+            };
+            if (settings.mock) {
+                b.Make<MockTibProxy>("TibProxy", null, proxy, typeof(DontDestroyOnLoad));
+            }
+            else {
+                b.Make<TibProxy>("TibProxy", null, proxy, typeof(DontDestroyOnLoad));
+            }
 
             b.Make<SceneManager>("SceneManager", null, m => {
                 m.loginSceneAlias = "login";

@@ -38,6 +38,12 @@ namespace Start {
         public bool launchServer = true;
 
         /// <summary>
+        /// True plays offline: the boot scene holds MockTibProxy, a login makes a mock game and no
+        /// server is started.
+        /// </summary>
+        public bool mock;
+
+        /// <summary>
         /// settings.json beside the program, then each argument name=value over it.
         /// </summary>
         public static StartSettings Load(string[] args) {

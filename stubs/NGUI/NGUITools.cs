@@ -98,6 +98,15 @@ public static class NGUITools {
 /// Math helpers of the toolkit: texture coordinates, spring interpolation, pivots.
 /// </summary>
 public static class NGUIMath {
+    /// <summary>The bounds of the widgets under the transform, in its own space.</summary>
+    public static Bounds CalculateRelativeWidgetBounds(Transform trans) {
+        return CalculateRelativeWidgetBounds(trans, trans);
+    }
+
+    public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive) {
+        return CalculateRelativeWidgetBounds(trans, trans);
+    }
+
     /// <summary>The bounds of the widgets under content (active ones), in relativeTo's space.</summary>
     public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content) {
         var b = new Bounds();

@@ -65,6 +65,8 @@ public class UIToggle : MonoBehaviour {
     public bool startsActive = false;
     /// <summary>When false, the last active toggle of a group cannot be turned off.</summary>
     public bool optionCanBeNone = false;
+    /// <summary>The check mark shown while on.</summary>
+    public UIWidget activeSprite;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 

@@ -13,11 +13,38 @@ public class UICamera : MonoBehaviour {
         Controller,
     }
 
-    /// <summary>One pointer: the object it is over and the object it pressed.</summary>
+    public enum ClickNotification {
+        None,
+        Always,
+        BasedOnDelta,
+    }
+
+    /// <summary>One pointer: the object it is over and the object it pressed, where it is and how it moved.</summary>
     public class MouseOrTouch {
         public GameObject current;
         public GameObject pressed;
+        public Vector2 pos;
+        public Vector2 lastPos;
+        public Vector2 delta;
+        public Vector2 totalDelta;
+        public float clickTime;
+        public float pressStarted;
+        public bool touchBegan = true;
+        public bool dragStarted;
+        public ClickNotification clickNotification = ClickNotification.Always;
     }
+
+    /// <summary>The id of the pointer whose event is being handled.</summary>
+    public static int currentTouchID = -1;
+
+    /// <summary>The camera that sent the current event.</summary>
+    public static Camera currentCamera;
+
+    /// <summary>What the last event's ray hit.</summary>
+    public static RaycastHit lastHit;
+
+    /// <summary>An object that gets a copy of every event.</summary>
+    public static GameObject genericEventHandler;
 
     /// <summary>Every enabled event camera.</summary>
     public static BetterList<UICamera> list = new BetterList<UICamera>();

@@ -92,6 +92,11 @@ public class UITextList : MonoBehaviour {
         Rebuild();
     }
 
+    /// <summary>A drag on the list scrolls it (upward drags toward the end).</summary>
+    public void OnDrag(Vector2 delta) {
+        scrollValue = Mathf.Clamp01(scrollValue + delta.y / 100f);
+    }
+
     /// <summary>Removes every paragraph.</summary>
     public void Clear() {
         mParagraphs.Clear();

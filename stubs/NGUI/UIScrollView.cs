@@ -49,12 +49,20 @@ public class UIScrollView : MonoBehaviour {
         get { return mPressed && mDragStarted; }
     }
 
+    /// <summary>Called when a drag of the content ends.</summary>
+    public OnDragNotification onDragFinished;
+    public delegate void OnDragNotification();
+
     /// <summary>A press starts or ends; the end keeps the content within the view.</summary>
     public void Press(bool pressed) {
+        var dragged = mDragStarted;
         mPressed = pressed;
         mDragStarted = false;
         if (!pressed && restrictWithinPanel) {
             RestrictWithinBounds();
+        }
+        if (!pressed && dragged && onDragFinished != null) {
+            onDragFinished();
         }
     }
 

@@ -70,6 +70,11 @@ public abstract class UIRect : MonoBehaviour {
         }
     }
 
+    /// <summary>Takes the anchors' targets anew and applies them.</summary>
+    public void ResetAnchors() {
+        UpdateAnchors();
+    }
+
     /// <summary>Applies the anchors; each kind of rect places itself.</summary>
     protected abstract void OnAnchor();
 
@@ -190,6 +195,11 @@ public class UIWidget : UIRect {
         var b = new Bounds(relativeTo.InverseTransformPoint(transform.TransformPoint(c[0])), Vector3.zero);
         b.Encapsulate(relativeTo.InverseTransformPoint(transform.TransformPoint(c[2])));
         return b;
+    }
+
+    /// <summary>The widget's rectangle as bounds in its own space.</summary>
+    public Bounds CalculateBounds() {
+        return CalculateBounds(transform);
     }
 
     /// <summary>Asks for a redraw; this stand-in draws nothing, so there is nothing to redo.</summary>

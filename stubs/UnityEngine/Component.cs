@@ -80,6 +80,12 @@ namespace UnityEngine {
             return co;
         }
 
+        /// <summary>Starts the coroutine method of that name on this script.</summary>
+        public Coroutine StartCoroutine(string methodName) {
+            var method = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            return StartCoroutine((IEnumerator)method.Invoke(this, null));
+        }
+
         public void StopCoroutine(Coroutine routine) {
             if (routine != null) Coroutines.Stop(routine);
         }

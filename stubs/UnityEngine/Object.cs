@@ -56,6 +56,10 @@ namespace UnityEngine {
             return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
+            return Cloner.Clone(original, null, true, position, rotation);
+        }
+
         public static T Instantiate<T>(T original) where T : Object {
             return (T)Instantiate((Object)original);
         }
@@ -80,6 +84,11 @@ namespace UnityEngine {
             if (IsNull(obj) || obj._destroyPending) return;
             obj._destroyPending = true;
             Engine.QueueDestroy(obj);
+        }
+
+        /// <summary>Destroys the object at once.</summary>
+        public static void DestroyImmediate(Object obj) {
+            if (!IsNull(obj)) obj.DestroyNow();
         }
 
         /// <summary>Runs the destruction (callbacks, unlinking) and marks the object destroyed.</summary>

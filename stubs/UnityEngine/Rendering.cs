@@ -51,6 +51,11 @@ namespace UnityEngine {
             return t.position + t.rotation * local;
         }
 
+        /// <summary>The ray from the screen point along the view (orthographic).</summary>
+        public Ray ScreenPointToRay(Vector3 p) {
+            return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
+        }
+
         internal override void CopyEngineState(Component source, Cloner cloner) {
             base.CopyEngineState(source, cloner);
             var c = (Camera)source;

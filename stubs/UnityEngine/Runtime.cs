@@ -16,6 +16,9 @@ namespace UnityEngine {
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
         public static int frameCount { get { return _frameCount; } }
         public static float timeScale { get; set; } = 1f;
+        /// <summary>There is no fixed-step loop: fixed time is the frame's time.</summary>
+        public static float fixedTime { get { return _time; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     /// <summary>
@@ -133,6 +136,7 @@ namespace UnityEngine {
         public static bool anyKeyDown { get { return false; } }
         public static string inputString { get { return ""; } }
         public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _held.Contains(key) && ChangedNow(key); }
         public static bool GetKeyUp(KeyCode key) { return !_held.Contains(key) && ChangedNow(key); }

@@ -55,6 +55,13 @@ namespace UnityEngine {
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        /// <summary>A direction turned from local to world space (rotation only).</summary>
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+        public Matrix4x4 localToWorldMatrix { get { return new Matrix4x4 { transform = this }; } }
         #endregion
 
         #region Hierarchy

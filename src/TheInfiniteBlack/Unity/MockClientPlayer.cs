@@ -28,7 +28,7 @@ namespace TheInfiniteBlack.Unity {
 		public static MockClientPlayer GenerateRandom( IGameState state ) {
 			MockClientPlayer mock = new MockClientPlayer( state, MockTibProxy.nextEntityId );
 
-			mock.SetName( FakeNames.GetRandom() );
+			mock.SetPlayerName( FakeNames.GetRandom() );
 			return mock;
 		}
 

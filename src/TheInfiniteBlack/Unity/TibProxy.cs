@@ -21,9 +21,9 @@ namespace TheInfiniteBlack.Unity {
         /// <summary>
         /// The running game; null until the first login.
         /// </summary>
-        public static IGameState gameState { get; private set; }
+        public static IGameState gameState { get; protected set; }
 
-        public static ConfigManager accountManager { get; private set; }
+        public static ConfigManager accountManager { get; protected set; }
 
         /// <summary>
         /// The logged-in account's settings; null before login.
@@ -72,7 +72,7 @@ namespace TheInfiniteBlack.Unity {
 
         public sbyte serverId { get; private set; }
 
-        public void Login(sbyte serverId, string accountName, string password) {
+        public virtual void Login(sbyte serverId, string accountName, string password) {
             StartGame(new LoginRequest(serverId, accountName, password, false, false, clientVersion, distribution));
         }
 
@@ -187,6 +187,6 @@ namespace TheInfiniteBlack.Unity {
             }
         }
 
-        private GameState _game;
+        protected GameState _game;
     }
 }

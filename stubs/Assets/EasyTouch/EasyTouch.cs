@@ -11,8 +11,19 @@ using UnityEngine;
 public class Gesture {
     public int fingerIndex;
     public int touchCount;
+    public Vector2 startPosition;
     public Vector2 position;
+    public Vector2 deltaPosition;
+    public float deltaTime;
+    public float actionTime;
+    public float swipeLength;
+    public Vector2 swipeVector;
     public float deltaPinch;
+
+    /// <summary>The position as a fraction of the screen's size.</summary>
+    public Vector2 NormalizedPosition() {
+        return new Vector2(position.x / Screen.width, position.y / Screen.height);
+    }
 }
 
 /// <summary>

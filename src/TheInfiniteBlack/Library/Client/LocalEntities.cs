@@ -75,6 +75,17 @@ namespace TheInfiniteBlack.Library.Client {
             _values.Remove(entity);
         }
 
+        protected internal void Remove(Entity entity, EntityExitType type, Direction direction) {
+            Remove(entity);
+        }
+
+        /// <summary>
+        /// The sector's entities are these.
+        /// </summary>
+        protected internal void Set(List<Entity> values) {
+            _values = new List<Entity>(values);
+        }
+
         /// <summary>
         /// Forgets every entity but the own ship (the sector changed).
         /// </summary>

@@ -17,6 +17,7 @@ namespace TheInfiniteBlack.Library.Entities {
         CargoEntity,
         CopperCargoCrate,
         GoldCargoCrate,
-        CapturePoint
+        CapturePoint,
+        NpcPlayer
     }
 }

@@ -66,6 +66,12 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             return Contains(FriendList, name);
         }
 
+        public void AddFriend(string name) {
+            if (!IsFriend(name)) {
+                FriendList.Add(new StringFilter { Value = name });
+            }
+        }
+
         /// <summary>
         /// Whether the name is on the ignore list, ignoring case.
         /// </summary>

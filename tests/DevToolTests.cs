@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Linq;
+using TheInfiniteBlack.Library.Client.Events;
+using TheInfiniteBlack.Library;
+using TheInfiniteBlack.Unity;
+using TheInfiniteBlack.Unity.Map;
+using TheInfiniteBlack.Unity.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+    /// <summary>
+    /// The offline mock game and the developer tools, dropped into the running scene with the
+    /// start's add line.
+    /// </summary>
+    public class DevToolTests {
+        /// <summary>
+        /// The boot scene with MockTibProxy, logged in with no server.
+        /// </summary>
+        private static Game Mock() {
+            var game = new Game(null, s => s.settings.mock = true).AtLogin();
+            game.Login("pilot", "secret");
+            game.Until(() => game.inMainScene);
+            return game;
+        }
+
+        [Fact]
+        public void TheMockGameShowsTheTestersEntitiesAndChat() {
+            using (var game = Mock()) {
+                Assert.Null(game.scenes.server);
+                Assert.Equal("pilot", TibProxy.gameState.MyPlayer.Name);
+                game.Run("add PooledEntityListTester");
+                game.Run("set PooledEntityListTester.listManager EntityLists");
+                game.Run("call PooledEntityListTester.AddLocalNpc");
+                game.Run("call PooledEntityListTester.AddLocalAsteroid");
+                game.Run("call PooledEntityListTester.AddLocalPlayerShip");
+                game.Frames(3);
+                var show = game.Run("show");
+                foreach (var card in new[] { "ShipCard001", "CargoCard002", "CargoCard003", "NpcCard004", "AsteroidCard005", "ShipCard006" }) {
+                    Assert.Contains("EntityLists/ListA/" + card, show);
+                }
+                Assert.Equal(6, Game.Find<PooledEntityListTester>().countA);
+
+                ChatEventArgs chat = null;
+                TibProxy.Instance.onChatEvent += (s, e) => chat = e;
+                game.Run("add TestChatDialog");
+                game.Run("call TestChatDialog.AddNonLocalFriend");
+                game.Run("call TestChatDialog.SendSingleChatEvent");
+                var friend = TibProxy.gameState.Players.Values.Last().Name;
+                Assert.Contains("EventLogEntry001: \"[40ff40]" + friend + "[-] is now online.", game.Run("show"));
+                Assert.Equal("sender", chat.Sender);
+                game.Run("call SBUIButton[ChatButton].OnPress true");
+                game.Run("call SBUIButton[ChatButton].OnPress false");
+                Assert.Contains(DialogManager.GetDialog<ChatDialog>().playerDirectory.view.data.values, v => v.text == friend);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheProxyTesterLogsInAndDisconnects() {
+            using (var game = new Game().AtLogin()) {
+                game.CreateAccount("TestPilot", "secret", "secret");
+                game.Until(() => game.inMainScene);
+                game.Run("call TibProxyDisconnect.Disconnect");
+                game.AtLogin();
+
+                game.Run("add TibProxyTester");
+                game.Run("set TibProxyTester.proxy TibProxy");
+                game.Run("set TibProxyTester.userPassword secret");
+                game.Run("set TibProxyTester.execute true");
+                game.Until(() => TibProxy.gameState.IsLoggedIn);
+                Assert.Equal("TestPilot", TibProxy.gameState.MyPlayer.Name);
+                Assert.Equal(0, TibProxy.Instance.serverId);
+
+                game.Run("set TibProxyTester.command Disconnect");
+                game.Run("set TibProxyTester.execute true");
+                game.AtLogin();
+                Assert.False(TibProxy.gameState.IsLoggedIn);
+            }
+        }
+
+        [Fact]
+        public void TheDialogTestersOpenAndCloseDialogs() {
+            using (var game = Mock()) {
+                game.Run("add TestDialogManager");
+                game.Run("call TestDialogManager.ShowSystemDialog");
+                Assert.True(DialogManager.GetDialog<SystemDialog>().gameObject.activeInHierarchy);
+                game.Run("call TestDialogManager.CloseSystemDialog");
+                Assert.False(DialogManager.GetDialog<SystemDialog>().gameObject.activeInHierarchy);
+                game.Run("call TestDialogManager.ShowChatDialog");
+                Assert.True(DialogManager.GetDialog<ChatDialog>().gameObject.activeInHierarchy);
+                game.Run("call TestDialogManager.CloseAllDialogs");
+                Assert.False(DialogManager.GetDialog<ChatDialog>().gameObject.activeInHierarchy);
+
+                game.Run("add DialogTester");
+                game.Run("set DialogTester.testDialog SystemDialog");
+                game.Run("call DialogTester.ShowDialog");
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheMapTestersComputeBuildAndLog() {
+            using (var game = Mock()) {
+                game.Run("add MapCalculator");
+                game.Run("set MapCalculator.sectorWidth 10");
+                game.Run("set MapCalculator.sectorHeight 10");
+                game.Run("set MapCalculator.connectorLength 2");
+                game.Run("set MapCalculator.mapSize 80");
+                Assert.Equal(958f, Game.Find<MapCalculator>().mapBounds.width);
+
+                game.Run("add ChildCount");
+                game.Run("add UILabel ChildCount");
+                game.Run("set ChildCount.updateChildCount true");
+                Assert.Equal(1, Game.Find<TheInfiniteBlack.Unity.Entities.ChildCount>().transChildCount);
+
+                game.Run("add SectorGeometryTester");
+                var geometry = Game.Find<SectorGeometryTester>();
+                geometry.orderedLayers = geometry.visibleLayers = new[] { "map_sector_blue", "map_planet" };
+                game.Run("set SectorGeometryTester.atlas MapAtlas");
+                game.Run("set SectorGeometryTester.mapSize 4");
+                game.Run("set SectorGeometryTester.sectionSize 2");
+                game.Run("set SectorGeometryTester.tileSize 2");
+                game.Run("set SectorGeometryTester.spriteSize 64");
+                game.Run("call SectorGeometryTester.BuildMap");
+                Assert.Equal(4, geometry.GetComponentsInChildren<MapSection>().Length);
+                game.Run("call SectorGeometryTester.DrawMap");
+                Assert.Equal(2 * 2 * 2 * 4, geometry.GetComponent<MeshFilter>().mesh.vertices.Length);
+
+                var log = new StringWriter();
+                var stderr = Console.Error;
+                Console.SetError(log);
+                try {
+                    game.Run("add TestScriptExecutionOrder");
+                    game.Run("call TestScriptExecutionOrder.AddEchoComponent");
+                    game.Run("call TestScriptExecutionOrder.DisableGameObject");
+                    game.Run("call TestScriptExecutionOrder.ResetTest");
+                }
+                finally {
+                    Console.SetError(stderr);
+                }
+                var order = log.ToString().Split('\n').Where(l => l.StartsWith("empty child")).Select(l => l.Split(' ')[2]).ToArray();
+                Assert.Equal(new[] { "TestComponentEvents.Awake()", "TestComponentEvents.OnEnable()", "TestComponentEvents.Start()", "TestComponentEvents.OnDisable()", "TestComponentEvents.OnDestroy()" }, order);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheUiTestersDoWhatTheySetOutTo() {
+            using (var game = Mock()) {
+                game.Run("add SWPSDrag UI Root");
+                var drag = Game.Find<SWPSDrag>();
+                var camera = Game.Find<UICamera>().cachedCamera;
+                UICamera.currentCamera = camera;
+                UICamera.currentTouchID = 1;
+                UICamera.lastHit = new RaycastHit { point = camera.transform.position + camera.transform.forward * 5f };
+                UICamera.currentTouch = new UICamera.MouseOrTouch { pos = new Vector2(640, 360) };
+                drag.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+                drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
+                UICamera.currentTouch.pos = new Vector2(1280, 360);
+                drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
+                var start = drag.transform.position;
+                Assert.True(drag.targetPos.x > start.x);
+                game.Frames(5);
+                Assert.True(drag.transform.position.x > start.x && drag.transform.position.x <= drag.targetPos.x);
+
+                game.Run("add EventLogScrollViewTester");
+                game.Run("set EventLogScrollViewTester.scrollView eventLogView");
+                game.Run("set EventLogScrollViewTester.prefEventLogEntry EventLogEntry");
+                game.Run("set EventLogScrollViewTester.chatLine1 hello");
+                game.Run("call EventLogScrollViewTester.OnAddChatEvent");
+                Assert.Contains("EventLogEntry001: \"", game.Run("show"));
+                Assert.Equal(ChatType.Galaxy, Game.Find<EventLogScrollViewTester>().chatTypeToAdd);
+
+                game.Run("add UISwitchControl");
+                game.Run("add UISwitchControlTest");
+                game.Run("set UISwitchControlTest.testObject UISwitchControl");
+                game.Run("set UISwitchControlTest.value true");
+                game.Frames(1);
+                Assert.True(Game.Find<UISwitchControlTest>().testObject.value);
+                Assert.Equal("called 1 times", Game.Find<UISwitchControlTest>().callbackResult);
+
+                game.Run("add UILabel");
+                game.Run("add UITextList");
+                game.Run("set UITextList.textLabel UILabel");
+                game.Run("add UITextListTest");
+                game.Run("set UITextListTest.list UITextList");
+                game.Run("set UITextListTest.text hello");
+                game.Run("set UITextListTest.execute true");
+                game.Frames(1);
+                Assert.Equal("hello", Game.Find<UITextListTest>().list.textLabel.text);
+
+                game.Run("add SerializationTest");
+                Game.Find<SerializationTest>().userInfos = new System.Collections.Generic.List<TheInfiniteBlack.Unity.Config.UserInfo> { new TheInfiniteBlack.Unity.Config.UserInfo() };
+                game.Run("set SerializationTest.output UITextList");
+                game.Run("set SerializationTest.execute true");
+                game.Frames(1);
+                Assert.Contains("<UserInfo />", Game.Find<SerializationTest>().output.textLabel.text);
+
+                game.Run("add MemoryUsage");
+                game.Run("set MemoryUsage.monoUsedSize UILabel");
+                game.Frames(70);
+                Assert.Matches(@"^\d{1,3}(,\d{3})*$", Game.Find<MemoryUsage>().monoUsedSize.text);
+
+                game.Run("add BreakPreafabConnection");
+                game.Frames(1);
+                Assert.Null(UnityEngine.Object.FindObjectsOfType<BreakPreafabConnection>(true).FirstOrDefault());
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+    }
+}
