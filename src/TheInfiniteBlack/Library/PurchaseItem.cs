@@ -4,10 +4,10 @@ namespace TheInfiniteBlack.Library {
     /// what it does, and its cost in BlackDollars.
     /// </summary>
     public sealed class PurchaseItem {
-        public static readonly PurchaseItem FullRepair = new PurchaseItem("FullRepair", "Repairs your ship fully.", 2);
+        public static readonly PurchaseItem FullRepair = new PurchaseItem("FullRepair", "Repairs your ship fully.", 5);
         public static readonly PurchaseItem EarthJump = new PurchaseItem("EarthJump", "Jumps your ship to Earth.", 5);
         public static readonly PurchaseItem CorpJump = new PurchaseItem("CorpJump", "Jumps your ship to your corporation's garrison.", 5);
-        public static readonly PurchaseItem RiftJump = new PurchaseItem("RiftJump", "Jumps your ship between normal and rift space.", 5);
+        public static readonly PurchaseItem RiftJump = new PurchaseItem("RiftJump", "Jumps your ship between normal and rift space.", 10);
         public static readonly PurchaseItem HyperDrive = new PurchaseItem("HyperDrive", "Halves your move cooldown.", 10);
         public static readonly PurchaseItem SuperCharge = new PurchaseItem("SuperCharge", "Raises your damage.", 10);
         public static readonly PurchaseItem Tactics = new PurchaseItem("Tactics", "Raises your critical hit chance.", 10);
