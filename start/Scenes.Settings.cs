@@ -245,8 +245,9 @@ namespace Start {
         /// The main scene's small widgets: version, clock, full screen, music, keypad, links,
         /// tooltips, the message box and the scalers.
         /// </summary>
-        private static void BuildSettingsWidgets(Builder b, Transform root) {
-            root.gameObject.AddComponent<ScalableUserInterfaceTransform>();
+        private static void BuildSettingsWidgets(Builder b, Transform uiRoot) {
+            // The user's UI scale applies to this content (the UI root keeps its own scale).
+            var root = b.Make<ScalableUserInterfaceTransform>("Scaled", uiRoot).transform;
             b.Make<UIVersion>("Version", root, null, typeof(UILabel));
             b.Make<SBUIClock>("Clock", root, null, typeof(UILabel));
             b.Make<UIFullScreen>("FullScreen", root);
@@ -262,11 +263,12 @@ namespace Start {
                 key.keyLabel.text = digit;
                 EventDelegate.Add(key.onClick, () => reset.input.value += digit);
             }
+            // A long press on 0 clears the digits.
+            EventDelegate.Add(keys.transform.GetChild(0).GetComponent<SBUIButton>().onLongPress, () => reset.input.value = "");
             var tip = b.Make<SBUIToolTip>("ToolTip", root, t => t.text = "Tap to open the system menu", typeof(UIWidget));
-            b.Make<SBUITooltipListener>("SystemMenuButton", root, l => {
-                l.toolTip = tip;
-                l.showOn = SBUITooltipListener.ShowEvent.OnHover;
-            });
+            var system = Button(b, root, "SystemButton", UnityEngine.Object.FindObjectsOfType<mainGameWindow>()[0].ShowSystemDialog).gameObject.AddComponent<SBUITooltipListener>();
+            system.toolTip = tip;
+            system.showOn = SBUITooltipListener.ShowEvent.OnHover;
             b.Make<SBUICalloutTooltip>("Callout", root, c => {
                 c.labelText = "New: the system menu";
                 c.pointerEndLength = 100;

@@ -306,12 +306,12 @@ namespace Start {
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
             BuildEntities(b, root);
             b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
-            BuildSettingsWidgets(b, root.transform);
             b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
                 s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
             }, typeof(ActiveDistributions));
             BuildEventLog(b, root.transform);
             BuildHud(b, root);
+            BuildSettingsWidgets(b, root.transform);
         }
 
         /// <summary>

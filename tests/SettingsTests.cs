@@ -79,6 +79,7 @@ namespace Tests {
                 game.Run("call SBUIButton[CloseButton].OnPress true");
                 game.Run("call SBUIButton[CloseButton].OnPress false");
                 Assert.Equal(SkyboxManager.SkyboxStyle.SolidColor, Game.Find<SkyboxManager>().style);
+                Assert.False(Game.Find<MapGrid>().gameObject.activeSelf);
 
                 game.scenes.server.Ask("pilot", "Trade with bob?", "TRADE");
                 game.Frames(30);
@@ -102,7 +103,22 @@ namespace Tests {
                 Assert.True(server.Chat.Sector);
                 Assert.False(TibProxy.mySettings.Social.UniverseChat.Chat.Sector);
                 Assert.True(server.Combat.Units.Ship.Enemy);
-                Assert.True(new ChatEventArgs(TibProxy.gameState, "hi", "", "bob", ChatType.Sector).IsVisible(server));
+
+                game.Run("set UIToggle[SocialTab].value true");
+                game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
+                game.Run("set ListMenuOptionEventLog.dataContext.chatFilters.sectorSwitch.value false");
+                Tap(game, "CloseButton");
+                var channels = (System.Collections.Generic.Dictionary<string, ChatChannel>)typeof(ChatDialog)
+                    .GetField("_commonChatChannels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .GetValue(DialogManager.GetDialog<ChatDialog>());
+                var log = EventLog.Instance.eventLogView.data.Count;
+                game.Run("call ChatDialog.ShowSectorChat");
+                game.Run("set ChatDialog.chatInput.value near");
+                game.Run("call ChatDialog.OnInputSubmit");
+                game.Until(() => channels["Server"].paragraphs.Count == 1);
+                Assert.Equal(1, channels["Sector"].paragraphs.Count);
+                Assert.Equal(0, channels["Universe"].paragraphs.Count);
+                Assert.Equal(log, EventLog.Instance.eventLogView.data.Count);
             }
         }
 
@@ -130,7 +146,7 @@ namespace Tests {
         public void SystemMenuOpensPagesSettingsAndLogsOff() {
             using (var game = LoggedIn()) {
                 game.Run("call SettingsWindow[SettingsWindow].Hide");
-                game.Run("call SystemDialog[SystemDialog].Show");
+                Tap(game, "SystemButton");
                 Assert.Equal("OpenURL: http://www.studio.example/tutorial.php?mobile=1\n", Printed(() => Tap(game, "TutorialButton")));
                 Assert.Contains("OpenURL: https://www.studio.example/wiki/", Printed(() => Tap(game, "WikiButton")));
                 Tap(game, "BlackDollarsButton");
@@ -139,7 +155,7 @@ namespace Tests {
                 Assert.False(DialogManager.GetDialog<SystemDialog>().gameObject.activeSelf);
                 Assert.True(DialogManager.GetDialog<SettingsWindow>().gameObject.activeSelf);
 
-                game.Run("call SystemDialog[SystemDialog].Show");
+                Tap(game, "SystemButton");
                 Tap(game, "LogOffButton");
                 game.AtLogin();
                 Assert.False(TibProxy.gameState.IsLoggedIn);
@@ -224,12 +240,17 @@ namespace Tests {
             using (var game = LoggedIn()) {
                 game.Run("call SettingsWindow[SettingsWindow].Hide");
                 var shown = game.Run("show");
-                Assert.Contains("UI Root/Version: \"Build 100\"", shown);
-                Assert.Matches("UI Root/Clock: \"\\d\\d:\\d\\d:\\d\\d\"", shown);
+                Assert.Contains("UI Root/Scaled/Version: \"Build 100\"", shown);
+                Assert.Matches("UI Root/Scaled/Clock: \"\\d\\d:\\d\\d:\\d\\d\"", shown);
 
                 Tap(game, "Key1");
                 Tap(game, "Key2");
                 Assert.Equal("12", Game.Find<UIResetInput>().input.value);
+                game.Run("call SBUIButton[Key0].OnPress true");
+                game.Frames(60);
+                game.Run("call SBUIButton[Key0].OnPress false");
+                Assert.Equal("", Game.Find<UIResetInput>().input.value);
+                Tap(game, "Key3");
                 game.Run("call UIResetInput.OnClick");
                 Assert.Equal("", Game.Find<UIResetInput>().input.value);
 
@@ -262,6 +283,34 @@ namespace Tests {
                 var touch = Game.Find<EasyTouch>();
                 Assert.Equal(1, touch.nGUILayers.value);
                 Assert.Equal(new[] { Game.Find<UICamera>().cachedCamera }, touch.nGUICameras);
+            }
+        }
+
+        [Fact]
+        public void ScaleDialogScalesTheUIAndListsAndSetsFontSizesAndScreenDialogsShowTheScreen() {
+            using (var game = LoggedIn()) {
+                Tap(game, "UiScaleButton");
+                var scale = DialogManager.GetDialog<UnifiedScaleDialog>();
+                Assert.True(scale.gameObject.activeSelf);
+                Assert.False(DialogManager.GetDialog<SettingsWindow>().gameObject.activeSelf);
+                game.Run("set UnifiedScaleDialog.uiScaleSlider.value 0.25");
+                game.Run("set UnifiedScaleDialog.entityListScaleSlider.value 0.5");
+                game.Run("set UnifiedScaleDialog.chatFontSizeSlider.value 0.5");
+                game.Run("set UnifiedScaleDialog.eventLogFontSizeSlider.value 1");
+                Assert.Equal(1.375f, TibProxy.accountManager.systemSettings.UiScale);
+                Assert.Equal(1.375f, Game.Find<ScalableUserInterfaceTransform>().transform.localScale.x);
+                Assert.Equal(1.75f, TibProxy.mySettings.EntityList.Scale);
+                Assert.Equal(20, DialogManager.GetDialog<ChatDialog>().view.paragraphFontSize);
+                Assert.Equal(24, EventLog.Instance.eventLogView.fontSize);
+                Tap(game, "CloseButton");
+                Assert.Contains("<eventLogFontSize>24</eventLogFontSize>", accounts(game));
+
+                game.Run("call ScreenInfoDialog[ScreenInfoDialog].Show");
+                Assert.Contains("UIRoot Manual Height: 720", DialogManager.GetDialog<ScreenInfoDialog>().label.text);
+                game.Run("call ScreenManagerDebugWindow.ToggleScaleStyle");
+                game.Frames(12);
+                Assert.Equal(UIRoot.Scaling.Constrained, NGUITools.FindInParents<UIRoot>(Game.Find<TheInfiniteBlack.Unity.ScreenManagerDebugWindow>().gameObject).scalingStyle);
+                Assert.Contains("UIRoot Scaling Style:", Game.Find<TheInfiniteBlack.Unity.ScreenManagerDebugWindow>().label.text);
             }
         }
     }
