@@ -34,13 +34,23 @@ public class GeneralEquipmentItemScrollView : MonoBehaviour
 		ClearData();
 		itemActionContext = actionContext;
 		_items.AddRange(items);
-		foreach (EquipmentItem item in items)
+		for (int i = 0; i < items.Count; i++)
 		{
 			GeneralEquipmentItemCell cell = cellSpawnPool.Spawn(prefItemCell, cellGrid.transform).GetComponent<GeneralEquipmentItemCell>();
+			// Pooled cells come back in any order; the name tells the cell's place in the list.
+			cell.name = string.Format("ItemCell{0}", i + 1);
 			cell.scrollView = this;
-			Fill(cell, item);
+			Fill(cell, items[i]);
 		}
 		cellGrid.Reposition();
+	}
+
+	/// <summary>
+	/// Moves the list back within its view (after its length changed).
+	/// </summary>
+	public void RestrictWithinBounds(bool instant)
+	{
+		GetComponent<UIScrollView>().RestrictWithinBounds(instant);
 	}
 
 	public void ClearData()
@@ -83,6 +93,7 @@ public class GeneralEquipmentItemScrollView : MonoBehaviour
 		Set(cell.durability, sb => sb.Append(item.Durability).Append('%'));
 		Set(cell.creditValue, sb => sb.AppendFormat("${0:#,0}", item.StarPortSellValue));
 		Set(cell.actualCreditValue, sb => sb.AppendFormat("${0:#,0}", item.ActualCreditValue));
+		Set(cell.actualBlackDollarValue, sb => sb.AppendFormat("{0:#,0} BD", item.BlackDollarValue()));
 	}
 
 	private static void Set(UILabel label, Action<StringBuilder> append)

@@ -43,8 +43,9 @@ namespace Start {
         /// </summary>
         public static string Show() {
             var sb = new StringBuilder();
-            // An input shows its value through its label; the value is printed once, with the input.
-            var inputLabels = new HashSet<UILabel>(UnityEngine.Object.FindObjectsOfType<UIInput>(true).Select(i => i.label));
+            // An input shows its value through its label; the value is printed once, with the input
+            // (a disabled input's label is printed as a label).
+            var inputLabels = new HashSet<UILabel>(UnityEngine.Object.FindObjectsOfType<UIInput>(true).Where(i => i.enabled).Select(i => i.label));
             foreach (var go in Engine.AllObjects.Where(o => o.activeInHierarchy)) {
                 var hidden = Hidden(go.transform) ? " (hidden)" : "";
                 var path = Path(go.transform);
@@ -104,9 +105,8 @@ namespace Start {
                 method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
             }
-            var list = owner.GetType().GetMethods(Members)
-                .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
-            if (list != null && (method == null || method == list)) {
+            var list = method ?? owner.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1);
+            if (list != null && list.GetParameters().Length == 1 && list.GetParameters()[0].ParameterType == typeof(object[])) {
                 return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
             }
             if (method == null) {

@@ -110,11 +110,12 @@ namespace Start {
             });
             BuildUICamera(b, root.transform);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).ToArray();
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).Concat(AuctionDialogs(b)).Concat(TradeDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
-                p.cacheDefinitions = new PortraitCacheInfo[0];
+                p.defaultCacheExpireTime = 300f;
+                p.cacheDefinitions = new[] { Portraits(128), Portraits(256) };
             }, typeof(DontDestroyOnLoad));
 
             b.Make<SkyboxManager>("SkyboxManager", null, s => {
@@ -340,6 +341,7 @@ namespace Start {
             var window = b.Make<mainGameWindow>("mainGameWindow", root.transform);
             Key(b, root.transform, "RiftViewButton", "Rift", window.ToggleRiftView);
             Key(b, root.transform, "SetCourseButton", "Course", window.ShowSetCourseDialog);
+            Key(b, root.transform, "ChatButton", "Chat", window.ShowChatClient);
             var jumps = b.Make<Transform>("JumpButtons", root.transform);
             foreach (var type in new[] { TibButtonBuyJump.JumpType.Earth, TibButtonBuyJump.JumpType.Rift, TibButtonBuyJump.JumpType.Corp }) {
                 b.Make<TibButtonBuyJump>(type + "Jump", jumps, j => j.jumpType = type, typeof(UILabel))
