@@ -190,6 +190,7 @@ namespace Server {
                 } else if (name == "RJETTISON") { JettisonResources(session, f);
                 } else if (name == "RTRANSFER") { TransferResources(session, f);
                 } else if (ItemRequests.Contains(name)) { HandleItem(session, name, f);
+                } else if (TradeRequests.Contains(name)) { HandleTrade(session, name, f);
                 } else if (AuctionRequests.Contains(name)) { HandleAuction(session, name, f);
                 } else if (name == "LOGOUT") {
                     Log(session.Account.Name + " logged out");
