@@ -116,7 +116,7 @@ namespace Start {
             });
             BuildUICamera(b, root.transform);
             b.Make<DialogManager>("DialogManager", root.transform, d => {
-                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).Concat(AuctionDialogs(b)).ToArray();
+                d.dialogPrefabs = new[] { popup.gameObject, acceptDecline.gameObject, purchases.gameObject, blackDollarPopup.gameObject, chat, waypoints.gameObject, pad.gameObject }.Concat(SettingsDialogs(b)).Concat(ItemDialogs(b)).Concat(EntityDialogs(b)).Concat(AuctionDialogs(b)).Concat(TradeDialogs(b)).ToArray();
             });
 
             b.Make<PortraitManager>("PortraitManager", null, p => {
@@ -313,12 +313,12 @@ namespace Start {
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
             BuildEntities(b, root);
             b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
-            BuildSettingsWidgets(b, root.transform);
             b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
                 s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
             }, typeof(ActiveDistributions));
             BuildEventLog(b, root.transform);
             BuildHud(b, root);
+            BuildSettingsWidgets(b, root.transform);
         }
 
         /// <summary>

@@ -222,6 +222,14 @@ namespace Tests {
                 game.Run("call PrivateChatChannelCell[PrivateChannelTab002].closeButton.OnPress false");
                 Assert.Equal(new[] { "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
                 Assert.Same(Channel(ChatType.Universe), chat.currentChannel);
+
+                // A corporation's rank channel is a tab of its own.
+                game.Run("set ChatDialog.chatInput.value :corp Pilots");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Run("set ChatDialog.chatInput.value /-LEADERS- to the leaders");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Until(() => chat.privateChannels.view.data.Count == 2);
+                Assert.Equal(new[] { "-LEADERS-", "carl" }, chat.privateChannels.view.data.values.Select(t => t.key));
             }
         }
 
@@ -230,25 +238,39 @@ namespace Tests {
             using (var game = Alice()) {
                 Tap(game, "ChatButton");
                 var directory = chat.playerDirectory.view;
+                TibProxy.mySettings.Social.FriendList.Add(new StringFilter { Value = "bob" });
+                using (var mod = new Peer(game, "Moderator"))
                 using (var bob = new Peer(game, "bob")) {
-                    game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.Online));
+                    game.Until(() => TibProxy.gameState.Players.Values.Count(p => p.Online) == 3);
                     game.Frames(2);
-                    Assert.Equal(39, directory.data.Count);
-                    game.Run("call PlayerDirectoryEntryCell.OnPress true");
-                    game.Run("call PlayerDirectoryEntryCell.OnPress false");
-                    Assert.Equal(39, directory.data.Count);
+                    Assert.Equal(new[] { "- MODERATORS -", "Moderator", "- FRIENDS -", "bob", "- ONLINE -", "A" }, directory.data.values.Take(6).Select(v => v.text));
+                    Assert.Equal(41, directory.data.Count);
+                    Assert.Contains(Lines(Channel(ChatType.Event)), l => l.Contains("bob[-] is now online."));
+
+                    // A friend is addressed from the groups too.
+                    var cell = (PlayerDirectoryEntryCell)directory.data.values.ElementAt(3).mCellView;
+                    EventDelegate.Execute(cell.onClick);
+                    Assert.Equal("/bob ", chat.chatInput.value);
 
                     var b = directory.data.values.First(v => v.text == "B");
                     EventDelegate.Execute(((PlayerDirectoryEntryCell)b.mCellView).onClick);
                     game.Frames(2);
-                    Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "B", "bob" }, directory.data.values.Select(v => v.text));
-
-                    var cell = (PlayerDirectoryEntryCell)directory.data.values.Last().mCellView;
-                    EventDelegate.Execute(cell.onClick);
-                    Assert.Equal("/bob ", chat.chatInput.value);
+                    Assert.Equal(new[] { "- MODERATORS -", "Moderator", "- FRIENDS -", "bob", "B", "bob" }, directory.data.values.Select(v => v.text));
 
                     EventDelegate.Execute(cell.onLongPress);
                     game.Until(() => Lines(Channel(ChatType.Universe)).Any(l => l.Contains("bob is online in sector")));
+
+                    game.Run("set ChatDialog.chatInput.value :corp Pilots");
+                    game.Run("call ChatDialog.chatInput.Submit");
+                    game.Until(() => TibProxy.gameState.MyPlayer.MyCorporation != null);
+                    bob.Send("CHAT", "Universe", ":corp Pilots");
+                    game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "bob" && p.MyCorporation != null));
+                    Tap(game, "CorpTab");
+                    Assert.Equal(new[] { "- LEADERS -", "alice", "- RECRUITS -", "bob" }, directory.data.values.Skip(5).Select(v => v.text));
+                    game.Run("set ChatDialog.chatInput.value to the corp");
+                    game.Run("call ChatDialog.chatInput.Submit");
+                    game.Until(() => bob.Got("CHAT\tCorp\talice\t\tto the corp"));
+                    Tap(game, "UniverseTab");
                 }
                 game.Until(() => directory.data.values.Count() == 3);
                 Assert.DoesNotContain(directory.data.values, v => v.text == "bob");
@@ -273,7 +295,7 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheSideMenuHidesToWidenTheChat() {
+        public void TheSideMenuHidesToWidenTheChatAndTheScalePopupOpensOverIt() {
             using (var game = Alice()) {
                 Tap(game, "ChatButton");
                 var right = chat.chatViewRoot.rightAnchor.absolute;
@@ -283,6 +305,15 @@ namespace Tests {
                 Tap(game, "WidenButton");
                 Assert.True(chat.sideMenuRoot.activeSelf);
                 Assert.Equal(right, chat.chatViewRoot.rightAnchor.absolute);
+
+                var top = UIPanel.nextUnusedDepth;
+                Tap(game, "ScaleButton");
+                var scale = DialogManager.GetDialog<UnifiedScaleDialog>();
+                Assert.True(scale.isVisible);
+                Assert.True(chat.isVisible);
+                Assert.Equal(top, scale.panel.depth);
+                scale.chatFontSizeSlider.value = 1f;
+                Assert.Equal(30, chat.view.paragraphFontSize);
             }
         }
 
