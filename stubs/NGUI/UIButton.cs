@@ -65,6 +65,8 @@ public class UIToggle : MonoBehaviour {
     public bool startsActive = false;
     /// <summary>When false, the last active toggle of a group cannot be turned off.</summary>
     public bool optionCanBeNone = false;
+    /// <summary>The check mark shown while on.</summary>
+    public UIWidget activeSprite;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -118,6 +120,17 @@ public class UIToggle : MonoBehaviour {
         } finally {
             current = previous;
         }
+    }
+
+    /// <summary>The toggle that is on in the group, or null.</summary>
+    public static UIToggle GetActiveToggle(int group) {
+        for (var i = 0; i < list.size; i++) {
+            var t = list.buffer[i];
+            if (t != null && t.group == group && t.value) {
+                return t;
+            }
+        }
+        return null;
     }
 
     private int CountActiveInGroup() {
