@@ -49,12 +49,20 @@ public class UIScrollView : MonoBehaviour {
         get { return mPressed && mDragStarted; }
     }
 
+    /// <summary>Called when a drag of the content ends.</summary>
+    public OnDragNotification onDragFinished;
+    public delegate void OnDragNotification();
+
     /// <summary>A press starts or ends; the end keeps the content within the view.</summary>
     public void Press(bool pressed) {
+        var dragged = mDragStarted;
         mPressed = pressed;
         mDragStarted = false;
         if (!pressed && restrictWithinPanel) {
             RestrictWithinBounds();
+        }
+        if (!pressed && dragged && onDragFinished != null) {
+            onDragFinished();
         }
     }
 
@@ -199,6 +207,10 @@ public class UIScrollView : MonoBehaviour {
     /// Moves the content the least it takes to stay within the view: content larger than the
     /// view covers it, smaller content lies inside it. Returns true when it moved.
     /// </summary>
+    public bool RestrictWithinBounds(bool instant) {
+        return RestrictWithinBounds();
+    }
+
     private bool RestrictWithinBounds() {
         Vector3 min, max;
         var p = panel;
