@@ -50,7 +50,7 @@ namespace Start {
             if (!string.IsNullOrEmpty(settings.dataPath)) {
                 Engine.PersistentDataPath = settings.dataPath;
             }
-            if (settings.launchServer) {
+            if (settings.launchServer && !settings.mock) {
                 server = new Server.GameServer(Path.Combine(Application.persistentDataPath, "server"));
                 server.Start(IPAddress.Parse(settings.serverHost), settings.serverPort);
             }
@@ -76,12 +76,18 @@ namespace Start {
         private void BuildBoot() {
             var b = new Builder(true);
 
-            b.Make<TibProxy>("TibProxy", null, p => {
+            Action<TibProxy> proxy = p => {
                 p.serverHost = settings.serverHost;
                 p.devServerHost = settings.devServerHost;
                 p.serverPort = server != null ? server.Port : settings.serverPort;
                 p.clientVersion = settings.clientVersion;
-            }, typeof(DontDestroyOnLoad));
+            };
+            if (settings.mock) {
+                b.Make<MockTibProxy>("TibProxy", null, proxy, typeof(DontDestroyOnLoad));
+            }
+            else {
+                b.Make<TibProxy>("TibProxy", null, proxy, typeof(DontDestroyOnLoad));
+            }
 
             b.Make<SceneManager>("SceneManager", null, m => {
                 m.loginSceneAlias = "login";
@@ -307,12 +313,12 @@ namespace Start {
             b.Make<TibProxyDisconnect>("LogoutButton", root.transform, d => d.runOnClick = true, typeof(UIButton));
             BuildEntities(b, root);
             b.Make<InAppPurchaseManager>("InAppPurchaseManager", null);
-            BuildSettingsWidgets(b, root.transform);
             b.Make<SteamMicroTxnUi>("SteamPanel", root.transform, s => {
                 s.GetComponent<ActiveDistributions>().activeDistributions = new List<DistributionType> { DistributionType.Steam };
             }, typeof(ActiveDistributions));
             BuildEventLog(b, root.transform);
             BuildHud(b, root);
+            BuildSettingsWidgets(b, root.transform);
         }
 
         /// <summary>
