@@ -1,10 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Spellbook.Unity.SBUI;
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Entities;
@@ -21,44 +15,14 @@ namespace Tests {
         private const int Earth = Server.GameServer.EarthX;
 
         /// <summary>
-        /// A second player in the own sector: a plain connection that keeps the TRADE lines it gets.
+        /// A second player (a plain connection) in the own sector.
         /// </summary>
-        private sealed class Trader : IDisposable {
-            private readonly TcpClient _client;
-            private readonly StreamWriter _writer;
-            public readonly List<string> trades = new List<string>();
-
-            public Trader(Game game, string name) {
-                _client = new TcpClient("127.0.0.1", game.scenes.server.Port);
-                _writer = new StreamWriter(_client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
-                var reader = new StreamReader(_client.GetStream());
-                new Thread(() => {
-                    try {
-                        for (string line; (line = reader.ReadLine()) != null;) {
-                            if (line.StartsWith("TRADE\t")) {
-                                lock (trades) { trades.Add(line); }
-                            }
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true }.Start();
-                Send("CREATE", "0", name, "pw", "0", "test");
-                game.Until(() => game.scenes.server.IsOnline(name));
-                game.scenes.server.MoveTo(name, Earth, Earth);
-                game.Until(() => Other() != null);
-            }
-
-            public string lastTrade {
-                get { lock (trades) { return trades.LastOrDefault(); } }
-            }
-
-            public void Send(params string[] fields) {
-                _writer.WriteLine(string.Join("\t", fields));
-            }
-
-            public void Dispose() {
-                _client.Close();
-            }
+        private static ChatTests.Peer Bob(Game game) {
+            var bob = new ChatTests.Peer(game, "bob");
+            game.Until(() => game.scenes.server.IsOnline("bob"));
+            game.scenes.server.MoveTo("bob", Earth, Earth);
+            game.Until(() => Other() != null);
+            return bob;
         }
 
         private static Game AtEarth(int x = Earth) {
@@ -137,7 +101,7 @@ namespace Tests {
         [Fact]
         public void TransferGivesTenMetalsToTheOtherShip() {
             using (var game = AtEarth())
-            using (new Trader(game, "bob")) {
+            using (Bob(game)) {
                 DialogManager.ShowDialog<TransferResourcesDialog>(Other());
                 game.Frames(2);
                 game.Run("call TransferResourcesDialog.MoveTenMetals");
@@ -162,7 +126,7 @@ namespace Tests {
         [Fact]
         public void TradeCompletesOnBothAcceptsAnEditIsAProposalAndCancelCloses() {
             using (var game = AtEarth())
-            using (var bob = new Trader(game, "bob")) {
+            using (var bob = Bob(game)) {
                 var me = TibProxy.gameState.MyPlayer.ID.ToString();
                 var him = Other().Player.ID.ToString();
                 DialogManager.ShowDialog<TradeDialog>(Other().Player);
@@ -178,9 +142,9 @@ namespace Tests {
                 Tap(game, "acceptItem");
                 Assert.StartsWith(item.LongName, Game.Find<TradeDialog>().myOfferCard.itemLabel.text.Replace("[", "").Substring(7));
                 Tap(game, "acceptTrade");
-                game.Until(() => bob.lastTrade != null);
-                Assert.Equal(string.Join("\t", "TRADE", "1", me, "100", "0", item.Code, him, "0", "0", ""), bob.lastTrade);
-                bob.Send(bob.lastTrade.Split('\t'));
+                var offer = new[] { "TRADE", "1", me, "100", "0", item.Code, him, "0", "0", "" };
+                game.Until(() => bob.Got(string.Join("\t", offer)));
+                bob.Send(offer);
                 game.Until(() => credits == 900);
                 Assert.DoesNotContain(item, TibProxy.gameState.MyShip.Inventory);
 
@@ -191,8 +155,7 @@ namespace Tests {
                 game.Run("set TradeDialog.creditsInput.value 50");
                 game.Run("call TradeDialog.OnMyOfferedCreditsSubmit");
                 Tap(game, "acceptTrade");
-                game.Until(() => bob.trades.Count == 2);
-                Assert.Equal(string.Join("\t", "TRADE", "1", him, "0", "0", "", me, "50", "0", ""), bob.lastTrade);
+                game.Until(() => bob.Got(string.Join("\t", "TRADE", "1", him, "0", "0", "", me, "50", "0", "")));
                 Assert.Equal(900, credits);
 
                 bob.Send("TRADECANCEL", me);
