@@ -456,9 +456,13 @@ namespace Server {
             }
             int[] mine = Amounts(ship);
             int[] theirs = Amounts(Ship(owner));
+            // The target takes no more than its free cargo space.
+            int free = Capacity(owner.Account) - theirs.Sum();
             for (int r = 0; r < 5; r++) {
-                mine[r] -= wanted[r];
-                theirs[r] += wanted[r];
+                int n = Math.Min(wanted[r], free);
+                free -= n;
+                mine[r] -= n;
+                theirs[r] += n;
             }
             SetAmounts(ship, mine);
             SetAmounts(Ship(owner), theirs);

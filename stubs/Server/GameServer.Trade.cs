@@ -129,7 +129,7 @@ namespace Server {
             if (wanted == null) {
                 return null;
             }
-            int free = ShipOf(account).ResourceCapacity() - held.Sum();
+            int free = Capacity(account) - held.Sum();
             for (int r = 0; r < 5; r++) {
                 ResourceType type = (ResourceType)r;
                 if (name == "BUY") {
@@ -146,6 +146,11 @@ namespace Server {
             SendShip(session, session);
             SendBank(session);
             return null;
+        }
+
+        /// <summary>Resources the account's ship holds in all.</summary>
+        private static int Capacity(ServerAccount account) {
+            return ShipOf(account).ResourceCapacity();
         }
 
         private string BuyItem(ServerSession session, string currencyName, string code) {

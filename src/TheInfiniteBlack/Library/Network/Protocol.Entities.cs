@@ -10,7 +10,7 @@ namespace TheInfiniteBlack.Library.Network {
     ///   REPAIR   entityId                      metal repair of the ship (1 metal per 2 hull)
     ///   REPAIRWITH starPortId                  repair at the starport of the own sector (1 credit per hull)
     ///   RJETTISON organics gas metals radioactives darkMatter   drop own resources into the sector as cargo
-    ///   RTRANSFER entityId organics gas metals radioactives darkMatter   give own resources to a ship in the sector
+    ///   RTRANSFER entityId organics gas metals radioactives darkMatter   give own resources to a ship in the sector (within its free cargo space)
     ///   PURCHASE FullRepair                    full repair of the own ship for BlackDollars, with the repair cooldown
     ///
     /// Server -> client
