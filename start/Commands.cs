@@ -125,7 +125,8 @@ namespace Start {
 
         /// <summary>
         /// Adds the component on a new object of its name (under the named object, if given), as a
-        /// developer drops one into the running scene: its fields keep their defaults until set.
+        /// developer drops one into the running scene: its fields keep their defaults until set,
+        /// and its serializable plain-class fields get an instance, as the editor gives them.
         /// </summary>
         public static Component Add(string type, string parent) {
             var t = typeof(TheInfiniteBlack.Unity.TibProxy).Assembly.GetTypes().FirstOrDefault(c => c.Name == type && typeof(Component).IsAssignableFrom(c));
@@ -133,10 +134,17 @@ namespace Start {
                 throw new ArgumentException("no component type " + type);
             }
             var go = new GameObject(type);
+            go.SetActive(false);
             if (parent != null) {
                 go.transform.SetParent((Engine.AllObjects.FirstOrDefault(o => o.name == parent) ?? throw new ArgumentException("no object " + parent)).transform, false);
             }
-            return go.AddComponent(t);
+            var component = go.AddComponent(t);
+            foreach (var f in Builder.SerializedFields(t).Where(f => f.GetValue(component) == null && f.FieldType.IsClass && !f.FieldType.IsAbstract && f.FieldType != typeof(string)
+                && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false))) {
+                f.SetValue(component, Activator.CreateInstance(f.FieldType));
+            }
+            go.SetActive(true);
+            return component;
         }
 
         /// <summary>

@@ -207,7 +207,55 @@ namespace Tests {
                 game.Frames(1);
                 Assert.Null(UnityEngine.Object.FindObjectsOfType<BreakPreafabConnection>(true).FirstOrDefault());
                 Assert.Empty(Engine.Exceptions);
+
+                // The menu builders (editor tools), with the prefabs and lists the inspector holds. A
+                // detail selector copied in play mode wakes before it has its group (and logs that).
+                var prefabs = new GameObject("MenuPrefabs");
+                prefabs.SetActive(false);
+                var selector = Child<UISettingsDetailSelector>(prefabs, "Selector", typeof(UISprite), typeof(UIToggle));
+                selector.label = Child<UILabel>(selector.gameObject, "label");
+                selector.GetComponent<UIToggle>().activeSprite = selector.GetComponent<UISprite>();
+                var group = Child<UISettingsGroup>(prefabs, "Group", typeof(UISprite));
+                group.headingLabel = Child<UILabel>(group.gameObject, "heading");
+                group.headingToggle = Child<UIToggle>(group.gameObject, "toggle", typeof(UISprite));
+                group.headingToggle.activeSprite = group.headingToggle.GetComponent<UISprite>();
+                group.detailSelectorRoot = Child<Transform>(group.gameObject, "selectors").gameObject;
+                game.Run("add UISettingsMenu");
+                var menu = Game.Find<UISettingsMenu>();
+                menu.gameObject.AddComponent<UITable>();
+                menu.optionsRoot = menu.gameObject;
+                menu.settingsGroupPrefab = group;
+                menu.detailSelectorPrefab = selector;
+                menu.settingGroupInfos = new[] { Group("Video", 1, "b", "a"), Group("Audio", 0, "c", "d") };
+                game.Run("call UISettingsMenu.BuildMenu");
+                Assert.Equal(new[] { "0 - Audio", "1 - Video" }, menu.GetComponentsInChildren<UISettingsGroup>().Select(g => g.name));
+                Assert.Equal(new[] { "0 - c", "1 - d", "0 - a", "1 - b" }, menu.GetComponentsInChildren<UISettingsDetailSelector>().Select(d => d.name).ToArray());
+
+                var toggle = Child<UISwitchControl>(prefabs, "Switch");
+                toggle.controlLabel = Child<UILabel>(toggle.gameObject, "label");
+                game.Run("add UIToggleFilterGroup");
+                var filters = Game.Find<UIToggleFilterGroup>();
+                filters.optionsRoot = Child<UITable>(filters.gameObject, "options");
+                filters.headingLabel = Child<UILabel>(filters.gameObject, "heading");
+                filters.togglePrefab = toggle.gameObject;
+                filters.filters = new[] { new UIToggleFilterGroup.FilterInfo { label = "Pirates", sortOrder = 1 }, new UIToggleFilterGroup.FilterInfo { label = "Ships", initialState = true } };
+                game.Run("set UIToggleFilterGroup.update true");
+                Assert.Equal(new[] { "0 - Ships", "1 - Pirates" }, filters.GetComponentsInChildren<UISwitchControl>().Select(c => c.name).ToArray());
+                Assert.True(filters.filters[1].toggle.value);
             }
+        }
+
+        private static T Child<T>(GameObject parent, string name, params Type[] extra) where T : Component {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            foreach (var t in extra) {
+                go.AddComponent(t);
+            }
+            return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+        }
+
+        private static SettingsGroupInfo Group(string heading, int sortOrder, params string[] selectors) {
+            return new SettingsGroupInfo { headingText = heading, sortOrder = sortOrder, detailSelectors = selectors.Select(text => new DetailSelectorInfo { text = text, sortOrder = text == "a" || text == "c" ? 0 : 1 }).ToArray() };
         }
     }
 }

@@ -1,5 +1,6 @@
 using TheInfiniteBlack.Library;
 using TheInfiniteBlack.Library.Client;
+using TheInfiniteBlack.Library.Client.Events;
 
 namespace TheInfiniteBlack.Unity {
 	/// <summary>
@@ -42,6 +43,8 @@ namespace TheInfiniteBlack.Unity {
 			localEntities.AddEntity( new MockCargoMoney( moqGameState, nextEntityId ) { CreditAmt = 500 } );
 			localEntities.AddEntity( new MockCargoResource( moqGameState, nextEntityId ) { resourceType = ResourceType.Metals, resourceCount = 20 } );
 			moqGameState.ExecuteOnLogin( myShip.moqPlayer, myShip );
+			// What the server sends after a login: the map starts on it.
+			Show( new LocationChangedEventArgs( moqGameState ) );
 		}
 	}
 }

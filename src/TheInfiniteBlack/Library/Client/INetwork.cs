@@ -1,3 +1,4 @@
+using System.Net.Sockets;
 using TheInfiniteBlack.Library.Network;
 using TheInfiniteBlack.Library.Network.Commands;
 
@@ -6,6 +7,8 @@ namespace TheInfiniteBlack.Library.Client {
     /// The connection to the game server: sends requests and queues the server's commands.
     /// </summary>
     public interface INetwork {
+        byte[] IV { get; set; }
+
         bool Connected { get; }
 
         /// <summary>
@@ -22,6 +25,8 @@ namespace TheInfiniteBlack.Library.Client {
         /// The server answered the keep-alive.
         /// </summary>
         void GotAlive(IGameState state);
+
+        void Connect(Socket socket);
 
         void Disconnect(string reason);
 
