@@ -32,6 +32,10 @@ namespace Start {
                 Button(b, t, "CloseButton", d.Hide);
             }, typeof(UIPanel)).gameObject;
             yield return b.Prefab<ScreenInfoDialog>("ScreenInfoDialogPrefab", null, typeof(UIPanel)).gameObject;
+            yield return b.Prefab<UIScreenScaleControl>("UIScreenScaleControlPrefab", d => {
+                d.uiMultiplierSlider = b.Make<UISlider>("slider", d.transform);
+                EventDelegate.Add(d.uiMultiplierSlider.onChange, d.OnSliderChange);
+            }, typeof(UIPanel)).gameObject;
             yield return b.Prefab<UnifiedScaleDialog>("UnifiedScaleDialogPrefab", d => {
                 d.uiScalerAlias = "ui";
                 d.entityListScalerAlias = "entityList";
@@ -144,8 +148,20 @@ namespace Start {
             });
         }
 
+        /// <summary>
+        /// A button whose label shows its state: white, yellow while pressed, grey when disabled.
+        /// </summary>
         private static SBUIButton Button(Builder b, Transform parent, string name, EventDelegate.Callback onClick) {
             return b.Make<SBUIButton>(name, parent, x => {
+                x.components = new[] {
+                    new SBUIButtonComponent {
+                        target = x.gameObject,
+                        normal = new SBUIButtonComponentVisualState { color = Color.white },
+                        hover = new SBUIButtonComponentVisualState { color = Color.white },
+                        pressed = new SBUIButtonComponentVisualState { color = new Color(1f, 1f, 0f, 1f) },
+                        disabled = new SBUIButtonComponentVisualState { color = Color.grey },
+                    },
+                };
                 EventDelegate.Add(x.onClick, onClick);
                 x.GetComponent<UILabel>().text = name.Replace("Button", "");
             }, typeof(UILabel));

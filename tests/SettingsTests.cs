@@ -146,7 +146,11 @@ namespace Tests {
         public void SystemMenuOpensPagesSettingsAndLogsOff() {
             using (var game = LoggedIn()) {
                 game.Run("call SettingsWindow[SettingsWindow].Hide");
-                Tap(game, "SystemButton");
+                var look = Game.Find<SBUITooltipListener>().GetComponent<UILabel>();
+                game.Run("call SBUIButton[SystemButton].OnPress true");
+                Assert.Equal(new Color(1f, 1f, 0f, 1f), look.color);
+                game.Run("call SBUIButton[SystemButton].OnPress false");
+                Assert.Equal(Color.white, look.color);
                 Assert.Equal("OpenURL: http://www.studio.example/tutorial.php?mobile=1\n", Printed(() => Tap(game, "TutorialButton")));
                 Assert.Contains("OpenURL: https://www.studio.example/wiki/", Printed(() => Tap(game, "WikiButton")));
                 Tap(game, "BlackDollarsButton");
@@ -219,6 +223,12 @@ namespace Tests {
                 using (var game = LoggedIn(data)) {
                     game.Run("set SystemSettingsViewModel.background.value false");
                     game.Run("set SystemSettingsViewModel.music.value 0.25");
+                    game.Run("set SystemSettingsViewModel.gridLines.value false");
+                    game.Run("set SystemSettingsViewModel.rejectTrades.value true");
+                    game.Run("call SettingsUIToggleMenuOption[EntityListsOption].OnClick");
+                    game.Run("set UIToggle[ColumnATab].value true");
+                    game.Run("call EntityListSortController.planet.OnCellSelected");
+                    Tap(game, "MoveUpButton");
                     Tap(game, "CloseButton");
                 }
                 using (var game = new Game(data).AtLogin()) {
@@ -229,6 +239,11 @@ namespace Tests {
                     Assert.Equal(0.25f, music.value);
                     game.Run("set UIMusicVolume.mSlider.value 0.75");
                     Assert.Equal(0.75f, TibProxy.accountManager.systemSettings.Music);
+                    Assert.False(Game.Find<MapGrid>().gameObject.activeSelf);
+                    Assert.Equal(11, TibProxy.mySettings.EntityList.ColumnA.Planet.SortOrder);
+                    game.scenes.server.Ask("pilot", "Trade with bob?", "TRADE");
+                    game.Frames(30);
+                    Assert.False(DialogManager.GetDialog<AcceptDeclineDialog>().gameObject.activeSelf);
                 }
             } finally {
                 Directory.Delete(data, true);
