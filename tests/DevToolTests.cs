@@ -160,6 +160,7 @@ namespace Tests {
                 drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
                 UICamera.currentTouch.pos = new Vector2(1280, 360);
                 drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
+                UICamera.currentTouch = null;
                 var start = drag.transform.position;
                 Assert.True(drag.targetPos.x > start.x);
                 game.Frames(5);
