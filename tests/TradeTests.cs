@@ -64,6 +64,9 @@ namespace Tests {
                 game.Until(() => TibProxy.gameState.MyShip.Organics == 0);
                 Assert.Equal(750, credits);
                 Assert.Equal(50, TibProxy.gameState.MyShip.Metals);
+                // Leaving the starport's sector closes its market.
+                game.scenes.server.MoveTo("pilot", Earth + 1, Earth);
+                game.Until(() => !Game.Find<StarportDialog>().gameObject.activeInHierarchy);
             }
         }
 

@@ -299,8 +299,9 @@ namespace Server {
 
         private void SendLocation(ServerSession session) {
             SendMap(session);
-            session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
+            // The sector's entities come first, so the location's change shows them.
             SendSector(session);
+            session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
         }
 
         private ServerSession FindOnline(string name) {

@@ -14,7 +14,8 @@ namespace TheInfiniteBlack.Library.Network {
     ///   PURCHASE FullRepair                    full repair of the own ship for BlackDollars, with the repair cooldown
     ///
     /// Server -> client
-    ///   ENTITIES                               the own sector's entities follow (ENTER each); forget the others
+    ///   ENTITIES                               the own sector's entities follow (ENTER each); forget the others. A move sends
+    ///                                          them before its LOCATION
     ///   ENTER    entityId entityType relation title subTitle hull maxHull kind amount playerId
     ///                                          an entity is in the own sector (entityType = EntityType, relation =
     ///                                          RelationType, kind = ShipClass / NpcClass / AsteroidClass / PlanetClass /
