@@ -127,7 +127,7 @@ namespace Tests {
                 game.Run("call TibButtonCancelActiveAction.OnCancelFollow");
                 game.Until(() => TibProxy.gameState.MyFollowTarget == null);
                 // The server gets the cancel a moment later.
-                System.Threading.Thread.Sleep(100);
+                game.Until(() => game.scenes.server.FollowTargetOf("pilot") < 0);
                 game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 game.Frames(50);
                 Assert.Equal(GameServer.EarthX + 1, TibProxy.gameState.MyLoc.X);

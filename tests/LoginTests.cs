@@ -146,7 +146,7 @@ namespace Tests {
                 game.Run("call TibProxyDisconnect.Disconnect");
                 game.AtLogin();
                 Assert.NotNull(seen);
-                Assert.False(game.scenes.server.IsOnline("pilot"));
+                game.Until(() => !game.scenes.server.IsOnline("pilot"));
                 Assert.False(SectorMap.Instance.controller.isCameraActive);
 
                 game.Login("pilot", "secret");

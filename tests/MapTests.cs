@@ -267,12 +267,12 @@ namespace Tests {
                 Assert.Contains($"InfoBar/metalsLabel: \"{TibProxy.gameState.MyShip.Metals}\"", shown);
                 Assert.Contains("InfoBar/hullLabel: \"100\"", shown);
                 Assert.Equal(Color.white, Game.Find<InfoBar>().hullLabel.color);
+                Assert.Contains($"Ping: \"{TibProxy.gameState.Net.Ping}ms\"", shown);
                 // A new screen size gets its best-fit height, and later changes still apply.
                 Screen.SetResolution(768, 1024, false);
                 game.Frames(1);
                 Assert.Equal(1280, UnityEngine.Object.FindObjectsOfType<SBUIRoot>(false).First(r => r.managedScale).manualHeight);
                 Assert.Contains("CurrentSector: \"[FFFFFF][40/40]\"", shown);
-                Assert.Contains($"Ping: \"{TibProxy.gameState.Net.Ping}ms\"", shown);
                 Assert.DoesNotContain("courseStatus", shown);
 
                 game.Run("call TibButtonBuyJump[RiftJump].OnPress true");

@@ -53,7 +53,7 @@ namespace Tests {
                 game.Run("call StarPortUnitCardCell.OnPress true");
                 game.Run("call StarPortUnitCardCell.OnPress false");
                 Tap(game, "buyMaxOrganics");
-                game.Until(() => TibProxy.gameState.MyShip.Organics == 50);
+                game.Until(() => TibProxy.gameState.MyShip.Organics == 50 && credits == 500);
                 Assert.Equal(500, credits);
                 var shown = game.Run("show");
                 Assert.Contains("StarportDialog/title: \"StarPort Resource Market\"", shown);
@@ -61,7 +61,7 @@ namespace Tests {
                 Assert.DoesNotContain("resourceMarketView/buyMaxGas", shown);
                 Assert.Contains("resourceMarketView/sellAllOrganics/costLabel: \"+$250\"", shown);
                 Tap(game, "sellAllNonMetals");
-                game.Until(() => TibProxy.gameState.MyShip.Organics == 0);
+                game.Until(() => TibProxy.gameState.MyShip.Organics == 0 && credits == 750);
                 Assert.Equal(750, credits);
                 Assert.Equal(50, TibProxy.gameState.MyShip.Metals);
             }
@@ -76,7 +76,7 @@ namespace Tests {
                 game.Frames(2);
                 Assert.Contains("ItemCell3/actualBlackDollarValue: \"4 BD\"", game.Run("show"));
                 game.Run("call MarketEquipmentItemCell[ItemCell3].BuyWithBlackDollars");
-                game.Until(() => TibProxy.gameState.MyShip.Inventory.Count == 8);
+                game.Until(() => TibProxy.gameState.MyShip.Inventory.Count == 8 && TibProxy.gameState.Bank.BlackDollars == 21);
                 Assert.Equal("Rare Drill", TibProxy.gameState.MyShip.Inventory.Last().LongName);
                 Assert.Equal(21, TibProxy.gameState.Bank.BlackDollars);
             }
@@ -159,7 +159,7 @@ namespace Tests {
                 Assert.Equal(900, credits);
 
                 bob.Send("TRADECANCEL", me);
-                game.Until(() => Game.popup.messageText.text == "bob cancelled the trade.");
+                game.Until(() => Game.popup.messageText.text == "bob cancelled the trade." && !Game.Find<TradeDialog>().gameObject.activeInHierarchy);
                 Assert.False(Game.Find<TradeDialog>().gameObject.activeInHierarchy);
             }
         }

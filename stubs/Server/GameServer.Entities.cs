@@ -68,6 +68,14 @@ namespace Server {
             }
         }
 
+        /// <summary>The entity id a player's ship follows, -1 none (tests read it).</summary>
+        public int FollowTargetOf(string name) {
+            lock (_lock) {
+                ServerSession session = FindOnline(name);
+                return session == null ? -1 : Ship(session).FollowTarget;
+            }
+        }
+
         /// <summary>Hull of a world entity, 0 once destroyed.</summary>
         public int HullOfEntity(int id) {
             lock (_lock) {
