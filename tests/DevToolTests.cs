@@ -204,6 +204,18 @@ namespace Tests {
                 game.Frames(70);
                 Assert.Matches(@"^\d{1,3}(,\d{3})*$", Game.Find<MemoryUsage>().monoUsedSize.text);
 
+                game.Run("add TestDataBindingChatfilter");
+                game.Run("set TestDataBindingChatfilter.testObject chatFilters");
+                game.Run("set TestDataBindingChatfilter.alertValue true");
+                game.Run("set TestDataBindingChatfilter.executeCommand true");
+                game.Run("set TestDataBindingChatfilter.command BindData");
+                game.Run("set TestDataBindingChatfilter.executeCommand true");
+                Assert.True(Game.Find<TestDataBindingChatfilter>().testObject.alertSwitch.value);
+
+                game.Run("add DebugMovement");
+                game.Run("call EasyTouch.Raise On_TouchStart 100 200 1 0");
+                Assert.Equal(new Vector2(100, 200), Game.Find<DebugMovement>().startTouch.touchPosition);
+
                 game.Run("add BreakPreafabConnection");
                 game.Frames(1);
                 Assert.Null(UnityEngine.Object.FindObjectsOfType<BreakPreafabConnection>(true).FirstOrDefault());
