@@ -35,7 +35,7 @@ public class PlanetTerraformingView : MonoBehaviour {
         researchUnitValue.text = string.Format("1 Research Unit (RU) = {0}", dialogContext.planet.Class.ResearchUnitProgressValue());
         // int.MinValue marks that no locked class was found in the loop below.
         int firstLocked = int.MinValue;
-        // Scans classes 0 to 17 in order, so the earliest unbuildable class is reported as the
+        // Scans classes 0 to 18 in order, so the earliest unbuildable class is reported as the
         // next unlock.
         for  (int i=0; i<19; i++) {
             if (!dialogContext.planet.Class.CanBuildShip((ShipClass)i)) {
