@@ -209,7 +209,9 @@ namespace Tests {
                 var garrison = TibProxy.gameState.Local.Garrison;
                 TibProxy.gameState.ShowEntityDetail(garrison);
                 game.Frames(2);
-                Assert.Contains("technologyView/researchPointsLabel: \"0 / 2 Points Used\"", game.Run("show"));
+                var shown = game.Run("show");
+                Assert.Contains("technologyView/titleLabel: \"Earth Guard's GARRISON RANK II\"", shown);
+                Assert.Contains("technologyView/researchPointsLabel: \"0 / 2 Points Used\"", shown);
                 game.Run("call GarrisonTechCard.OnClick");
                 game.Until(() => garrison.Tech[TechnologyType.Shielding]);
                 game.Frames(1);

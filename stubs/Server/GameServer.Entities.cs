@@ -23,6 +23,8 @@ namespace Server {
             public string Type;
             public string Kind;
             public string Title;
+            /// <summary>The owner shown under the title (a garrison's corporation), "" for none.</summary>
+            public string SubTitle = "";
             public string Relation;
             public int X;
             public int Y;
@@ -107,7 +109,7 @@ namespace Server {
                     Entity(5, EarthX, EarthY, "CargoEntity", "Metals", "Metals", 0, "Neutral", 25),
                     Entity(6, EarthX + 1, EarthY, "Npc", "PirateFrigate", "Pirate Frigate", 120, "Enemy", 1),
                     Entity(7, EarthX + 1, EarthY, "Asteroid", "Ice_I", "Ice Asteroid", 0),
-                    Entity(8, EarthX + 1, EarthY, "Garrison", "", "Garrison", 1000),
+                    Entity(8, EarthX + 1, EarthY, "Garrison", "", "Garrison", 1000, subTitle: "Earth Guard"),
                     Entity(9, EarthX + 1, EarthY, "DefensePlatform", "", "Defense Platform", 300),
                     Entity(10, EarthX + 1, EarthY, "Fighter", "", "Fighter", 40),
                     Entity(11, EarthX + 1, EarthY, "Repairdrone", "", "Repair Drone", 40),
@@ -125,9 +127,9 @@ namespace Server {
         }
 
         private static WorldEntity Entity(int id, int x, int y, string type, string kind, string title, int hull,
-            string relation = "Neutral", float amount = 0) {
+            string relation = "Neutral", float amount = 0, string subTitle = "") {
             return new WorldEntity { Id = id, X = x, Y = y, Type = type, Kind = kind, Title = title, Hull = hull, MaxHull = hull,
-                Relation = relation, Amount = amount };
+                Relation = relation, Amount = amount, SubTitle = subTitle };
         }
 
         private ShipState Ship(ServerSession session) {
@@ -219,7 +221,7 @@ namespace Server {
         }
 
         private void SendEntity(ServerSession session, WorldEntity e) {
-            session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, "", e.Hull, e.MaxHull, e.Kind, e.Amount, -1);
+            session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, e.SubTitle, e.Hull, e.MaxHull, e.Kind, e.Amount, -1);
             SendEntityDetails(session, e);
         }
 
