@@ -26,7 +26,7 @@ namespace Tests {
         /// <summary>
         /// zed's auction of the item, once the server has listed it.
         /// </summary>
-        private static void Post(Game game, ChatTests.Peer zed, string item, int buyout, int id) {
+        private static void Post(Game game, Peer zed, string item, int buyout, int id) {
             zed.Send("AUCTIONPOST", item, "400", buyout.ToString());
             game.Until(() => ServerAccounts(game).Contains("\"Id\": " + id));
         }
@@ -50,7 +50,7 @@ namespace Tests {
         [Fact]
         public void WatchListOpensOnTheWatchedAuctionsOfThisServer() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 Post(game, zed, Hold, 20000, 200001);
                 var watch = TibProxy.gameState.MySettings.AuctionWatch;
                 watch.Add(new AuctionWatcher { AuctionID = 200001, ServerID = 0 });
@@ -78,7 +78,7 @@ namespace Tests {
         [Fact]
         public void BrowseByTypeAndRarityAsksForThatPageAndRefusesAnEmptyPick() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 Post(game, zed, Hold, 0, 200001);
                 game.Run("call AuctionHouseDialog.Show");
                 game.Run("call AuctionHouseItemListingView.OpenFilterView");
@@ -100,7 +100,7 @@ namespace Tests {
         [Fact]
         public void MyAuctionsListsOnlyTheOwnAuctions() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 Post(game, zed, Hold, 0, 200001);
                 var state = TibProxy.gameState;
                 state.DoAuctionPost(state.MyShip.Inventory.First(i => i.Code == Hold), 500, 0);
@@ -122,7 +122,7 @@ namespace Tests {
         [Fact]
         public void TheWatchToggleSavesAndDropsTheAuctionInTheAccountsWatchList() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 Post(game, zed, Hold, 0, 200001);
                 Browse(game, "Storage", "Rare");
                 game.Until(() => Cards().Length > 0);
@@ -144,7 +144,7 @@ namespace Tests {
         [Fact]
         public void BidsHoldCreditsAndBuyoutsMoveTheMoneyAndTheItem() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 var state = TibProxy.gameState;
                 zed.Send("FROMBANK", Missile);
                 Post(game, zed, Missile, 300000, 200001);
@@ -176,7 +176,7 @@ namespace Tests {
         [Fact]
         public void OnlyAnOwnAuctionWithoutABidIsCancelledAndItsItemComesBack() {
             using (var game = Pilot())
-            using (var zed = new ChatTests.Peer(game, "zed")) {
+            using (var zed = new Peer(game, "zed")) {
                 var state = TibProxy.gameState;
                 state.DoAuctionPost(state.MyShip.Inventory.First(i => i.Code == Hold), 400, 0);
                 game.Until(() => state.Auctions.Get(100001) != null);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using Server;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Entities;
@@ -16,29 +15,6 @@ namespace Tests {
     /// player talking the protocol on its own socket.
     /// </summary>
     public class EntityTests {
-        /// <summary>
-        /// A second player: a raw protocol client on its own socket.
-        /// </summary>
-        private sealed class OtherPlayer : IDisposable {
-            private readonly TcpClient _client;
-            private readonly StreamWriter _writer;
-
-            public OtherPlayer(Game game, string name, bool hardcore) {
-                _client = new TcpClient("127.0.0.1", game.scenes.server.Port);
-                _writer = new StreamWriter(_client.GetStream()) { AutoFlush = true, NewLine = "\n" };
-                Send("CREATE\t0\t" + name + "\tpw\t" + (hardcore ? "1" : "0") + "\tv");
-                game.Until(() => game.scenes.server.IsOnline(name));
-            }
-
-            public void Send(string line) {
-                _writer.WriteLine(line);
-            }
-
-            public void Dispose() {
-                _client.Close();
-            }
-        }
-
         /// <summary>
         /// Logged in as pilot and moved to Earth, with quick attacks.
         /// </summary>
@@ -62,7 +38,7 @@ namespace Tests {
         [Fact]
         public void ListsShowTheSectorsEntitiesAndFollowArrivalsAndExits() {
             using (var game = AtEarth())
-            using (var bob = new OtherPlayer(game, "bob", false)) {
+            using (var bob = new Peer(game, "bob")) {
                 Assert.Contains("ListA/ShipCard001/titleLabel: \"pilot\"", game.Run("show"));
                 var list = Game.Find<PooledEntityListManager>().listA;
                 Assert.Equal(6, list.data.Count);
@@ -105,7 +81,7 @@ namespace Tests {
         [Fact]
         public void AttackDestroysTheNpcAndFollowMovesWithTheTarget() {
             using (var game = AtEarth())
-            using (var bob = new OtherPlayer(game, "bob", false)) {
+            using (var bob = new Peer(game, "bob")) {
                 game.Run("call NpcUnitCardCell.OnPress true");
                 game.Run("call NpcUnitCardCell.OnPress false");
                 Assert.Contains("CancelActions/cancelAttackButton [button]", game.Run("show"));
@@ -137,7 +113,7 @@ namespace Tests {
         [Fact]
         public void RepairsRestoreHullAndAreRefusedWithoutTheMeans() {
             using (var game = AtEarth())
-            using (var bob = new OtherPlayer(game, "bob", false)) {
+            using (var bob = new Peer(game, "bob")) {
                 var ship = TibProxy.gameState.MyShip;
                 game.Run("call TibButtonMetalRepair.OnPress true");
                 game.Until(() => Game.popup.isVisible);
@@ -174,7 +150,7 @@ namespace Tests {
         [Fact]
         public void HitsOnTheOwnShipFlashInTheAttacksColour() {
             using (var game = AtEarth())
-            using (var bob = new OtherPlayer(game, "bob", false)) {
+            using (var bob = new Peer(game, "bob")) {
                 game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 var flash = Game.Find<DamageFlash>().GetComponent<TweenAlpha>();
                 var types = new System.Collections.Generic.List<TheInfiniteBlack.Library.AttackEventType>();
@@ -195,8 +171,8 @@ namespace Tests {
         [Fact]
         public void TheOverlayShowsEachRelationsButtonsAndTheyAct() {
             using (var game = AtEarth())
-            using (var bob = new OtherPlayer(game, "bob", true))
-            using (var carl = new OtherPlayer(game, "carl", false)) {
+            using (var bob = new Peer(game, "bob", true))
+            using (var carl = new Peer(game, "carl")) {
                 game.Run("call PlayerShipUnitCardCell.OnPress true");
                 game.Frames(60);
                 var overlay = Game.Find<ActionOverlayDialog>();

@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.Map;
 using TheInfiniteBlack.Unity.UI;
@@ -35,32 +32,10 @@ namespace Tests {
             return (shown.Split('\n').FirstOrDefault(l => l.StartsWith(start)) ?? "").TrimEnd();
         }
 
-        /// <summary>
-        /// Another player on the same server, speaking the protocol.
-        /// </summary>
-        private sealed class OtherPlayer : IDisposable {
-            private readonly TcpClient _client;
-            private readonly StreamWriter _writer;
-
-            public OtherPlayer(int port, string name) {
-                _client = new TcpClient("127.0.0.1", port);
-                _writer = new StreamWriter(_client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
-                Send("CREATE", "1", name, "pw", "0", "1.0.0");
-            }
-
-            public void Send(params string[] fields) {
-                _writer.WriteLine(string.Join("\t", fields));
-            }
-
-            public void Dispose() {
-                _client.Close();
-            }
-        }
-
         [Fact]
         public void MapShowsTheLayersPlayersAndTimerAroundTheShip() {
             using (var game = AtEarth()) {
-                using (var bob = new OtherPlayer(game.scenes.server.Port, "bob")) {
+                using (var bob = new Peer(game, "bob")) {
                     bob.Send("PURCHASE", "EarthJump");
                     game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 2);
                     game.Frames(2);
@@ -82,7 +57,7 @@ namespace Tests {
         public void PlayerListCountsTheNamesItLeavesOutPerRelation() {
             using (var game = AtEarth()) {
                 var friends = TibProxy.gameState.MySettings.Social.FriendList;
-                var others = new[] { "f1", "f2", "f3", "f4", "n1", "n2" }.Select(n => new OtherPlayer(game.scenes.server.Port, n)).ToList();
+                var others = new[] { "f1", "f2", "f3", "f4", "n1", "n2" }.Select(n => new Peer(game, n)).ToList();
                 try {
                     foreach (var name in new[] { "f1", "f2", "f3", "f4" }) {
                         friends.Add(new TheInfiniteBlack.Library.Client.Settings.StringFilter { Value = name });

@@ -17,8 +17,8 @@ namespace Tests {
         /// <summary>
         /// A second player (a plain connection) in the own sector.
         /// </summary>
-        private static ChatTests.Peer Bob(Game game) {
-            var bob = new ChatTests.Peer(game, "bob");
+        private static Peer Bob(Game game) {
+            var bob = new Peer(game, "bob");
             game.Until(() => game.scenes.server.IsOnline("bob"));
             game.scenes.server.MoveTo("bob", Earth, Earth);
             game.Until(() => Other() != null);
