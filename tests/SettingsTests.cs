@@ -46,6 +46,19 @@ namespace Tests {
             return File.ReadAllText(Path.Combine(game.dataPath, "Accounts.xml"));
         }
 
+        /// <summary>
+        /// Bob, a second player with the pilot at Earth, proposes a trade: the client cancels it at once
+        /// and opens no trade window.
+        /// </summary>
+        private static void DeclinesBobsTrade(Game game) {
+            game.scenes.server.MoveTo("pilot", TradeTests.Earth, TradeTests.Earth);
+            using (var bob = TradeTests.Bob(game)) {
+                bob.Send("TRADE", "0", TradeTests.Other().Player.ID.ToString(), "0", "0", "", TibProxy.gameState.MyPlayer.ID.ToString(), "10", "0", "");
+                game.Until(() => bob.Got("TRADEFAILED\tpilot cancelled the trade."));
+                Assert.False(Game.Find<TradeDialog>().gameObject.activeInHierarchy);
+            }
+        }
+
         [Fact]
         public void WindowOpensOnItsDefaultTabShowsPagesAndSavesOnClose() {
             using (var game = LoggedIn()) {
@@ -81,11 +94,7 @@ namespace Tests {
                 Assert.Equal(SkyboxManager.SkyboxStyle.SolidColor, Game.Find<SkyboxManager>().style);
                 Assert.False(Game.Find<MapGrid>().gameObject.activeSelf);
 
-                game.scenes.server.Ask("pilot", "Trade with bob?", "TRADE");
-                game.Frames(30);
-                Assert.False(DialogManager.GetDialog<AcceptDeclineDialog>().gameObject.activeSelf);
-                game.scenes.server.Ask("pilot", "Join bob's group?", "INVITE");
-                game.Until(() => DialogManager.GetDialog<AcceptDeclineDialog>().gameObject.activeSelf);
+                DeclinesBobsTrade(game);
             }
         }
 
@@ -241,9 +250,7 @@ namespace Tests {
                     Assert.Equal(0.75f, TibProxy.accountManager.systemSettings.Music);
                     Assert.False(Game.Find<MapGrid>().gameObject.activeSelf);
                     Assert.Equal(11, TibProxy.mySettings.EntityList.ColumnA.Planet.SortOrder);
-                    game.scenes.server.Ask("pilot", "Trade with bob?", "TRADE");
-                    game.Frames(30);
-                    Assert.False(DialogManager.GetDialog<AcceptDeclineDialog>().gameObject.activeSelf);
+                    DeclinesBobsTrade(game);
                 }
             } finally {
                 Directory.Delete(data, true);

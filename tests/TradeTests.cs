@@ -12,12 +12,12 @@ namespace Tests {
     /// the planet's factory and terraforming, and the garrison, through the dialogs and the server.
     /// </summary>
     public class TradeTests {
-        private const int Earth = Server.GameServer.EarthX;
+        internal const int Earth = Server.GameServer.EarthX;
 
         /// <summary>
         /// A second player (a plain connection) in the own sector.
         /// </summary>
-        private static ChatTests.Peer Bob(Game game) {
+        internal static ChatTests.Peer Bob(Game game) {
             var bob = new ChatTests.Peer(game, "bob");
             game.Until(() => game.scenes.server.IsOnline("bob"));
             game.scenes.server.MoveTo("bob", Earth, Earth);
@@ -34,7 +34,7 @@ namespace Tests {
             return game;
         }
 
-        private static Ship Other() {
+        internal static Ship Other() {
             return TibProxy.gameState.Local.Values.OfType<Ship>().FirstOrDefault(s => s != TibProxy.gameState.MyShip);
         }
 

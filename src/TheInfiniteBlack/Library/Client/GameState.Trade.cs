@@ -126,12 +126,18 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// TRADE: the other side's terms open the trade window.
+        /// TRADE: the other side's terms open the trade window. A trade the other side proposed (it is A)
+        /// is cancelled without showing it when the social settings reject trades.
         /// </summary>
         private void ApplyTrade(Command c) {
             var trade = new TradeEventArgs(this) { IsFinal = c.GetBool(0) };
             SetOffer(trade.A, c, 1);
             SetOffer(trade.B, c, 5);
+            if (_mySettings != null && _mySettings.Social.RejectTrades && trade.A.Player != _myPlayer) {
+                Log.I(this, "ApplyTrade", "Declined a trade from " + trade.A.Player.Name);
+                trade.Cancel();
+                return;
+            }
             _ui.Show(trade);
         }
 

@@ -183,7 +183,7 @@ namespace TheInfiniteBlack.Library.Client {
                         _ui.Show(new PopupWindowEventArgs(this, c.GetString(1), c.GetBool(0)));
                         break;
                     case Protocol.Question:
-                        ApplyQuestion(c);
+                        _ui.Show(new AcceptDeclineWindowEventArgs(this, c.GetInt(0), c.GetString(1)));
                         break;
                     case Protocol.Chat:
                         ApplyChat(ParseEnum<ChatType>(c.GetString(0)), c.GetString(1), c.GetString(2), c.GetString(3));
