@@ -9,6 +9,4 @@ public interface IAuctionFilter
 	string formattedName { get; }
 
 	IEnumerable<ClientAuction> GetFilteredAuctions(IEnumerable<ClientAuction> auctions);
-
-	void ResetFilter();
 }

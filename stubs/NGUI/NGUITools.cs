@@ -209,8 +209,6 @@ public static class NGUIText {
         Automatic,
         Left,
         Center,
-        Right,
-        Justified,
     }
 
     /// <summary>The colour as the six hex digits used in label markup, e.g. "FF8000".</summary>

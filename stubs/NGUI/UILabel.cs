@@ -10,8 +10,6 @@ using UnityEngine;
 /// </summary>
 public class UILabel : UIWidget {
     public enum Overflow {
-        ShrinkContent,
-        ClampContent,
         ResizeFreely,
         ResizeHeight,
     }

@@ -153,7 +153,6 @@ public class UIRoot : MonoBehaviour {
     public enum Scaling {
         Flexible,
         Constrained,
-        ConstrainedOnMobiles,
     }
 
     /// <summary>Every enabled root.</summary>

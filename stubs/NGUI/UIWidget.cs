@@ -132,7 +132,6 @@ public class UIWidget : UIRect {
     public enum AspectRatioSource {
         Free,
         BasedOnWidth,
-        BasedOnHeight,
     }
 
     /// <summary>Recorded only; sizes are set as given.</summary>

@@ -62,14 +62,6 @@ namespace Server {
         private readonly Dictionary<ServerSession, Tuple<int, int, bool>> _places = new Dictionary<ServerSession, Tuple<int, int, bool>>();
         private Timer _combatTimer;
 
-        /// <summary>Hull of a ship (tests and the start read it).</summary>
-        public int HullOf(string name) {
-            lock (_lock) {
-                ServerSession session = FindOnline(name);
-                return session == null ? -1 : Ship(session).Hull;
-            }
-        }
-
         /// <summary>The entity id a player's ship follows, -1 none (tests read it).</summary>
         public int FollowTargetOf(string name) {
             lock (_lock) {

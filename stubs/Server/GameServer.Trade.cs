@@ -52,17 +52,6 @@ namespace Server {
             HarvesterCache.Get(HarvesterClass.Drill, ItemRarity.Rare, 100, false, false).Code,
         };
 
-        /// <summary>Credits of an account (tests and the start set them).</summary>
-        public void SetCredits(string name, int credits) {
-            lock (_lock) {
-                ServerSession session = FindOnline(name);
-                if (session != null) {
-                    session.Account.Credits = credits;
-                    SendBank(session);
-                }
-            }
-        }
-
         private Development DevelopmentOf(int id) {
             Development d;
             if (!_developments.TryGetValue(id, out d)) {

@@ -21,8 +21,7 @@ namespace UnityEngine {
     /// <summary>Adds an editor menu entry that calls the method (no editor here).</summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute {
-        public readonly string menuItem;
-        public ContextMenu(string itemName) { menuItem = itemName; }
+        public ContextMenu(string itemName) { }
     }
 
     /// <summary>Lets a script run in the editor too (no editor here, so it has no effect).</summary>

@@ -27,10 +27,8 @@ namespace UnityEngine {
     /// <summary>A running background operation (scene load).</summary>
     public class AsyncOperation : YieldInstruction {
         internal bool _isDone;
-        internal float _progress;
         public bool isDone { get { return _isDone; } }
         internal void Complete() {
-            _progress = 1f;
             _isDone = true;
         }
     }

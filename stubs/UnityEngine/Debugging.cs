@@ -22,13 +22,10 @@ namespace UnityEngine {
     public enum TouchPhase {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }

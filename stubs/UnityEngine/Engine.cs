@@ -38,9 +38,6 @@ namespace UnityEngine {
             set { _persistentDataPath = value; }
         }
 
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested { get; internal set; }
-
         /// <summary>Exceptions thrown by callbacks and coroutines (also logged), since the last Reset.</summary>
         public static IReadOnlyList<Exception> Exceptions { get { return _exceptions; } }
 
@@ -96,7 +93,6 @@ namespace UnityEngine {
             _activeSceneIndex = -1;
             _activeSceneName = "";
             _tick = 0;
-            QuitRequested = false;
             Screen.Reset();
             Time._time = Time._unscaledTime = 0f;
             Time._deltaTime = Time._unscaledDeltaTime = FrameDeltaTime;

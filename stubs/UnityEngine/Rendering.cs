@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering {
     /// <summary>Whether a renderer casts shadows.</summary>
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum ShadowCastingMode { Off = 0, On = 1 }
 
     /// <summary>Whether a renderer uses reflection probes.</summary>
-    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
+    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1 }
 }
 
 namespace UnityEngine {
@@ -279,11 +279,9 @@ namespace UnityEngine {
     }
 
     /// <summary>
-    /// A 2D texture: its size and its encoded image bytes, when it came from a file or download.
+    /// A 2D texture: its size, read from the image when it came from a file or download.
     /// </summary>
     public class Texture2D : Texture {
-        internal byte[] _encoded;
-
         public Texture2D(int width, int height) { _width = width; _height = height; }
 
         /// <summary>
@@ -295,7 +293,6 @@ namespace UnityEngine {
             if (!ImageHeader.TryReadSize(data, out w, out h)) return false;
             _width = w;
             _height = h;
-            _encoded = (byte[])data.Clone();
             return true;
         }
     }

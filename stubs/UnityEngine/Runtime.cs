@@ -93,7 +93,7 @@ namespace UnityEngine {
         public static bool isPlaying { get { return true; } }
         /// <summary>Prints "OpenURL: url" to standard output instead of opening a browser.</summary>
         public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
-        public static void Quit() { Engine.QuitRequested = true; }
+        public static void Quit() { }
     }
 
     /// <summary>
@@ -116,8 +116,7 @@ namespace UnityEngine {
         Backspace = 8,
         Tab = 9,
         Return = 13,
-        Escape = 27,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5,
         Delete = 127,
         Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         KeypadEnter = 271
@@ -135,7 +134,6 @@ namespace UnityEngine {
 
         public static bool anyKeyDown { get { return false; } }
         public static string inputString { get { return ""; } }
-        public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _held.Contains(key) && ChangedNow(key); }

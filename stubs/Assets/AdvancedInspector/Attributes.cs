@@ -12,24 +12,21 @@ namespace AdvancedInspector {
     /// <summary>Shows a member in the inspector at the given priority.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InspectAttribute : Attribute {
-        public int Priority { get; set; }
         /// <summary>The member shows only while this method returns true.</summary>
         public string MethodName { get; set; }
-        public InspectAttribute(int priority) { Priority = priority; }
+        public InspectAttribute(int priority) { }
     }
 
     /// <summary>Whether a collection member can be folded open in the inspector.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ExpandableAttribute : Attribute {
-        public bool Expandable { get; private set; }
-        public ExpandableAttribute(bool expandable) { Expandable = expandable; }
+        public ExpandableAttribute(bool expandable) { }
     }
 
     /// <summary>Limits the values offered for a member to those the named method returns.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class RestrictAttribute : Attribute {
-        public string MethodName { get; private set; }
-        public RestrictAttribute(string methodName) { MethodName = methodName; }
+        public RestrictAttribute(string methodName) { }
     }
 
     /// <summary>Shows a member without letting it be edited.</summary>
@@ -48,8 +45,7 @@ namespace AdvancedInspector {
     /// <summary>Names the method that creates a new list element in the inspector.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ConstructorAttribute : Attribute {
-        public string MethodName { get; private set; }
-        public ConstructorAttribute(string methodName) { MethodName = methodName; }
+        public ConstructorAttribute(string methodName) { }
     }
 
     public delegate void GenericEventHandler();

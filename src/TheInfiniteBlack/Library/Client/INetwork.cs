@@ -1,4 +1,3 @@
-using System.Net.Sockets;
 using TheInfiniteBlack.Library.Network;
 using TheInfiniteBlack.Library.Network.Commands;
 
@@ -25,8 +24,6 @@ namespace TheInfiniteBlack.Library.Client {
         /// The server answered the keep-alive.
         /// </summary>
         void GotAlive(IGameState state);
-
-        void Connect(Socket socket);
 
         void Disconnect(string reason);
 

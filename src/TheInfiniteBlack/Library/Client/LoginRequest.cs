@@ -11,7 +11,6 @@ namespace TheInfiniteBlack.Library.Client {
             NewAccount = newAccount;
             Hardcore = hardcore;
             ClientVersion = clientVersion ?? string.Empty;
-            Distribution = distribution;
         }
 
         public sbyte ServerID { get; private set; }
@@ -25,7 +24,5 @@ namespace TheInfiniteBlack.Library.Client {
         public bool Hardcore { get; private set; }
 
         public string ClientVersion { get; private set; }
-
-        public DistributionType Distribution { get; private set; }
     }
 }

@@ -11,9 +11,5 @@ namespace TheInfiniteBlack.Library.Entities {
         public bool IsBlackDollars {
             get { return BlackDollars > 0; }
         }
-
-        public int Amount {
-            get { return IsBlackDollars ? BlackDollars : Credits; }
-        }
     }
 }

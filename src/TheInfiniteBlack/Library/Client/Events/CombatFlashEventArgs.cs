@@ -6,11 +6,8 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class CombatFlashEventArgs : EventArgs {
         public CombatFlashEventArgs(IGameState state, AttackEventType attackType) {
-            State = state;
             AttackType = attackType;
         }
-
-        public IGameState State { get; private set; }
 
         public AttackEventType AttackType { get; private set; }
     }

@@ -7,12 +7,6 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class EntityArriveEventArgs : EventArgs {
         public EntityArriveEventArgs(IGameState state, Entity source) {
-            State = state;
-            Source = source;
         }
-
-        public IGameState State { get; private set; }
-
-        public Entity Source { get; private set; }
     }
 }

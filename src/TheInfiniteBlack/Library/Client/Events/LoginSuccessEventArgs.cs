@@ -6,9 +6,6 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class LoginSuccessEventArgs : EventArgs {
         public LoginSuccessEventArgs(IGameState state) {
-            State = state;
         }
-
-        public IGameState State { get; private set; }
     }
 }

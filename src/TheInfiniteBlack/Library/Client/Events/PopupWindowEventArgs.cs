@@ -6,12 +6,9 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class PopupWindowEventArgs : EventArgs {
         public PopupWindowEventArgs(IGameState state, string text, bool canClose) {
-            State = state;
             Text = text ?? string.Empty;
             CanClose = canClose;
         }
-
-        public IGameState State { get; private set; }
 
         public string Text { get; private set; }
 

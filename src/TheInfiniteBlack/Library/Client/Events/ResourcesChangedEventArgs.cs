@@ -7,11 +7,8 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class ResourcesChangedEventArgs : EventArgs {
         public ResourcesChangedEventArgs(IGameState state, Entity source) {
-            State = state;
             Source = source;
         }
-
-        public IGameState State { get; private set; }
 
         public Entity Source { get; private set; }
     }

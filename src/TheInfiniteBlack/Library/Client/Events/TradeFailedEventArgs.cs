@@ -6,12 +6,6 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public class TradeFailedEventArgs : EventArgs {
         public TradeFailedEventArgs(IGameState state, string message) {
-            State = state;
-            Message = message;
         }
-
-        public IGameState State { get; private set; }
-
-        public string Message { get; private set; }
     }
 }
