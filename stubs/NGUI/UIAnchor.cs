@@ -1,3 +1,4 @@
+// Stand-in for the NGUI UI toolkit: UIAnchor, which keeps a widget at a side of its container.
 using UnityEngine;
 
 /// <summary>
