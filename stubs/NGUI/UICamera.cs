@@ -14,7 +14,6 @@ public class UICamera : MonoBehaviour {
     }
 
     public enum ClickNotification {
-        None,
         Always,
         BasedOnDelta,
     }

@@ -7,8 +7,6 @@ using UnityEngine;
 public class UIKeyBinding : MonoBehaviour {
     public enum Action {
         PressAndClick,
-        Select,
-        All,
     }
 
     public KeyCode keyCode = KeyCode.None;

@@ -6,8 +6,6 @@ namespace TheInfiniteBlack.Library.Client {
     /// The connection to the game server: sends requests and queues the server's commands.
     /// </summary>
     public interface INetwork {
-        byte[] IV { get; set; }
-
         bool Connected { get; }
 
         /// <summary>

@@ -30,10 +30,6 @@ namespace TheInfiniteBlack.Library.Entities {
             get { return _blackDollars; }
         }
 
-        protected int Credits {
-            get { return _credits; }
-        }
-
         internal void SetMoney(int credits, int blackDollars) {
             _credits = credits;
             _blackDollars = blackDollars;

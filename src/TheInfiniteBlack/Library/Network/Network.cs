@@ -35,8 +35,6 @@ namespace TheInfiniteBlack.Library.Network {
         private volatile bool _connected;
         private bool _awaitingAlive;
 
-        public byte[] IV { get; set; }
-
         public bool Connected {
             get { return _connected; }
         }
