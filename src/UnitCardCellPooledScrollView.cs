@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The pooled scroll view of one entity list column: cards are bound to the entities in view,
 /// and every frame each bound card gets its entity's current values.

@@ -1,6 +1,5 @@
 // Stand-in for the NGUI UI toolkit: UIWindow, the example window switcher (one panel shown at a time).
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Shows one registered panel at a time and remembers the ones shown before it.

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: cameras, meshes, renderers, materials, shaders, textures (state only, nothing is drawn).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Spellbook.Unity.SBUI {
     /// <summary>
     /// A button used as a tab, such as one private chat channel's tab in a row of them. Its
