@@ -1,8 +1,9 @@
 using TheInfiniteBlack.Library.Entities;
+using TheInfiniteBlack.Unity;
 using UnityEngine;
 
 /// <summary>
-/// The card of an asteroid: its class.
+/// The card of an asteroid: its class, and the time to the next load while the own ship harvests it.
 /// </summary>
 public class AsteroidUnitCardCellInfo : UnitCardCellInfoBase
 {
@@ -12,6 +13,9 @@ public class AsteroidUnitCardCellInfo : UnitCardCellInfoBase
 
 	protected override void SetCardVisuals(UnitCardCellBase cell)
 	{
-		((AsteroidUnitCardCell)cell).asteroidClass = ((Asteroid)mCellData).Class;
+		var card = (AsteroidUnitCardCell)cell;
+		var state = TibProxy.gameState;
+		card.asteroidClass = ((Asteroid)mCellData).Class;
+		card.harvestTimerText = state != null && state.MyHarvestTarget == mCellData ? state.HarvestCooldown.RemainingSecondsString : string.Empty;
 	}
 }

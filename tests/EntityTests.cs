@@ -99,6 +99,7 @@ namespace Tests {
                 game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
                 game.Until(() => TibProxy.gameState.MyLoc.X == GameServer.EarthX + 1 && TibProxy.gameState.MyFollowTarget != null);
                 Assert.Equal("bob", TibProxy.gameState.MyFollowTarget.Title);
+                Assert.Contains("followStatus/status: \"In Sector 41,40\"", game.Run("show"));
 
                 game.Run("call TibButtonCancelActiveAction.OnCancelFollow");
                 game.Until(() => TibProxy.gameState.MyFollowTarget == null);
@@ -107,6 +108,32 @@ namespace Tests {
                 game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 game.Frames(50);
                 Assert.Equal(GameServer.EarthX + 1, TibProxy.gameState.MyLoc.X);
+            }
+        }
+
+        [Fact]
+        public void AShipWithAHarvesterHarvestsTheAsteroidUntilItMovesOrTheHoldIsFull() {
+            using (var game = AtEarth()) {
+                var state = TibProxy.gameState;
+                game.scenes.server.harvestMs = 300;
+                game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 1");
+                game.Frames(2);
+                game.Run("set GeneralEquipmentItemCell[ItemCell5]._toggle.value true");
+                game.Run("call ItemManagementDialog.EquipSelectedItem");
+                game.Run("call ItemManagementDialog.Hide");
+                game.Until(() => state.HarvestStatus != "");
+                game.Frames(2);
+                var shown = game.Run("show");
+                Assert.Contains("harvestStatus/header: \"Harvesting Metals (15 per load)\"", shown);
+                Assert.Matches("AsteroidCard[0-9]+/harvestTimer: \"0\\.[0-9]\"", shown);
+
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX, GameServer.EarthY - 1);
+                game.Until(() => state.HarvestStatus == "");
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX, GameServer.EarthY);
+                game.Until(() => state.MyShip.Metals == 65);
+                game.Until(() => state.MyShip.Metals == 100 && state.HarvestStatus == "");
+                game.Frames(2);
+                Assert.DoesNotContain("harvestTimer", game.Run("show"));
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.Map;
 using TheInfiniteBlack.Unity.UI;
@@ -50,6 +51,19 @@ namespace Tests {
                 game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 1);
                 game.Frames(2);
                 Assert.DoesNotContain("players:", Line(game.Run("show"), "  40,40:"));
+            }
+        }
+
+        [Fact]
+        public void EachAsteroidOnTheMapIsTheAsteroidOfItsSector() {
+            using (var game = AtEarth()) {
+                game.Until(() => TibProxy.gameState.Local.Values.OfType<Asteroid>().Any());
+                Assert.Equal(TibProxy.gameState.Local.Values.OfType<Asteroid>().Single().Class, TibProxy.gameState.MyLoc.Asteroid);
+                var shown = game.Run("show");
+                Assert.Contains("map_asteroid_metal", Line(shown, "  40,40:"));
+                Assert.Contains("map_asteroid_ice", Line(shown, "  41,40:"));
+                Assert.Contains("map_asteroid_darkmatter", Line(shown, "  39,40:"));
+                Assert.DoesNotContain("map_asteroid_", Line(shown, "  39,41:"));
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (a host we do not rebuild): the entities of a few sectors, the ships in them,
-// attacks, follows, repairs and resource jettison and transfer, by plain rules. Arrivals and exits are announced whenever a location is sent.
+// attacks, follows, repairs, harvesting and resource jettison and transfer, by plain rules. Arrivals and exits are announced whenever a location is sent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +17,8 @@ namespace Server {
         /// <summary>Damage an NPC does back to each attack.</summary>
         public const int NpcDamage = 4;
         public const int RespawnMs = 60000;
+        /// <summary>Milliseconds between two harvest loads.</summary>
+        public const int HarvestMs = 5000;
 
         private class WorldEntity {
             public int Id;
@@ -50,17 +52,23 @@ namespace Server {
             public int Attacks;
             public int AttackTarget = -1;
             public int FollowTarget = -1;
+            /// <summary>The asteroid harvested, -1 none; its next load comes at NextLoad.</summary>
+            public int Harvesting = -1;
+            public DateTime NextLoad;
             public DateTime NextAttack = DateTime.MinValue;
             public DateTime RepairReady = DateTime.MinValue;
         }
 
         /// <summary>Milliseconds between two attacks of a ship (tests shorten it).</summary>
         public int attackCooldownMs = AttackCooldownMs;
+        /// <summary>Milliseconds between two harvest loads (tests shorten it).</summary>
+        public int harvestMs = HarvestMs;
 
         private List<WorldEntity> _entities;
         private readonly Dictionary<string, ShipState> _ships = new Dictionary<string, ShipState>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<ServerSession, Tuple<int, int, bool>> _places = new Dictionary<ServerSession, Tuple<int, int, bool>>();
         private Timer _combatTimer;
+        private Timer _harvestTimer;
 
         /// <summary>The entity id a player's ship follows, -1 none (tests read it).</summary>
         public int FollowTargetOf(string name) {
@@ -178,6 +186,7 @@ namespace Server {
                 ship.FollowTarget = -1;
             }
             session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
+            Harvest(session);
             if (!moved) {
                 return;
             }
@@ -472,6 +481,53 @@ namespace Server {
             SendShip(owner, owner);
             SendShip(session, owner);
             SendShip(owner, session);
+        }
+
+        /// <summary>The asteroid families by the resource they give, in ResourceNames order.</summary>
+        private static readonly string[] AsteroidFamilies = { "Rock", "Ice", "Metal", "Radioactive", "DarkMatter" };
+
+        private static int ResourceOf(WorldEntity asteroid) {
+            return Array.FindIndex(AsteroidFamilies, asteroid.Kind.StartsWith);
+        }
+
+        /// <summary>
+        /// HARVEST: a ship with a harvester equipped and room in its hold harvests the sector's asteroid, a load each
+        /// harvestMs; without an asteroid, a harvester or room it stops. Sent while harvesting and when it stops.
+        /// </summary>
+        private void Harvest(ServerSession session) {
+            ShipState ship = Ship(session);
+            ServerAccount account = session.Account;
+            WorldEntity asteroid = Here(session, "Asteroid");
+            int load = HarvestLoad(account);
+            int id = asteroid == null || load == 0 || Amounts(ship).Sum() >= Capacity(account) ? -1 : asteroid.Id;
+            if (id < 0 && ship.Harvesting < 0) {
+                return;
+            }
+            if (id != ship.Harvesting) {
+                ship.NextLoad = DateTime.UtcNow.AddMilliseconds(harvestMs);
+            }
+            ship.Harvesting = id;
+            session.Send("HARVEST", id, id < 0 ? "" : ResourceNames[ResourceOf(asteroid)], load,
+                Math.Max(0, (int)(ship.NextLoad - DateTime.UtcNow).TotalMilliseconds));
+            if (_harvestTimer == null) {
+                _harvestTimer = new Timer(HarvestTick, null, 20, 20);
+            }
+        }
+
+        /// <summary>Each due load adds the asteroid's resource within the free cargo room; then the next load (or a full hold ends it).</summary>
+        private void HarvestTick(object state) {
+            lock (_lock) {
+                foreach (ServerSession session in _online.Values.Where(o => o.Account != null && Ship(o).Harvesting >= 0 && Ship(o).NextLoad <= DateTime.UtcNow).ToList()) {
+                    ShipState ship = Ship(session);
+                    WorldEntity asteroid = World().First(w => w.Id == ship.Harvesting);
+                    int[] held = Amounts(ship);
+                    held[ResourceOf(asteroid)] += Math.Min(HarvestLoad(session.Account), Capacity(session.Account) - held.Sum());
+                    SetAmounts(ship, held);
+                    SendShip(session, session);
+                    ship.NextLoad = DateTime.UtcNow.AddMilliseconds(harvestMs);
+                    Harvest(session);
+                }
+            }
         }
 
         private void Heal(ServerSession owner, int byId, int heal) {

@@ -76,7 +76,7 @@ namespace Server {
             string refusal = null;
             bool aboard = account.Inventory.Contains(code);
             if (name == "EQUIP" && aboard) {
-                string old = account.Inventory.FirstOrDefault(c => c.StartsWith("*") && EquipmentItem.Parse(c.Substring(1)).Type == item.Type);
+                string old = Equipped(account, item.Type);
                 int used = UsedEquipPoints(account);
                 int max = ShipOf(account).BaseEquipPoints() + account.Level;
                 int need = used - (old == null ? 0 : EquipmentItem.Parse(old.Substring(1)).EPCost) + item.EPCost;
@@ -109,6 +109,7 @@ namespace Server {
                 SendInventory(other, account);
             }
             SendBank(session);
+            Harvest(session);
         }
 
         /// <summary>The item leaves the inventory and floats in the sector as cargo.</summary>
@@ -162,6 +163,17 @@ namespace Server {
             }
             Log(account.Name + " engineered " + code + " (" + type + ") for " + cost + " BlackDollars");
             return null;
+        }
+
+        /// <summary>The code ("*" first) of the equipped item of the type, null if none.</summary>
+        private static string Equipped(ServerAccount account, ItemType type) {
+            return account.Inventory.FirstOrDefault(c => c.StartsWith("*") && EquipmentItem.Parse(c.Substring(1)).Type == type);
+        }
+
+        /// <summary>Units of one harvest load: the equipped harvester's Harvest Rate (its "+15 Harvest Rate"), 0 without one.</summary>
+        private static int HarvestLoad(ServerAccount account) {
+            string harvester = Equipped(account, ItemType.Harvester);
+            return harvester == null ? 0 : ParseInt(EquipmentItem.Parse(harvester.Substring(1)).Pros.Split(' ')[0]);
         }
 
         /// <summary>Equip points the equipped items take.</summary>

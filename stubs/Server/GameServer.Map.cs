@@ -2,6 +2,7 @@
 // and rift maps, moves with a cooldown, jumps bought with BlackDollars, and the players of each sector.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Server {
@@ -17,8 +18,6 @@ namespace Server {
         public int MoveCooldownMS = 2000;
         /// <summary>Milliseconds from buying a jump to arriving.</summary>
         public int JumpMS = 3000;
-
-        private static readonly string[] Asteroids = { "Rock_I", "Metal_I", "Ice_I", "Radioactive_I" };
 
         private static readonly Dictionary<string, int> JumpCosts = new Dictionary<string, int> {
             { "EarthJump", 5 }, { "RiftJump", 10 }, { "CorpJump", 5 }
@@ -94,7 +93,7 @@ namespace Server {
         }
 
         /// <summary>SECTOR for the own sector and its neighbours (before each LOCATION).</summary>
-        private static void SendMap(ServerSession session) {
+        private void SendMap(ServerSession session) {
             ServerAccount a = session.Account;
             for (int x = Math.Max(0, a.X - 1); x <= Math.Min(MapSize - 1, a.X + 1); x++) {
                 for (int y = Math.Max(0, a.Y - 1); y <= Math.Min(MapSize - 1, a.Y + 1); y++) {
@@ -105,15 +104,16 @@ namespace Server {
 
         /// <summary>
         /// Rift space is hostile; normal space is normal within 10 sectors of Earth, unfriendly within 25,
-        /// hostile beyond. Starports every tenth sector (Earth has one), an asteroid in about one sector of
-        /// eleven, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
+        /// hostile beyond. Starports every tenth sector (Earth has one), the asteroid among the sector's
+        /// entities, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
         /// </summary>
-        private static void SendMapSector(ServerSession session, int x, int y, bool rift) {
+        private void SendMapSector(ServerSession session, int x, int y, bool rift) {
             int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
             string sectorClass = rift || fromEarth > 25 ? "Hostile" : fromEarth > 10 ? "Unfriendly" : "Normal";
             bool invaded = x % 20 == 0 && y % 20 == 0;
             long seconds = invaded ? InvasionSeconds - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % InvasionSeconds : 0;
-            string asteroid = (x * 7 + y * 3) % 11 != 1 ? "None" : rift ? "DarkMatter_I" : Asteroids[(x + y) % Asteroids.Length];
+            WorldEntity entity = rift ? null : World().FirstOrDefault(w => w.Type == "Asteroid" && w.X == x && w.Y == y);
+            string asteroid = entity == null ? "None" : entity.Kind;
             session.Send("SECTOR", x, y, rift, sectorClass, invaded ? "Invade" : "None", seconds, asteroid,
                 !rift && x % 10 == 9 && y % 10 == 9);
         }

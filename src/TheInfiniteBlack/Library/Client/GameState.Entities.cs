@@ -50,8 +50,14 @@ namespace TheInfiniteBlack.Library.Client {
             get { return _myFollowTarget == null ? string.Empty : "Following " + _myFollowTarget.Title; }
         }
 
+        /// <summary>
+        /// Where the followed ship is, e.g. "In Sector 41,40".
+        /// </summary>
         public string FollowStatus {
-            get { return string.Empty; }
+            get {
+                var ship = _myFollowTarget as Ship;
+                return ship == null || ship.Player == null || ship.Player.Location == null ? string.Empty : "In " + ship.Player.Location;
+            }
         }
 
         #endregion

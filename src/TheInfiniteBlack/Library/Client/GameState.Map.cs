@@ -1,3 +1,4 @@
+using System.Globalization;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Library.Network.Commands;
@@ -8,6 +9,9 @@ namespace TheInfiniteBlack.Library.Client {
     /// </summary>
     public partial class GameState {
         private readonly Cooldown _earthJumpTime = new Cooldown();
+        private readonly Cooldown _harvestCooldown = new Cooldown();
+        private Asteroid _myHarvestTarget;
+        private string _harvestStatus = string.Empty;
 
         public Cooldown EarthJumpTime {
             get { return _earthJumpTime; }
@@ -28,14 +32,28 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// No harvesting yet: the line stays hidden.
+        /// What the own ship harvests, e.g. "Harvesting Metals (15 per load)"; "" when it harvests nothing.
         /// </summary>
         public string HarvestStatus {
-            get { return string.Empty; }
+            get { return _myHarvestTarget == null ? string.Empty : _harvestStatus; }
+        }
+
+        public Asteroid MyHarvestTarget {
+            get { return _myHarvestTarget; }
+        }
+
+        public Cooldown HarvestCooldown {
+            get { return _harvestCooldown; }
         }
 
         public void ShowAlert(string text) {
             _ui.Show(new PopupWindowEventArgs(this, text, true));
+        }
+
+        private void ApplyHarvest(Command c) {
+            _myHarvestTarget = _local.Get(c.GetInt(0)) as Asteroid;
+            _harvestStatus = string.Format(CultureInfo.InvariantCulture, "Harvesting {0} ({1} per load)", c.GetString(1), c.GetInt(2));
+            _harvestCooldown.Set(c.GetInt(3));
         }
 
         private void ApplySector(Command c) {

@@ -204,6 +204,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Target: ApplyTarget(c); break;
                     case Protocol.CooldownStart: ApplyCooldown(c); break;
                     case Protocol.Sector: ApplySector(c); break;
+                    case Protocol.Harvest: ApplyHarvest(c); break;
                     case Protocol.StarPort: ApplyStarPort(c); break;
                     case Protocol.Planet: ApplyPlanet(c); break;
                     case Protocol.Garrison: ApplyGarrison(c); break;

@@ -1,3 +1,5 @@
+using TheInfiniteBlack.Library.Entities;
+
 namespace TheInfiniteBlack.Library.Client {
     public partial interface IGameState {
         /// <summary>
@@ -10,6 +12,13 @@ namespace TheInfiniteBlack.Library.Client {
         string CourseStatus { get; }
 
         string HarvestStatus { get; }
+
+        /// <summary>
+        /// The asteroid the own ship harvests, null for none; its next load comes when HarvestCooldown ends.
+        /// </summary>
+        Asteroid MyHarvestTarget { get; }
+
+        Cooldown HarvestCooldown { get; }
 
         /// <summary>
         /// Shows the text in a popup the player can close.

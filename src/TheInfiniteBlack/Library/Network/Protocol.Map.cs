@@ -16,6 +16,9 @@ namespace TheInfiniteBlack.Library.Network {
     ///                                         statusSeconds = seconds until the status ends, 0 = no timer); sent for
     ///                                         the own sector and its neighbours before each LOCATION
     ///   COOLDOWN name ms                      also Move (next move) and EarthJump (until the jump is made)
+    ///   HARVEST  asteroidId resource load ms  the own ship harvests the asteroid (-1: it stopped): a load of this many
+    ///                                         units of the resource (ResourceType name) comes in ms; sent when it starts,
+    ///                                         after each load and when it stops (a move, a full hold, no harvester)
     /// </code>
     /// After a move or jump the server sends the new location, the PLAYER lines of the players in the new
     /// sector, and a PLAYER line of the mover to the players of the old and the new sector. A PLAYER line
@@ -23,6 +26,7 @@ namespace TheInfiniteBlack.Library.Network {
     /// </summary>
     public static partial class Protocol {
         public const string Sector = "SECTOR";
+        public const string Harvest = "HARVEST";
 
         /// <summary>
         /// COOLDOWN names.
