@@ -91,7 +91,10 @@ namespace Start {
                     t.normalAnchorDef = Anchor(-10);
                     t.pressedAnchorDef = Anchor(-200);
                     t.minimizedAnchorDef = Anchor(-400);
-                });
+                    // A press on the log's collider raises it; the release puts it back.
+                    EventDelegate.Add(t.GetComponent<UIEventTrigger>().onPress, t.OnPressDown);
+                    EventDelegate.Add(t.GetComponent<UIEventTrigger>().onRelease, t.OnPressRelease);
+                }, typeof(UIEventTrigger), typeof(BoxCollider));
             });
             b.Make<ChatEventListener>("ChatEventListener", root, l => {
                 l.chatOutput = b.Make<UITextList>("chatOutput", l.transform, t => t.textLabel = Label(t, 400), typeof(UILabel));

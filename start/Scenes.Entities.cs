@@ -60,12 +60,19 @@ namespace Start {
                 d.repair = new Color(0f, 1f, 0f);
                 d.stun = new Color(0f, 0.5f, 1f);
                 d.collide = d.deflect = d.ram = d.grapple = d.degrapple = new Color(1f, 1f, 0f);
+                // A hit sets the groups' colour and the panel fades from full to nothing in half a second.
+                b.Make<SBUISpriteColorGroup>("corners", d.transform, g => g.groupId = d.cornerGroupId, typeof(UISprite));
+                b.Make<SBUISpriteColorGroup>("background", d.transform, g => g.groupId = d.backgroundGroupId, typeof(UISprite));
+                var fade = d.GetComponent<TweenAlpha>();
+                fade.from = 1f;
+                fade.to = 0f;
+                fade.duration = 0.5f;
             }, typeof(UIPanel), typeof(TweenAlpha));
         }
 
         /// <summary>
-        /// The dialogs a card leads to, as prefabs of the dialog manager: the ship action overlay,
-        /// ship details, and the jettison and transfer dialogs the overlay opens.
+        /// The dialogs a card leads to, as prefabs of the dialog manager: the ship action overlay and
+        /// ship details (the jettison and transfer dialogs the overlay opens are the trade's).
         /// </summary>
         private static IEnumerable<GameObject> EntityDialogs(Builder b) {
             yield return b.Prefab<ActionOverlayDialog>("ActionOverlayDialog", d => {
@@ -87,9 +94,6 @@ namespace Start {
                     }, typeof(BoxCollider));
                 }
             }).gameObject;
-
-            yield return b.Prefab<JettisonResourcesDialog>("JettisonResourcesDialog").gameObject;
-            yield return b.Prefab<TransferResourcesDialog>("TransferResourcesDialog").gameObject;
         }
 
         /// <summary>

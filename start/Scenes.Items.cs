@@ -26,6 +26,15 @@ namespace Start {
                         g.cellHeight = 120;
                     });
                 }, typeof(UIScrollView), typeof(UIPanel));
+                // The actions on the selected item, each button named after its action.
+                var actions = new Dictionary<string, EventDelegate.Callback> {
+                    { "equip", d.EquipSelectedItem }, { "unequip", d.UnEquipSelectedItem }, { "toBank", d.SelectedItemToBank },
+                    { "fromBank", d.SelectedItemFromBank }, { "jettison", d.JettisonSelectedItem }, { "scrap", d.ScrapSelectedItem },
+                    { "engineer", d.UpgradeSelectedItem }, { "toAuction", d.SelectedItemToAuction },
+                };
+                foreach (var action in actions) {
+                    Key(b, d.transform, action.Key + "Button", action.Key, action.Value);
+                }
             }).gameObject;
 
             yield return b.Prefab<BankManagementDialog>("BankManagementDialog", d => {
@@ -60,6 +69,8 @@ namespace Start {
                     v.repair = EngineeringTab(b, v, "repair", EngineeringType.Repair);
                     v.currentItemCard = b.Make<ItemEngineeringViewItemCard>("currentItemCard", v.transform, c => c.detailsTextList = TextList(b, c.transform));
                     v.engineeredItemCard = b.Make<ItemEngineeringViewItemCard>("engineeredItemCard", v.transform, c => c.detailsTextList = TextList(b, c.transform));
+                    v.engineeringCostRoot = b.Make<Transform>("engineeringCostRoot", v.transform).gameObject;
+                    v.engineeringCostLabel = b.Make<UILabel>("engineeringCostLabel", v.engineeringCostRoot.transform);
                 });
             }).gameObject;
         }

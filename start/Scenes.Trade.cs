@@ -32,6 +32,7 @@ namespace Start {
                 Key(b, d.transform, "resourceMarketTab", "Resources", d.ShowResourceMarketView);
                 Key(b, d.transform, "itemMarketTab", "Items", d.ShowItemMarketView);
                 Key(b, d.transform, "repair", "Repair", d.DoStarportRepair);
+                Key(b, d.transform, "close", "Close", d.Hide);
             }, typeof(UIPanel)).gameObject;
 
             yield return b.Prefab<PlanetDialog>("PlanetDialog", d => {
@@ -101,8 +102,29 @@ namespace Start {
                 b.Make<ItemSelectPopupSelectedItemDetailsCard>("selectedItemDetails", d.transform);
             }, typeof(UIPanel)).gameObject;
 
-            yield return b.Prefab<TransferResourcesDialog>("TransferResourcesDialog", null, typeof(UIPanel)).gameObject;
-            yield return b.Prefab<JettisonResourcesDialog>("JettisonResourcesDialog", null, typeof(UIPanel)).gameObject;
+            yield return CargoDialog<TransferResourcesDialog>(b, "Transfer", "Ten", d => new EventDelegate.Callback[] { d.AcceptRequest, d.ClearRequest, d.CancelnRequest });
+            yield return CargoDialog<JettisonResourcesDialog>(b, "Jettison", "Half", d => new EventDelegate.Callback[] { d.AcceptJettisonRequest, d.ClearJettisonRequest, d.CancelJettisonRequest });
+        }
+
+        /// <summary>
+        /// The transfer or jettison dialog: its amount buttons each run the method their field names
+        /// (metalsSingle runs MoveSingleMetal, metalsTen MoveTenMetals, organicsHalf MoveHalfOrganics),
+        /// then accept, clear and cancel (acceptTransfer ...).
+        /// </summary>
+        private static GameObject CargoDialog<T>(Builder b, string what, string part, Func<T, EventDelegate.Callback[]> requests) where T : Component {
+            return b.Prefab<T>(what + "ResourcesDialog", d => {
+                foreach (var (one, many) in new[] { ("Metal", "Metals"), ("Organic", "Organics"), ("Gas", "Gas"), ("Radioactive", "Radioactives"), ("Darkmatter", "Darkmatter") }) {
+                    foreach (var amount in new[] { "Single", part, "All" }) {
+                        var field = many.ToLower() + amount;
+                        var move = (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), d, "Move" + amount + (amount == "Single" ? one : many));
+                        typeof(T).GetField(field).SetValue(d, Key(b, d.transform, field, amount, move));
+                    }
+                }
+                var names = new[] { "accept", "clear", "cancel" };
+                for (var i = 0; i < names.Length; i++) {
+                    Key(b, d.transform, names[i] + what, names[i], requests(d)[i]);
+                }
+            }, typeof(UIPanel)).gameObject;
         }
 
         /// <summary>

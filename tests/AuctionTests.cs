@@ -209,7 +209,8 @@ namespace Tests {
                 game.Frames(3);
                 game.Frames(2);
                 game.Run("set GeneralEquipmentItemCell[ItemCell4]._toggle.value true");
-                game.Run("call ItemManagementDialog.SelectedItemToAuction");
+                game.Run("call SBUIButton[toAuctionButton].OnPress true");
+                game.Run("call SBUIButton[toAuctionButton].OnPress false");
                 game.Frames(3);
                 var show = game.Run("show");
                 Assert.Contains("newAuctionView/itemTitle: \"[0070dd]Rare Hold III[-]\"", show);

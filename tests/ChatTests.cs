@@ -303,10 +303,10 @@ namespace Tests {
                 Tap(game, "ChatButton");
                 Assert.Equal(50, panel.depth);
                 Assert.Equal(-400, panel.topAnchor.absolute);
-                game.Run("call EventLogTouchHandler.OnPressDown");
+                game.Run("call UIEventTrigger[touch].OnPress true");
                 Assert.False(chat.isVisible);
                 Assert.Equal(-200, panel.topAnchor.absolute);
-                game.Run("call EventLogTouchHandler.OnPressRelease");
+                game.Run("call UIEventTrigger[touch].OnPress false");
                 Assert.Equal(depth, panel.depth);
                 Assert.Equal(-10, panel.topAnchor.absolute);
             }

@@ -160,6 +160,11 @@ namespace Tests {
                 bob.Send("ATTACK\t-1");
                 Assert.Equal(TheInfiniteBlack.Library.AttackEventType.Hit, types[0]);
                 Assert.True(flash.enabled);
+                // The corners flash in the hit's colour, and the flash fades out in half a second.
+                Assert.Equal(new Color(1f, 0f, 0f), flash.transform.Find("corners").GetComponent<UISprite>().color);
+                Assert.True(flash.value > 0.9f);
+                game.Frames(60);
+                Assert.Equal(0f, flash.value);
             }
         }
         private static string[] OverlayLabels() {

@@ -49,6 +49,14 @@ namespace Tests {
             game.Frames(3);
         }
 
+        /// <summary>
+        /// A tap on one of the item dialog's buttons, waiting for the server's answer.
+        /// </summary>
+        private static void Tap(Game game, string button) {
+            game.Run($"call SBUIButton[{button}].OnPress true");
+            Do(game, $"call SBUIButton[{button}].OnPress false");
+        }
+
         private static EquipmentItem Item(string name) {
             return TibProxy.gameState.MyShip.Inventory.FirstOrDefault(i => i.LongName == name);
         }
@@ -99,19 +107,19 @@ namespace Tests {
                 var ship = TibProxy.gameState.MyShip;
                 ShowInventory(game);
                 Select(game, 7);
-                Do(game, "call ItemManagementDialog.EquipSelectedItem");
+                Tap(game, "equipButton");
                 Assert.Equal("Not enough equip points: Junk Railgun XIV needs 17 of 11.", Game.popup.messageText.text);
                 Assert.Null(ship.GetEquippedItem(ItemType.Storage));
 
                 ShowInventory(game);
                 Select(game, 4);
-                Do(game, "call ItemManagementDialog.EquipSelectedItem");
+                Tap(game, "equipButton");
                 Assert.Same(Item("Rare Hold III"), ship.GetEquippedItem(ItemType.Storage));
                 Assert.Contains("equipmentPointsLabel: \"5 of 11 EquipPoints\"", game.Run("show"));
 
                 game.Run("call ItemManagementDialog.equippedFilterToggle.Set true");
                 Select(game, 3);
-                Do(game, "call ItemManagementDialog.UnEquipSelectedItem");
+                Tap(game, "unequipButton");
                 Assert.Null(ship.GetEquippedItem(ItemType.Storage));
                 Assert.Equal(4, ship.UsedEP);
             }
@@ -122,7 +130,7 @@ namespace Tests {
             using (var game = LoggedIn()) {
                 ShowInventory(game);
                 Select(game, 5);
-                Do(game, "call ItemManagementDialog.SelectedItemToBank");
+                Tap(game, "toBankButton");
                 Assert.Contains("bankSlotsLabel: \"3 of 20 Bank Slots\"", game.Run("show"));
                 Assert.Null(Item("Common Drill"));
 
@@ -144,7 +152,7 @@ namespace Tests {
                 var state = TibProxy.gameState;
                 ShowInventory(game);
                 Select(game, 6);
-                Do(game, "call ItemManagementDialog.JettisonSelectedItem");
+                Tap(game, "jettisonButton");
                 Assert.Null(Item("Uncommon Targeting"));
                 Assert.Contains(state.Local.Values, e => e is CargoEntity && e.Title == "Uncommon Targeting");
 
@@ -152,7 +160,7 @@ namespace Tests {
                 game.Until(() => state.Local.StarPort != null);
                 ShowInventory(game);
                 Select(game, 4);
-                Do(game, "call ItemManagementDialog.ScrapSelectedItem");
+                Tap(game, "scrapButton");
                 Assert.Null(Item("Rare Hold III"));
                 Assert.Equal(2000, state.Bank.Credits);
             }
@@ -182,10 +190,14 @@ namespace Tests {
                 var state = TibProxy.gameState;
                 ShowInventory(game);
                 Select(game, 5);
-                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
+                game.Run("call SBUIButton[engineerButton].OnPress true");
+                game.Run("call SBUIButton[engineerButton].OnPress false");
                 game.Run("call ItemEngineeringView.ShowRepairResults");
                 var view = Game.Find<ItemEngineeringView>();
                 Assert.Equal("3 BlackDollars", view.engineeringCostLabel.text);
+                game.Run("call ItemEngineeringView.CancelEngineering");
+                Assert.DoesNotContain("engineeringCostLabel", game.Run("show"));
+                game.Run("call ItemEngineeringView.ShowRepairResults");
                 Do(game, "call ItemEngineeringView.ExecuteEngineering");
                 Assert.Equal(100, state.MyShip.Inventory[4].Durability);
                 Assert.Equal(22, state.Bank.BlackDollars);

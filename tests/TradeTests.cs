@@ -98,6 +98,8 @@ namespace Tests {
                 Tap(game, "repair");
                 game.Until(() => TibProxy.gameState.MyShip.Hull == 100);
                 Assert.Equal(1000 - lost, credits);
+                Tap(game, "close");
+                Assert.False(Game.Find<StarportDialog>().gameObject.activeInHierarchy);
             }
         }
 
@@ -107,8 +109,8 @@ namespace Tests {
             using (Bob(game)) {
                 DialogManager.ShowDialog<TransferResourcesDialog>(Other());
                 game.Frames(2);
-                game.Run("call TransferResourcesDialog.MoveTenMetals");
-                game.Run("call TransferResourcesDialog.AcceptRequest");
+                Tap(game, "metalsTen");
+                Tap(game, "acceptTransfer");
                 game.Until(() => Other().Metals == 60);
                 Assert.Equal(40, TibProxy.gameState.MyShip.Metals);
             }
@@ -119,8 +121,8 @@ namespace Tests {
             using (var game = AtEarth()) {
                 DialogManager.ShowDialog<JettisonResourcesDialog>();
                 game.Frames(2);
-                game.Run("call JettisonResourcesDialog.MoveHalfMetals");
-                game.Run("call JettisonResourcesDialog.AcceptJettisonRequest");
+                Tap(game, "metalsHalf");
+                Tap(game, "acceptJettison");
                 game.Until(() => TibProxy.gameState.MyShip.Metals == 25);
                 Assert.Contains(TibProxy.gameState.Local.Values.OfType<CargoResource>(), c => c.Resource == ResourceType.Metals && c.Count == 25 && c.ID > 18);
             }

@@ -68,13 +68,19 @@ public class UIScrollBar : UIProgressBar {
 }
 
 /// <summary>
-/// Runs its lists when its object is selected or deselected.
+/// Runs its lists when its object is selected or deselected, pressed or released.
 /// </summary>
 public class UIEventTrigger : MonoBehaviour {
     public List<EventDelegate> onSelect = new List<EventDelegate>();
     public List<EventDelegate> onDeselect = new List<EventDelegate>();
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
 
     private void OnSelect(bool selected) {
         EventDelegate.Execute(selected ? onSelect : onDeselect);
+    }
+
+    private void OnPress(bool pressed) {
+        EventDelegate.Execute(pressed ? onPress : onRelease);
     }
 }
