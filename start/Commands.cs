@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Start {
@@ -25,7 +26,8 @@ namespace Start {
                     frames(int.Parse(parts[1], CultureInfo.InvariantCulture));
                     return "";
                 case "call": {
-                    var result = Call(parts[1], parts.Length > 2 ? parts[2].Split(' ') : new string[0]);
+                    // An argument in quotes may hold spaces ("Earth Jump").
+                    var result = Call(parts[1], parts.Length > 2 ? Regex.Matches(parts[2], "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray() : new string[0]);
                     frames(1);
                     return result == null ? "" : result + "\n";
                 }
@@ -120,31 +122,50 @@ namespace Start {
             for (var i = 0; i < args.Length; i++) {
                 values[i] = Convert(args[i], ps[i].ParameterType);
             }
+            // A touch's events come with the touch state the toolkit sets (UICamera.currentTouch).
+            if (owner is Component component && (method.Name == "OnPress" || method.Name.StartsWith("OnDrag"))) {
+                UICamera.SetTouch(component.gameObject, method.Name, values.FirstOrDefault());
+            }
             return method.Invoke(method.IsStatic ? null : owner, values);
         }
 
         /// <summary>
         /// Adds the component on a new object of its name (under the named object, if given), as a
         /// developer drops one into the running scene: its fields keep their defaults until set,
-        /// and its serializable plain-class fields get an instance, as the editor gives them.
+        /// and its serializable plain-class, array and list fields get an empty instance, as the editor
+        /// gives them. "A,B" adds B on the same object.
         /// </summary>
         public static Component Add(string type, string parent) {
-            var t = typeof(TheInfiniteBlack.Unity.TibProxy).Assembly.GetTypes().FirstOrDefault(c => c.Name == type && typeof(Component).IsAssignableFrom(c));
-            if (t == null) {
-                throw new ArgumentException("no component type " + type);
-            }
-            var go = new GameObject(type);
+            var types = type.Split(',').Select(name => typeof(TheInfiniteBlack.Unity.TibProxy).Assembly.GetTypes().FirstOrDefault(c => c.Name == name && typeof(Component).IsAssignableFrom(c))
+                ?? throw new ArgumentException("no component type " + name)).ToList();
+            var go = new GameObject(types[0].Name);
             go.SetActive(false);
             if (parent != null) {
-                go.transform.SetParent((Engine.AllObjects.FirstOrDefault(o => o.name == parent) ?? throw new ArgumentException("no object " + parent)).transform, false);
+                go.transform.SetParent(Named(parent).transform, false);
             }
-            var component = go.AddComponent(t);
-            foreach (var f in Builder.SerializedFields(t).Where(f => f.GetValue(component) == null && f.FieldType.IsClass && !f.FieldType.IsAbstract && f.FieldType != typeof(string)
-                && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false))) {
-                f.SetValue(component, Activator.CreateInstance(f.FieldType));
+            var component = go.AddComponent(types[0]);
+            foreach (var t in types) {
+                Fill(go.GetComponent(t) ?? go.AddComponent(t));
             }
             go.SetActive(true);
             return component;
+        }
+
+        /// <summary>
+        /// Gives the unset serializable plain-class, array and list fields an empty instance.
+        /// </summary>
+        private static object Fill(object target) {
+            foreach (var f in Builder.SerializedFields(target.GetType()).Where(f => f.GetValue(target) == null && (f.FieldType.IsArray || IsEntry(f.FieldType)))) {
+                f.SetValue(target, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Fill(Activator.CreateInstance(f.FieldType)));
+            }
+            return target;
+        }
+
+        /// <summary>
+        /// A serializable plain class (or a list), which the editor gives an instance of.
+        /// </summary>
+        private static bool IsEntry(Type type) {
+            return type.IsClass && !type.IsAbstract && type != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false);
         }
 
         /// <summary>
@@ -165,11 +186,12 @@ namespace Start {
 
         /// <summary>
         /// The first names[0] component (active ones first, prefabs last), then its members down to count.
-        /// "Type[object]" takes the component on the object of that name. The static class of the
-        /// engine of that name (Input) stands for itself.
+        /// "Type[object]" takes the component on the object of that name, "Type[object]#n" (or
+        /// "Type#n") the n-th of them. The static class of the engine of that name (Input) stands for itself.
         /// </summary>
         private static object Walk(string[] names, int count) {
-            var parts = names[0].TrimEnd(']').Split('[');
+            var nth = names[0].Split('#');
+            var parts = nth[0].TrimEnd(']').Split('[');
             var components = Engine.AllObjects.SelectMany(o => o.GetComponents<Component>())
                 .Where(c => c.GetType().Name == parts[0] && (parts.Length == 1 || c.gameObject.name == parts[1]))
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : Path(c.transform).StartsWith("Prefabs/") ? 2 : 1)
@@ -179,8 +201,14 @@ namespace Start {
             if (components.Count == 0 && (type == null || !type.IsAbstract)) {
                 throw new ArgumentException("no component " + names[0]);
             }
-            object current = components.Count > 0 ? components[0] : type;
+            object current = components.Count > 0 ? components[nth.Length > 1 ? int.Parse(nth[1], CultureInfo.InvariantCulture) - 1 : 0] : type;
             for (var i = 1; i < count; i++) {
+                // An array's or list's entry is picked by its index (filters.0).
+                int index;
+                if (current is System.Collections.IList list && int.TryParse(names[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out index)) {
+                    current = list[index];
+                    continue;
+                }
                 var member = Member(current.GetType(), names[i]);
                 current = member is FieldInfo field ? field.GetValue(current) : ((PropertyInfo)member).GetValue(current);
             }
@@ -210,21 +238,39 @@ namespace Start {
         }
 
         /// <summary>
-        /// Text to a parameter's type; an object type is looked up by object name.
+        /// The object of that name; "name#n" is the n-th of that name.
+        /// </summary>
+        private static GameObject Named(string text) {
+            var nth = text.Split('#');
+            return Engine.AllObjects.Where(o => o.name == nth[0]).ElementAtOrDefault(nth.Length > 1 ? int.Parse(nth[1], CultureInfo.InvariantCulture) - 1 : 0) ?? throw new ArgumentException("no object " + text);
+        }
+
+        /// <summary>
+        /// Text to a parameter's type; an object type is looked up by object name, an array or list
+        /// is made from comma-separated items, a Vector2 from "x,y".
         /// </summary>
         private static object Convert(string text, Type type) {
             if (type == typeof(string)) {
                 return text;
             }
+            if (type == typeof(Vector2)) {
+                var xy = text.Split(',');
+                return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+            }
             if (type.IsEnum) {
                 return Enum.Parse(type, text, true);
             }
             if (typeof(UnityEngine.Object).IsAssignableFrom(type)) {
-                var go = Engine.AllObjects.FirstOrDefault(o => o.name == text);
-                if (go == null) {
-                    throw new ArgumentException("no object " + text);
-                }
+                var go = Named(text);
                 return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+            }
+            if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+                // A list from comma-separated items; a list of plain entries gets an empty entry per item.
+                var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var items = text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(item => IsEntry(element) ? Fill(Activator.CreateInstance(element)) : Convert(item, element)).ToArray();
+                var array = Array.CreateInstance(element, items.Length);
+                Array.Copy(items, array, items.Length);
+                return type.IsArray ? array : Activator.CreateInstance(type, array);
             }
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }

@@ -117,7 +117,9 @@ namespace Tests {
 
                 game.Run("add SectorGeometryTester");
                 var geometry = Game.Find<SectorGeometryTester>();
-                geometry.orderedLayers = geometry.visibleLayers = new[] { "map_sector_blue", "map_planet" };
+                Assert.Empty(geometry.orderedLayers);
+                game.Run("set SectorGeometryTester.orderedLayers map_sector_blue,map_planet");
+                game.Run("set SectorGeometryTester.visibleLayers map_sector_blue,map_planet");
                 game.Run("set SectorGeometryTester.atlas MapAtlas");
                 game.Run("set SectorGeometryTester.mapSize 4");
                 game.Run("set SectorGeometryTester.sectionSize 2");
@@ -151,17 +153,10 @@ namespace Tests {
             using (var game = Mock()) {
                 game.Run("add SWPSDrag UI Root");
                 var drag = Game.Find<SWPSDrag>();
-                var camera = Game.Find<UICamera>().cachedCamera;
-                UICamera.currentCamera = camera;
-                UICamera.currentTouchID = 1;
-                UICamera.lastHit = new RaycastHit { point = camera.transform.position + camera.transform.forward * 5f };
-                UICamera.currentTouch = new UICamera.MouseOrTouch { pos = new Vector2(640, 360) };
-                drag.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-                drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
-                UICamera.currentTouch.pos = new Vector2(1280, 360);
-                drag.gameObject.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.RequireReceiver);
-                UICamera.currentTouch = null;
                 var start = drag.transform.position;
+                game.Run("call SWPSDrag.OnPress true");
+                game.Run("call SWPSDrag.OnDrag 0,0");
+                game.Run("call SWPSDrag.OnDrag 640,0");
                 Assert.True(drag.targetPos.x > start.x);
                 game.Frames(5);
                 Assert.True(drag.transform.position.x > start.x && drag.transform.position.x <= drag.targetPos.x);
@@ -191,9 +186,13 @@ namespace Tests {
                 game.Run("set UITextListTest.execute true");
                 game.Frames(1);
                 Assert.Equal("hello", Game.Find<UITextListTest>().list.textLabel.text);
+                game.Run("add TouchTester");
+                game.Run("set TouchTester.touchInfoOutput UITextList");
+                game.Run("call TouchTester.OnDragStart");
+                Assert.EndsWith(" - SWPSDrag", Game.Find<UITextListTest>().list.textLabel.text);
 
                 game.Run("add SerializationTest");
-                Game.Find<SerializationTest>().userInfos = new System.Collections.Generic.List<TheInfiniteBlack.Unity.Config.UserInfo> { new TheInfiniteBlack.Unity.Config.UserInfo() };
+                game.Run("set SerializationTest.userInfos a");
                 game.Run("set SerializationTest.output UITextList");
                 game.Run("set SerializationTest.execute true");
                 game.Frames(1);
@@ -214,7 +213,9 @@ namespace Tests {
 
                 game.Run("add DebugMovement");
                 game.Run("call EasyTouch.Raise On_TouchStart 100 200 1 0");
+                game.Run("call EasyTouch.Raise On_Swipe 150 200 1 0");
                 Assert.Equal(new Vector2(100, 200), Game.Find<DebugMovement>().startTouch.touchPosition);
+                Assert.True(Game.Find<DebugMovement>().momentum.x > 0);
 
                 game.Run("add BreakPreafabConnection");
                 game.Frames(1);
@@ -233,9 +234,8 @@ namespace Tests {
                 group.headingToggle = Child<UIToggle>(group.gameObject, "toggle", typeof(UISprite));
                 group.headingToggle.activeSprite = group.headingToggle.GetComponent<UISprite>();
                 group.detailSelectorRoot = Child<Transform>(group.gameObject, "selectors").gameObject;
-                game.Run("add UISettingsMenu");
+                game.Run("add UISettingsMenu,UITable");
                 var menu = Game.Find<UISettingsMenu>();
-                menu.gameObject.AddComponent<UITable>();
                 menu.optionsRoot = menu.gameObject;
                 menu.settingsGroupPrefab = group;
                 menu.detailSelectorPrefab = selector;
@@ -251,7 +251,11 @@ namespace Tests {
                 filters.optionsRoot = Child<UITable>(filters.gameObject, "options");
                 filters.headingLabel = Child<UILabel>(filters.gameObject, "heading");
                 filters.togglePrefab = toggle.gameObject;
-                filters.filters = new[] { new UIToggleFilterGroup.FilterInfo { label = "Pirates", sortOrder = 1 }, new UIToggleFilterGroup.FilterInfo { label = "Ships", initialState = true } };
+                game.Run("set UIToggleFilterGroup.filters a,b");
+                game.Run("set UIToggleFilterGroup.filters.0.label Pirates");
+                game.Run("set UIToggleFilterGroup.filters.0.sortOrder 1");
+                game.Run("set UIToggleFilterGroup.filters.1.label Ships");
+                game.Run("set UIToggleFilterGroup.filters.1.initialState true");
                 game.Run("set UIToggleFilterGroup.update true");
                 Assert.Equal(new[] { "0 - Ships", "1 - Pirates" }, filters.GetComponentsInChildren<UISwitchControl>().Select(c => c.name).ToArray());
                 Assert.True(filters.filters[1].toggle.value);

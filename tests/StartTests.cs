@@ -95,6 +95,22 @@ namespace Tests {
         }
 
         [Fact]
+        public void AQuotedKeyBuysTheEarthJumpAndAnyFactoryCardIsPicked() {
+            using (var game = new Game().AtLogin()) {
+                game.scenes.server.JumpMS = 0;
+                game.CreateAccount("pilot", "secret", "secret");
+                game.Until(() => game.inMainScene);
+                game.Run("call Input.SetAxis \"Earth Jump\" 1");
+                game.Run("call Input.SetAxis \"Earth Jump\" 0");
+                game.Until(() => TibProxy.gameState.MyLoc.IsSol && TibProxy.gameState.Local.Planet != null);
+                TibProxy.gameState.ShowEntityDetail(TibProxy.gameState.Local.Planet);
+                game.Frames(2);
+                game.Run("set ShipFactoryShipCard#19.toggle.value true");
+                Assert.Contains("PlanetDialog/subtitle: \"Tyrant\"", game.Run("show"));
+            }
+        }
+
+        [Fact]
         public void SceneSwitchKeepsPersistentObjectsAndClosesDialogs() {
             using (var game = new Game().AtLogin()) {
                 var login = Game.Find<LoginWindow>();

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Marks a camera as one that sends UI events. Holds the shared event state: the selected and
 /// hovered objects, the current touch and the control scheme. No pointer events are raised here;
-/// the state changes only when code sets it.
+/// the state changes only when code sets it (the host, through SetTouch, as it passes a touch's events).
 /// </summary>
 public class UICamera : MonoBehaviour {
     public enum ControlScheme {
@@ -78,6 +78,39 @@ public class UICamera : MonoBehaviour {
                 value.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
             }
         }
+    }
+
+    /// <summary>
+    /// Sets the touch state the toolkit sets as it sends a touch's event (OnPress, OnDragStart, OnDrag,
+    /// OnDragEnd) to the object: the touch is over the object; a press selects the object and starts
+    /// a touch at the screen's centre through the first event camera that has a camera, its ray
+    /// hitting one unit ahead; a drag moves the touch by its delta; a release ends the press.
+    /// </summary>
+    public static void SetTouch(GameObject go, string message, object arg) {
+        var press = message == "OnPress" && Equals(arg, true);
+        if (currentTouch == null || press) {
+            currentTouch = new MouseOrTouch { pos = new Vector2(Screen.width / 2f, Screen.height / 2f), pressStarted = RealTime.time };
+            // With the event cameras off (a two-finger gesture on the map), the last camera stays.
+            var camera = System.Array.Find(list.buffer, c => c != null && c.cachedCamera != null);
+            if (camera != null) {
+                currentCamera = camera.cachedCamera;
+                lastHit.point = currentCamera.ScreenPointToRay(currentTouch.pos).GetPoint(1f);
+            }
+        }
+        currentTouch.current = go;
+        if (message == "OnPress") {
+            currentTouch.pressed = press ? go : null;
+        }
+        if (press) {
+            selectedObject = go;
+        }
+        if (arg is Vector2 delta) {
+            currentTouch.lastPos = currentTouch.pos;
+            currentTouch.pos += delta;
+            currentTouch.delta = delta;
+            currentTouch.totalDelta += delta;
+        }
+        currentTouch.dragStarted |= message == "OnDragStart";
     }
 
     /// <summary>The camera component on the same object.</summary>

@@ -59,6 +59,7 @@ public class EasyTouch : MonoBehaviour {
 
     static bool _enabled = true;
     static int _fingers;
+    static Vector2 _start, _last;
 
     public LayerMask nGUILayers;
     public List<Camera> nGUICameras = new List<Camera>();
@@ -80,15 +81,23 @@ public class EasyTouch : MonoBehaviour {
     /// <summary>
     /// Raises a gesture event by its name (On_SwipeStart, On_PinchIn, ...) as fingers on the screen would:
     /// at screen point x, y with touchCount fingers and the pinch delta. The fingers stay on the screen
-    /// until an event of a gesture's end (On_SwipeEnd, On_PinchEnd, On_TouchUp, ...).
+    /// until an event of a gesture's end (On_SwipeEnd, On_PinchEnd, On_TouchUp, ...); the gesture carries
+    /// where they came down and how far they moved since the last event.
     /// </summary>
     public static void Raise(string gestureEvent, float x, float y, int touchCount, float deltaPinch) {
         var field = typeof(EasyTouch).GetField(gestureEvent, BindingFlags.Static | BindingFlags.NonPublic);
         if (field == null) throw new ArgumentException("no gesture event " + gestureEvent);
         var handler = (Delegate)field.GetValue(null);
+        var position = new Vector2(x, y);
+        // A touch starts where the fingers come down; each event's delta is the move since the last one.
+        if (_fingers == 0) {
+            _start = _last = position;
+        }
+        var gesture = new Gesture { startPosition = _start, position = position, deltaPosition = position - _last, touchCount = touchCount, deltaPinch = deltaPinch };
+        _last = position;
         _fingers = gestureEvent.EndsWith("End") || gestureEvent.Contains("Up") || gestureEvent == "On_SimpleTap" ? 0 : touchCount;
         if (_enabled && handler != null) {
-            handler.DynamicInvoke(new Gesture { position = new Vector2(x, y), touchCount = touchCount, deltaPinch = deltaPinch });
+            handler.DynamicInvoke(gesture);
         }
     }
 
