@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Server;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Client.Settings;
 using TheInfiniteBlack.Unity;
@@ -37,6 +38,18 @@ namespace Tests {
             var channels = (Dictionary<string, ChatChannel>)typeof(ChatDialog)
                 .GetField("_commonChatChannels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chat);
             return channels[type.ToString()];
+        }
+
+        /// <summary>
+        /// How many of the lines starting with the text both the event log and the Events tab show.
+        /// </summary>
+        private static int Shown(string text) {
+            var log = EventLog.Instance.eventLogView.data.values.Count(c => {
+                var sb = new StringBuilder();
+                ((GameEventArgs)c.cellData).AppendText(sb);
+                return sb.ToString().StartsWith(text);
+            });
+            return Math.Min(log, Lines(Channel(ChatType.Event)).Count(l => l.StartsWith(text)));
         }
 
         private static void Tap(Game game, string button) {
@@ -309,6 +322,32 @@ namespace Tests {
                 game.Run("call EventLogTouchHandler.OnPressRelease");
                 Assert.Equal(depth, panel.depth);
                 Assert.Equal(-10, panel.topAnchor.absolute);
+            }
+        }
+
+        [Fact]
+        public void AttacksHitsArrivalsDeparturesAndGainsAreGameEventsTheirFiltersHide() {
+            using (var game = Alice())
+            using (var bob = new Peer(game, "bob")) {
+                var server = game.scenes.server;
+                server.attackCooldownMs = 50;
+                server.MoveTo("alice", GameServer.EarthX, GameServer.EarthY);
+                server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
+                game.Until(() => Shown("bob arrived.") == 1);
+                server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => Shown("bob left.") == 1);
+
+                TibProxy.mySettings.EventLog.Misc.Arrivals.Neutral = false;
+                TibProxy.mySettings.Social.EventsChat.Misc.Arrivals.Neutral = false;
+                server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.Local.Values.Any(e => e.Title == "bob"));
+                game.Frames(2);
+                Assert.Equal(1, Shown("bob arrived."));
+
+                game.Run("call NpcUnitCardCell.OnPress true");
+                game.Run("call NpcUnitCardCell.OnPress false");
+                game.Until(() => Shown("alice Hit Pirate Scout for 10") > 0 && Shown("Pirate Scout Hit alice for 4") > 0);
+                game.Until(() => Shown("You gained 50 XP.") == 1);
             }
         }
     }

@@ -325,5 +325,21 @@ namespace Tests {
                 Assert.All(delayed.targets, t => Assert.False(t.activeSelf));
             }
         }
+
+        [Fact]
+        public void TheGarrisonsCorporationOwnsItsSectorAndAFightMarksAnEngagement() {
+            using (var game = AtEarth()) {
+                game.scenes.server.MoveTo("pilot", Server.GameServer.EarthX + 1, Server.GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.MyLoc.X == Server.GameServer.EarthX + 1);
+                game.Frames(2);
+                Assert.Matches("^  41,40: map_sector_red .* map_garrison", Line(game.Run("show"), "  41,40:"));
+
+                game.Run("call NpcUnitCardCell.OnPress true");
+                game.Run("call NpcUnitCardCell.OnPress false");
+                game.Until(() => Line(game.Run("show"), "  41,40:").Contains("map_engagement"));
+                game.Run("call TibButtonCancelActiveAction.OnCancelAttack");
+                game.Until(() => !Line(game.Run("show"), "  41,40:").Contains("map_engagement"));
+            }
+        }
     }
 }

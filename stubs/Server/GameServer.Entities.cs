@@ -257,6 +257,7 @@ namespace Server {
                         TryAttack(session);
                     }
                 }
+                SendFights();
                 foreach (WorldEntity e in World().Where(w => w.DeadUntil != DateTime.MinValue && w.Alive).ToList()) {
                     e.DeadUntil = DateTime.MinValue;
                     e.Hull = e.MaxHull;

@@ -2,12 +2,13 @@
 // and rift maps, moves with a cooldown, jumps bought with BlackDollars, and the players of each sector.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Server {
     /// <summary>
-    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place),
-    /// MOVE and the jumps of PURCHASE.
+    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place, its owner
+    /// from its garrison, an engagement from a fight in it), MOVE and the jumps of PURCHASE.
     /// </summary>
     public partial class GameServer {
         /// <summary>An invasion ends and starts over every this many seconds.</summary>
@@ -26,6 +27,8 @@ namespace Server {
 
         private readonly Dictionary<ServerSession, DateTime> _moveReady = new Dictionary<ServerSession, DateTime>();
         private readonly HashSet<ServerSession> _jumping = new HashSet<ServerSession>();
+        /// <summary>The places where a ship has an attack target: their sectors are at Engagement.</summary>
+        private HashSet<Tuple<int, int, bool>> _fights = new HashSet<Tuple<int, int, bool>>();
 
         /// <summary>One step to a neighbour in the same space once the move cooldown is over.</summary>
         private void Move(ServerSession session, int x, int y, bool rift) {
@@ -94,7 +97,7 @@ namespace Server {
         }
 
         /// <summary>SECTOR for the own sector and its neighbours (before each LOCATION).</summary>
-        private static void SendMap(ServerSession session) {
+        private void SendMap(ServerSession session) {
             ServerAccount a = session.Account;
             for (int x = Math.Max(0, a.X - 1); x <= Math.Min(MapSize - 1, a.X + 1); x++) {
                 for (int y = Math.Max(0, a.Y - 1); y <= Math.Min(MapSize - 1, a.Y + 1); y++) {
@@ -106,16 +109,36 @@ namespace Server {
         /// <summary>
         /// Rift space is hostile; normal space is normal within 10 sectors of Earth, unfriendly within 25,
         /// hostile beyond. Starports every tenth sector (Earth has one), an asteroid in about one sector of
-        /// eleven, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
+        /// eleven, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds,
+        /// else an engagement while a fight is on. A garrison's corporation (its subtitle) owns its sector.
         /// </summary>
-        private static void SendMapSector(ServerSession session, int x, int y, bool rift) {
+        private void SendMapSector(ServerSession session, int x, int y, bool rift) {
             int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
             string sectorClass = rift || fromEarth > 25 ? "Hostile" : fromEarth > 10 ? "Unfriendly" : "Normal";
             bool invaded = x % 20 == 0 && y % 20 == 0;
             long seconds = invaded ? InvasionSeconds - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % InvasionSeconds : 0;
             string asteroid = (x * 7 + y * 3) % 11 != 1 ? "None" : rift ? "DarkMatter_I" : Asteroids[(x + y) % Asteroids.Length];
-            session.Send("SECTOR", x, y, rift, sectorClass, invaded ? "Invade" : "None", seconds, asteroid,
-                !rift && x % 10 == 9 && y % 10 == 9);
+            WorldEntity garrison = World().FirstOrDefault(w => w.Type == "Garrison" && w.X == x && w.Y == y && !rift);
+            string corp = garrison == null ? "" : garrison.SubTitle;
+            ServerAccount member = corp.Length == 0 ? null : _accounts.Find(a => a.Corp == corp);
+            string status = invaded ? "Invade" : _fights.Contains(Tuple.Create(x, y, rift)) ? "Engagement" : "None";
+            session.Send("SECTOR", x, y, rift, sectorClass, status, seconds, asteroid,
+                !rift && x % 10 == 9 && y % 10 == 9, corp, member == null ? "" : member.Alliance);
+        }
+
+        /// <summary>A fight started or ended in a place: SECTOR of it to the players in it and beside it.</summary>
+        private void SendFights() {
+            HashSet<Tuple<int, int, bool>> fights = new HashSet<Tuple<int, int, bool>>(
+                _online.Values.Where(o => o.Account != null && Ship(o).AttackTarget >= 0).Select(o => Place(o.Account)));
+            HashSet<Tuple<int, int, bool>> changed = new HashSet<Tuple<int, int, bool>>(fights);
+            changed.SymmetricExceptWith(_fights);
+            _fights = fights;
+            foreach (Tuple<int, int, bool> place in changed) {
+                foreach (ServerSession other in _online.Values.Where(o => o.Account.Rift == place.Item3
+                    && Math.Max(Math.Abs(o.Account.X - place.Item1), Math.Abs(o.Account.Y - place.Item2)) <= 1)) {
+                    SendMapSector(other, place.Item1, place.Item2, place.Item3);
+                }
+            }
         }
     }
 }

@@ -3,7 +3,8 @@ using TheInfiniteBlack.Library.Client.Events;
 
 namespace TheInfiniteBlack.Unity {
     /// <summary>
-    /// Entities coming and going, their detail, and combat flashes.
+    /// Entities coming and going, their detail, and combat flashes. Arrivals and exits are game
+    /// events too.
     /// </summary>
     public partial class TibProxy {
         public event EventHandler<CombatFlashEventArgs> onCombatFlashEvent;
@@ -17,10 +18,12 @@ namespace TheInfiniteBlack.Unity {
 
         public void Show(EntityArriveEventArgs e) {
             Raise(onEntityArriveEvent, e);
+            Raise(onGameEvent, e);
         }
 
         public void Show(EntityExitEventArgs e) {
             Raise(onEntityExitEvent, e);
+            Raise(onGameEvent, e);
         }
 
         public void Show(ShowEntityDetailEventArgs e) {

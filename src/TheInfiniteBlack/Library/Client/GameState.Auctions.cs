@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Client.Settings;
 using TheInfiniteBlack.Library.Items;
 using TheInfiniteBlack.Library.Network;
@@ -73,10 +74,13 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// AUCTION id item ownerId ownerName bidderId bidderName remainingMS nextBid buyoutCredits buyoutBlackDollars
+        /// AUCTION id item ownerId ownerName bidderId bidderName remainingMS nextBid buyoutCredits buyoutBlackDollars;
+        /// a new bidder on a known auction is a game event.
         /// </summary>
         private void ApplyAuction(Command c) {
+            var known = _auctions.Get(c.GetInt(0)) != null;
             var auction = _auctions.GetOrAdd(this, c.GetInt(0));
+            var bidder = auction.Bidder;
             auction.Item = EquipmentItem.Parse(c.GetString(1));
             auction.Owner = GetNamedPlayer(c.GetInt(2), c.GetString(3));
             auction.Bidder = c.GetInt(4) == 0 ? null : GetNamedPlayer(c.GetInt(4), c.GetString(5));
@@ -85,6 +89,25 @@ namespace TheInfiniteBlack.Library.Client {
             auction.BuyoutCredits = c.GetInt(8);
             auction.BuyoutBlackDollars = c.GetInt(9);
             auction.LastChangeFlagID = ++_auctionChangeFlag;
+            if (known && auction.Bidder != bidder) {
+                ShowAuction(auction, string.Format("{0} bid on {1}'s {2}.", auction.Bidder, auction.Owner, auction.Item.LongName));
+            }
+        }
+
+        private void ApplyAuctionEnd(int id) {
+            var auction = _auctions.Get(id);
+            if (auction != null) {
+                ShowAuction(auction, string.Format("The auction of {0}'s {1} has ended.", auction.Owner, auction.Item.LongName));
+            }
+            _auctions.Remove(id);
+        }
+
+        /// <summary>
+        /// An auction's news as a game event, the own player's (as owner or bidder) as Self.
+        /// </summary>
+        private void ShowAuction(ClientAuction auction, string text) {
+            var mine = auction.Owner == _myPlayer || auction.Bidder == _myPlayer;
+            _ui.Show(new StatusEventArgs(this, GameEventType.Auction, mine ? RelationType.Self : RelationType.Neutral, text));
         }
 
         private ClientPlayer GetNamedPlayer(int id, string name) {

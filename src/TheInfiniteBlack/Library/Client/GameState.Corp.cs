@@ -14,17 +14,25 @@ namespace TheInfiniteBlack.Library.Client {
             if (corp.Alliance != null) {
                 corp.Alliance.Remove(corp);
             }
-            corp.Alliance = null;
-            if (string.IsNullOrEmpty(allianceName)) {
-                return;
+            corp.Alliance = GetAlliance(allianceName);
+            if (corp.Alliance != null) {
+                corp.Alliance.Add(corp, leader);
+            }
+        }
+
+        /// <summary>
+        /// The named alliance, made when first named; null for "".
+        /// </summary>
+        private ClientAlliance GetAlliance(string name) {
+            if (string.IsNullOrEmpty(name)) {
+                return null;
             }
             ClientAlliance alliance;
-            if (!_alliances.TryGetValue(allianceName, out alliance)) {
+            if (!_alliances.TryGetValue(name, out alliance)) {
                 alliance = new ClientAlliance();
-                _alliances.Add(allianceName, alliance);
+                _alliances.Add(name, alliance);
             }
-            alliance.Add(corp, leader);
-            corp.Alliance = alliance;
+            return alliance;
         }
     }
 }

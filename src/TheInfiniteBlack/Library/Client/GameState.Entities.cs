@@ -1,4 +1,4 @@
-using System.Globalization;
+using System.Text;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Entities;
 using TheInfiniteBlack.Library.Network;
@@ -15,6 +15,10 @@ namespace TheInfiniteBlack.Library.Client {
         private CombatEntity _myAttackTarget;
         private Entity _myFollowTarget;
         private string _attackStatus = string.Empty;
+        private string _attackShown = string.Empty;
+        private string _followShown = string.Empty;
+        private string _courseShown = string.Empty;
+        private bool _listingSector;
 
         #region State
 
@@ -95,13 +99,15 @@ namespace TheInfiniteBlack.Library.Client {
         #region Commands
 
         private void ApplyEntities() {
+            _listingSector = true;
             _local.Clear();
             _myAttackTarget = null;
             _myFollowTarget = null;
         }
 
         /// <summary>
-        /// ENTER: the entity is created by its type (the own ship is updated in place) and added.
+        /// ENTER: the entity is created by its type (the own ship is updated in place) and added;
+        /// it arrived unless the sector's entities are being listed for the own ship.
         /// </summary>
         private void ApplyEnter(Command c) {
             var id = c.GetInt(0);
@@ -146,7 +152,9 @@ namespace TheInfiniteBlack.Library.Client {
             }
             if (_local.Get(id) == null) {
                 _local.Add(entity);
-                _ui.Show(new EntityArriveEventArgs(this, entity));
+                if (!_listingSector) {
+                    _ui.Show(new EntityArriveEventArgs(this, entity));
+                }
             }
         }
 
@@ -191,8 +199,15 @@ namespace TheInfiniteBlack.Library.Client {
             if (ship == null) {
                 return;
             }
+            var before = Holdings(ship);
             ship.SetDetails(c.GetInt(1), c.GetBool(2), c.GetInt(3));
             ship.SetCargo(c.GetInt(4), c.GetInt(5), c.GetInt(6), c.GetInt(7), c.GetInt(8));
+            var after = Holdings(ship);
+            if (ship == _myShip && !_listingSector) {
+                for (var i = 0; i < after.Length; i++) {
+                    ShowGain(before[i], after[i], HoldingNames[i]);
+                }
+            }
             _ui.Show(new ResourcesChangedEventArgs(this, ship));
         }
 
@@ -208,7 +223,7 @@ namespace TheInfiniteBlack.Library.Client {
             if (entity == _myFollowTarget) {
                 _myFollowTarget = null;
             }
-            _ui.Show(new EntityExitEventArgs(this, entity));
+            _ui.Show(new EntityExitEventArgs(this, entity, ParseEnum<EntityExitType>(c.GetString(1))));
         }
 
         private void ApplyHull(Command c) {
@@ -219,19 +234,21 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// COMBAT: the attack status tells the last attack on or by the own ship; a hit on the own
-        /// ship flashes when the CombatFlash setting is on.
+        /// COMBAT: each attack is a game event; the attack status tells the last attack on or by the
+        /// own ship; a hit on the own ship flashes when the CombatFlash setting is on.
         /// </summary>
         private void ApplyCombat(Command c) {
             var attacker = _local.Get(c.GetInt(0));
             var target = _local.Get(c.GetInt(1));
             var type = ParseEnum<AttackEventType>(c.GetString(2));
-            var amount = c.GetInt(3);
+            var e = new CombatEventArgs(this, attacker, target, type, c.GetInt(3));
+            _ui.Show(e);
             if (_myShip == null || (attacker != _myShip && target != _myShip)) {
                 return;
             }
-            _attackStatus = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} for {3}",
-                attacker == null ? "Someone" : attacker.Title, type, target == null ? "someone" : target.Title, amount);
+            var text = new StringBuilder();
+            e.AppendText(text);
+            _attackStatus = text.ToString();
             if (target == _myShip && _accounts.systemSettings.CombatFlash) {
                 _ui.Show(new CombatFlashEventArgs(this, type));
             }
@@ -251,6 +268,42 @@ namespace TheInfiniteBlack.Library.Client {
             if (cooldown == _moveCooldown) {
                 _course.OnMoveAnswered();
             }
+        }
+
+        private static readonly string[] HoldingNames = { "XP", "Metals", "Organics", "Gas", "Radioactives", "Dark Matter" };
+
+        private static int[] Holdings(Ship ship) {
+            return new[] { ship.XP, ship.Metals, ship.Organics, ship.Gas, ship.Radioactives, ship.DarkMatter };
+        }
+
+        /// <summary>
+        /// What the own side gained, as a game event.
+        /// </summary>
+        private void ShowGain(int before, int after, string what) {
+            if (after > before) {
+                _ui.Show(new StatusEventArgs(this, GameEventType.Gain, RelationType.Self, string.Format("You gained {0:#,##0} {1}.", after - before, what)));
+            }
+        }
+
+        /// <summary>
+        /// Shows a status line's header as a game event when it changed since last shown; an
+        /// emptied line shows the ended text.
+        /// </summary>
+        private void ShowStatus(GameEventType type, string header, string ended, ref string shown) {
+            if (header == shown) {
+                return;
+            }
+            shown = header;
+            _ui.Show(new StatusEventArgs(this, type, RelationType.Self, header.Length > 0 ? header + "." : ended));
+        }
+
+        /// <summary>
+        /// Called each frame while logged in: the attack, follow and course status changes.
+        /// </summary>
+        private void ShowStatusChanges() {
+            ShowStatus(GameEventType.Attack, AttackStatusHeader, "Attack ended.", ref _attackShown);
+            ShowStatus(GameEventType.Follow, FollowStatusHeader, "Follow ended.", ref _followShown);
+            ShowStatus(GameEventType.Course, _course.Count == 0 ? string.Empty : CourseStatusHeader + ": " + _course.Destination, "Course ended.", ref _courseShown);
         }
 
         #endregion

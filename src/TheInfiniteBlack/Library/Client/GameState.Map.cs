@@ -39,8 +39,11 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         private void ApplySector(Command c) {
-            GetSector(c, 0).Set(ParseEnum<SectorClass>(c.GetString(3)), ParseEnum<SectorStatus>(c.GetString(4)), c.GetInt(5),
+            var sector = GetSector(c, 0);
+            sector.Set(ParseEnum<SectorClass>(c.GetString(3)), ParseEnum<SectorStatus>(c.GetString(4)), c.GetInt(5),
                 ParseEnum<AsteroidClass>(c.GetString(6)), c.GetBool(7));
+            sector.Corporation = GetCorporation(c.GetString(8));
+            sector.Alliance = GetAlliance(c.GetString(9));
         }
     }
 }

@@ -20,12 +20,19 @@ namespace TheInfiniteBlack.Library.Client {
             get { return _buyables; }
         }
 
+        /// <summary>
+        /// Credits gained after the first BANK are a game event.
+        /// </summary>
         private void ApplyBank(Command c) {
+            var credits = _bank.Credits;
             _bank.Credits = c.GetInt(0);
             _bank.BlackDollars = c.GetInt(1);
             _bank.ItemCount = c.GetInt(2);
             _bank.SetItems(GetItems(c, 3));
             _bank.LastChangeFlagID++;
+            if (_bank.LastChangeFlagID > 1) {
+                ShowGain(credits, _bank.Credits, "credits");
+            }
             if (_myShip != null) {
                 _ui.Show(new InventoryChangedEventArgs(this, _myShip));
             }

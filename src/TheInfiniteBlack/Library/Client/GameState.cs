@@ -124,6 +124,7 @@ namespace TheInfiniteBlack.Library.Client {
             _net.TryDoAlive(this);
             if (IsLoggedIn) {
                 _course.Update();
+                ShowStatusChanges();
             }
         }
 
@@ -211,7 +212,7 @@ namespace TheInfiniteBlack.Library.Client {
                     case Protocol.Trade: ApplyTrade(c); break;
                     case Protocol.TradeFailed: _ui.Show(new TradeFailedEventArgs(this, c.GetString(0))); break;
                     case Protocol.Auction: ApplyAuction(c); break;
-                    case Protocol.AuctionEnd: _auctions.Remove(c.GetInt(0)); break;
+                    case Protocol.AuctionEnd: ApplyAuctionEnd(c.GetInt(0)); break;
                     case Protocol.Alive:
                         _net.GotAlive(this);
                         break;
@@ -255,6 +256,7 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         private void ApplyLocation(Sector sector) {
+            _listingSector = false;
             _myLoc = sector;
             if (_myPlayer != null) {
                 _myPlayer.Location = sector;
@@ -262,6 +264,7 @@ namespace TheInfiniteBlack.Library.Client {
             See(sector);
             _course.OnLocationChanged(sector);
             _ui.Show(new LocationChangedEventArgs(this));
+            _ui.Show(new StatusEventArgs(this, GameEventType.Location, RelationType.Self, "You are in " + sector + "."));
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using TheInfiniteBlack.Library.Client.Events;
 namespace TheInfiniteBlack.Library.Client {
     /// <summary>
     /// The game's user interface as the game state sees it: one Show per kind of event. Chat
-    /// lines arrive through Show(GameEventArgs).
+    /// lines, attacks, gains and status news arrive through Show(GameEventArgs).
     /// </summary>
     public partial interface IUserInterface {
         void Show(AcceptDeclineWindowEventArgs e);

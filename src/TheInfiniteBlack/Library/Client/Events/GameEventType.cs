@@ -4,6 +4,15 @@ namespace TheInfiniteBlack.Library.Client.Events {
     /// </summary>
     public enum GameEventType {
         Chat,
-        Misc
+        Misc,
+        Combat,
+        Arrival,
+        Departure,
+        Gain,
+        Location,
+        Course,
+        Follow,
+        Attack,
+        Auction
     }
 }

@@ -42,6 +42,26 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         public RelationFilter DeGrapple { get; set; }
 
+        /// <summary>
+        /// The sides shown for this kind of attack.
+        /// </summary>
+        internal RelationFilter Get(AttackEventType type) {
+            switch (type) {
+                case AttackEventType.Miss: return Miss;
+                case AttackEventType.Graze: return Graze;
+                case AttackEventType.Hit: return Hit;
+                case AttackEventType.Critical: return Critical;
+                case AttackEventType.Splash: return Splash;
+                case AttackEventType.Repair: return Repair;
+                case AttackEventType.Stun: return Stun;
+                case AttackEventType.Collide: return Collide;
+                case AttackEventType.Deflect: return Deflect;
+                case AttackEventType.Ram: return Ram;
+                case AttackEventType.Grapple: return Grapple;
+                default: return DeGrapple;
+            }
+        }
+
         internal void SetAll(bool value) {
             foreach (var r in new[] { Miss, Graze, Hit, Critical, Splash, Repair, Stun, Collide, Deflect, Ram, Grapple, DeGrapple }) {
                 r.SetAll(value);

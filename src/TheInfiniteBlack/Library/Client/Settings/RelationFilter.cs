@@ -11,6 +11,18 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         public bool Neutral { get; set; }
 
+        /// <summary>
+        /// Whether the side is shown.
+        /// </summary>
+        internal bool Shows(RelationType relation) {
+            switch (relation) {
+                case RelationType.Self: return Self;
+                case RelationType.Friend: return Friend;
+                case RelationType.Enemy: return Enemy;
+                default: return Neutral;
+            }
+        }
+
         internal void SetAll(bool value) {
             Self = Friend = Enemy = Neutral = value;
         }

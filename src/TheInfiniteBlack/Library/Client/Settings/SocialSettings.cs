@@ -93,8 +93,9 @@ namespace TheInfiniteBlack.Library.Client.Settings {
 
         /// <summary>
         /// Back to the defaults: each tab shows its own chat, the Events tab shows events, notices
-        /// and friends' online status; profanity is filtered, trades and invites are asked. The
-        /// friend and ignore lists are kept.
+        /// and every other game event (combat, arrivals, gains, status changes, friends' online
+        /// status); profanity is filtered, trades and invites are asked. The friend and ignore lists
+        /// are kept.
         /// </summary>
         internal void Reset() {
             foreach (var filter in new[] { UniverseChat, ServerChat, SectorChat, CorpChat, AllianceChat, MarketChat, EventsChat }) {
@@ -109,7 +110,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
             MarketChat.Chat.MarketEvent = true;
             EventsChat.Chat.Event = true;
             EventsChat.Chat.Alert = true;
-            EventsChat.Misc.FriendOnlineStatus = true;
+            EventsChat.Combat.SetAll(true);
+            EventsChat.Misc.SetAll(true);
             chatFontSize = DefaultChatFontSize;
             eventLogFontSize = DefaultEventLogFontSize;
             FilterProfanity = true;

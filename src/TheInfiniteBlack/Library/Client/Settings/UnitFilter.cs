@@ -1,3 +1,5 @@
+using TheInfiniteBlack.Library.Entities;
+
 namespace TheInfiniteBlack.Library.Client.Settings {
     /// <summary>
     /// Which units' combat events a view shows, by unit kind (and side, where units have one).
@@ -39,6 +41,31 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         public bool Cargo { get; set; }
 
         public bool Asteroid { get; set; }
+
+        /// <summary>
+        /// Whether the entity's kind (and side) is shown; an unknown entity (null) is.
+        /// </summary>
+        internal bool Shows(Entity entity) {
+            if (entity == null) {
+                return true;
+            }
+            switch (entity.Type) {
+                case EntityType.Ship: return Ship.Shows(entity.Relation);
+                case EntityType.Fighter: return Fighter.Shows(entity.Relation);
+                case EntityType.Repairdrone: return RepairDrone.Shows(entity.Relation);
+                case EntityType.Planet: return Planet.Shows(entity.Relation);
+                case EntityType.Garrison: return Garrison.Shows(entity.Relation);
+                case EntityType.Intradictor: return Intradictor.Shows(entity.Relation);
+                case EntityType.DefensePlatform: return DefensePlatform.Shows(entity.Relation);
+                case EntityType.Mine: return Mines.Shows(entity.Relation);
+                case EntityType.StarPort: return StarPort;
+                case EntityType.CapturePoint: return CapturePoint;
+                case EntityType.Asteroid: return Asteroid;
+                case EntityType.Npc:
+                case EntityType.NpcPlayer: return NPC;
+                default: return Cargo;
+            }
+        }
 
         internal void SetAll(bool value) {
             foreach (var r in new[] { Ship, Fighter, RepairDrone, Planet, Garrison, Intradictor, DefensePlatform, Mines }) {
