@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 
 namespace Server {
     /// <summary>
-    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place),
-    /// MOVE and the jumps of PURCHASE.
+    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place, its owner
+    /// from its garrison, an engagement from a fight in it), MOVE and the jumps of PURCHASE.
     /// </summary>
     public partial class GameServer {
         /// <summary>An invasion ends and starts over every this many seconds.</summary>
@@ -25,6 +25,8 @@ namespace Server {
 
         private readonly Dictionary<ServerSession, DateTime> _moveReady = new Dictionary<ServerSession, DateTime>();
         private readonly HashSet<ServerSession> _jumping = new HashSet<ServerSession>();
+        /// <summary>The places where a ship has an attack target: their sectors are at Engagement.</summary>
+        private HashSet<Tuple<int, int, bool>> _fights = new HashSet<Tuple<int, int, bool>>();
 
         /// <summary>One step to a neighbour in the same space once the move cooldown is over.</summary>
         private void Move(ServerSession session, int x, int y, bool rift) {
@@ -105,7 +107,8 @@ namespace Server {
         /// <summary>
         /// Rift space is hostile; normal space is normal within 10 sectors of Earth, unfriendly within 25,
         /// hostile beyond. Starports every tenth sector (Earth has one), the asteroid among the sector's
-        /// entities, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds.
+        /// entities, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds,
+        /// else an engagement while a fight is on. A garrison's corporation (its subtitle) owns its sector.
         /// </summary>
         private void SendMapSector(ServerSession session, int x, int y, bool rift) {
             int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
@@ -114,8 +117,27 @@ namespace Server {
             long seconds = invaded ? InvasionSeconds - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % InvasionSeconds : 0;
             WorldEntity entity = rift ? null : World().FirstOrDefault(w => w.Type == "Asteroid" && w.X == x && w.Y == y);
             string asteroid = entity == null ? "None" : entity.Kind;
-            session.Send("SECTOR", x, y, rift, sectorClass, invaded ? "Invade" : "None", seconds, asteroid,
-                !rift && x % 10 == 9 && y % 10 == 9);
+            WorldEntity garrison = World().FirstOrDefault(w => w.Type == "Garrison" && w.X == x && w.Y == y && !rift);
+            string corp = garrison == null ? "" : garrison.SubTitle;
+            ServerAccount member = corp.Length == 0 ? null : _accounts.Find(a => a.Corp == corp);
+            string status = invaded ? "Invade" : _fights.Contains(Tuple.Create(x, y, rift)) ? "Engagement" : "None";
+            session.Send("SECTOR", x, y, rift, sectorClass, status, seconds, asteroid,
+                !rift && x % 10 == 9 && y % 10 == 9, corp, member == null ? "" : member.Alliance);
+        }
+
+        /// <summary>A fight started or ended in a place: SECTOR of it to the players in it and beside it.</summary>
+        private void SendFights() {
+            HashSet<Tuple<int, int, bool>> fights = new HashSet<Tuple<int, int, bool>>(
+                _online.Values.Where(o => o.Account != null && Ship(o).AttackTarget >= 0).Select(o => Place(o.Account)));
+            HashSet<Tuple<int, int, bool>> changed = new HashSet<Tuple<int, int, bool>>(fights);
+            changed.SymmetricExceptWith(_fights);
+            _fights = fights;
+            foreach (Tuple<int, int, bool> place in changed) {
+                foreach (ServerSession other in _online.Values.Where(o => o.Account.Rift == place.Item3
+                    && Math.Max(Math.Abs(o.Account.X - place.Item1), Math.Abs(o.Account.Y - place.Item2)) <= 1)) {
+                    SendMapSector(other, place.Item1, place.Item2, place.Item3);
+                }
+            }
         }
     }
 }
