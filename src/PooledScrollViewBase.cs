@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 
@@ -121,7 +122,9 @@ public abstract class PooledScrollViewBase<T> : UIScrollView where T : class, IS
 	}
 
 	/// <summary>
-	/// After a reset: the entries are laid out again and the view is moved back to the pivot.
+	/// After a reset: the entries are laid out again and the view is moved back to the pivot. The
+	/// content is measured from the bound cells, so the first entry's cell (where the list starts)
+	/// is bound before the move, even when the view stood beyond the new list.
 	/// </summary>
 	protected virtual void OnResetCellPositions()
 	{
@@ -129,6 +132,11 @@ public abstract class PooledScrollViewBase<T> : UIScrollView where T : class, IS
 		UpdateCellPositions();
 		InvalidateBounds();
 		UpdateVisibleCellData();
+		var first = _data.values.FirstOrDefault();
+		if (first != null && !first.isBound)
+		{
+			BindCell(first);
+		}
 		ResetPosition();
 		UpdateVisibleCellData();
 	}

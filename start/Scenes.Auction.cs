@@ -17,7 +17,9 @@ namespace Start {
                     Key(b, v.transform, "watchListButton", "Watch List", v.ShowMyWatchList);
                     v.alphaSortToggle = SortToggle(b, v, "alphaSortToggle");
                     v.timeSortToggle = SortToggle(b, v, "timeSortToggle");
+                    // The house lists with the pooled cells; the card listing stays in the prefab, switched off.
                     v.itemListing = b.Make<AuctionHouseItemListingScrollView>("itemListing", v.transform, l => {
+                        l.enabled = false;
                         l.updateFrequency = 1f;
                         l.prefItemCard = ListingCard(b).transform;
                         l.cardScrollView = b.Make<UIScrollView>("cardScrollView", l.transform, null, typeof(UIPanel));

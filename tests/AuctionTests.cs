@@ -35,8 +35,8 @@ namespace Tests {
             return File.ReadAllText(Path.Combine(game.dataPath, "server", "accounts.json"));
         }
 
-        private static AuctionHouseItemListingCard[] Cards() {
-            return Game.Find<AuctionHouseItemListingScrollView>().GetComponentsInChildren<AuctionHouseItemListingCard>();
+        private static AuctionHouseItemCell[] Cards() {
+            return Game.Find<AuctionHousePooledItemScrollView>().GetComponentsInChildren<AuctionHouseItemCell>();
         }
 
         private static void Browse(Game game, string type, string rarity) {
@@ -72,6 +72,8 @@ namespace Tests {
                 Assert.Equal("Seller: zed\nCredit Buyout: $20,000\nBlackDollar Buyout: 2\nNext Bid: $400\n23h 59m Remaining", card.auctionDetails.text);
                 Assert.True(card.bid.gameObject.activeSelf);
                 Assert.True(card.watchToggle.value);
+                // Listed once: the card listing stays off.
+                Assert.Single(game.Run("show").Split('\n'), l => l.EndsWith("/bid [button]"));
             }
         }
 
@@ -91,6 +93,7 @@ namespace Tests {
                 game.Run("call AuctionHouseFilterView.OnRareSelected");
                 game.Run("call AuctionHouseFilterView.OnSubmitRarityTypeQuery");
                 game.Until(() => Cards().Length > 0);
+                game.Frames(2);
                 Assert.Equal("[0070dd]Rare Storages[-]", DialogManager.GetDialog<AuctionHouseDialog>().subTitle.text);
                 Assert.Equal("Rare Hold III", Cards().Single().auction.Item.LongName);
                 Assert.Contains("-= No Buyout =-", Cards().Single().auctionDetails.text);
@@ -112,7 +115,7 @@ namespace Tests {
                 game.Frames(30);
                 Assert.Equal("MY POSTED AUCTIONS", DialogManager.GetDialog<AuctionHouseDialog>().subTitle.text);
                 var card = Cards().Single();
-                Assert.Equal(100001, card.auctionId);
+                Assert.Equal(100001, card.auction.ID);
                 Assert.StartsWith("Seller: pilot\n", card.auctionDetails.text);
                 Assert.True(card.cancel.gameObject.activeSelf);
                 Assert.False(card.bid.gameObject.activeSelf);
@@ -128,13 +131,13 @@ namespace Tests {
                 game.Until(() => Cards().Length > 0);
                 var accounts = Path.Combine(game.dataPath, "Accounts.xml");
 
-                game.Run("set AuctionHouseItemListingCard.watchToggle.value true");
+                game.Run("set AuctionHouseItemCell.watchToggle.value true");
                 Assert.True(TibProxy.gameState.Auctions.Get(200001).IsWatched);
                 Assert.Contains("<AuctionID>200001</AuctionID>", File.ReadAllText(accounts));
                 game.Run("call AuctionHouseItemListingView.ShowMyWatchList");
                 game.Until(() => Cards().Length > 0);
 
-                game.Run("set AuctionHouseItemListingCard.watchToggle.value false");
+                game.Run("set AuctionHouseItemCell.watchToggle.value false");
                 Assert.Empty(TibProxy.gameState.MySettings.AuctionWatch);
                 Assert.DoesNotContain("<AuctionID>", File.ReadAllText(accounts));
                 game.Until(() => Cards().Length == 0);
@@ -159,12 +162,13 @@ namespace Tests {
 
                 Browse(game, "Storage", "Rare");
                 game.Until(() => Cards().Length > 0);
-                Assert.False(Cards().Single().buyoutCredits.gameObject.activeSelf);
-                game.Run("call AuctionHouseItemListingCard.Bid");
+                game.Frames(2);
+                Assert.False(Cards().Single().buyoutCredits.isEnabled);
+                game.Run("call AuctionHouseItemCell.OnBid");
                 game.Until(() => state.Auctions.Get(200002).NextBid == 440 && state.Bank.Credits == 600);
                 Assert.Same(state.MyPlayer, state.Auctions.Get(200002).Bidder);
 
-                game.Run("call AuctionHouseItemListingCard.BuyoutBlackDollars");
+                game.Run("call AuctionHouseItemCell.OnBuyoutBlackDollars");
                 game.Until(() => state.Auctions.Get(200002) == null && state.Bank.BlackDollars == 23);
                 Assert.Equal(1000, state.Bank.Credits);
                 Assert.Contains(state.Bank.Items, i => i.Code == Hold);
@@ -191,11 +195,11 @@ namespace Tests {
                 game.Run("call AuctionHouseItemListingView.ShowMyAuctions");
                 game.Until(() => Cards().Length == 2);
                 game.Frames(5);
-                var cards = Cards().OrderBy(c => c.auctionId).ToArray();
+                var cards = Cards().OrderBy(c => c.auction.ID).ToArray();
                 Assert.True(cards[0].cancel.gameObject.activeSelf);
                 Assert.False(cards[1].cancel.gameObject.activeSelf);
 
-                cards[0].CancelAuction();
+                cards[0].OnCancelAuction();
                 game.Until(() => state.Auctions.Get(100001) == null && state.Bank.Items.Any(i => i.Code == Hold));
                 game.Until(() => Cards().Length == 1);
             }

@@ -241,6 +241,21 @@ namespace Tests {
         }
 
         [Fact]
+        public void ALetterTappedAfterScrollingShowsThatLettersPlayers() {
+            using (var game = Alice())
+            using (var zed = new Peer(game, "zed")) {
+                game.Until(() => TibProxy.gameState.Players.Values.Any(p => p.Name == "zed" && p.Online));
+                Tap(game, "ChatButton");
+                game.Run("call PlayerDirectoryScrollView.Scroll -200");
+                game.Frames(60);
+                var z = chat.playerDirectory.view.data.values.First(v => v.text == "Z");
+                EventDelegate.Execute(((PlayerDirectoryEntryCell)z.mCellView).onClick);
+                game.Frames(2);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<PlayerDirectoryEntryCell>(), c => c.gameObject.activeInHierarchy && c.label.text.Contains("zed"));
+            }
+        }
+
+        [Fact]
         public void TheHelpOverlayShowsTheChatCommandsFile() {
             using (var game = Alice()) {
                 Tap(game, "ChatButton");

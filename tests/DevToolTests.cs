@@ -58,6 +58,15 @@ namespace Tests {
         }
 
         [Fact]
+        public void TheMockGameKeepsTheChosenServer() {
+            using (var game = new Game(null, s => s.settings.mock = true).AtLogin()) {
+                game.Login("pilot", "secret", 1);
+                game.Until(() => game.inMainScene);
+                Assert.Equal(1, TibProxy.Instance.serverId);
+            }
+        }
+
+        [Fact]
         public void TheProxyTesterLogsInAndDisconnects() {
             using (var game = new Game().AtLogin()) {
                 game.CreateAccount("TestPilot", "secret", "secret");

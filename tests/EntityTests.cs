@@ -148,6 +148,34 @@ namespace Tests {
         }
 
         [Fact]
+        public void AFullRepairAtFullHullIsRefusedAndChargesNothing() {
+            using (var game = AtEarth()) {
+                game.Run("call TibButtonBlackDollarRepair.OnPress true");
+                game.Until(() => Game.popup.isVisible);
+                Assert.Equal("The hull is already full.", Game.popup.messageText.text);
+                Assert.Equal(25, TibProxy.gameState.Bank.BlackDollars);
+                Assert.True(TibProxy.gameState.RepairCooldown.IsFinished);
+            }
+        }
+
+        [Fact]
+        public void TheLevelRisesAt100XpAndTheOverlayShowsTheNextLevelsXp() {
+            using (var game = AtEarth()) {
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => game.Run("show").Contains("MinesCard"));
+                foreach (var card in new[] { "MinesUnitCardCell", "FighterUnitCardCell" }) {
+                    game.Run($"call {card}.OnPress true");
+                    game.Run($"call {card}.OnPress false");
+                    game.Until(() => TibProxy.gameState.MyAttackTarget == null);
+                }
+                game.Until(() => TibProxy.gameState.MyShip.Level == 2f);
+                game.Run("call PlayerShipUnitCardCell.OnPress true");
+                game.Frames(60);
+                Assert.Equal("300 XP to Level 3", Game.Find<ActionOverlayDialog>().levelProgress.text);
+            }
+        }
+
+        [Fact]
         public void HitsOnTheOwnShipFlashInTheAttacksColour() {
             using (var game = AtEarth())
             using (var bob = new Peer(game, "bob")) {

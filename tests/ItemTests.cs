@@ -203,6 +203,41 @@ namespace Tests {
         }
     
         [Fact]
+        public void AnEquippedItemIsEngineeredAndStaysEquipped() {
+            using (var game = LoggedIn()) {
+                game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 0");
+                Select(game, 1);
+                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
+                game.Run("call ItemEngineeringView.ShowRankUpResults");
+                Do(game, "call ItemEngineeringView.ExecuteEngineering");
+                Assert.Equal("Common Laser III", TibProxy.gameState.MyShip.GetEquippedItem(ItemType.Weapon).LongName);
+                Assert.Equal(21, TibProxy.gameState.Bank.BlackDollars);
+            }
+        }
+
+        [Fact]
+        public void ARarityUpgradeWithoutTheBlackDollarsAndAScrapAwayFromAStarportSayWhy() {
+            using (var game = LoggedIn()) {
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.MyLoc.X == GameServer.EarthX + 1);
+                ShowInventory(game);
+                Select(game, 5);
+                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
+                game.Run("call ItemEngineeringView.ShowRarityResults");
+                game.Run("call ItemEngineeringView.ExecuteEngineering");
+                Assert.True(Game.popup.isVisible);
+                Assert.Equal("Not enough BlackDollars: engineering costs 45.", Game.popup.messageText.text);
+                game.Run("call PopupMessageDialog.closeButton.OnClick");
+
+                ShowInventory(game);
+                Select(game, 5);
+                game.Run("call ItemManagementDialog.ScrapSelectedItem");
+                Assert.True(Game.popup.isVisible);
+                Assert.Equal("There is no starport here.", Game.popup.messageText.text);
+            }
+        }
+    
+        [Fact]
         public void ShipDetailsSlotsShowTheEquippedItems() {
             using (var game = LoggedIn()) {
                 game.Run("call TibProxy.gameState.MyShip.OnLongPress");

@@ -112,6 +112,17 @@ namespace Tests {
         }
 
         [Fact]
+        public void ABoughtFighterEntersTheSectorAsTheBuyersCard() {
+            using (var game = LoggedIn("carrier")) {
+                game.Run("call mainGameWindow.ShowBlackDollarPurchaseDialog");
+                game.Run("call BlackDollarItemCard[Fighter].purchaseButton.OnPress true");
+                game.Run("call BlackDollarItemCard[Fighter].purchaseButton.OnPress false");
+                game.Until(() => game.Run("show").Contains("/FighterCard"));
+                Assert.Contains(game.Run("show").Split('\n'), l => l.Contains("/FighterCard") && l.Contains("/titleLabel") && l.EndsWith(": \"carrier\""));
+            }
+        }
+
+        [Fact]
         public void TheDistributionPicksTheSteamPanelAndTheSystemMenusStore() {
             using (var game = LoggedIn("droid")) {
                 Assert.False(Game.Find<SteamMicroTxnUi>().gameObject.activeSelf);

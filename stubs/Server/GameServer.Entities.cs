@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using TheInfiniteBlack.Library;
 
 namespace Server {
     /// <summary>
@@ -26,6 +27,8 @@ namespace Server {
             /// <summary>The owner shown under the title (a garrison's corporation), "" for none.</summary>
             public string SubTitle = "";
             public string Relation;
+            /// <summary>The owning player of a bought unit, -1 for none.</summary>
+            public int PlayerId = -1;
             public int X;
             public int Y;
             public int Hull;
@@ -127,7 +130,7 @@ namespace Server {
         private ShipState Ship(ServerSession session) {
             ShipState ship;
             if (!_ships.TryGetValue(session.Account.Name, out ship)) {
-                ship = new ShipState { Hull = session.Account.MaxHull };
+                ship = new ShipState { Hull = session.Account.MaxHull, Xp = LevelHelper.LevelXP[session.Account.Level] };
                 _ships[session.Account.Name] = ship;
             }
             return ship;
@@ -213,7 +216,7 @@ namespace Server {
         }
 
         private void SendEntity(ServerSession session, WorldEntity e) {
-            session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, e.SubTitle, e.Hull, e.MaxHull, e.Kind, e.Amount, -1);
+            session.Send("ENTER", e.Id, e.Type, e.Relation, e.Title, e.SubTitle, e.Hull, e.MaxHull, e.Kind, e.Amount, e.PlayerId);
             SendEntityDetails(session, e);
         }
 
@@ -269,7 +272,7 @@ namespace Server {
 
         /// <summary>
         /// One attack when the cooldown is over: 10 damage plus 2 per level above 1, every third a critical
-        /// for double; an NPC hits back. At 0 hull the target is destroyed.
+        /// for double; an NPC hits back. At 0 hull the target is destroyed for 50 XP, and the level follows the XP.
         /// </summary>
         private void TryAttack(ServerSession session) {
             ShipState ship = Ship(session);
@@ -300,6 +303,7 @@ namespace Server {
                     npc.DeadUntil = DateTime.UtcNow.AddMilliseconds(RespawnMs);
                     Broadcast(place, "EXIT", npc.Id, "Destroyed");
                     ship.Xp += 50;
+                    session.Account.Level = Array.FindLastIndex(LevelHelper.LevelXP, xp => xp <= ship.Xp);
                     SendShip(session, session);
                     foreach (ServerSession other in SessionsAt(place).Where(o => Ship(o).AttackTarget == npc.Id)) {
                         Ship(other).AttackTarget = -1;
@@ -383,6 +387,8 @@ namespace Server {
             ShipState ship = Ship(session);
             if (DateTime.UtcNow < ship.RepairReady) {
                 session.Send("POPUP", true, "Full repair is not ready yet.");
+            } else if (ship.Hull >= session.Account.MaxHull) {
+                session.Send("POPUP", true, "The hull is already full.");
             } else if (session.Account.BlackDollars < FullRepairCost) {
                 session.Send("POPUP", true, "Not enough BlackDollars.");
             } else {

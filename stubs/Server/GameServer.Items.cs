@@ -141,11 +141,12 @@ namespace Server {
             return null;
         }
 
-        /// <summary>Engineers an unequipped inventory or a banked item: pays its BlackDollar cost, then replaces or destroys it.</summary>
+        /// <summary>Engineers an inventory item (an equipped one stays equipped) or a banked one: pays its BlackDollar cost, then replaces or destroys it.</summary>
         private string Engineer(ServerSession session, string typeName, EquipmentItem item, string code) {
             ServerAccount account = session.Account;
             EngineeringType type;
-            List<string> list = account.Inventory.Contains(code) ? account.Inventory : account.Bank.Contains(code) ? account.Bank : null;
+            string star = !account.Inventory.Contains(code) && account.Inventory.Contains("*" + code) ? "*" : "";
+            List<string> list = account.Inventory.Contains(star + code) ? account.Inventory : account.Bank.Contains(code) ? account.Bank : null;
             if (list == null || !System.Enum.TryParse(typeName, out type) || !item.CanUpgrade(type)) {
                 return "That item cannot be engineered that way.";
             }
@@ -156,9 +157,9 @@ namespace Server {
             account.BlackDollars -= cost;
             EquipmentItem result = item.GetUpgrade(type);
             if (result == null) {
-                list.Remove(code);
+                list.Remove(star + code);
             } else {
-                Replace(list, code, result.Code);
+                Replace(list, star + code, star + result.Code);
             }
             Log(account.Name + " engineered " + code + " (" + type + ") for " + cost + " BlackDollars");
             return null;

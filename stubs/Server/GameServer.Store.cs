@@ -1,10 +1,11 @@
 // Stand-in for the game's server (a host we do not rebuild): the BlackDollar store. Each purchase
-// is charged to the player's BlackDollars and applied to the account (boost charges, caps, credits,
-// units); it is refused without the funds. Boosts can be suspended and resumed. Corporations and
+// is charged to the player's BlackDollars and applied to the account (boost charges, caps, credits)
+// or the sector (a unit enters it); it is refused without the funds. Boosts can be suspended and resumed. Corporations and
 // alliances: the chat commands ":corp NAME" (join or found a corp) and ":alliance NAME" (a corp leader
 // joins or founds an alliance with the corp) change them; their online members learn of it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Server {
     /// <summary>What an account bought with BlackDollars, and its money.</summary>
@@ -54,20 +55,31 @@ namespace Server {
                 _store["CreditExchange"] = new StoreItem { Cost = 10, Apply = s => { s.Account.Credits += 100000; return null; } };
                 _store["RaiseBankCap"] = new StoreItem { Cost = 20, Apply = s => { s.Account.BankCap += 10; return null; } };
                 _store["RaiseInventoryCap"] = new StoreItem { Cost = 20, Apply = s => { s.Account.InventoryCap += 5; return null; } };
-                AddUnit("Fighter", "A fighter", 5);
-                AddUnit("RepairDrone", "A repair drone", 5);
-                AddUnit("Mines", "Mines", 5);
-                AddUnit("WyrdInvader", "A Wyrd Invader", 20);
-                AddUnit("WyrdAssassin", "A Wyrd Assassin", 40);
-                AddUnit("WyrdReaper", "A Wyrd Reaper", 80);
+                AddUnit("Fighter", "A fighter", 5, "Fighter", "Fighter", 40);
+                AddUnit("RepairDrone", "A repair drone", 5, "Repairdrone", "Repair Drone", 40);
+                AddUnit("Mines", "Mines", 5, "Mine", "Mines", 20);
+                AddUnit("WyrdInvader", "A Wyrd Invader", 20, "Npc", "Wyrd Invader", 100);
+                AddUnit("WyrdAssassin", "A Wyrd Assassin", 40, "Npc", "Wyrd Assassin", 200);
+                AddUnit("WyrdReaper", "A Wyrd Reaper", 80, "Npc", "Wyrd Reaper", 400);
                 return _store;
             }
         }
 
-        private void AddUnit(string name, string text, int cost) {
+        /// <summary>A unit that enters the buyer's sector as an entity of its type (a Wyrd unit is an enemy NPC of its class), owned by the buyer.</summary>
+        private void AddUnit(string name, string text, int cost, string type, string title, int hull) {
             _store[name] = new StoreItem {
                 Cost = cost,
-                Apply = s => text + " entered sector " + (s.Account.X + 1) + "," + (s.Account.Y + 1) + "."
+                Apply = s => {
+                    ServerAccount a = s.Account;
+                    WorldEntity unit = Entity(World().Max(w => w.Id) + 1, a.X, a.Y, type, type == "Npc" ? name : "", title, hull,
+                        type == "Npc" ? "Enemy" : "Neutral");
+                    unit.PlayerId = a.PlayerId;
+                    World().Add(unit);
+                    foreach (ServerSession other in SessionsAt(Tuple.Create(a.X, a.Y, false))) {
+                        SendEntity(other, unit);
+                    }
+                    return text + " entered sector " + (a.X + 1) + "," + (a.Y + 1) + ".";
+                }
             };
         }
 

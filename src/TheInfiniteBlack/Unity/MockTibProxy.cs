@@ -30,6 +30,7 @@ namespace TheInfiniteBlack.Unity {
 
 		public override void Login( sbyte serverId, string accountName, string password ) {
 			Disconnect( "New Login", true );
+			this.serverId = serverId;
 			accountManager = new MockConfigManager();
 			moqGameState = new MockGameState( this, new MockNetwork(), accountManager, new LoginRequest( serverId, accountName, password, false, false, clientVersion, distribution ) );
 			_game = moqGameState;

@@ -70,7 +70,7 @@ namespace TheInfiniteBlack.Unity {
 
         #endregion
 
-        public sbyte serverId { get; private set; }
+        public sbyte serverId { get; protected set; }
 
         public virtual void Login(sbyte serverId, string accountName, string password) {
             StartGame(new LoginRequest(serverId, accountName, password, false, false, clientVersion, distribution));

@@ -34,18 +34,26 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         public void DoItemSell(StarPort starPort, EquipmentItem item) {
-            if (starPort != null && starPort == _local.StarPort && (InInventory(item) || (item != null && _bank.Items.Contains(item)))) {
+            if (starPort == null) {
+                ShowAlert("There is no starport here.");
+            }
+            else if (starPort == _local.StarPort && (InInventory(item) || (item != null && _bank.Items.Contains(item)))) {
                 _net.Send(new Request(Protocol.SellItem, starPort.ID, item.Code));
             }
         }
 
         /// <summary>
-        /// Sent when the item can be engineered that way and the bank holds its BlackDollar cost.
+        /// Sent when the item can be engineered that way and the bank holds its BlackDollar cost;
+        /// without the cost the user is told.
         /// </summary>
         public void DoItemEngineer(EngineeringType type, EquipmentItem item) {
-            if ((InInventory(item) || (IsLoggedIn && item != null && _bank.Items.Contains(item)))
-                && item.CanUpgrade(type) && item.GetEngineeringCost(type) <= _bank.BlackDollars) {
-                _net.Send(new Request(Protocol.Engineer, type, item.Code));
+            if ((InInventory(item) || (IsLoggedIn && item != null && _bank.Items.Contains(item))) && item.CanUpgrade(type)) {
+                if (item.GetEngineeringCost(type) > _bank.BlackDollars) {
+                    ShowAlert("Not enough BlackDollars: engineering costs " + item.GetEngineeringCost(type) + ".");
+                }
+                else {
+                    _net.Send(new Request(Protocol.Engineer, type, item.Code));
+                }
             }
         }
 

@@ -14,6 +14,9 @@ namespace TheInfiniteBlack.Library.Entities {
         PirateSuperCarrier,
         PirateSuperFrigate,
         PirateSuperHeavyCruiser,
-        PirateSuperSentry
+        PirateSuperSentry,
+        WyrdInvader,
+        WyrdAssassin,
+        WyrdReaper
     }
 }
