@@ -172,7 +172,7 @@ namespace Tests {
                 game.Until(() => state.Auctions.Get(200002) == null && state.Bank.BlackDollars == 23);
                 Assert.Equal(1000, state.Bank.Credits);
                 Assert.Contains(state.Bank.Items, i => i.Code == Hold);
-                Assert.Contains("\"BlackDollars\": 27", ServerAccounts(game));
+                game.Until(() => ServerAccounts(game).Contains("\"BlackDollars\": 27"));
                 game.Until(() => Cards().Length == 0);
             }
         }
