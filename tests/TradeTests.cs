@@ -30,7 +30,7 @@ namespace Tests {
             game.CreateAccount("pilot", "secret", "secret");
             game.Until(() => game.inMainScene && TibProxy.gameState.MyShip.Inventory.Count > 0);
             game.scenes.server.MoveTo("pilot", x, Earth);
-            game.Until(() => Game.Find<StarPortUnitCardCell>()?.gameObject.activeInHierarchy == true || TibProxy.gameState.Local.Garrison != null);
+            game.Until(() => TibProxy.gameState.MyLoc.X == x && (Game.Find<StarPortUnitCardCell>()?.gameObject.activeInHierarchy == true || TibProxy.gameState.Local.Garrison != null));
             return game;
         }
 
