@@ -121,8 +121,9 @@ namespace Start {
                     }
                 }
                 var names = new[] { "accept", "clear", "cancel" };
+                var handlers = requests(d);
                 for (var i = 0; i < names.Length; i++) {
-                    Key(b, d.transform, names[i] + what, names[i], requests(d)[i]);
+                    Key(b, d.transform, names[i] + what, names[i], handlers[i]);
                 }
             }, typeof(UIPanel)).gameObject;
         }

@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 
 namespace Server {
     /// <summary>
-    /// The map's plain rules (a sector's class, starport, asteroid and invasion follow from its place, its owner
-    /// from its garrison, an engagement from a fight in it), MOVE and the jumps of PURCHASE.
+    /// The map's plain rules (a sector's class, starport and invasion follow from its place, its asteroid from its
+    /// entities, its owner from its garrison, an engagement from a fight in it), MOVE and the jumps of PURCHASE.
     /// </summary>
     public partial class GameServer {
         /// <summary>An invasion ends and starts over every this many seconds.</summary>

@@ -48,8 +48,9 @@ namespace TheInfiniteBlack.Library.Client {
         /// </summary>
         public void DoItemEngineer(EngineeringType type, EquipmentItem item) {
             if ((InInventory(item) || (IsLoggedIn && item != null && _bank.Items.Contains(item))) && item.CanUpgrade(type)) {
-                if (item.GetEngineeringCost(type) > _bank.BlackDollars) {
-                    ShowAlert("Not enough BlackDollars: engineering costs " + item.GetEngineeringCost(type) + ".");
+                var cost = item.GetEngineeringCost(type);
+                if (cost > _bank.BlackDollars) {
+                    ShowAlert("Not enough BlackDollars: engineering costs " + cost + ".");
                 }
                 else {
                     _net.Send(new Request(Protocol.Engineer, type, item.Code));
