@@ -113,12 +113,17 @@ public class ItemEngineeringView : MonoBehaviour
 				engineeredItemCard.Show(up);
 				break;
 				
-			// Destroy and Unbind have no preview; Execute confirms them, Cancel drops them.
+			// Destroy and Unbind are sent straight away with no preview or confirm step.
 			case EngineeringType.Destroy:
+				NGUITools.SetActiveSelf(engineeringCostRoot, false);
+				NGUITools.SetActiveSelf(execute.gameObject, false);
+				TibProxy.gameState.DoItemEngineer(EngineeringType.Destroy, _dialogContext.selectedInventoryItem);
+				break;
+				
 			case EngineeringType.Unbind:
 				NGUITools.SetActiveSelf(engineeringCostRoot, false);
-				NGUITools.SetActiveSelf(execute.gameObject, true);
-				engineeredItemCard.Hide();
+				NGUITools.SetActiveSelf(execute.gameObject, false);
+				TibProxy.gameState.DoItemEngineer(EngineeringType.Unbind, _dialogContext.selectedInventoryItem);
 				break;
 		}
 	}

@@ -61,16 +61,21 @@ namespace Start {
                         }, typeof(UIWidget), typeof(UIToggle)).transform));
                 });
                 d.itemEngineeringView = b.Make<ItemEngineeringView>("itemEngineeringView", d.transform, v => {
-                    v.rankUp = EngineeringTab(b, v, "rankUp", EngineeringType.RankUp);
-                    v.rankDown = EngineeringTab(b, v, "rankDown", EngineeringType.RankDown);
-                    v.classUp = EngineeringTab(b, v, "classUp", EngineeringType.ClassUp);
-                    v.classDown = EngineeringTab(b, v, "classDown", EngineeringType.ClassDown);
-                    v.augmentRarity = EngineeringTab(b, v, "augmentRarity", EngineeringType.Rarity);
-                    v.repair = EngineeringTab(b, v, "repair", EngineeringType.Repair);
+                    v.rankUp = EngineeringTab(b, v, "rankUp", EngineeringType.RankUp, v.ShowRankUpResults);
+                    v.rankDown = EngineeringTab(b, v, "rankDown", EngineeringType.RankDown, v.ShowRankDownResults);
+                    v.classUp = EngineeringTab(b, v, "classUp", EngineeringType.ClassUp, v.ShowClassUpResults);
+                    v.classDown = EngineeringTab(b, v, "classDown", EngineeringType.ClassDown, v.ShowClassDownResults);
+                    v.augmentRarity = EngineeringTab(b, v, "augmentRarity", EngineeringType.Rarity, v.ShowRarityResults);
+                    v.repair = EngineeringTab(b, v, "repair", EngineeringType.Repair, v.ShowRepairResults);
                     v.currentItemCard = b.Make<ItemEngineeringViewItemCard>("currentItemCard", v.transform, c => c.detailsTextList = TextList(b, c.transform));
                     v.engineeredItemCard = b.Make<ItemEngineeringViewItemCard>("engineeredItemCard", v.transform, c => c.detailsTextList = TextList(b, c.transform));
                     v.engineeringCostRoot = b.Make<Transform>("engineeringCostRoot", v.transform).gameObject;
                     v.engineeringCostLabel = b.Make<UILabel>("engineeringCostLabel", v.engineeringCostRoot.transform);
+                    v.execute = Key(b, v.transform, "execute", "Execute", v.ExecuteEngineering);
+                    Key(b, v.transform, "cancelEngineering", "Cancel", v.CancelEngineering);
+                    Key(b, v.transform, "deconstruct", "Deconstruct", v.RequestDeconstruct);
+                    Key(b, v.transform, "unbind", "Unbind", v.RequistUnbind);
+                    Key(b, v.transform, "details", "Details", v.ShowItemDetails);
                 });
             }).gameObject;
         }
@@ -116,9 +121,14 @@ namespace Start {
             return b.Make<UITextList>("detailsTextList", parent);
         }
 
-        private static SBUITab EngineeringTab(Builder b, ItemEngineeringView v, string name, EngineeringType type) {
-            return b.Make<SBUITab>(name, v.transform, t => t.GetComponent<ItemEngineeringButton>().engineeringType = type,
-                typeof(UIToggle), typeof(ItemEngineeringButton));
+        /// <summary>
+        /// A tab of one engineering action; a tap shows its preview and cost.
+        /// </summary>
+        private static SBUITab EngineeringTab(Builder b, ItemEngineeringView v, string name, EngineeringType type, EventDelegate.Callback show) {
+            return b.Make<SBUITab>(name, v.transform, t => {
+                t.GetComponent<ItemEngineeringButton>().engineeringType = type;
+                EventDelegate.Add(t.onClick, show);
+            }, typeof(UIToggle), typeof(ItemEngineeringButton));
         }
     }
 }

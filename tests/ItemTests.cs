@@ -57,6 +57,14 @@ namespace Tests {
             Do(game, $"call SBUIButton[{button}].OnPress false");
         }
 
+        /// <summary>
+        /// A tap on a control with no server answer to wait for (SBUITab[repair], SBUIButton[details]).
+        /// </summary>
+        private static void Press(Game game, string control) {
+            game.Run($"call {control}.OnPress true");
+            game.Run($"call {control}.OnPress false");
+        }
+
         private static EquipmentItem Item(string name) {
             return TibProxy.gameState.MyShip.Inventory.FirstOrDefault(i => i.LongName == name);
         }
@@ -185,32 +193,31 @@ namespace Tests {
         }
 
         [Fact]
-        public void EngineeringPreviewsAndExecutesAndDestroyAsksFirst() {
+        public void EngineeringByTapsPreviewsCancelsExecutesAndDeconstructsAtOnce() {
             using (var game = LoggedIn()) {
                 var state = TibProxy.gameState;
                 ShowInventory(game);
                 Select(game, 5);
-                game.Run("call SBUIButton[engineerButton].OnPress true");
-                game.Run("call SBUIButton[engineerButton].OnPress false");
-                game.Run("call ItemEngineeringView.ShowRepairResults");
+                Press(game, "SBUIButton[engineerButton]");
+                Press(game, "SBUITab[repair]");
                 var view = Game.Find<ItemEngineeringView>();
                 Assert.Equal("3 BlackDollars", view.engineeringCostLabel.text);
-                game.Run("call ItemEngineeringView.CancelEngineering");
+                Press(game, "SBUIButton[cancelEngineering]");
                 Assert.DoesNotContain("engineeringCostLabel", game.Run("show"));
-                game.Run("call ItemEngineeringView.ShowRepairResults");
-                Do(game, "call ItemEngineeringView.ExecuteEngineering");
+                Press(game, "SBUIButton[details]");
+                game.Frames(2);
+                Assert.Equal("[ffffff]Common Drill[-]", Game.Find<ItemDetailsPopup>().itemDetails.title.text);
+                game.Run("call ItemDetailsPopup.Hide");
+                Press(game, "SBUITab[repair]");
+                Tap(game, "execute");
                 Assert.Equal(100, state.MyShip.Inventory[4].Durability);
                 Assert.Equal(22, state.Bank.BlackDollars);
 
                 ShowInventory(game);
                 Select(game, 7);
-                game.Run("call ItemManagementDialog.UpgradeSelectedItem");
-                game.Run("call ItemEngineeringView.RequestDeconstruct");
-                Assert.True(view.execute.gameObject.activeSelf);
-                game.Run("call ItemEngineeringView.CancelEngineering");
-                Assert.False(view.execute.gameObject.activeSelf);
-                game.Frames(20);
-                Assert.NotNull(Item("Junk Railgun XIV"));
+                Press(game, "SBUIButton[engineerButton]");
+                Tap(game, "deconstruct");
+                Assert.Null(Item("Junk Railgun XIV"));
             }
         }
     
