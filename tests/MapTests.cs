@@ -341,18 +341,29 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheGarrisonsCorporationOwnsItsSectorAndAFightMarksAnEngagement() {
+        public void TheGarrisonsCorporationOwnsItsSectorItsAllianceHasItsHomeThereAndAFightMarksAnEngagement() {
             using (var game = AtEarth()) {
                 game.scenes.server.MoveTo("pilot", Server.GameServer.EarthX + 1, Server.GameServer.EarthY);
                 game.Until(() => TibProxy.gameState.MyLoc.X == Server.GameServer.EarthX + 1);
                 game.Frames(2);
                 Assert.Matches("^  41,40: map_sector_red .* map_garrison", Line(game.Run("show"), "  41,40:"));
+                Assert.DoesNotContain("map_planet", Line(game.Run("show"), "  41,40:"));
+
+                // The garrison's corporation founds an alliance: the sector is its home, with the planet.
+                game.Run("call SBUIButton[ChatButton].OnPress true");
+                game.Run("call SBUIButton[ChatButton].OnPress false");
+                game.Run("set ChatDialog.chatInput.value :corp Earth Guard");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Run("set ChatDialog.chatInput.value :alliance Guards");
+                game.Run("call ChatDialog.chatInput.Submit");
+                game.Until(() => TibProxy.gameState.MyPlayer.MyAlliance != null);
 
                 game.Run("call NpcUnitCardCell.OnPress true");
                 game.Run("call NpcUnitCardCell.OnPress false");
                 game.Until(() => Line(game.Run("show"), "  41,40:").Contains("map_engagement"));
                 game.Run("call TibButtonCancelActiveAction.OnCancelAttack");
                 game.Until(() => !Line(game.Run("show"), "  41,40:").Contains("map_engagement"));
+                Assert.Matches("^  41,40: map_sector_orange .* map_planet map_garrison", Line(game.Run("show"), "  41,40:"));
             }
         }
     }

@@ -108,7 +108,8 @@ namespace Server {
         /// Rift space is hostile; normal space is normal within 10 sectors of Earth, unfriendly within 25,
         /// hostile beyond. Starports every tenth sector (Earth has one), the asteroid among the sector's
         /// entities, a pirate invasion at x, y = 0 (mod 20), e.g. beside Earth, that ends and starts over every InvasionSeconds,
-        /// else an engagement while a fight is on. A garrison's corporation (its subtitle) owns its sector.
+        /// else an engagement while a fight is on. A garrison's corporation (its subtitle) owns its sector; a planet
+        /// beside the garrison makes the sector the home of the corporation's alliance.
         /// </summary>
         private void SendMapSector(ServerSession session, int x, int y, bool rift) {
             int fromEarth = Math.Max(Math.Abs(x - EarthX), Math.Abs(y - EarthY));
@@ -120,9 +121,10 @@ namespace Server {
             WorldEntity garrison = World().FirstOrDefault(w => w.Type == "Garrison" && w.X == x && w.Y == y && !rift);
             string corp = garrison == null ? "" : garrison.SubTitle;
             ServerAccount member = corp.Length == 0 ? null : _accounts.Find(a => a.Corp == corp);
+            string alliance = member == null ? "" : member.Alliance;
             string status = invaded ? "Invade" : _fights.Contains(Tuple.Create(x, y, rift)) ? "Engagement" : "None";
             session.Send("SECTOR", x, y, rift, sectorClass, status, seconds, asteroid,
-                !rift && x % 10 == 9 && y % 10 == 9, corp, member == null ? "" : member.Alliance);
+                !rift && x % 10 == 9 && y % 10 == 9, corp, alliance, alliance.Length > 0 && World().Any(w => w.Type == "Planet" && w.X == x && w.Y == y));
         }
 
         /// <summary>A fight started or ended in a place: SECTOR of it to the players in it and beside it.</summary>

@@ -16,7 +16,7 @@ namespace TheInfiniteBlack.Library.Client {
         /// <summary>
         /// The alliance's home sector.
         /// </summary>
-        public Sector Location { get; private set; }
+        public Sector Location { get; internal set; }
 
         internal void Add(ClientCorporation corp, bool leader) {
             _members.Add(corp);

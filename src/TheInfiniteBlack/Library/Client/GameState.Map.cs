@@ -62,6 +62,9 @@ namespace TheInfiniteBlack.Library.Client {
                 ParseEnum<AsteroidClass>(c.GetString(6)), c.GetBool(7));
             sector.Corporation = GetCorporation(c.GetString(8));
             sector.Alliance = GetAlliance(c.GetString(9));
+            if (sector.Alliance != null && c.GetBool(10)) {
+                sector.Alliance.Location = sector;
+            }
         }
     }
 }

@@ -11,10 +11,11 @@ namespace TheInfiniteBlack.Library.Network {
     ///                                         ends; without the funds (or with a jump under way) a POPUP refuses it
     ///
     /// Server -> client
-    ///   SECTOR   x y rift class status statusSeconds asteroid starport corpName allianceName
+    ///   SECTOR   x y rift class status statusSeconds asteroid starport corpName allianceName allianceHome
     ///                                         what a sector is (SectorClass, SectorStatus, AsteroidClass names;
     ///                                         statusSeconds = seconds until the status ends, 0 = no timer; the owner's
-    ///                                         corporation and its alliance, "" none); sent for the own sector and its
+    ///                                         corporation and its alliance, "" none; allianceHome = the sector is the
+    ///                                         alliance's home); sent for the own sector and its
     ///                                         neighbours before each LOCATION, and to those near when a fight starts or
     ///                                         ends in it (status Engagement)
     ///   COOLDOWN name ms                      also Move (next move) and EarthJump (until the jump is made)
