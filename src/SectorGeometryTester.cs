@@ -42,6 +42,7 @@ public class SectorGeometryTester : MonoBehaviour {
     private void CreateGeometry() {
         var nodeScale = (float)tileSize/spriteSize;
         try {
+            StartCoroutine(_geometryBuilderBuilder.CreateSectorGeometryCoroutine());
         } catch(Exception e) {
             Debug.LogException(e);
         }
@@ -96,6 +97,7 @@ public class SectorGeometryTester : MonoBehaviour {
         var nodeScale = (float)tileSize/spriteSize;
 
         var geometryBuilderBuilder = _geometryBuilderBuilder = new SectorGeometryBuilder(atlas, orderedLayers, tileSize, spriteSize);
+        CreateGeometry();
 
         var lastPos = transform.localPosition;
 

@@ -138,6 +138,8 @@ namespace Tests {
                 Assert.Equal(4, geometry.GetComponentsInChildren<MapSection>().Length);
                 game.Run("call SectorGeometryTester.DrawMap");
                 Assert.Equal(2 * 2 * 2 * 4, geometry.GetComponent<MeshFilter>().mesh.vertices.Length);
+                // Every layer's quad of the section's four sectors is drawn.
+                Assert.Equal(2 * 2 * 2 * 4, geometry.GetComponent<MeshFilter>().mesh.triangles.Distinct().Count());
 
                 var log = new StringWriter();
                 var stderr = Console.Error;
