@@ -10,11 +10,13 @@ using UnityEngine;
 
 /// <summary>
 /// The pooled listing: one AuctionHouseItemCell per auction its context lists, kept in step every
-/// updateFrequency seconds; each cell shows its auction and its watch state.
+/// updateFrequency seconds and stacked by the table in the context's order; each cell shows its
+/// auction and its watch state.
 /// </summary>
 public class AuctionHousePooledItemScrollView : MonoBehaviour
 {
 	public SpawnPool cellPool;
+	public UITable cellTableRoot;
 	public Transform prefCell;
 	public float updateFrequency = 1f;
 
@@ -46,6 +48,12 @@ public class AuctionHousePooledItemScrollView : MonoBehaviour
 			cell.onUpdateCallback = () => ShowAuction(cell);
 			_cells.Add(auction.ID, cell);
 		}
+
+		foreach (var auction in items)
+		{
+			_cells[auction.ID].transform.SetAsLastSibling();
+		}
+		cellTableRoot.repositionNow = true;
 	}
 
 	/// <summary>

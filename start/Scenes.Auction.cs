@@ -28,7 +28,8 @@ namespace Start {
                     });
                     v.pooledItemListing = b.Make<AuctionHousePooledItemScrollView>("pooledItemListing", v.transform, p => {
                         p.prefCell = ItemCell(b).transform;
-                        p.cellPool = b.Make<SpawnPool>("cellPool", p.transform);
+                        p.cellTableRoot = b.Make<UITable>("cellPool", p.transform, null, typeof(SpawnPool));
+                        p.cellPool = p.cellTableRoot.GetComponent<SpawnPool>();
                     });
                 });
                 d.auctionFilterView = b.Make<AuctionHouseFilterView>("auctionFilterView", d.transform, v => {

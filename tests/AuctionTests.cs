@@ -206,6 +206,41 @@ namespace Tests {
         }
 
         [Fact]
+        public void TheCellsStackOneBelowTheOtherInTheOrderTheSortTogglePicks() {
+            using (var game = Pilot()) {
+                var state = TibProxy.gameState;
+                state.DoAuctionPost(state.MyShip.Inventory.First(i => i.Code == Hold), 400, 0);
+                game.Until(() => state.Auctions.Get(100001) != null);
+                state.DoAuctionPost(state.MyShip.Inventory.First(i => i.Type == TheInfiniteBlack.Library.Items.ItemType.Harvester), 100, 0);
+                game.Until(() => state.Auctions.Get(100002) != null);
+                game.Run("call AuctionHouseDialog.Show");
+                game.Run("call AuctionHouseItemListingView.ShowMyAuctions");
+                // Top to bottom, each cell's depth below the top: by name (Common Drill, Rare Hold III), then by time left.
+                game.Until(() => Stacked() == "100002 0, 100001 100");
+                game.Run("set AuctionHouseItemListingView.timeSortToggle.value true");
+                game.Until(() => Stacked() == "100001 0, 100002 100");
+            }
+        }
+
+        private static string Stacked() {
+            return string.Join(", ", Cards().OrderByDescending(c => c.transform.localPosition.y).Select(c => c.auction?.ID + " " + -c.transform.localPosition.y));
+        }
+
+        [Fact]
+        public void PostingAnItemThatBindsWhenEquippedSaysWhy() {
+            using (var game = Pilot()) {
+                game.Run("call ItemManagementDialog.Show TibProxy.gameState.MyShip 1");
+                game.Frames(5);
+                game.Run("set GeneralEquipmentItemCell[ItemCell6]._toggle.value true");
+                game.Run("call SBUIButton[toAuctionButton].OnPress true");
+                game.Run("call SBUIButton[toAuctionButton].OnPress false");
+                game.Run("call CreateAuctionView.OnSubmitAuctionClicked");
+                game.Until(() => Game.popup.isVisible);
+                Assert.Contains("PopupMessageDialog/messageText: \"Uncommon Targeting can't be auctioned: it binds when equipped.\"", game.Run("show"));
+            }
+        }
+
+        [Fact]
         public void PostingFromTheItemsShowsTheFeeAndListsTheAuction() {
             using (var game = Pilot()) {
                 var state = TibProxy.gameState;

@@ -225,6 +225,14 @@ namespace Tests {
                 game.Run("call EasyTouch.Raise On_Swipe 150 200 1 0");
                 Assert.Equal(new Vector2(100, 200), Game.Find<DebugMovement>().startTouch.touchPosition);
                 Assert.True(Game.Find<DebugMovement>().momentum.x > 0);
+                // The swipe is the move from where the touch started; the times run from the last event and the start.
+                game.Run("frames 5");
+                game.Run("call EasyTouch.Raise On_Swipe 130 240 1 0");
+                var swipe = Game.Find<DebugMovement>().swipe;
+                Assert.Equal(new Vector2(30, 40), swipe.swipeVector);
+                Assert.Equal(50f, swipe.swipeLength);
+                Assert.Equal(6 / 30f, swipe.deltaTime, 4);
+                Assert.Equal(7 / 30f, swipe.actionTime, 4);
 
                 game.Run("add BreakPreafabConnection");
                 game.Frames(1);

@@ -101,6 +101,13 @@ namespace UnityEngine {
 
         public Transform GetChild(int index) { return _children[index]; }
 
+        /// <summary>Moves this transform to the end of its parent's children.</summary>
+        public void SetAsLastSibling() {
+            if (_parent == null) return;
+            _parent._children.Remove(this);
+            _parent._children.Add(this);
+        }
+
         /// <summary>Child by name, or by path "a/b" below this transform.</summary>
         public Transform Find(string n) {
             var t = this;

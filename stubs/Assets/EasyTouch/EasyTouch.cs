@@ -60,6 +60,7 @@ public class EasyTouch : MonoBehaviour {
     static bool _enabled = true;
     static int _fingers;
     static Vector2 _start, _last;
+    static float _startTime, _lastTime;
 
     public LayerMask nGUILayers;
     public List<Camera> nGUICameras = new List<Camera>();
@@ -82,7 +83,8 @@ public class EasyTouch : MonoBehaviour {
     /// Raises a gesture event by its name (On_SwipeStart, On_PinchIn, ...) as fingers on the screen would:
     /// at screen point x, y with touchCount fingers and the pinch delta. The fingers stay on the screen
     /// until an event of a gesture's end (On_SwipeEnd, On_PinchEnd, On_TouchUp, ...); the gesture carries
-    /// where they came down and how far they moved since the last event.
+    /// where they came down, how far they moved since the last event and since they came down (the swipe),
+    /// and the (unscaled) time since the last event and since they came down.
     /// </summary>
     public static void Raise(string gestureEvent, float x, float y, int touchCount, float deltaPinch) {
         var field = typeof(EasyTouch).GetField(gestureEvent, BindingFlags.Static | BindingFlags.NonPublic);
@@ -92,9 +94,13 @@ public class EasyTouch : MonoBehaviour {
         // A touch starts where the fingers come down; each event's delta is the move since the last one.
         if (_fingers == 0) {
             _start = _last = position;
+            _startTime = _lastTime = Time.unscaledTime;
         }
-        var gesture = new Gesture { startPosition = _start, position = position, deltaPosition = position - _last, touchCount = touchCount, deltaPinch = deltaPinch };
+        Vector3 swipe = position - _start;
+        var gesture = new Gesture { startPosition = _start, position = position, deltaPosition = position - _last, touchCount = touchCount, deltaPinch = deltaPinch,
+            swipeVector = position - _start, swipeLength = swipe.magnitude, deltaTime = Time.unscaledTime - _lastTime, actionTime = Time.unscaledTime - _startTime };
         _last = position;
+        _lastTime = Time.unscaledTime;
         _fingers = gestureEvent.EndsWith("End") || gestureEvent.Contains("Up") || gestureEvent == "On_SimpleTap" ? 0 : touchCount;
         if (_enabled && handler != null) {
             handler.DynamicInvoke(gesture);

@@ -31,8 +31,14 @@ namespace TheInfiniteBlack.Library.Client {
             get { return _login; }
         }
 
+        /// <summary>
+        /// Sent for an inventory item that can be auctioned; for one that can't, the user is told why.
+        /// </summary>
         public void DoAuctionPost(EquipmentItem item, int bid, int buyout) {
-            if (InInventory(item) && item.CanAuction && bid > 0 && buyout >= 0) { _net.Send(new Request(Protocol.AuctionPost, item.Code, bid, buyout)); }
+            if (InInventory(item) && !item.CanAuction) {
+                ShowAlert(item.LongName + " can't be auctioned: " + (item.NoDrop ? "it can't be dropped." : "it binds when equipped."));
+            }
+            else if (InInventory(item) && bid > 0 && buyout >= 0) { _net.Send(new Request(Protocol.AuctionPost, item.Code, bid, buyout)); }
         }
 
         /// <summary>
