@@ -75,6 +75,8 @@ namespace Start {
                 var chat = b.Make<ListMenuOptionSocial>("ChatWindowsPage", t, p => {
                     p.window = w;
                     p.dataContext = FiltersPage(b, p.transform, out p.attackFiltersRoot, out p.chatFiltersRoot, out p.miscFiltersRoot, out p.unitFiltersRoot);
+                    // A channel's bind hides the filter pages: its tab also resets their openers, so a tap opens one again.
+                    var menu = p.GetComponentInChildren<SettingsUIToggleMenuGroup>(true);
                     string[] names = { "Universe", "Server", "Sector", "Corp", "Alliance", "Market", "Events" };
                     EventDelegate.Callback[] binds = {
                         p.BindUniverseChatWindowSettings, p.BindServerChatWindowSettings, p.BindSectorChatWindowSettings,
@@ -83,6 +85,7 @@ namespace Start {
                     };
                     for (var i = 0; i < names.Length; i++) {
                         var tab = Tab(b, p.transform, names[i] + "Tab", 31, binds[i]);
+                        EventDelegate.Add(tab.onChange, menu.OnToggleChanged);
                         p.defaultPage = p.defaultPage ?? tab;
                     }
                 });
@@ -128,17 +131,23 @@ namespace Start {
             }, typeof(UIToggle));
         }
 
-        private static void MenuOption(Builder b, SettingsUIToggleMenuGroup group, string name, EventDelegate.Callback show, EventDelegate.Callback hide) {
+        /// <summary>
+        /// A menu option: it opens its page through the page's show and hide, or a sub-page with
+        /// neither through its activate list.
+        /// </summary>
+        private static void MenuOption(Builder b, SettingsUIToggleMenuGroup group, string name, EventDelegate.Callback show, EventDelegate.Callback hide, GameObject subPage = null) {
             b.Make<SettingsUIToggleMenuOption>(name, group.transform, o => {
                 o.parentGroup = group;
-                o.activate = new List<GameObject>();
+                o.activate = subPage == null ? new List<GameObject>() : new List<GameObject> { subPage };
                 o.onSelect = new List<EventDelegate>();
                 o.onDeSelect = new List<EventDelegate>();
-                EventDelegate.Add(o.onSelect, show);
-                EventDelegate.Add(o.onDeSelect, hide);
+                if (subPage == null) {
+                    EventDelegate.Add(o.onSelect, show);
+                    EventDelegate.Add(o.onDeSelect, hide);
+                }
             }, typeof(UILabel)).GetComponent<UILabel>().text = name.Replace("Option", "");
             // Pages start hidden.
-            ((Component)show.Target).gameObject.SetActive(false);
+            (subPage ?? ((Component)show.Target).gameObject).SetActive(false);
         }
 
         private static UIToggle Tab(Builder b, Transform parent, string name, int group, EventDelegate.Callback onChange) {
@@ -169,7 +178,7 @@ namespace Start {
 
         /// <summary>
         /// The filter pages of a chat window or the event log: combat (units, attacks), chat and
-        /// other events, each page hidden until its tab opens it.
+        /// other events, each page hidden until its option in the page's menu opens it.
         /// </summary>
         private static GameEventsFilterViewModel FiltersPage(Builder b, Transform parent, out GameObject attack, out GameObject chat, out GameObject misc, out GameObject units) {
             GameObject a = null, c = null, m = null, u = null;
@@ -190,6 +199,11 @@ namespace Start {
             chat = c;
             misc = m;
             units = u;
+            var menu = b.Make<SettingsUIToggleMenuGroup>("FiltersMenu", parent, g => g.groupOptions = new List<SettingsUIToggleMenuOption>());
+            MenuOption(b, menu, "AttackFiltersOption", null, null, a);
+            MenuOption(b, menu, "UnitFiltersOption", null, null, u);
+            MenuOption(b, menu, "ChatFiltersOption", null, null, c);
+            MenuOption(b, menu, "MiscFiltersOption", null, null, m);
             return filters;
         }
 

@@ -102,10 +102,14 @@ namespace Tests {
         public void ChatWindowFilterSwitchesWriteTheTabsFilter() {
             using (var game = LoggedIn()) {
                 game.Run("call SettingsUIToggleMenuOption[ChatWindowsOption].OnClick");
+                game.Run("call SettingsUIToggleMenuOption[ChatFiltersOption].OnClick");
                 game.Run("set UIToggle[ServerTab].value true");
-                game.Run("call ListMenuOptionSocial.chatFiltersRoot.SetActive true");
+                Assert.DoesNotContain("chatFilters/sectorSwitch", game.Run("show"));
+                game.Run("call SettingsUIToggleMenuOption[ChatFiltersOption].OnClick");
+                Assert.Contains("ChatWindowsPage/filters/chatFilters/sectorSwitch [toggle off]", game.Run("show"));
                 game.Run("set ListMenuOptionSocial.dataContext.chatFilters.sectorSwitch.value true");
-                game.Run("call ListMenuOptionSocial.unitFiltersRoot.SetActive true");
+                game.Run("call SettingsUIToggleMenuOption[UnitFiltersOption].OnClick");
+                Assert.False(Game.Find<ListMenuOptionSocial>().chatFiltersRoot.activeSelf);
                 game.Run("set ListMenuOptionSocial.dataContext.combatFilters.unitFilters.ship.enemySwitch.value true");
 
                 var server = TibProxy.mySettings.Social.ServerChat;
@@ -128,6 +132,30 @@ namespace Tests {
                 Assert.Equal(1, channels["Sector"].paragraphs.Count);
                 Assert.Equal(0, channels["Universe"].paragraphs.Count);
                 Assert.Equal(log, EventLog.Instance.eventLogView.data.Count);
+            }
+        }
+
+        /// <summary>
+        /// The event log page's unit filters open from their option; with NPCs switched off there,
+        /// an attack on the pirate at Earth puts no combat line in the event log.
+        /// </summary>
+        [Fact]
+        public void EventLogFilterPageOpensFromItsOptionAndItsSwitchHidesCombat() {
+            using (var game = LoggedIn()) {
+                game.scenes.server.attackCooldownMs = 50;
+                game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
+                Assert.DoesNotContain("unitFilters/npcSwitch", game.Run("show"));
+                game.Run("call SettingsUIToggleMenuOption[UnitFiltersOption].OnClick");
+                Assert.Contains("EventLogPage/filters/unitFilters/npcSwitch [toggle on]", game.Run("show"));
+                game.Run("set ListMenuOptionEventLog.dataContext.combatFilters.unitFilters.npcSwitch.value false");
+                Tap(game, "CloseButton");
+
+                game.scenes.server.MoveTo("pilot", TradeTests.Earth, TradeTests.Earth);
+                game.Until(() => game.Run("show").Contains("NpcCard"));
+                game.Run("call NpcUnitCardCell.OnPress true");
+                game.Run("call NpcUnitCardCell.OnPress false");
+                game.Until(() => !game.Run("show").Contains("NpcCard"));
+                Assert.DoesNotContain(EventLog.Instance.eventLogView.data.values, c => c.cellData is CombatEventArgs);
             }
         }
 
