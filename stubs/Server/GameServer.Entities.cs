@@ -159,8 +159,8 @@ namespace Server {
         }
 
         /// <summary>
-        /// After a LOCATION: exits to the old sector, the new sector's entities to the session, its arrival to
-        /// the others there, and the ships following it come along.
+        /// Exits to the old sector, the new sector's entities to the session, its arrival to the others there,
+        /// the LOCATION, and then the ships following it come along (so the session sees them arrive).
         /// </summary>
         private void SendSector(ServerSession session) {
             ServerAccount account = session.Account;
@@ -190,6 +190,7 @@ namespace Server {
             }
             session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
             Harvest(session);
+            session.Send("LOCATION", account.X, account.Y, account.Rift);
             if (!moved) {
                 return;
             }

@@ -299,9 +299,8 @@ namespace Server {
 
         private void SendLocation(ServerSession session) {
             SendMap(session);
-            // The sector's entities come first, so the location's change shows them.
+            // The sector's entities come before its LOCATION, so the location's change shows them.
             SendSector(session);
-            session.Send("LOCATION", session.Account.X, session.Account.Y, session.Account.Rift);
         }
 
         private ServerSession FindOnline(string name) {
