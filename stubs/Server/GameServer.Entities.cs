@@ -33,6 +33,8 @@ namespace Server {
             public int PlayerId = -1;
             public int X;
             public int Y;
+            /// <summary>In rift space (a unit bought there), else normal space.</summary>
+            public bool Rift;
             public int Hull;
             public int MaxHull;
             public float Amount;
@@ -175,7 +177,7 @@ namespace Server {
             _places[session] = place;
             session.Send("ENTITIES");
             SendShip(session, session);
-            foreach (WorldEntity e in World().Where(w => w.Alive && w.X == account.X && w.Y == account.Y && !account.Rift)) {
+            foreach (WorldEntity e in World().Where(w => w.Alive && w.X == account.X && w.Y == account.Y && w.Rift == account.Rift)) {
                 SendEntity(session, e);
             }
             foreach (ServerSession other in SessionsAt(place).Where(o => o != session)) {
@@ -274,7 +276,7 @@ namespace Server {
                 foreach (WorldEntity e in World().Where(w => w.DeadUntil != DateTime.MinValue && w.Alive).ToList()) {
                     e.DeadUntil = DateTime.MinValue;
                     e.Hull = e.MaxHull;
-                    foreach (ServerSession other in SessionsAt(Tuple.Create(e.X, e.Y, false))) {
+                    foreach (ServerSession other in SessionsAt(Tuple.Create(e.X, e.Y, e.Rift))) {
                         SendEntity(other, e);
                     }
                 }
@@ -292,7 +294,7 @@ namespace Server {
             }
             Tuple<int, int, bool> place = Place(session.Account);
             WorldEntity npc = World().FirstOrDefault(w => w.Id == ship.AttackTarget && w.Alive && w.MaxHull > 0
-                && Tuple.Create(w.X, w.Y, false).Equals(place));
+                && Tuple.Create(w.X, w.Y, w.Rift).Equals(place));
             ServerSession enemy = SessionsAt(place).FirstOrDefault(o => o != session && o.Account.ShipEntityId == ship.AttackTarget);
             if (npc == null && enemy == null) {
                 ship.AttackTarget = -1;

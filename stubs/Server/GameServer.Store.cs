@@ -65,7 +65,7 @@ namespace Server {
             }
         }
 
-        /// <summary>A unit that enters the buyer's sector as an entity of its type (a Wyrd unit is an enemy NPC of its class), owned by the buyer.</summary>
+        /// <summary>A unit that enters the buyer's sector (in the buyer's space) as an entity of its type (a Wyrd unit is an enemy NPC of its class), owned by the buyer.</summary>
         private void AddUnit(string name, string text, int cost, string type, string title, int hull) {
             _store[name] = new StoreItem {
                 Cost = cost,
@@ -74,8 +74,9 @@ namespace Server {
                     WorldEntity unit = Entity(World().Max(w => w.Id) + 1, a.X, a.Y, type, type == "Npc" ? name : "", title, hull,
                         type == "Npc" ? "Enemy" : "Neutral");
                     unit.PlayerId = a.PlayerId;
+                    unit.Rift = a.Rift;
                     World().Add(unit);
-                    foreach (ServerSession other in SessionsAt(Tuple.Create(a.X, a.Y, false))) {
+                    foreach (ServerSession other in SessionsAt(Place(a))) {
                         SendEntity(other, unit);
                     }
                     return text + " entered sector " + (a.X + 1) + "," + (a.Y + 1) + ".";
