@@ -317,7 +317,9 @@ namespace Server {
                     Broadcast(place, "EXIT", npc.Id, "Destroyed");
                     ship.Xp += 50;
                     session.Account.Level = Array.FindLastIndex(LevelHelper.LevelXP, xp => xp <= ship.Xp);
-                    SendShip(session, session);
+                    foreach (ServerSession other in SessionsAt(place)) {
+                        SendShip(other, session);
+                    }
                     foreach (ServerSession other in SessionsAt(place).Where(o => Ship(o).AttackTarget == npc.Id)) {
                         Ship(other).AttackTarget = -1;
                         other.Send("TARGET", -1, Ship(other).FollowTarget);
