@@ -108,6 +108,19 @@ namespace Tests {
                 game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 game.Frames(50);
                 Assert.Equal(GameServer.EarthX + 1, TibProxy.gameState.MyLoc.X);
+
+                // Followed by bob, the own ship's move brings him along, and he arrives as anyone does.
+                Func<object[]> arrivals = () => EventLog.Instance.eventLogView.data.values.Select(c => c.cellData)
+                    .Where(e => e is EntityArriveEventArgs a && a.Source.Title == "bob").ToArray();
+                var before = arrivals();
+                game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => arrivals().Except(before).Any());
+                before = arrivals();
+                bob.Send("FOLLOW", TibProxy.gameState.MyShip.ID.ToString());
+                game.Until(() => game.scenes.server.FollowTargetOf("bob") == TibProxy.gameState.MyShip.ID);
+                game.Run("call Input.SetAxis West 1");
+                game.Run("call Input.SetAxis West 0");
+                game.Until(() => TibProxy.gameState.MyLoc.IsSol && arrivals().Except(before).Any());
             }
         }
 
@@ -198,6 +211,27 @@ namespace Tests {
                 game.Until(() => TibProxy.gameState.MyShip.Level == 2f);
                 game.Run("call PlayerShipUnitCardCell.OnPress true");
                 game.Frames(60);
+                Assert.Equal("300 XP to Level 3", Game.Find<ActionOverlayDialog>().levelProgress.text);
+            }
+        }
+
+        [Fact]
+        public void AnotherPilotsLevelUpShowsOnItsCardAndOverlay() {
+            using (var game = AtEarth())
+            using (var bob = new Peer(game, "bob")) {
+                game.scenes.server.MoveTo("pilot", GameServer.EarthX + 1, GameServer.EarthY);
+                game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => game.Run("show").Contains("titleLabel: \"bob\""));
+                var card = game.Run("show").Split('\n').First(l => l.EndsWith("titleLabel: \"bob\"")).Split('/')[3];
+                // bob destroys the Mines, then the Fighter: 100 XP, level 2.
+                foreach (var id in new[] { 12, 10 }) {
+                    bob.Send("ATTACK", id.ToString());
+                    game.Until(() => game.scenes.server.HullOfEntity(id) == 0);
+                }
+                game.Until(() => game.Run("show").Contains(card + "/levelLabel: \"Lv 2.00\""));
+                game.Run($"call PlayerShipUnitCardCell[{card}].OnPress true");
+                game.Frames(60);
+                Assert.Equal("LVL 2.00", Game.Find<ActionOverlayDialog>().level.text);
                 Assert.Equal("300 XP to Level 3", Game.Find<ActionOverlayDialog>().levelProgress.text);
             }
         }

@@ -119,6 +119,19 @@ namespace Tests {
                 game.Run("call BlackDollarItemCard[Fighter].purchaseButton.OnPress false");
                 game.Until(() => game.Run("show").Contains("/FighterCard"));
                 Assert.Contains(game.Run("show").Split('\n'), l => l.Contains("/FighterCard") && l.Contains("/titleLabel") && l.EndsWith(": \"carrier\""));
+
+                // In the rift a bought unit enters the rift sector (a press on the event log closes the dialogs first).
+                game.Run("call UIEventTrigger[touch].OnPress true");
+                game.Run("call UIEventTrigger[touch].OnPress false");
+                game.scenes.server.JumpMS = 0;
+                game.Run("call Input.SetAxis \"Rift Jump\" 1");
+                game.Frames(1);
+                game.Run("call Input.SetAxis \"Rift Jump\" 0");
+                game.Until(() => TibProxy.gameState.MyLoc.Rift && !game.Run("show").Contains("/FighterCard"));
+                game.Run("call mainGameWindow.ShowBlackDollarPurchaseDialog");
+                game.Run("call BlackDollarItemCard[Fighter].purchaseButton.OnPress true");
+                game.Run("call BlackDollarItemCard[Fighter].purchaseButton.OnPress false");
+                game.Until(() => game.Run("show").Contains("/FighterCard"));
             }
         }
 
