@@ -33,6 +33,8 @@ namespace Server {
             public int PlayerId = -1;
             public int X;
             public int Y;
+            /// <summary>In rift space (a unit bought there), else normal space.</summary>
+            public bool Rift;
             public int Hull;
             public int MaxHull;
             public float Amount;
@@ -159,8 +161,8 @@ namespace Server {
         }
 
         /// <summary>
-        /// After a LOCATION: exits to the old sector, the new sector's entities to the session, its arrival to
-        /// the others there, and the ships following it come along.
+        /// Exits to the old sector, the new sector's entities to the session, its arrival to the others there,
+        /// the LOCATION, and then the ships following it come along (so the session sees them arrive).
         /// </summary>
         private void SendSector(ServerSession session) {
             ServerAccount account = session.Account;
@@ -175,7 +177,7 @@ namespace Server {
             _places[session] = place;
             session.Send("ENTITIES");
             SendShip(session, session);
-            foreach (WorldEntity e in World().Where(w => w.Alive && w.X == account.X && w.Y == account.Y && !account.Rift)) {
+            foreach (WorldEntity e in World().Where(w => w.Alive && w.X == account.X && w.Y == account.Y && w.Rift == account.Rift)) {
                 SendEntity(session, e);
             }
             foreach (ServerSession other in SessionsAt(place).Where(o => o != session)) {
@@ -190,6 +192,7 @@ namespace Server {
             }
             session.Send("TARGET", ship.AttackTarget, ship.FollowTarget);
             Harvest(session);
+            session.Send("LOCATION", account.X, account.Y, account.Rift);
             if (!moved) {
                 return;
             }
@@ -273,7 +276,7 @@ namespace Server {
                 foreach (WorldEntity e in World().Where(w => w.DeadUntil != DateTime.MinValue && w.Alive).ToList()) {
                     e.DeadUntil = DateTime.MinValue;
                     e.Hull = e.MaxHull;
-                    foreach (ServerSession other in SessionsAt(Tuple.Create(e.X, e.Y, false))) {
+                    foreach (ServerSession other in SessionsAt(Tuple.Create(e.X, e.Y, e.Rift))) {
                         SendEntity(other, e);
                     }
                 }
@@ -291,7 +294,7 @@ namespace Server {
             }
             Tuple<int, int, bool> place = Place(session.Account);
             WorldEntity npc = World().FirstOrDefault(w => w.Id == ship.AttackTarget && w.Alive && w.MaxHull > 0
-                && Tuple.Create(w.X, w.Y, false).Equals(place));
+                && Tuple.Create(w.X, w.Y, w.Rift).Equals(place));
             ServerSession enemy = SessionsAt(place).FirstOrDefault(o => o != session && o.Account.ShipEntityId == ship.AttackTarget);
             if (npc == null && enemy == null) {
                 ship.AttackTarget = -1;
@@ -314,7 +317,9 @@ namespace Server {
                     Broadcast(place, "EXIT", npc.Id, "Destroyed");
                     ship.Xp += 50;
                     session.Account.Level = Array.FindLastIndex(LevelHelper.LevelXP, xp => xp <= ship.Xp);
-                    SendShip(session, session);
+                    foreach (ServerSession other in SessionsAt(place)) {
+                        SendShip(other, session);
+                    }
                     foreach (ServerSession other in SessionsAt(place).Where(o => Ship(o).AttackTarget == npc.Id)) {
                         Ship(other).AttackTarget = -1;
                         other.Send("TARGET", -1, Ship(other).FollowTarget);
