@@ -96,9 +96,9 @@ public class EasyTouch : MonoBehaviour {
             _start = _last = position;
             _startTime = _lastTime = Time.unscaledTime;
         }
-        Vector3 swipe = position - _start;
+        Vector2 swipe = position - _start;
         var gesture = new Gesture { startPosition = _start, position = position, deltaPosition = position - _last, touchCount = touchCount, deltaPinch = deltaPinch,
-            swipeVector = position - _start, swipeLength = swipe.magnitude, deltaTime = Time.unscaledTime - _lastTime, actionTime = Time.unscaledTime - _startTime };
+            swipeVector = swipe, swipeLength = ((Vector3)swipe).magnitude, deltaTime = Time.unscaledTime - _lastTime, actionTime = Time.unscaledTime - _startTime };
         _last = position;
         _lastTime = Time.unscaledTime;
         _fingers = gestureEvent.EndsWith("End") || gestureEvent.Contains("Up") || gestureEvent == "On_SimpleTap" ? 0 : touchCount;
