@@ -49,6 +49,7 @@ namespace Start {
                 d.itemCardPrefab = b.Prefab<ItemDetailsItemCard>("ItemDetailsItemCard", c => c.resourcePath = "items");
                 d.rarityCardPrefab = b.Prefab<ItemDetailsRarityCard>("ItemDetailsRarityCard", c => c.selectedBorderColor = new Color(1f, 1f, 0f));
                 d.rankCardPrefab = b.Prefab<ItemDetailsRankCard>("ItemDetailsRankCard", c => c.selectedBorderColor = new Color(1f, 1f, 0f));
+                Key(b, d.transform, "close", "Close", d.Hide);
             }).gameObject;
 
             yield return b.Prefab<ItemEngineeringDialog>("ItemEngineeringDialog", d => {

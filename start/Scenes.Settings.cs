@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Spellbook.Unity.SBUI;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.SettingsUI;
@@ -188,7 +189,7 @@ namespace Start {
                     cf.unitFilters = b.Make<UnitFilterViewModel>("unitFilters", t, x => Relations(b, x));
                     cf.attackFilters = b.Make<AttackFilterViewModel>("attackFilters", t, x => Relations(b, x));
                 });
-                f.chatFilters = b.Make<ChatFilterViewModel>("chatFilters", t);
+                f.chatFilters = b.Make<ChatFilterViewModel>("chatFilters", t, x => Relations(b, x));
                 f.miscFilters = b.Make<MiscFilterViewModel>("miscFilters", t, x => Relations(b, x));
                 u = f.combatFilters.unitFilters.gameObject;
                 a = f.combatFilters.attackFilters.gameObject;
@@ -204,16 +205,32 @@ namespace Start {
             MenuOption(b, menu, "UnitFiltersOption", null, null, u);
             MenuOption(b, menu, "ChatFiltersOption", null, null, c);
             MenuOption(b, menu, "MiscFiltersOption", null, null, m);
+            // A hidden sub-page dropped its data: each opener binds the filters to what the page shows again.
+            var bind = new EventDelegate(filters, "Bind");
+            bind.parameters[0] = new EventDelegate.Parameter(filters, "data");
+            foreach (var option in menu.GetComponentsInChildren<SettingsUIToggleMenuOption>(true)) {
+                option.onSelect.Add(bind);
+            }
             return filters;
         }
 
         /// <summary>
-        /// Every relationship row a view model names, each made with its own switch prefab.
+        /// Every relationship row and switch a view model names, each row made with its own switch
+        /// prefab, and each captioned with its name as a prefab's label is ("repairDrone": Repair Drone).
         /// </summary>
         private static void Relations(Builder b, Component owner) {
             foreach (var f in owner.GetType().GetFields()) {
+                var caption = Regex.Replace(f.Name.Replace("Switch", "").Replace("Filter", ""), "\\B[A-Z]", " $0");
+                caption = char.ToUpperInvariant(caption[0]) + caption.Substring(1);
                 if (f.FieldType == typeof(RelationshipFilterViewModel)) {
-                    f.SetValue(owner, b.Make<RelationshipFilterViewModel>(f.Name, owner.transform, null, typeof(UIWidget)));
+                    var row = b.Make<RelationshipFilterViewModel>(f.Name, owner.transform, null, typeof(UIWidget));
+                    row.filterName.text = caption;
+                    f.SetValue(owner, row);
+                }
+                else if (f.FieldType == typeof(UISwitchControl)) {
+                    var control = b.Make<UISwitchControl>(f.Name, owner.transform);
+                    control.controlLabel.text = caption;
+                    f.SetValue(owner, control);
                 }
             }
         }

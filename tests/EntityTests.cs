@@ -215,14 +215,23 @@ namespace Tests {
             }
         }
 
+        /// <summary>
+        /// Followed into the next sector, bob keeps his card, which shows the Pirate Frigate's hits
+        /// and his level-up.
+        /// </summary>
         [Fact]
-        public void AnotherPilotsLevelUpShowsOnItsCardAndOverlay() {
+        public void AFollowedPilotsHitsAndLevelUpShowOnItsCardAndOverlay() {
             using (var game = AtEarth())
             using (var bob = new Peer(game, "bob")) {
-                game.scenes.server.MoveTo("pilot", GameServer.EarthX + 1, GameServer.EarthY);
-                game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
                 game.Until(() => game.Run("show").Contains("titleLabel: \"bob\""));
+                TibProxy.gameState.DoFollow(TibProxy.gameState.Local.Values.OfType<Ship>().First(s => s.Title == "bob"));
+                game.Until(() => game.scenes.server.FollowTargetOf("pilot") >= 0);
+                game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                game.Until(() => game.Run("show").Contains("MinesCard"));
                 var card = game.Run("show").Split('\n').First(l => l.EndsWith("titleLabel: \"bob\"")).Split('/')[3];
+                bob.Send("ATTACK", "6");
+                game.Until(() => game.Run("show").Contains(card + "/hullLabel: \"96\""));
                 // bob destroys the Mines, then the Fighter: 100 XP, level 2.
                 foreach (var id in new[] { 12, 10 }) {
                     bob.Send("ATTACK", id.ToString());

@@ -206,8 +206,10 @@ namespace Tests {
                 Assert.DoesNotContain("engineeringCostLabel", game.Run("show"));
                 Press(game, "SBUIButton[details]");
                 game.Frames(2);
-                Assert.Equal("[ffffff]Common Drill[-]", Game.Find<ItemDetailsPopup>().itemDetails.title.text);
-                game.Run("call ItemDetailsPopup.Hide");
+                var popup = Game.Find<ItemDetailsPopup>();
+                Assert.Equal("[ffffff]Common Drill[-]", popup.itemDetails.title.text);
+                Press(game, "SBUIButton[close]");
+                Assert.False(popup.isVisible);
                 Press(game, "SBUITab[repair]");
                 Tap(game, "execute");
                 Assert.Equal(100, state.MyShip.Inventory[4].Durability);

@@ -108,7 +108,10 @@ namespace Tests {
                 game.Run("call SettingsUIToggleMenuOption[ChatFiltersOption].OnClick");
                 Assert.Contains("ChatWindowsPage/filters/chatFilters/sectorSwitch [toggle off]", game.Run("show"));
                 game.Run("set ListMenuOptionSocial.dataContext.chatFilters.sectorSwitch.value true");
-                game.Run("call SettingsUIToggleMenuOption[UnitFiltersOption].OnClick");
+                // A filter page opened again is bound again.
+                foreach (var page in new[] { "Unit", "Attack", "Unit" }) {
+                    game.Run($"call SettingsUIToggleMenuOption[{page}FiltersOption].OnClick");
+                }
                 Assert.False(Game.Find<ListMenuOptionSocial>().chatFiltersRoot.activeSelf);
                 game.Run("set ListMenuOptionSocial.dataContext.combatFilters.unitFilters.ship.enemySwitch.value true");
 
@@ -136,18 +139,32 @@ namespace Tests {
         }
 
         /// <summary>
-        /// The event log page's unit filters open from their option; with NPCs switched off there,
-        /// an attack on the pirate at Earth puts no combat line in the event log.
+        /// The event log page's unit filters open from their option, captioned, and again after the
+        /// misc filters; with NPCs switched off there (saved, and off when the page reopens), an
+        /// attack on the pirate at Earth puts no combat line in the event log.
         /// </summary>
         [Fact]
         public void EventLogFilterPageOpensFromItsOptionAndItsSwitchHidesCombat() {
             using (var game = LoggedIn()) {
                 game.scenes.server.attackCooldownMs = 50;
+                game.Run("set UIToggle[SocialTab].value true");
                 game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
                 Assert.DoesNotContain("unitFilters/npcSwitch", game.Run("show"));
-                game.Run("call SettingsUIToggleMenuOption[UnitFiltersOption].OnClick");
-                Assert.Contains("EventLogPage/filters/unitFilters/npcSwitch [toggle on]", game.Run("show"));
+                foreach (var page in new[] { "Unit", "Misc", "Unit" }) {
+                    game.Run($"call SettingsUIToggleMenuOption[{page}FiltersOption].OnClick");
+                }
+                var show = game.Run("show");
+                Assert.Contains("EventLogPage/filters/unitFilters/npcSwitch [toggle on]", show);
+                Assert.Contains("unitFilters/npcSwitch/controlLabel: \"Npc\"", show);
+                Assert.Contains("unitFilters/repairDrone/filterName: \"Repair Drone\"", show);
                 game.Run("set ListMenuOptionEventLog.dataContext.combatFilters.unitFilters.npcSwitch.value false");
+                Tap(game, "CloseButton");
+                Assert.Contains("<NPC>false</NPC>", accounts(game).Substring(accounts(game).IndexOf("<EventLog>")));
+                game.Run("call SettingsWindow[SettingsWindow].Show");
+                game.Run("set UIToggle[SocialTab].value true");
+                game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
+                game.Run("call SettingsUIToggleMenuOption[UnitFiltersOption].OnClick");
+                Assert.Contains("EventLogPage/filters/unitFilters/npcSwitch [toggle off]", game.Run("show"));
                 Tap(game, "CloseButton");
 
                 game.scenes.server.MoveTo("pilot", TradeTests.Earth, TradeTests.Earth);

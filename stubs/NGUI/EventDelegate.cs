@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// One entry of a widget's callback list: a C# callback. A callback to a method of a script is
-/// also kept as that script and method name, which a copy of a prefab points at its own copy.
+/// also kept as that script and method name, which a copy of a prefab points at its own copy; a
+/// method with parameters takes each from an object's property when it runs.
 /// </summary>
 [System.Serializable]
 public class EventDelegate {
@@ -16,6 +17,7 @@ public class EventDelegate {
 
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
     [System.NonSerialized] private Callback mCallback;
 
     public EventDelegate(Callback call) {
@@ -24,14 +26,46 @@ public class EventDelegate {
         mMethodName = mTarget == null ? null : call.Method.Name;
     }
 
+    public EventDelegate(MonoBehaviour target, string methodName) {
+        mTarget = target;
+        mMethodName = methodName;
+        mParameters = new Parameter[Method().GetParameters().Length];
+    }
+
+    /// <summary>The method's arguments, one entry per parameter.</summary>
+    public Parameter[] parameters {
+        get { return mParameters; }
+    }
+
+    private MethodInfo Method() {
+        return mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+    }
+
     /// <summary>The callback, made from the script and method name when this is a copy.</summary>
     private Callback callback {
         get {
             if (mCallback == null && !Object.IsNull(mTarget)) {
-                var m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                mCallback = (Callback)m.CreateDelegate(typeof(Callback), mTarget);
+                var m = Method();
+                mCallback = mParameters == null || mParameters.Length == 0 ? (Callback)m.CreateDelegate(typeof(Callback), mTarget)
+                    : () => m.Invoke(mTarget, System.Array.ConvertAll(mParameters, a => a.value));
             }
             return mCallback;
+        }
+    }
+
+    /// <summary>An argument: the value of a property of an object.</summary>
+    [System.Serializable]
+    public class Parameter {
+        public Object obj;
+        public string field;
+
+        public Parameter(Object obj, string field) {
+            this.obj = obj;
+            this.field = field;
+        }
+
+        public object value {
+            get { return obj.GetType().GetProperty(this.field).GetValue(obj); }
         }
     }
 

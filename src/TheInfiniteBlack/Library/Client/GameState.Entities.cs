@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 using TheInfiniteBlack.Library.Client.Events;
 using TheInfiniteBlack.Library.Entities;
@@ -19,6 +20,7 @@ namespace TheInfiniteBlack.Library.Client {
         private string _followShown = string.Empty;
         private string _courseShown = string.Empty;
         private bool _listingSector;
+        private readonly Dictionary<int, Entity> _known = new Dictionary<int, Entity>();
 
         #region State
 
@@ -112,8 +114,9 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         /// <summary>
-        /// ENTER: the entity is created by its type (the own ship is updated in place) and added;
-        /// it arrived unless the sector's entities are being listed for the own ship.
+        /// ENTER: the entity is created by its type (one the client has held before, such as the own
+        /// ship, is updated in place, so its cards keep showing it) and added; it arrived unless the
+        /// sector's entities are being listed for the own ship.
         /// </summary>
         private void ApplyEnter(Command c) {
             var id = c.GetInt(0);
@@ -122,7 +125,9 @@ namespace TheInfiniteBlack.Library.Client {
             var kind = c.GetString(7);
             var amount = c.GetFloat(8);
             var playerId = c.GetInt(9);
-            var entity = _local.Get(id) ?? (_myShip != null && _myShip.ID == id ? _myShip : CreateEntity(id, type, kind));
+            Entity known;
+            var entity = _local.Get(id) ?? (_known.TryGetValue(id, out known) ? known : null) ?? (_myShip != null && _myShip.ID == id ? _myShip : CreateEntity(id, type, kind));
+            _known[id] = entity;
             entity.Set(c.GetString(3), c.GetString(4), relation);
             var combat = entity as CombatEntity;
             if (combat != null) {
