@@ -159,7 +159,8 @@ namespace Tests {
                 Assert.Contains("unitFilters/repairDrone/filterName: \"Repair Drone\"", show);
                 game.Run("set ListMenuOptionEventLog.dataContext.combatFilters.unitFilters.npcSwitch.value false");
                 Tap(game, "CloseButton");
-                Assert.Contains("<NPC>false</NPC>", accounts(game).Substring(accounts(game).IndexOf("<EventLog>")));
+                var saved = accounts(game);
+                Assert.Contains("<NPC>false</NPC>", saved.Substring(saved.IndexOf("<EventLog>")));
                 game.Run("call SettingsWindow[SettingsWindow].Show");
                 game.Run("set UIToggle[SocialTab].value true");
                 game.Run("call SettingsUIToggleMenuOption[EventLogOption].OnClick");
