@@ -120,6 +120,12 @@ namespace Tests {
                 game.Until(() => game.Run("show").Contains("/FighterCard"));
                 Assert.Contains(game.Run("show").Split('\n'), l => l.Contains("/FighterCard") && l.Contains("/titleLabel") && l.EndsWith(": \"carrier\""));
 
+                // The new player's Earth-jump question keeps the keys from the map until it is answered.
+                var question = DialogManager.GetDialog<AcceptDeclineDialog>();
+                game.Until(() => question.isVisible, 20000);
+                game.Run("call AcceptDeclineDialog.declineButton.OnPress true");
+                game.Run("call AcceptDeclineDialog.declineButton.OnPress false");
+                game.Until(() => Game.popup.isVisible && Game.popup.messageText.text.StartsWith("You stay in sector"));
                 // In the rift a bought unit enters the rift sector (a press on the event log closes the dialogs first).
                 game.Run("call UIEventTrigger[touch].OnPress true");
                 game.Run("call UIEventTrigger[touch].OnPress false");
