@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using TheInfiniteBlack.Unity.UI;
 using UnityEngine;
 
 namespace Start {
@@ -90,8 +92,20 @@ namespace Start {
                     var made = t == typeof(GameObject) ? (object)child : Add(child, t);
                     f.SetValue(c, made);
                     Fill(child, depth + 1);
+                    if (made is UISwitchControl s) {
+                        s.controlLabel.text = Caption(f.Name);
+                    }
                 }
             }
+        }
+
+        /// <summary>
+        /// A field's name as a prefab's label shows it, without its control's kind ("repairDrone":
+        /// Repair Drone, "npcSwitch": Npc).
+        /// </summary>
+        public static string Caption(string name) {
+            var caption = Regex.Replace(Regex.Replace(name, "(Switch|Filter|Toggle)+$", ""), "\\B[A-Z]", " $0");
+            return char.ToUpperInvariant(caption[0]) + caption.Substring(1);
         }
 
         /// <summary>

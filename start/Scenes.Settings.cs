@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Spellbook.Unity.SBUI;
 using TheInfiniteBlack.Unity;
 using TheInfiniteBlack.Unity.SettingsUI;
@@ -215,22 +214,15 @@ namespace Start {
         }
 
         /// <summary>
-        /// Every relationship row and switch a view model names, each row made with its own switch
-        /// prefab, and each captioned with its name as a prefab's label is ("repairDrone": Repair Drone).
+        /// Every relationship row a view model names, each made with its own switch prefab and
+        /// captioned with its name (its switches the builder makes and captions).
         /// </summary>
         private static void Relations(Builder b, Component owner) {
             foreach (var f in owner.GetType().GetFields()) {
-                var caption = Regex.Replace(f.Name.Replace("Switch", "").Replace("Filter", ""), "\\B[A-Z]", " $0");
-                caption = char.ToUpperInvariant(caption[0]) + caption.Substring(1);
                 if (f.FieldType == typeof(RelationshipFilterViewModel)) {
                     var row = b.Make<RelationshipFilterViewModel>(f.Name, owner.transform, null, typeof(UIWidget));
-                    row.filterName.text = caption;
+                    row.filterName.text = Builder.Caption(f.Name);
                     f.SetValue(owner, row);
-                }
-                else if (f.FieldType == typeof(UISwitchControl)) {
-                    var control = b.Make<UISwitchControl>(f.Name, owner.transform);
-                    control.controlLabel.text = caption;
-                    f.SetValue(owner, control);
                 }
             }
         }

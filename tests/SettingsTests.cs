@@ -79,6 +79,9 @@ namespace Tests {
         [Fact]
         public void SystemPageWritesItsSettingsAndARejectedTradeIsDeclined() {
             using (var game = LoggedIn()) {
+                var show = game.Run("show");
+                Assert.Contains("SystemPage/combatFlash/controlLabel: \"Combat Flash\"", show);
+                Assert.Contains("SystemPage/filterProfanity/controlLabel: \"Filter Profanity\"", show);
                 var system = TibProxy.accountManager.systemSettings;
                 game.Run("set SystemSettingsViewModel.gridLines.value false");
                 game.Run("set SystemSettingsViewModel.background.value false");
