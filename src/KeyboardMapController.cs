@@ -358,12 +358,8 @@ public class KeyboardMapController : PreInstantiatedSingleton<KeyboardMapControl
             if (!value)
             {
                 var starport = TibProxy.gameState.Local.StarPort;
-                // Returns before the field is updated. The release is not recorded when there is
-                // no starport, so the field stays true until the next press/release pair comes
-                // through with a starport present.
-                if (starport == null) { return; }
-
-                TibProxy.gameState.DoRepairWith(starport);
+                // Without a starport the release is still recorded and nothing is repaired.
+                if (starport != null) { TibProxy.gameState.DoRepairWith(starport); }
             }
             _isPressedStarportRepair = value;
         }
@@ -462,8 +458,7 @@ public class KeyboardMapController : PreInstantiatedSingleton<KeyboardMapControl
 
     /// <summary>
     /// Clearing the keys through their setters means a key held while the component is disabled
-    /// runs its release action right now. Zoom-out is cleared through its field, so no zoom call
-    /// goes out for it.
+    /// runs its release action right now, and a held zoom key sends ZoomEnd.
     /// </summary>
     void OnDisable()
     {
@@ -476,7 +471,7 @@ public class KeyboardMapController : PreInstantiatedSingleton<KeyboardMapControl
         isPressedWest = false;
         isPressedNorthwest = false;
         isPressedMapZoomIn = false;
-        _isPressedMapZoomOut = false;
+        isPressedMapZoomOut = false;
         isPressedJump = false;
         isEnterPressed = false;
         isPressedBlackDollarRepair = false;

@@ -88,9 +88,13 @@ public class MapGrid : MonoBehaviour
         // MinValue never matches a real camera size, so the first Update after enabling always
         // applies sizes.
         _prevCameraSize = float.MinValue;
-        // Reset to Full because a deactivated grid skips Update; if the camera is zoomed out, the
-        // first Update then switches to Half.
+        // Reset to Full, lines too, because a deactivated grid skips Update; if the camera is
+        // zoomed out, the first Update then switches to Half.
         _viewDetail = GridLine.ViewDetail.Full;
+        foreach (GridLine gridLine in lines)
+        {
+            gridLine.SetViewDetailLevel(_viewDetail);
+        }
     }
 
     void Update()

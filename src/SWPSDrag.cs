@@ -139,7 +139,8 @@ public class SWPSDrag : MonoBehaviour
     }
     else
     {
-      Gizmos.DrawSphere(transform.position, 10f);
+      // The object's own position is the origin of its local space.
+      Gizmos.DrawSphere(Vector3.zero, 10f);
     }
   }
 }

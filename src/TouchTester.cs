@@ -34,7 +34,8 @@ public class TouchTester : MonoBehaviour {
 		if(UICamera.selectedObject == this.gameObject)
 			return;
 		
-		prototype.Press(pressed);
+		if(prototype)
+			prototype.Press(pressed);
 
 	}
 	

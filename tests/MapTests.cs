@@ -41,7 +41,7 @@ namespace Tests {
                     game.Until(() => TibProxy.gameState.MyLoc.PlayerCount == 2);
                     game.Frames(2);
                     var shown = game.Run("show");
-                    Assert.Matches("^  40,40: map_sector_blue map_border_red .* map_planet map_starport map_my_sector_a \\| players: \\[FFFFFF\\]bob$", Line(shown, "  40,40:"));
+                    Assert.Matches("^  40,40: map_sector_blue map_border_blue .* map_planet map_starport map_my_sector_a \\| players: \\[FFFFFF\\]bob$", Line(shown, "  40,40:"));
                     Assert.Contains("map_asteroid_", Line(shown, "  41,40:"));
                     Assert.True(Line(shown, "  41,41:").Length > 10, shown);
                     Assert.Matches("map_invasion_pirate \\| timer: [0-9]+$", Line(shown, "  41,41:"));
@@ -184,6 +184,13 @@ namespace Tests {
                 game.Run("call MovementButton.OnPress false");
                 Assert.Equal(button.courseNeededText, Game.popup.messageText.text);
                 game.Run("call PopupMessageDialog.OnCloseClicked");
+                // A hold opens the waypoints dialog once; lifting the finger then opens nothing.
+                game.Run("call MovementButton.OnPress true");
+                game.Frames(60);
+                Assert.True(DialogManager.GetDialog<WaypointsDialog>().isVisible);
+                game.Run("call WaypointsDialog.DoCancel");
+                game.Run("call MovementButton.OnPress false");
+                Assert.False(DialogManager.GetDialog<WaypointsDialog>().isVisible);
 
                 game.Run("call Input.SetAxis East 1");
                 game.Run("call Input.SetAxis East 0");
@@ -213,6 +220,41 @@ namespace Tests {
                 var shown = game.Run("show");
                 Assert.Contains("CurrentSector: \"[FFFFFF][43/40]\"", shown);
                 Assert.Contains("map_my_sector_a", Line(shown, "  43,40:"));
+            }
+        }
+
+        [Fact]
+        public void CancelButtonsShowAgainAfterADisableAndTheStarportRepairKeyRepairsOnlyWhenUsedAtAStarport() {
+            using (var game = AtEarth()) {
+                var ship = TibProxy.gameState.MyShip;
+                game.Run("call NpcUnitCardCell.OnPress true");
+                game.Run("call NpcUnitCardCell.OnPress false");
+                game.Until(() => ship.Hull < 100);
+                var cancel = Game.Find<TibButtonCancelActiveAction>();
+                cancel.enabled = false;
+                cancel.enabled = true;
+                game.Frames(1);
+                Assert.Contains("CancelActions/cancelAttackButton [button]", game.Run("show"));
+                game.Run("call TibButtonCancelActiveAction.OnCancelAttack");
+
+                // Pressed and released one sector east, where there is no starport: back at Earth
+                // nothing is repaired until the key is used there.
+                game.scenes.server.MoveTo("pilot", Server.GameServer.EarthX + 1, Server.GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.MyLoc.X == Server.GameServer.EarthX + 1);
+                game.Run("call Input.SetAxis \"Starport Repair\" 1");
+                game.Frames(1);
+                game.Run("call Input.SetAxis \"Starport Repair\" 0");
+                game.Frames(1);
+                game.scenes.server.MoveTo("pilot", Server.GameServer.EarthX, Server.GameServer.EarthY);
+                game.Until(() => TibProxy.gameState.Local.StarPort != null);
+                game.Frames(2);
+                System.Threading.Thread.Sleep(200);
+                game.Frames(2);
+                Assert.True(ship.Hull < 100);
+                game.Run("call Input.SetAxis \"Starport Repair\" 1");
+                game.Frames(1);
+                game.Run("call Input.SetAxis \"Starport Repair\" 0");
+                game.Until(() => ship.Hull == 100);
             }
         }
 

@@ -129,19 +129,20 @@ namespace TheInfiniteBlack.Unity
                 _isPressed = true;
                 _pressStart = RealTime.time;
             }
-            else
+            else if (_isPressed)
             {
                 _isPressed = false;
-                PreInstantiatedSingleton<SectorMap>.Instance.controller.mapControlEventsEnabled = true;
+                if (null != PreInstantiatedSingleton<SectorMap>.Instance)
+                {
+                    PreInstantiatedSingleton<SectorMap>.Instance.controller.mapControlEventsEnabled = true;
+                }
 
-                // Reaching here by a hold means Update already forced this release, so the finger
-                // lifting later only arrives as a short release measured from float.MinValue.
+                // A hold is released here by Update, so the finger lifting later finds the button
+                // no longer pressed and does nothing.
                 if ((RealTime.time - _pressStart) > _longPressDelay)
                 {
                     DialogManager.ShowDialog<WaypointsDialog>();
 
-                    // float.MinValue makes the elapsed time huge, so any later release without a
-                    // new press is treated as long.
                     _pressStart = float.MinValue;
                 }
                 else

@@ -88,6 +88,7 @@ namespace TheInfiniteBlack.Unity.Map {
                 _sectorsLastLayerChangeId[sectorIdx] = int.MinValue;
             }
 
+            Destroy(_mesh);
             _mesh = new Mesh();
             BuildPlaceholder(_mesh);
             _meshFilter.mesh = _mesh;
@@ -223,8 +224,8 @@ namespace TheInfiniteBlack.Unity.Map {
                 _builder.BuildSector(_sectors[sectorIdx].visibleLayers, ref sectorPositionOffset, ref verts, ref uvs, ref normals, ref tris, ref startIdx);
             }
 
-            // The placeholder quad is appended after the layer quads; its tri indices 0..3 are not
-            // offset and so point at the first layer quad's vertices when layers exist.
+            // The placeholder quad is appended after the layer quads; its tri indices are offset by
+            // the layer vertex count, so they point at its own vertices.
             var placeholderMesh = new Mesh();
             BuildPlaceholder(placeholderMesh);
 
@@ -243,7 +244,11 @@ namespace TheInfiniteBlack.Unity.Map {
             placeholderMesh.normals.CopyTo(fullNormalSet, normals.Length);
 
             tris.CopyTo(fullTriSet, 0);
-            placeholderMesh.triangles.CopyTo(fullTriSet, tris.Length);
+            var placeholderTris = placeholderMesh.triangles;
+            for(var triIdx = 0; triIdx < placeholderTris.Length; triIdx++) {
+                fullTriSet[tris.Length + triIdx] = placeholderTris[triIdx] + verts.Length;
+            }
+            Destroy(placeholderMesh);
 
             // Clear before assigning, so setting vertices never leaves the old triangles pointing
             // past the new vertex count.

@@ -360,8 +360,8 @@ namespace TheInfiniteBlack.Unity.Map
         }
 
         /// <summary>
-        /// Layer names are drawn as written: enemy presence pushes the blue border and any other
-        /// occupied sector pushes red.
+        /// Enemy presence pushes the red border, as hostile sectors are red elsewhere, and any other
+        /// occupied sector pushes blue.
         /// </summary>
         private void UpdateBorderLayer(bool hasPlayers)
         {
@@ -370,11 +370,11 @@ namespace TheInfiniteBlack.Unity.Map
                 // Is there an enemy player here?
                 if (_sector.Players.Any(p => p.Relation == RelationType.Enemy))
                 {
-                    _layerState.PushLayer(@"map_border_blue");
+                    _layerState.PushLayer(@"map_border_red");
                 }
                 else
                 {
-                    _layerState.PushLayer(@"map_border_red");
+                    _layerState.PushLayer(@"map_border_blue");
                 }
             }
             else

@@ -194,10 +194,13 @@ namespace TheInfiniteBlack.Unity.Map
         public void TranslateToPlayerSector(bool cancelIfTouchActive)
         {
             // Clears the gesture flags first, so the guard in TranslateToSector lets the move
-            // through.
-            _swipeStarted = false;
-            _swipeEnding = false;
-            _zoomStarted = false;
+            // through; with cancelIfTouchActive they stay, and an active gesture cancels it.
+            if (!cancelIfTouchActive)
+            {
+                _swipeStarted = false;
+                _swipeEnding = false;
+                _zoomStarted = false;
+            }
             PreInstantiatedSingleton<SectorMap>.Instance.riftSpace = TibProxy.gameState.MyLoc.Rift;
             TranslateToSector(TibProxy.gameState.MyLoc);
         }
