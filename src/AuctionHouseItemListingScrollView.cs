@@ -121,7 +121,7 @@ public class AuctionHouseItemListingScrollView : GeneralScrollViewBase<ClientAuc
 
         while(poll)
         {
-            items = context.items.OrderBy(i => i.Item.LongName).ToList();
+            items = context.items.ToList();
 
             checkCount++;
             // poll until we get at least one result

@@ -24,10 +24,10 @@ public class CreateAuctionDialogContext : DialogContextBase<CreateAuctionDialog>
         get { return _item; }
         set
         {
-            // Clearing sets the prices to int.MinValue as a no-value marker; _item keeps its old
-            // value.
+            // Clearing sets the prices to int.MinValue as a no-value marker and drops the item.
             if (value == null)
             {
+                _item = null;
                 proposedBid = int.MinValue;
                 proposedBuyout = int.MinValue;
                 return;

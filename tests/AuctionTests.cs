@@ -219,7 +219,20 @@ namespace Tests {
                 game.Until(() => Stacked() == "100002 0, 100001 100");
                 game.Run("set AuctionHouseItemListingView.timeSortToggle.value true");
                 game.Until(() => Stacked() == "100001 0, 100002 100");
+
+                // The card listing builds in that order too, each auction once when the filter is set again mid-build.
+                var listing = Game.Find<AuctionHouseItemListingScrollView>();
+                listing.enabled = true;
+                game.Until(() => ListingCards(listing).Length == 1);
+                game.Run("call AuctionHouseItemListingView.ShowMyAuctions");
+                game.Until(() => ListingCards(listing).Length == 2);
+                game.Frames(30);
+                Assert.Equal(new[] { 100001, 100002 }, ListingCards(listing).OrderByDescending(c => c.transform.localPosition.y).Select(c => c.auctionId));
             }
+        }
+
+        private static AuctionHouseItemListingCard[] ListingCards(AuctionHouseItemListingScrollView listing) {
+            return listing.cardTableRoot.GetComponentsInChildren<AuctionHouseItemListingCard>();
         }
 
         private static string Stacked() {
