@@ -31,17 +31,18 @@ public class EquipmentItemActionBar : MonoBehaviour {
     public void ShowActionBar(EquipmentItem item, EquipmentItemActionContext actionContext) {
         _item = item;
         _actionContext = actionContext;
+        // An earlier hide deactivated the bar's object; it must be active for the tween to run.
+        NGUITools.SetActiveSelf(tweener.gameObject, true);
         UpdateActionButtons();
         
         // The bar is shown by playing the tween forward; if a tween is already running backwards
-        // it is turned around, and if it is already running forward it is played in reverse, so a
-        // second call toggles the bar.
+        // it is turned around, and if it is already running forward it keeps going.
         if (tweener.enabled) {
             if (tweener.amountPerDelta < 0.0f) {
                 tweener.PlayForward();
             }
             else {
-                tweener.PlayReverse();
+                tweener.PlayForward();
             }
         }
         else {
@@ -50,11 +51,12 @@ public class EquipmentItemActionBar : MonoBehaviour {
     }
     
     public void HideActionBar() {
-        // This mirrors ShowActionBar: a running tween is flipped, and an idle one plays in
-        // reverse, which OnActionBarTweenFinished then turns into deactivation.
+        // This mirrors ShowActionBar: a tween running forward is turned around, one running in
+        // reverse keeps going, and an idle one plays in reverse, which OnActionBarTweenFinished
+        // then turns into deactivation.
         if (tweener.enabled) {
             if (tweener.amountPerDelta < 0.0f) {
-                tweener.PlayForward();
+                tweener.PlayReverse();
             }
             else {
                 tweener.PlayReverse();

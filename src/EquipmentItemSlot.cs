@@ -80,8 +80,8 @@ public class EquipmentItemSlot : MonoBehaviour {
     /// </summary>
     /// <returns>IEnumerator</returns>
     private IEnumerator LoadItemTexture() {
-        // _item is read after the first yield, so a Clear or SetItem that runs in between changes
-        // or nulls what this coroutine sees.
+        // A Clear or SetItem that runs before the load finishes makes this load stale.
+        var item = _item;
         string iconName = _item.Icon.ToString();
         string fileName = string.Format("{0}/{1}", resourcePath, iconName);
         this.LogD("------ loading item: " + fileName);
@@ -93,8 +93,10 @@ public class EquipmentItemSlot : MonoBehaviour {
             yield break;
         }
 
-        // Assigned only after the async load completes; a coroutine started earlier may finish
-        // after a newer one and overwrite its icon.
+        // Assigned only after the async load completes, and only if the slot still shows this item.
+        if (item != _item) {
+            yield break;
+        }
         _itemIcon.mainTexture = t1;
     }
 }

@@ -103,7 +103,7 @@ public class GeneralEquipmentItemCell: MonoBehaviour, IScrollViewCell {
 	    }
     }
     public Vector3 extents {
-        get { return new Vector3(_widget.width * 0.05f, _widget.height * 0.5f, 0.0f); }
+        get { return new Vector3(_widget.width * 0.5f, _widget.height * 0.5f, 0.0f); }
     }
 
     public virtual void ResetVisuals() {

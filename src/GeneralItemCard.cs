@@ -304,7 +304,7 @@ public class GeneralItemCard : EquipmentItemCardBase {
   NGUITools.SetActiveSelf(scrap.gameObject, false);
   NGUITools.SetActiveSelf(jettison.gameObject, false);
   NGUITools.SetActiveSelf(upgrade.gameObject, false);
-  NGUITools.SetActiveSelf(specialNote.gameObject, false);
+  NGUITools.SetActiveSelf(specialNote.parent.gameObject, false);
  }
 
  private void ResetActionBarState() {

@@ -58,7 +58,8 @@ public class ItemEngineeringViewItemCard : MonoBehaviour
     /// <summary>
     /// Activate the card before starting the coroutine, because Unity will not run a coroutine on
     /// an inactive GameObject. Clearing _isUpdating lets a new item through even if an earlier
-    /// update was cut short by a disable.
+    /// update was cut short by a disable; an update still running is cut short here, as a disable
+    /// does, so its lines never join the new item's.
     /// </summary>
     public void Show(EquipmentItem item)
     {
@@ -67,6 +68,11 @@ public class ItemEngineeringViewItemCard : MonoBehaviour
             gameObject.SetActive(true);
         }
 
+        if (_isUpdating)
+        {
+            StopAllCoroutines();
+            _myItem = null;
+        }
         _isUpdating = false;
         StartCoroutine(UpdateVisualsCoroutine(item));
     }

@@ -163,7 +163,7 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 
 	/// <summary>
 	/// Waits one frame so the parent popup's OnAwake has created its context before it is looked
-	/// up.
+	/// up; without a context the polling waits for a later enable.
 	/// </summary>
 	private IEnumerator Start()
 	{
@@ -171,7 +171,10 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 		yield return 1;
 		TryInitialize();
 		_isStarted = true;
-		StartCoroutine(UpdateCardCoroutine());
+		if (_isInitialized)
+		{
+			StartCoroutine(UpdateCardCoroutine());
+		}
 	}
 
 	private void OnEnable()
