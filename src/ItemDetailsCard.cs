@@ -65,17 +65,17 @@ public class ItemDetailsCard : MonoBehaviour {
 
   stats.GetNGUI();
 
+  detailsTextList.Clear();
+  detailsTextList.Add(stats.ToString());
+  detailsTextList.scrollValue = 0;
+
   // The scrollbar is shown only when its bar is smaller than the track, that is, when the text
-  // overflows. The bar size read here is from the previous fill.
+  // overflows. The bar size read here is from this fill.
   if (((UIScrollBar)detailsTextList.scrollBar).barSize < 1.0f) {
    NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, true);
   } else {
    NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, false);
   }
-
-  detailsTextList.Clear();
-  detailsTextList.Add(stats.ToString());
-  detailsTextList.scrollValue = 0;
  }
 
  private void ResetVisuals() {
@@ -112,6 +112,8 @@ public class ItemDetailsCard : MonoBehaviour {
 
  private void OnEnable() {
   ResetVisuals();
+  // The cleared card draws the context again on its next Update.
+  _lastUpdateFrame = int.MinValue;
  }
 
  private void Update() {
@@ -119,11 +121,11 @@ public class ItemDetailsCard : MonoBehaviour {
    return;
   }
 
-  // Time.frameCount is stored rather than the context's frame, so one update that lands in the
-  // same frame does not draw twice.
+  // The frame before this one is stored, so a change stamped later in this frame, after this
+  // draw, is still newer on the next frame (a change stamped before it draws once more then).
   if (_lastUpdateFrame < dialogContext.lastUpdateFrame) {
    UpdateVisuals();
-   _lastUpdateFrame = Time.frameCount;
+   _lastUpdateFrame = Time.frameCount - 1;
   }
  }
 

@@ -174,6 +174,8 @@ public class ItemDetailsItemCard : MonoBehaviour {
   var tex = icon.mainTexture;
   icon.mainTexture = null;
   Resources.UnloadAsset(tex);
+  // The next spawn looks up the context of the popup it is spawned under.
+  dialogContext = null;
 
   ResetToggle();
  }

@@ -37,8 +37,7 @@ public class ItemDetailsRankCard : MonoBehaviour {
         var springPanelTest = (_scrollView.panel.baseClipRegion.y + Mathf.Round(_scrollView.bounds.max.y)) + 
             _scrollView.panel.clipSoftness.y;
 
-        var centerPanelTest = Mathf.Round(_scrollView.bounds.min.y) +
-            Mathf.Round(_scrollView.bounds.min.y) -
+        var centerPanelTest = (_scrollView.panel.baseClipRegion.y + Mathf.Round(_scrollView.bounds.min.y)) -
             _scrollView.panel.clipSoftness.y;
 
         // Targets more than one unit above the clip center are handled here. Exactly one unit

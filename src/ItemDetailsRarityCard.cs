@@ -58,14 +58,13 @@ public class ItemDetailsRarityCard : MonoBehaviour {
         // == use the frame count to check to see if we need to refresh the Icon.
         if (_lastIconRefreshFrame < dialogContext.lastUpdateFrame) 
         {
-            // StopCoroutine is given a new iterator instance, so it does not stop the load already
-            // running, and two loads can finish in either order.
-            StopCoroutine(LoadItemTextureAsync());
+            // The load already running is stopped, so only the newest load sets the icon.
+            StopAllCoroutines();
             StartCoroutine(LoadItemTextureAsync());
         }
-        // The frame is stored every Update, so a change stamped in the current frame before this
-        // card updates is still seen, because it is compared against the previous frame.
-        _lastIconRefreshFrame = Time.frameCount;
+        // The frame before this one is stored every Update, so a change stamped later in this
+        // frame, after this card updated, is still newer on the next frame.
+        _lastIconRefreshFrame = Time.frameCount - 1;
 
         borderSprite.color = (dialogContext.selectedRarity == rarity) 
             ? selectedBorderColor

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -151,6 +153,11 @@ namespace Tests {
                 Do(game, "call GeneralItemCard.toInventory.OnPress false");
                 Assert.NotNull(Item("Common Drill"));
                 Assert.Empty(Game.Find<BankItemScrollView>().GetComponentsInChildren<GeneralItemCard>());
+
+                // The banked cloak does not drop, so it cannot be auctioned: its card says so.
+                game.Run("call BankManagementDialog.ShowSpecials");
+                Assert.Equal("ITEM CANNOT BE AUCTIONED", Game.Find<GeneralItemCard>().specialNote.text);
+                Assert.True(Game.Find<GeneralItemCard>().specialNote.gameObject.activeInHierarchy);
             }
         }
 
@@ -189,6 +196,40 @@ namespace Tests {
                 game.Frames(2);
                 Assert.Equal("[0070dd]Rare Railgun XIV[-]", popup.itemDetails.title.text);
                 Assert.Equal("12", popup.itemDetails.equipPoints.text);
+
+                // A tap on a rarity, then another item set at the end of that frame, after the cards drew.
+                popup.StartCoroutine(AtFrameEnd(() => popup.context.baseItem = Item("Rare Hold III")));
+                game.Run("call ItemDetailsRarityCard[3-Rare].OnClick");
+                game.Frames(2);
+                Assert.Equal("[0070dd]Rare Hold III[-]", popup.itemDetails.title.text);
+                var rare = popup.GetComponentsInChildren<ItemDetailsRarityCard>().Single(c => c.rarity == ItemRarity.Rare);
+                Assert.Equal("items/" + popup.context.GetBaseItemIconAtRarity(ItemRarity.Rare), rare.icon.mainTexture.name);
+
+                // Switched off and on with the context unchanged, the details draw again.
+                popup.itemDetails.gameObject.SetActive(false);
+                popup.itemDetails.gameObject.SetActive(true);
+                game.Frames(1);
+                Assert.Equal("[0070dd]Rare Hold III[-]", popup.itemDetails.title.text);
+            }
+        }
+
+        private static IEnumerator AtFrameEnd(Action change) {
+            yield return new WaitForEndOfFrame();
+            change();
+        }
+
+        [Fact]
+        public void TwoPreviewsInOneFrameShowTheLastOneOnly() {
+            using (var game = LoggedIn()) {
+                ShowInventory(game);
+                Select(game, 7);
+                Press(game, "SBUIButton[engineerButton]");
+                var view = Game.Find<ItemEngineeringView>();
+                view.ShowRankUpResults();
+                view.ShowRankDownResults();
+                game.Frames(5);
+                Assert.Equal("[9d9d9d]Junk Railgun XIII[-]", view.engineeredItemCard.title.text);
+                Assert.Equal("[00ff00]+390 Damage\n[ff4400]-78 Evasion\n", view.engineeredItemCard.detailsTextList.textLabel.text);
             }
         }
 
