@@ -332,7 +332,7 @@ public class UISettingsMenu : MonoBehaviour
    {
 
       // remove old stuff
-      var settingsGroups = optionsRoot.GetComponentsInChildren<UISettingsDetailSelector>(true);
+      var settingsGroups = optionsRoot.GetComponentsInChildren<UISettingsGroup>(true);
       foreach (var child in settingsGroups)
          NGUITools.DestroyImmediate(child.gameObject);
 

@@ -52,9 +52,9 @@ public class UnifiedScaleDialog : DialogBase
         minUiScaleMultiplier = _uiScaler.min;
         maxUiScaleMultiplier = _uiScaler.max;
 
-        // Inverse of OnUiScaleChange, where scale = 1 + (max - min) * value; for example, with min
-        // 0.5 and max 2, a scale of 1.75 gives a value of 0.5. The offset is 1, not min.
-        uiScaleSlider.value = (_uiScaler.initialValue - 1) / (maxUiScaleMultiplier - minUiScaleMultiplier);
+        // Inverse of OnUiScaleChange, where scale = min + (max - min) * value; for example, with min
+        // 0.5 and max 2, a scale of 1.25 gives a value of 0.5.
+        uiScaleSlider.value = (_uiScaler.initialValue - minUiScaleMultiplier) / (maxUiScaleMultiplier - minUiScaleMultiplier);
         uiScaleSlider.ForceUpdate();
 
         // Set up the entity list scaler
@@ -66,7 +66,7 @@ public class UnifiedScaleDialog : DialogBase
             minEntityListScaleMultiplier = _entityListScaler.min;
             maxEntityListScaleMultiplier = _entityListScaler.max;
 
-            entityListScaleSlider.value = (_entityListScaler.initialValue - 1) / (maxEntityListScaleMultiplier - minEntityListScaleMultiplier);
+            entityListScaleSlider.value = (_entityListScaler.initialValue - minEntityListScaleMultiplier) / (maxEntityListScaleMultiplier - minEntityListScaleMultiplier);
             entityListScaleSlider.ForceUpdate();
         }
 
@@ -85,12 +85,16 @@ public class UnifiedScaleDialog : DialogBase
 
     public void OnUiScaleDefaultClicked()
     {
-        // Sets the slider to the position for a scale of 1.5, using the same mapping.
+        // Sets the slider to the position for a scale of 1 when min is 0.5, using the same mapping.
         uiScaleSlider.value = 0.5f / (_uiScaler.max - _uiScaler.min);
     }
 
     public void OnEntityListScaleDefaultClicked()
     {
+        if (!_entityListScaler)
+        {
+            return;
+        }
         entityListScaleSlider.value = 0.5f / (_entityListScaler.max - _entityListScaler.min);
     }
 
@@ -114,19 +118,19 @@ public class UnifiedScaleDialog : DialogBase
             return;
         }
 
-        float uiScale = (1 + (this._uiScaler.max - this._uiScaler.min) * UIProgressBar.current.value);
+        float uiScale = (this._uiScaler.min + (this._uiScaler.max - this._uiScaler.min) * UIProgressBar.current.value);
         this._uiScaler.UpdateScale(uiScale);
         uiScaleThumbLabel.text = string.Format("{0:n2}x", uiScale);
     }
 
     private void OnEntityListScaleChange()
     {
-        if (UIProgressBar.current != entityListScaleSlider)
+        if (UIProgressBar.current != entityListScaleSlider || !_entityListScaler)
         {
             return;
         }
 
-        float entityListScale = (1 + (this._entityListScaler.max - this._entityListScaler.min) * UIProgressBar.current.value);
+        float entityListScale = (this._entityListScaler.min + (this._entityListScaler.max - this._entityListScaler.min) * UIProgressBar.current.value);
         this._entityListScaler.UpdateScale(entityListScale);
         entityListScaleThumbLabel.text = string.Format("{0:n2}x", entityListScale);
     }

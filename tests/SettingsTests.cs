@@ -197,6 +197,16 @@ namespace Tests {
                 game.Run("call SBUIButton[CloseButton].OnPress false");
 
                 Assert.Contains("<FriendList>\n          <StringFilter>\n            <Value>Carl</Value>\n          </StringFilter>\n        </FriendList>", accounts(game).Replace("\r", ""));
+
+                // A names page with no list shows and hides all the same.
+                game.Run("call SettingsWindow[SettingsWindow].Show");
+                game.Run("set UIToggle[SocialTab].value true");
+                var ignore = DialogManager.GetDialog<SettingsWindow>().GetComponentsInChildren<ListMenuOptionStringFilters>(true).First(p => p.collection == ListMenuOptionStringFilters.StringFilterCollectionType.IgnoreList);
+                ignore.listController = null;
+                game.Run("call SettingsUIToggleMenuOption[IgnoreListOption].OnClick");
+                Assert.True(ignore.gameObject.activeSelf);
+                game.Run("call SettingsUIToggleMenuOption[FriendsListOption].OnClick");
+                Assert.False(ignore.gameObject.activeSelf);
             }
         }
 
@@ -340,6 +350,12 @@ namespace Tests {
                 Assert.Equal(0f, tip.alpha);
                 game.Run("call SBUITooltipListener.OnHover true");
                 Assert.Equal(1f, tip.alpha);
+                // Hovered again while it shrinks, it stays shown.
+                game.Frames(50);
+                game.Run("call SBUITooltipListener.OnHover false");
+                game.Run("call SBUITooltipListener.OnHover true");
+                game.Frames(60);
+                Assert.Equal(1f, tip.alpha);
                 game.Run("call SBUICalloutTooltip.Show false");
                 Assert.True(Game.Find<SBUICalloutTooltip>().gameObject.activeSelf);
 
@@ -368,13 +384,22 @@ namespace Tests {
                 game.Run("set UnifiedScaleDialog.entityListScaleSlider.value 0.5");
                 game.Run("set UnifiedScaleDialog.chatFontSizeSlider.value 0.5");
                 game.Run("set UnifiedScaleDialog.eventLogFontSizeSlider.value 1");
-                Assert.Equal(1.375f, TibProxy.accountManager.systemSettings.UiScale);
-                Assert.Equal(1.375f, Game.Find<ScalableUserInterfaceTransform>().transform.localScale.x);
-                Assert.Equal(1.75f, TibProxy.mySettings.EntityList.Scale);
+                // The sliders run over the scalers' ranges, 0.5 to 2.
+                Assert.Equal(0.875f, TibProxy.accountManager.systemSettings.UiScale);
+                Assert.Equal(0.875f, Game.Find<ScalableUserInterfaceTransform>().transform.localScale.x);
+                Assert.Equal(1.25f, TibProxy.mySettings.EntityList.Scale);
                 Assert.Equal(20, DialogManager.GetDialog<ChatDialog>().view.paragraphFontSize);
                 Assert.Equal(24, EventLog.Instance.eventLogView.fontSize);
                 Tap(game, "CloseButton");
                 Assert.Contains("<eventLogFontSize>24</eventLogFontSize>", accounts(game));
+                game.Run("call SettingsWindow[SettingsWindow].ShowUiScaleDialog");
+                Assert.Equal(0.25f, scale.uiScaleSlider.value, 4);
+                Assert.Equal(0.875f, TibProxy.accountManager.systemSettings.UiScale);
+                Tap(game, "CloseButton");
+                // A scaler with no alias still scales its transform.
+                game.Run("add EntityListScaler");
+                game.Frames(1);
+                Assert.Equal(1.25f, UnityEngine.Object.FindObjectsOfType<EntityListScaler>().First(s => s.alias == null).transform.localScale.x);
 
                 game.Run("call ScreenInfoDialog[ScreenInfoDialog].Show");
                 Assert.Contains("UIRoot Manual Height: 720", DialogManager.GetDialog<ScreenInfoDialog>().label.text);
@@ -382,6 +407,22 @@ namespace Tests {
                 game.Frames(12);
                 Assert.Equal(UIRoot.Scaling.Constrained, NGUITools.FindInParents<UIRoot>(Game.Find<TheInfiniteBlack.Unity.ScreenManagerDebugWindow>().gameObject).scalingStyle);
                 Assert.Contains("UIRoot Scaling Style:", Game.Find<TheInfiniteBlack.Unity.ScreenManagerDebugWindow>().label.text);
+            }
+        }
+
+        /// <summary>
+        /// The settings menu builder (an editor tool) built again from its context menu replaces
+        /// its groups.
+        /// </summary>
+        [Fact]
+        public void SettingsMenuBuiltAgainKeepsOneSetOfGroups() {
+            using (var game = new Game().AtLogin()) {
+                var menu = new Start.Builder(false).Make<UISettingsMenu>("Menu", null, m => m.settingGroupInfos = new[] {
+                    new SettingsGroupInfo { headingText = "Audio", detailSelectors = new DetailSelectorInfo[0] },
+                }, typeof(UITable));
+                game.Run("call UISettingsMenu.BuildMenu");
+                game.Run("call UISettingsMenu.BuildMenu");
+                Assert.Equal(1, menu.optionsRoot.transform.childCount);
             }
         }
     }

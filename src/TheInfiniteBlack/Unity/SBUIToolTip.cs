@@ -81,7 +81,9 @@ namespace TheInfiniteBlack.Unity
 
         private void Activate()
         {
-            // Each show starts from the collapsed scale so the tween always grows from startScale.
+            // Each show starts from the collapsed scale so the tween always grows from startScale,
+            // and drops a hide's pending Deactivate so it does not end this show.
+            EventDelegate.Remove(mTweener.onFinished, Deactivate);
             mWidget.transform.localScale = startScale;
             mWidget.alpha = 1f;
             mTweener.enabled = false;

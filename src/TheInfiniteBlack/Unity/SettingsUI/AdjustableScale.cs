@@ -139,20 +139,20 @@ namespace TheInfiniteBlack.Unity.SettingsUI
 
         void OnEnable()
         {
+            // The transform is cached first, so a scaler with an empty alias (never registered)
+            // still scales.
+            _trans = transform;
             if (string.IsNullOrEmpty(alias))
             {
                 return;
             }
 
-            // An empty alias skips registration and also skips caching the transform, so
-            // UpdateScale would then fail on a null _trans.
             _list.Add(alias, this);
-            _trans = transform;
         }
 
         void OnDisable()
         {
-            if( _list.ContainsKey(alias ))
+            if( !string.IsNullOrEmpty(alias) && _list.ContainsKey(alias ))
             {
                 _list.Remove(alias);
             }

@@ -43,11 +43,14 @@ namespace TheInfiniteBlack.Unity.SettingsUI
         }
 
         /// <summary>
-        /// Unlike Show, Hide assumes listController is set.
+        /// As in Show, with no listController there is no list to hide.
         /// </summary>
         public void Hide()
         {
-            listController.Hide();
+            if (listController != null)
+            {
+                listController.Hide();
+            }
             NGUITools.SetActiveSelf(_go, false);
         }
 
