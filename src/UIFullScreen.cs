@@ -21,15 +21,15 @@ public class UIFullScreen : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Restores the saved full-screen choice. The label is only set here for the windowed case,
-        // because Set writes it when it switches to full screen.
-        if (PlayerPrefs.GetInt("FS", 0) == 1)
+        // Restores the saved full-screen choice. Otherwise, as when the screen is already full,
+        // the label is set here to offer the other mode, because Set writes it only on a switch.
+        if (PlayerPrefs.GetInt("FS", 0) == 1 && !Screen.fullScreen)
         {
             Set(true);
         }
         else if (label != null)
         {
-            label.text = Localization.Get("Full Screen");
+            label.text = Localization.Get(Screen.fullScreen ? "Windowed" : "Full Screen");
         }
     }
 

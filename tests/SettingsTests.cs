@@ -402,7 +402,7 @@ namespace Tests {
                 Assert.Equal(1.25f, UnityEngine.Object.FindObjectsOfType<EntityListScaler>().First(s => s.alias == null).transform.localScale.x);
 
                 game.Run("call ScreenInfoDialog[ScreenInfoDialog].Show");
-                Assert.Contains("UIRoot Manual Height: 720", DialogManager.GetDialog<ScreenInfoDialog>().label.text);
+                Assert.Contains("UIRoot Minimum Height: 320", DialogManager.GetDialog<ScreenInfoDialog>().label.text);
                 game.Run("call ScreenManagerDebugWindow.ToggleScaleStyle");
                 game.Frames(12);
                 Assert.Equal(UIRoot.Scaling.Constrained, NGUITools.FindInParents<UIRoot>(Game.Find<TheInfiniteBlack.Unity.ScreenManagerDebugWindow>().gameObject).scalingStyle);

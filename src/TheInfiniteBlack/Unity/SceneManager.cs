@@ -101,15 +101,16 @@ namespace TheInfiniteBlack.Unity {
 
         /// <summary>
         /// Only one load runs at a time; a call made while another load is in flight is dropped,
-        /// not queued. The running flag is set only after the first end-of-frame wait.
+        /// not queued. The running flag is set before the first end-of-frame wait, so a second
+        /// call in the same frame is dropped too.
         /// </summary>
         private IEnumerator LoadScene(SceneInfo sceneInfo) {
             if (_isLoadSceneCoroutineRunning) {
                 yield break;
             }
 
-            yield return new WaitForEndOfFrame();
             _isLoadSceneCoroutineRunning = true;
+            yield return new WaitForEndOfFrame();
 
             this.LogI("Current scene count: " + UnityEngine.SceneManagement.SceneManager.sceneCount);
             this.LogI($"Starting level load for scene. frame: {Time.frameCount} alias: {sceneInfo.sceneAlias} build index: {sceneInfo.sceneBuildIndex} path: {sceneInfo.scenePath}");

@@ -29,9 +29,9 @@ namespace TheInfiniteBlack.Unity {
                 var root = NGUITools.FindInParents<UIRoot>(gameObject);
                 sb.AppendFormat("UIRoot Active Height: {0}\n", root.activeHeight);
                 sb.AppendFormat("UIRoot Scaling Style: {0}\n", root.scalingStyle);
-                // Constrained scaling uses the minimum and maximum heights; every other style
+                // Flexible scaling uses the minimum and maximum heights; every other style
                 // reports the manual height.
-                if (root.scalingStyle == UIRoot.Scaling.Constrained) {
+                if (root.scalingStyle == UIRoot.Scaling.Flexible) {
                     sb.AppendFormat("UIRoot Maximum Height: {0}\n", root.maximumHeight);
                     sb.AppendFormat("UIRoot Minimum Height: {0}\n", root.minimumHeight);
                 }

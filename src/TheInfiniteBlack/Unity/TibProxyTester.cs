@@ -25,15 +25,14 @@ namespace TheInfiniteBlack.Unity
 		public void Connect()
 		{
 			TibProxy.Instance.Login((sbyte)server, userName, userPassword);
-			// Subscribed through the singleton but unsubscribed through the proxy field, so both
-			// must be the same object for the handler to come off.
+			// Subscribed and unsubscribed through the singleton, whatever the proxy field holds.
 			TibProxy.Instance.onLoginSuccessEvent += proxy_onLoginSuccessEvent;
 		}
 
 		private void proxy_onLoginSuccessEvent( object sender, LoginSuccessEventArgs e )
 		{
 			DialogManager.CloseAllDialogs();
-			proxy.onLoginSuccessEvent -= proxy_onLoginSuccessEvent;
+			TibProxy.Instance.onLoginSuccessEvent -= proxy_onLoginSuccessEvent;
 		}
 		
 		public void Disconnect()

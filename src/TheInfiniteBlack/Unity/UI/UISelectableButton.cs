@@ -89,6 +89,10 @@ namespace TheInfiniteBlack.Unity.UI
             {
                 EventDelegate.Execute(onSelected);
             }
+            else if(state == ButtonState.Normal && EventDelegate.IsValid(onDeSelected))
+            {
+                EventDelegate.Execute(onDeSelected);
+            }
         }
 
         protected void OnHover(bool isOver)
@@ -192,7 +196,7 @@ namespace TheInfiniteBlack.Unity.UI
             state = ButtonState.Disabled;
 
             if (GetComponent<Collider>() != null)
-                GetComponent<Collider>().enabled = true;
+                GetComponent<Collider>().enabled = false;
 
             UpdateButton();
 
@@ -201,7 +205,9 @@ namespace TheInfiniteBlack.Unity.UI
 
         void Update()
         {
-            // _hasChanged is never cleared here, so once set the button redraws every frame.
+            // A state set from outside through stateEcho is taken up here. _hasChanged is never
+            // cleared here, so once set the button redraws every frame.
+            if (stateEcho != _state) state = stateEcho;
             if (_hasChanged)
             {
                 UpdateButton();
