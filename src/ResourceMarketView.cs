@@ -59,7 +59,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void SellHalfMetals()
     {
-        TibProxy.gameState.DoResourcesSell(0, 0, context.halfSellMetals, 0, 0);
+        TibProxy.gameState.DoResourcesSell(0, 0, -sellHalfMetals.quantity, 0, 0);
     }
 
     public void SellSingleMetal()
@@ -74,7 +74,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void BuyHalfMetals()
     {
-        TibProxy.gameState.DoResourcesBuy(0, 0, context.halfBuyMetals, 0, 0);
+        TibProxy.gameState.DoResourcesBuy(0, 0, buyHalfMetals.quantity, 0, 0);
     }
 
     public void BuySingleMetal()
@@ -92,7 +92,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void SellHalfOrganics()
     {
-        TibProxy.gameState.DoResourcesSell(context.halfSellOrganics, 0, 0, 0, 0);
+        TibProxy.gameState.DoResourcesSell(-sellHalfOrganics.quantity, 0, 0, 0, 0);
     }
 
     public void SellSingleOrganic()
@@ -107,7 +107,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void BuyHalfOrganics()
     {
-        TibProxy.gameState.DoResourcesBuy(context.halfBuyOrganics, 0, 0, 0, 0);
+        TibProxy.gameState.DoResourcesBuy(buyHalfOrganics.quantity, 0, 0, 0, 0);
     }
 
     public void BuySingleOrganic()
@@ -125,7 +125,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void SellHalfGas()
     {
-        TibProxy.gameState.DoResourcesSell(0, context.halfSellGas, 0, 0, 0);
+        TibProxy.gameState.DoResourcesSell(0, -sellHalfGas.quantity, 0, 0, 0);
     }
 
     public void SellSingleGas()
@@ -140,7 +140,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void BuyHalfGas()
     {
-        TibProxy.gameState.DoResourcesBuy(0, context.halfBuyGas, 0, 0, 0);
+        TibProxy.gameState.DoResourcesBuy(0, buyHalfGas.quantity, 0, 0, 0);
     }
 
     public void BuySingleGas()
@@ -158,7 +158,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void SellHalfRadioactives()
     {
-        TibProxy.gameState.DoResourcesSell(0, 0, 0, context.halfSellRadioactives, 0);
+        TibProxy.gameState.DoResourcesSell(0, 0, 0, -sellHalfRadioactives.quantity, 0);
     }
 
     public void SellSingleRadioactive()
@@ -173,7 +173,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void BuyHalfRadioactives()
     {
-        TibProxy.gameState.DoResourcesBuy(0, 0, 0, context.halfBuyRadioactives, 0);
+        TibProxy.gameState.DoResourcesBuy(0, 0, 0, buyHalfRadioactives.quantity, 0);
     }
 
     public void BuySingleRadioactive()
@@ -191,7 +191,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void SellHalfDarkmatter()
     {
-        TibProxy.gameState.DoResourcesSell(0, 0, 0, 0, context.halfSellDarkmatter);
+        TibProxy.gameState.DoResourcesSell(0, 0, 0, 0, -sellHalfDarkmatter.quantity);
     }
 
     public void SellSingleDarkmatter()
@@ -206,7 +206,7 @@ public class ResourceMarketView : MonoBehaviour
 
     public void BuyHalfDarkmatter()
     {
-        TibProxy.gameState.DoResourcesBuy(0, 0, 0, 0, context.halfBuyDarkmatter);
+        TibProxy.gameState.DoResourcesBuy(0, 0, 0, 0, buyHalfDarkmatter.quantity);
     }
 
     public void BuySingleDarkmatter()
@@ -270,7 +270,7 @@ public class ResourceMarketView : MonoBehaviour
             return;
         }
         // A half of 1 only comes from a max of 2. In that case this button's quantity and cost are
-        // set to the full max amount.
+        // set to the full max amount, and the half action trades this quantity.
         if (halfQty == 1)
         {
             halfBtn.quantity = isSelling ? -maxQty : maxQty;
@@ -348,8 +348,9 @@ public class ResourceMarketView : MonoBehaviour
     void TibProxy_onResourcesChangedEvent(object sender, ResourcesChangedEventArgs e)
     {
         this.LogD("Resource change event");
-        // Resource changes on other entities do not affect this ship's rows.
-        if (e.Source != context.ship)
+        // Resource changes on other entities do not affect this ship's rows, and there is no ship
+        // to compare before StarportDialog.OnShow assigns the context.
+        if (context == null || e.Source != context.ship)
         {
             return;
         }

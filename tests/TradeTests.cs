@@ -64,6 +64,15 @@ namespace Tests {
                 game.Until(() => TibProxy.gameState.MyShip.Organics == 0 && credits == 750);
                 Assert.Equal(750, credits);
                 Assert.Equal(50, TibProxy.gameState.MyShip.Metals);
+                // With two organics aboard the half button stands for both, and sells both.
+                Tap(game, "buySingleOrganic");
+                game.Until(() => TibProxy.gameState.MyShip.Organics == 1);
+                Tap(game, "buySingleOrganic");
+                game.Until(() => TibProxy.gameState.MyShip.Organics == 2);
+                Assert.Contains("resourceMarketView/sellHalfOrganics/quantityLabel: \"-2\"", game.Run("show"));
+                Tap(game, "sellHalfOrganics");
+                game.Until(() => credits == 740);
+                Assert.Equal(0, TibProxy.gameState.MyShip.Organics);
                 // Leaving the starport's sector closes its market.
                 game.scenes.server.MoveTo("pilot", Earth + 1, Earth);
                 game.Until(() => !Game.Find<StarportDialog>().gameObject.activeInHierarchy);
