@@ -84,6 +84,7 @@ public class PlanetDialogShipFactoryView : MonoBehaviour {
             dialogContext.selectedShipClass == ShipClass.BASE_STATION ||
             dialogContext.selectedShipClass == ShipClass.Debris) {
             ResetVisuals();
+            UpdateButtonVisibility();
         }
         else {
             // Each label shows the context's cost text only when the class can be bought in that

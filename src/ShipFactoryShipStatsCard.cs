@@ -46,8 +46,8 @@ public class ShipFactoryShipStatsCard : UnityEngine.MonoBehaviour {
         // Base time is 8000 ms plus the class penalty, shown in seconds: a penalty of 500 gives
         // 8.5, so "8.5s Move Speed".
         shipSpeedLabel.text = string.Format("{0:0.#;-0.#;0}s Move Speed", ((8000.0f + shipClass.MoveSpeedPenalty()) / 1000.0f));
-        // The speed label's colour depends on the equip point count, not on the speed penalty.
-        shipSpeedLabel.color = (shipClass.BaseEquipPoints() >= 0) ? shipStatsPositiveValue : shipStatsNegativeValue;
+        // A positive penalty is a slower move, shown in the negative colour.
+        shipSpeedLabel.color = (shipClass.MoveSpeedPenalty() <= 0.0f) ? shipStatsPositiveValue : shipStatsNegativeValue;
 
         shipEquipPointsLabel.text = string.Format("{0} Equipment Points", shipClass.BaseEquipPoints());
 

@@ -93,8 +93,7 @@ public class TradeComponentCard : MonoBehaviour
             _tradeComponent.Item = value;
             if (_tradeComponent.Item == null)
             {
-                // The icon is cleared here because LoadItemTexture leaves the previous texture in
-                // place when a load fails.
+                // No item is loaded, so the icon is cleared here.
                 itemIcon.mainTexture = null;
                 itemLabel.text = MsgNoItemOffered;
             }
@@ -167,10 +166,11 @@ public class TradeComponentCard : MonoBehaviour
         // Example: with resourcePath "items" and Icon "x", this loads Resources/items/x.
         string path = string.Format("{0}/{1}", resourcePath, itm.Icon);
 		var texture = UnityEngine.Resources.Load<Texture2D>(path); // look for a texture matching the item's Icon name
-        // On a failed load, the old texture stays on the UITexture.
+        // On a failed load, the old texture is cleared from the UITexture.
         if (texture == null)
         {
             this.LogD(string.Format("did not load {0}", path));
+            tex.mainTexture = null;
         }
         else
         {
