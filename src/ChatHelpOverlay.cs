@@ -36,7 +36,7 @@ public class ChatHelpOverlay : MonoBehaviour
         // coroutine looping for as long as the object is enabled.
         while (!_contentIsSet)
         {
-            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile("chatCommands");
+            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile(webfileKey);
             yield return request;
 
             if(!string.IsNullOrEmpty(request.fileText))

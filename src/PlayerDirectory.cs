@@ -31,7 +31,10 @@ public class PlayerDirectory : MonoBehaviour {
 
 	public void ShowSectorIndex() {
 		_directoryIndex = _sectorIndex;
+		// The sector's ships change without an online event, so the list is rebuilt each time.
+		_directoryIndex.dataWasModified = true;
 		view.data = _directoryIndex;
+		view.reposition = true;
 	}
 
 	public void ShowCorpIndex() {
@@ -129,6 +132,10 @@ public class PlayerDirectory : MonoBehaviour {
 		_corpIndex.Clear();
 		_onlineIndex.Clear();
 		_allianceIndex.Clear();
+		_sectorIndex.Dispose();
+		_corpIndex.Dispose();
+		_onlineIndex.Dispose();
+		_allianceIndex.Dispose();
 	}
 	#endregion
 

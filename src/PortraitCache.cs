@@ -30,8 +30,8 @@ public class PortraitCache
     public int imageSize { get; private set; }
 
     /// <summary>
-    /// A hit pushes the expiry forward but does not re-sort the cache. Player names are matched
-    /// exactly, with case counting.
+    /// A hit pushes the expiry forward and re-sorts the cache, so the entry is not the next one
+    /// replaced. Player names are matched exactly, with case counting.
     /// </summary>
     public bool TryGetPortrait(string playerName, out PortraitCacheEntry portrait)
     {
@@ -41,6 +41,7 @@ public class PortraitCache
             {
                 portrait = _cache[i];
                 portrait.expireTime = RealTime.time + _expireTime;
+                SortCache();
                 return true;
             }
         }

@@ -246,6 +246,20 @@ namespace Tests {
                     game.Run("call ChatDialog.chatInput.Submit");
                     game.Until(() => bob.Got("CHAT\tCorp\talice\t\tto the corp"));
                     Tap(game, "UniverseTab");
+
+                    // The sector tab shows who is there now, though nobody came online meanwhile.
+                    game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
+                    game.scenes.server.MoveTo("alice", GameServer.EarthX, GameServer.EarthY);
+                    game.Until(() => TibProxy.gameState.Local.Values.Any(e => e.Title == "Earth"));
+                    Func<string[]> sector = () => directory.data.values.Select(v => v.text).SkipWhile(t => t != "- SECTOR -").ToArray();
+                    Tap(game, "SectorTab");
+                    Assert.Equal(new[] { "- SECTOR -", "alice" }, sector());
+                    game.scenes.server.MoveTo("bob", GameServer.EarthX, GameServer.EarthY);
+                    game.Until(() => TibProxy.gameState.Local.Values.Any(e => e.Title == "bob"));
+                    Tap(game, "UniverseTab");
+                    Tap(game, "SectorTab");
+                    Assert.Equal(new[] { "- SECTOR -", "alice", "bob" }, sector());
+                    Tap(game, "UniverseTab");
                 }
                 game.Until(() => directory.data.values.Count() == 3);
                 Assert.DoesNotContain(directory.data.values, v => v.text == "bob");
@@ -281,6 +295,18 @@ namespace Tests {
                 Tap(game, "Background");
                 Assert.False(chat.chatHelpRoot.activeSelf);
                 Assert.True(chat.isVisible);
+            }
+        }
+
+        [Fact]
+        public void TheHelpOverlayShowsTheFileOfItsKey() {
+            using (var game = Alice()) {
+                var help = chat.chatHelpRoot.GetComponent<ChatHelpOverlay>();
+                help.webfileKey = "motd";
+                Tap(game, "ChatButton");
+                Tap(game, "HelpButton");
+                game.Until(() => help.content.alignment == NGUIText.Alignment.Left && help.content.text != help.defaultMessage);
+                Assert.StartsWith("Welcome, pilot.", help.content.text);
             }
         }
 

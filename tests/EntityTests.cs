@@ -371,6 +371,20 @@ namespace Tests {
                     File.Copy(Path.Combine(web, "portraits", "64", "pilot.png"), Path.Combine(web, "portraits", "64", "ann.png"));
                     Assert.Equal(128, load("ann", 64).width);
 
+                    // In a full cache, a portrait just shown is kept and the least recently shown one
+                    // makes room.
+                    Directory.CreateDirectory(Path.Combine(web, "portraits", "32"));
+                    foreach (var name in new[] { "a", "b", "c" }) {
+                        File.Copy(Path.Combine(web, "portraits", "64", "pilot.png"), Path.Combine(web, "portraits", "32", name + ".png"));
+                    }
+                    manager.defaultCacheExpireTime = 1000f;
+                    manager.defaultMaxCacheSize = 2;
+                    var a = load("a", 32);
+                    load("b", 32);
+                    Assert.Same(a, load("a", 32));
+                    load("c", 32);
+                    Assert.Same(a, load("a", 32));
+
                     TibProxy.accountManager.systemSettings.ShowPortraits = false;
                     Assert.Same(manager.cacheDefinitions[0].defaultTexture, load("pilot", 128));
                 }
