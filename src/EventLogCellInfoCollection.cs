@@ -202,6 +202,8 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
         {
             while(_eventHistory.Count >= _maxHistory)
             {
+                // Also dropped from the values now, since a layout in this frame reads them unbuilt.
+                _values.Remove(_eventHistory[0]);
                 _eventHistory.RemoveAt(0);
             }
             dataWasModified = true;

@@ -342,7 +342,11 @@ namespace Tests {
                 for (var i = 0; i < 12; i++) {
                     bob.Send("CHAT", "Market", "sale " + i);
                 }
-                game.Until(() => log.data.Count >= 9 && log.data.values.First().isSticky);
+                // Trimmed lines leave the log in the frame that trims them.
+                game.Until(() => {
+                    Assert.All(log.GetComponentsInChildren<EventLogEntryCell>(), c => Assert.Contains(log.data.values, i => i.cellTransform == c.transform));
+                    return log.data.Count >= 9 && log.data.values.First().isSticky;
+                });
                 Assert.Equal("pinned", ((ChatEventArgs)log.data.values.First().cellData).Text);
                 Assert.Contains("EventLogEntry001: \"[ffffff]bob: pinned", game.Run("show"));
                 // Once its time is up, the pin is history, and later lines go above it.
