@@ -73,9 +73,10 @@ public abstract class DialogViewBase : MonoBehaviour
 		
 		OnHide();
 
-		NGUITools.SetActiveSelf(gameObject, false);
-
+        // Cleared first, so the OnDisable that deactivation fires does not run OnHide again.
         _isShowing = false;
+
+		NGUITools.SetActiveSelf(gameObject, false);
 	}
 	
 	#endregion
@@ -99,11 +100,13 @@ public abstract class DialogViewBase : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Disabling the object by any means runs the hide hook and clears the showing flag, even if
-	/// Hide was not called.
+	/// Disabling a showing object by any means runs the hide hook and clears the showing flag, even
+	/// if Hide was not called.
 	/// </summary>
 	protected void OnDisable()
 	{
+		if (!_isShowing) return;
+
 		OnHide();
 
         _isShowing = false;

@@ -105,22 +105,27 @@ public class PortraitManager : PreInstantiatedSingleton<PortraitManager>
             }
         }
 
+        // Each read of www.texture makes a new texture, so it is read once, and not after an
+        // error, whose texture is only a placeholder.
+        var texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+        www.Dispose();
+
         // Create new image if we don't already have it in the cache
         if (portraitEntry == null)
         {
-            if (null == www.texture) 
+            if (null == texture) 
             {
                 portraitEntry = cache.AddDefault(playerName);
             }
             else
             {
-                portraitEntry = cache.Add(playerName, www.texture);
+                portraitEntry = cache.Add(playerName, texture);
             }
         }
         // Otherwise just update the texture
-        else if (null != www.texture)
+        else if (null != texture)
         {
-            cache.UpdatePortrait(portraitEntry, www.texture);
+            cache.UpdatePortrait(portraitEntry, texture);
         }
 
         portrait.mainTexture = portraitEntry.texture;
