@@ -111,6 +111,7 @@ public class ShipDetailsDialog : DialogBase
         base.OnHide();
         _ship = null;
         portrait.mainTexture = null;
+        UnloadShipImage();
         ResetVisuals();
         UnloadPortrait();
     }

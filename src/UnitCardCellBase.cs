@@ -125,7 +125,7 @@ public class UnitCardCellBase : MonoBehaviour, IScrollViewCell{
     void Update () {
         // The cell is hidden on spawn and shown again in the next frame or so, which gives it time
         // to be laid out before it appears.
-        if(Time.frameCount <= _spawnFrame + 1){
+        if(Time.frameCount > _spawnFrame + 1){
             widget.alpha = 1f;
         }
 

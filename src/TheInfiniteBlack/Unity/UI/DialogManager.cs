@@ -235,6 +235,10 @@ namespace TheInfiniteBlack.Unity.UI
                 onDialogEvent(this, args);
             }
 
+            if (activeDialog != d)
+            {
+                previousDialog = activeDialog;
+            }
             activeDialog = d;
 
             // Counts only a real inactive-to-active change, so showing an already visible dialog
@@ -407,11 +411,12 @@ namespace TheInfiniteBlack.Unity.UI
         }
 
         /// <summary>
-        /// Only the popup handler is removed; the disconnect handler stays subscribed.
+        /// The popup and disconnect handlers are removed; OnEnable adds the disconnect one again.
         /// </summary>
         void OnDisable()
         {
             TibProxy.Instance.onPopupWindowEvent -= TibProxy_onPopupWindowEvent;
+            TibProxy.Instance.onDisconnectEvent -= Instance_onDisconnectEvent;
 
             // Cleanup dialogs
             foreach (var dialog in _dialogs.Values)

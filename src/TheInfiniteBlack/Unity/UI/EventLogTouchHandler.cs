@@ -66,7 +66,7 @@ namespace TheInfiniteBlack.Unity.UI
                 _panel.depth = frontDepth;
                 // While a dialog holds the log minimized, pressing only raises its depth and keeps
                 // that anchor.
-                if (_currentTopAnchor == pressedAnchorDef) { return; }
+                if (_currentTopAnchor == minimizedAnchorDef) { return; }
                 pressedAnchorDef.SetVertical(_panel.topAnchor);
             }
             else
