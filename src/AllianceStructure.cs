@@ -57,6 +57,7 @@ public class AllianceStructure
                 _allianceNameHeading.SetDisplayText("> NO ALLIANCE <");
                 _lastAlliance = null;
                 // Resetting _lastAlliance forces a rebuild once an alliance is assigned again.
+                yield return _allianceNameHeading;
                 yield break;
             }
 

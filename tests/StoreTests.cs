@@ -223,7 +223,7 @@ namespace Tests {
                 Tap(game, "CorpTab");
                 Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "Vanguard", "- LEADERS -", "bo", "- RECRUITS -", "ann" }, Directory(game));
                 Tap(game, "AllianceTab");
-                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -" }, Directory(game));
+                Assert.Equal(new[] { "- MODERATORS -", "- FRIENDS -", "> NO ALLIANCE <" }, Directory(game));
 
                 Say(game, ":alliance Union");
                 game.Until(() => Game.popup.isVisible);
