@@ -228,7 +228,7 @@ namespace Tests {
                 TibProxy.gameState.DoFollow(TibProxy.gameState.Local.Values.OfType<Ship>().First(s => s.Title == "bob"));
                 game.Until(() => game.scenes.server.FollowTargetOf("pilot") >= 0);
                 game.scenes.server.MoveTo("bob", GameServer.EarthX + 1, GameServer.EarthY);
-                game.Until(() => game.Run("show").Contains("MinesCard"));
+                game.Until(() => game.Run("show").Contains("MinesCard") && game.Run("show").Split('\n').Any(l => l.EndsWith("titleLabel: \"bob\"")));
                 var card = game.Run("show").Split('\n').First(l => l.EndsWith("titleLabel: \"bob\"")).Split('/')[3];
                 bob.Send("ATTACK", "6");
                 game.Until(() => game.Run("show").Contains(card + "/hullLabel: \"96\""));
