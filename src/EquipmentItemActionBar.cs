@@ -35,14 +35,35 @@ public class EquipmentItemActionBar : MonoBehaviour {
         NGUITools.SetActiveSelf(tweener.gameObject, true);
         UpdateActionButtons();
         
-        // The bar is shown by playing the tween forward; a tween already running backwards is
-        // turned around, and one running forward keeps going.
-        tweener.PlayForward();
+        // The bar is shown by playing the tween forward; if a tween is already running backwards
+        // it is turned around, and if it is already running forward it keeps going.
+        if (tweener.enabled) {
+            if (tweener.amountPerDelta < 0.0f) {
+                tweener.PlayForward();
+            }
+            else {
+                tweener.PlayForward();
+            }
+        }
+        else {
+            tweener.PlayForward();
+        }
     }
     
     public void HideActionBar() {
-        // This mirrors ShowActionBar: the tween plays in reverse, turning around one running
-        // forward, and OnActionBarTweenFinished then turns it into deactivation.
+        // This mirrors ShowActionBar: a tween running forward is turned around, one running in
+        // reverse keeps going, and an idle one plays in reverse, which OnActionBarTweenFinished
+        // then turns into deactivation.
+        if (tweener.enabled) {
+            if (tweener.amountPerDelta < 0.0f) {
+                tweener.PlayReverse();
+            }
+            else {
+                tweener.PlayReverse();
+            }
+            return;
+        }
+        
         tweener.PlayReverse();
     }
     
