@@ -345,10 +345,10 @@ namespace Tests {
                 // Trimmed lines leave the log in the frame that trims them.
                 game.Until(() => {
                     Assert.All(log.GetComponentsInChildren<EventLogEntryCell>(), c => Assert.Contains(log.data.values, i => i.cellTransform == c.transform));
-                    return log.data.Count >= 9 && log.data.values.First().isSticky;
+                    return log.data.Count >= 9 && log.data.values.First().isSticky && log.data.values.First().isBound;
                 });
                 Assert.Equal("pinned", ((ChatEventArgs)log.data.values.First().cellData).Text);
-                Assert.Contains("EventLogEntry001: \"[ffffff]bob: pinned", game.Run("show"));
+                Assert.Contains(log.data.values.First().cellTransform.name + ": \"[ffffff]bob: pinned", game.Run("show"));
                 // Once its time is up, the pin is history, and later lines go above it.
                 game.Frames(700);
                 bob.Send("CHAT", "Market", "later");
