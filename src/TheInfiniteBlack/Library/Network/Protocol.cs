@@ -39,8 +39,8 @@ namespace TheInfiniteBlack.Library.Network {
     ///   ALIVE                                                  answer to ALIVE
     ///   DISCONNECT reason                                      server drops the client (then closes the socket)
     /// </code>
-    /// Requests the protocol does not define yet (purchases, repairs, course moves) are sent as a
-    /// line named after the request (PURCHASE, REPAIR, REPAIRWITH, MOVE); the server may ignore them.
+    /// Purchases, repairs and course moves (PURCHASE, REPAIR, REPAIRWITH, MOVE) are with the store,
+    /// entity and map messages.
     /// </summary>
     public static partial class Protocol {
         public const string Login = "LOGIN";
