@@ -39,19 +39,19 @@ namespace TheInfiniteBlack.Library.Client {
         }
 
         private void ApplyBuyables(Command c) {
-            var b = _buyables ?? (_buyables = new ClientBuyables(this));
-            b.HyperDrive = c.GetInt(0);
-            b.SuperCharge = c.GetInt(1);
-            b.Tactics = c.GetInt(2);
-            b.MindSurge = c.GetInt(3);
-            b.Accelerate = c.GetInt(4);
-            b.SuspendHyperDrive = c.GetBool(5);
-            b.SuspendSuperCharge = c.GetBool(6);
-            b.SuspendTactics = c.GetBool(7);
-            b.SuspendMindSurge = c.GetBool(8);
-            b.BankCap = c.GetInt(9);
-            b.InventoryCap = c.GetInt(10);
-            b.LastChangeFlagID++;
+            var buyables = _buyables ?? (_buyables = new ClientBuyables(this));
+            buyables.HyperDrive = c.GetInt(0);
+            buyables.SuperCharge = c.GetInt(1);
+            buyables.Tactics = c.GetInt(2);
+            buyables.MindSurge = c.GetInt(3);
+            buyables.Accelerate = c.GetInt(4);
+            buyables.SuspendHyperDrive = c.GetBool(5);
+            buyables.SuspendSuperCharge = c.GetBool(6);
+            buyables.SuspendTactics = c.GetBool(7);
+            buyables.SuspendMindSurge = c.GetBool(8);
+            buyables.BankCap = c.GetInt(9);
+            buyables.InventoryCap = c.GetInt(10);
+            buyables.LastChangeFlagID++;
         }
     }
 }

@@ -251,17 +251,17 @@ namespace TheInfiniteBlack.Library.Items {
         /// The item a Code names; FormatException when it names none.
         /// </summary>
         public static EquipmentItem Parse(string code) {
-            var f = (code ?? string.Empty).Split('.');
+            var fields = (code ?? string.Empty).Split('.');
             ItemType type;
             sbyte cls, rank;
             ShipClass ship;
             ItemRarity rarity;
             int durability;
-            if (f.Length != 8 || !Enum.TryParse(f[0], out type) || !sbyte.TryParse(f[1], out cls) || !sbyte.TryParse(f[2], out rank)
-                || !Enum.TryParse(f[3], out ship) || !Enum.TryParse(f[4], out rarity) || !int.TryParse(f[5], out durability)) {
+            if (fields.Length != 8 || !Enum.TryParse(fields[0], out type) || !sbyte.TryParse(fields[1], out cls) || !sbyte.TryParse(fields[2], out rank)
+                || !Enum.TryParse(fields[3], out ship) || !Enum.TryParse(fields[4], out rarity) || !int.TryParse(fields[5], out durability)) {
                 throw new FormatException("Not an item: " + code);
             }
-            var item = Get(type, cls, rank, ship, rarity, durability, f[6] == "1", f[7] == "1");
+            var item = Get(type, cls, rank, ship, rarity, durability, fields[6] == "1", fields[7] == "1");
             if (item == null || cls < 0 || cls >= item.ClassCount || rank < 0 || rank > MaxRank
                 || rarity < ItemRarity.Junk || rarity > ItemRarity.Futura || durability < 0 || durability > 100) {
                 throw new FormatException("Not an item: " + code);

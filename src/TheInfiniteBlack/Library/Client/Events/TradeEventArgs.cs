@@ -44,12 +44,12 @@ namespace TheInfiniteBlack.Library.Client.Events {
             State.Net.Send(new Request(Protocol.TradeCancel, Id(TheirOffer)));
         }
 
-        private static int Id(TradeComponent c) {
-            return c.Player == null ? -1 : c.Player.ID;
+        private static int Id(TradeComponent offer) {
+            return offer.Player == null ? -1 : offer.Player.ID;
         }
 
-        private static string Code(TradeComponent c) {
-            return c.Item == null ? string.Empty : c.Item.Code;
+        private static string Code(TradeComponent offer) {
+            return offer.Item == null ? string.Empty : offer.Item.Code;
         }
     }
 }

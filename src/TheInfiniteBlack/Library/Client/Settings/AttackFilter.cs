@@ -63,8 +63,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         }
 
         internal void SetAll(bool value) {
-            foreach (var r in new[] { Miss, Graze, Hit, Critical, Splash, Repair, Stun, Collide, Deflect, Ram, Grapple, DeGrapple }) {
-                r.SetAll(value);
+            foreach (var filter in new[] { Miss, Graze, Hit, Critical, Splash, Repair, Stun, Collide, Deflect, Ram, Grapple, DeGrapple }) {
+                filter.SetAll(value);
             }
         }
     }

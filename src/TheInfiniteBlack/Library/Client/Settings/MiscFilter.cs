@@ -45,8 +45,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         /// All on or off; Debug is always left off.
         /// </summary>
         internal void SetAll(bool value) {
-            foreach (var r in new[] { Arrivals, Departures, Gains, NonCombat }) {
-                r.SetAll(value);
+            foreach (var filter in new[] { Arrivals, Departures, Gains, NonCombat }) {
+                filter.SetAll(value);
             }
             FriendOnlineStatus = CourseStatus = MovementStatus = LocationStatus = FollowStatus = value;
             AttackStatus = PvPStatus = MyAuctions = AllAuctions = value;

@@ -68,8 +68,8 @@ namespace TheInfiniteBlack.Library.Client.Settings {
         }
 
         internal void SetAll(bool value) {
-            foreach (var r in new[] { Ship, Fighter, RepairDrone, Planet, Garrison, Intradictor, DefensePlatform, Mines }) {
-                r.SetAll(value);
+            foreach (var filter in new[] { Ship, Fighter, RepairDrone, Planet, Garrison, Intradictor, DefensePlatform, Mines }) {
+                filter.SetAll(value);
             }
             NPC = StarPort = CapturePoint = Cargo = Asteroid = value;
         }
