@@ -36,7 +36,7 @@ namespace TheInfiniteBlack.Unity {
 			_game = moqGameState;
 			gameState = moqGameState;
 
-			var home = new MockSector( 39, 39, false );
+			var home = new MockSector( Sector.SolX, Sector.SolY, false );
 			moqGameState.SetMyLocation( home );
 			var myShip = MockShip.GenerateRandom( moqGameState );
 			myShip.moqPlayer.SetPlayerName( accountName );

@@ -174,12 +174,12 @@ namespace TheInfiniteBlack.Unity.Map
 
         public void SnapToEarth()
         {
-            SnapToSector(39, 39);
+            SnapToSector(Sector.SolX, Sector.SolY);
         }
 
         public void ScrollToEarth()
         {
-            TranslateToSector(39, 39);
+            TranslateToSector(Sector.SolX, Sector.SolY);
         }
 
         public void TranslateToSector(Sector s)
