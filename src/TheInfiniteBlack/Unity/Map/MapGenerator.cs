@@ -129,8 +129,7 @@ namespace TheInfiniteBlack.Unity.Map {
         public List<TileSpriteInfo> tileInfos;
 
         object TileSpriteInfoConstructor() {
-            var newTileInfo = TileSpriteInfo.Create(this);
-            return newTileInfo;
+            return TileSpriteInfo.Create(this);
         }
 
         bool IsAtlasSet() {

@@ -59,9 +59,7 @@ namespace TheInfiniteBlack.Unity.Map
 
         public static MapSector Build(IMapNodeGeometryBuilder builder, int sectorX, int sectorY)
         {
-            MapSector mapSector = new MapSector(sectorX, sectorY, builder.GetLayerStateInstance());
-
-            return mapSector;
+            return new MapSector(sectorX, sectorY, builder.GetLayerStateInstance());
         }
 
         private static void SetGlobalState()

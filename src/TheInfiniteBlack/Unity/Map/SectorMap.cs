@@ -134,9 +134,7 @@ namespace TheInfiniteBlack.Unity.Map
 			var localPosition = SectorCoordsToMapCoords(sectorX, sectorY);
 			// Y is negated here to mirror WorldCoordsToSectorCoords, so a sector converted to
 			// world and back returns the same coordinates.
-			var worldPosition = transform.TransformPoint(localPosition.x, -localPosition.y, localPosition.z);
-
-			return worldPosition;
+			return transform.TransformPoint(localPosition.x, -localPosition.y, localPosition.z);
 		}
 
 		public Vector3 SectorCoordsToMapCoords(int sectorX, int sectorY)
@@ -163,9 +161,7 @@ namespace TheInfiniteBlack.Unity.Map
 			playerListTransform.localPosition += playerListOffset;
 			playerListTransform.localScale = new Vector3(playerListScale, playerListScale, playerListScale);
 
-			var playerTimeList = playerListTransform.GetComponent<SectorPlayerList>();
-
-			return playerTimeList;
+			return playerListTransform.GetComponent<SectorPlayerList>();
 		}
 
 		public SectorCountdownTimer AcquireCountdownTimer(MapSector sector)
@@ -177,9 +173,7 @@ namespace TheInfiniteBlack.Unity.Map
 			timerTransform.localPosition += countdownTimerOffset;
 			timerTransform.localScale = new Vector3(countdownTimerScale, countdownTimerScale, countdownTimerScale);
 
-			var timer = timerTransform.GetComponent<SectorCountdownTimer>();
-
-			return timer;
+			return timerTransform.GetComponent<SectorCountdownTimer>();
 		}
 
 		public void ReleaseCountdownTimer(SectorCountdownTimer countdownTimer)
