@@ -68,7 +68,7 @@ namespace TheInfiniteBlack.Unity
         {
             mHideTime = float.MaxValue;
             // The one-shot callback resets scale and alpha only once the reverse tween finishes.
-            EventDelegate.Add(mTweener.onFinished, new EventDelegate.Callback(Deactivate), true);
+            EventDelegate.Add(mTweener.onFinished, Deactivate, true);
             mTweener.PlayReverse();
         }
 

@@ -51,7 +51,7 @@ namespace TheInfiniteBlack.Unity
 
             // MyShip is cast to a player combat entity, so it must be one when the button is
             // pressed.
-            TibProxy.gameState.DoRepair((PlayerCombatEntity)TibProxy.gameState.MyShip);
+            TibProxy.gameState.DoRepair(TibProxy.gameState.MyShip);
         }
 
         private void OnPress(bool isPressed)

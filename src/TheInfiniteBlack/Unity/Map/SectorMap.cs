@@ -198,17 +198,17 @@ namespace TheInfiniteBlack.Unity.Map
 		{
 			// Removing the handler before adding it keeps it from being subscribed twice when
 			// OnEnable runs more than once.
-			TibProxy.Instance.onLocationChangedEvent -= new System.EventHandler<LocationChangedEventArgs>(TibProxy_onLocationChangedEvent);
-			TibProxy.Instance.onLocationChangedEvent += new System.EventHandler<LocationChangedEventArgs>(TibProxy_onLocationChangedEvent);
+			TibProxy.Instance.onLocationChangedEvent -= TibProxy_onLocationChangedEvent;
+			TibProxy.Instance.onLocationChangedEvent += TibProxy_onLocationChangedEvent;
 
-			TibProxy.Instance.onDisconnectEvent -= new System.EventHandler<DisconnectEventArgs>(TibProxy_onDisconnectEvent);
-			TibProxy.Instance.onDisconnectEvent += new System.EventHandler<DisconnectEventArgs>(TibProxy_onDisconnectEvent);
+			TibProxy.Instance.onDisconnectEvent -= TibProxy_onDisconnectEvent;
+			TibProxy.Instance.onDisconnectEvent += TibProxy_onDisconnectEvent;
 		}
 		
 		private void UnregisterEventHandlers()
 		{
-			TibProxy.Instance.onLocationChangedEvent -= new System.EventHandler<LocationChangedEventArgs>(TibProxy_onLocationChangedEvent);
-			TibProxy.Instance.onDisconnectEvent -= new System.EventHandler<DisconnectEventArgs>(TibProxy_onDisconnectEvent);
+			TibProxy.Instance.onLocationChangedEvent -= TibProxy_onLocationChangedEvent;
+			TibProxy.Instance.onDisconnectEvent -= TibProxy_onDisconnectEvent;
 		}
 
 		private void TibProxy_onLocationChangedEvent(object sender, LocationChangedEventArgs e)
