@@ -63,15 +63,15 @@ namespace TheInfiniteBlack.Unity.Login
             // one is handled.
             if (UIToggle.current.value == false) return;
 
-            UIToggle t = UIToggle.current;
-            ServerSelectButton b = t.GetComponent<ServerSelectButton>();
-            _selectedServerInfo = b.serverInfo;
+            UIToggle toggle = UIToggle.current;
+            ServerSelectButton button = toggle.GetComponent<ServerSelectButton>();
+            _selectedServerInfo = button.serverInfo;
 
-            this.LogI(string.Format("selected server ID: {0}", b.serverId));
+            this.LogI(string.Format("selected server ID: {0}", button.serverId));
 
-            knownCharacters.ShowServerAccounts(b.serverId, OnCharacterSelectionChanged);
+            knownCharacters.ShowServerAccounts(button.serverId, OnCharacterSelectionChanged);
             // Saving the choice here is what lets the next visit preselect the same server.
-            TibProxy.accountManager.systemSettings.LastServerID = b.serverId;
+            TibProxy.accountManager.systemSettings.LastServerID = button.serverId;
         }
 
         /// <summary>
@@ -83,10 +83,10 @@ namespace TheInfiniteBlack.Unity.Login
             // Don't process unselects
             if (UIToggle.current.value == false) return;
 
-            UIToggle t = UIToggle.current;
-            CharacterCell c = t.GetComponent<CharacterCell>();
+            UIToggle toggle = UIToggle.current;
+            CharacterCell cell = toggle.GetComponent<CharacterCell>();
 
-            SetInputValues(c);
+            SetInputValues(cell);
         }
 
         /// <summary>

@@ -160,10 +160,10 @@ namespace TheInfiniteBlack.Unity.Login
                 }
             }
 
-            string st = request.fileText;
+            string text = request.fileText;
             // Splitting on both line endings handles files saved with either; empty lines are kept
             // as blank rows.
-            _motdText = st.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            _motdText = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             _motdFileLoaded = true;
         }
     }

@@ -156,8 +156,8 @@ namespace TheInfiniteBlack.Unity.Map {
         /// parent is not serialized, so it is set again on every tile info after each load.
         /// </summary>
         public void OnAfterDeserialize() {
-            for(var traitIdx = 0; traitIdx < tileInfos.Count; traitIdx++) {
-                tileInfos[traitIdx].parent = this;
+            for(var infoIdx = 0; infoIdx < tileInfos.Count; infoIdx++) {
+                tileInfos[infoIdx].parent = this;
             }
         }
         #endregion

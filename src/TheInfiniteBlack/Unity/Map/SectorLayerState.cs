@@ -61,17 +61,17 @@ namespace TheInfiniteBlack.Unity.Map {
             var isDirty = false;
             layerCount = 0;
 
-            for(var traitIdx = 0; traitIdx < _layerLookup.Count; traitIdx++) {
-                if(_curState[traitIdx]) {
+            for(var layerIdx = 0; layerIdx < _layerLookup.Count; layerIdx++) {
+                if(_curState[layerIdx]) {
                     layerCount++;
                 }
 
-                if(_curState[traitIdx] != _prevState[traitIdx]) {
+                if(_curState[layerIdx] != _prevState[layerIdx]) {
                     isDirty = true;
-                    _prevState[traitIdx] = _curState[traitIdx];
+                    _prevState[layerIdx] = _curState[layerIdx];
                 }
 
-                _curState[traitIdx] = false;
+                _curState[layerIdx] = false;
             }
 
             // we are guaranteed that the array is always cleared, so this is valid

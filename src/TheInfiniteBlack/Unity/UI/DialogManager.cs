@@ -94,16 +94,16 @@ namespace TheInfiniteBlack.Unity.UI
 
         public static T GetDialog<T>() where T : DialogBase
         {
-            T i = null;
+            T dialog = null;
             var dialogName = typeof(T).Name;
             if (!_dialogs.ContainsKey(dialogName))
             {
-                return i;
+                return dialog;
             }
 
-            i = _dialogs[dialogName] as T;
+            dialog = _dialogs[dialogName] as T;
 
-            return i;
+            return dialog;
         }
 
         /// <summary>
@@ -360,13 +360,13 @@ namespace TheInfiniteBlack.Unity.UI
             // Waits one frame so the Destroy calls finish before the new instances are added.
             yield return null;
 
-            foreach( var p in this.dialogPrefabs)
+            foreach( var prefab in this.dialogPrefabs)
             {
-                GameObject _gameObject = NGUITools.AddChild(gameObject, p);
+                GameObject dialogObject = NGUITools.AddChild(gameObject, prefab);
 
-                var dialog = _gameObject.GetComponent<DialogBase>();
-                _gameObject.name = (dialog).GetType().Name;
-                NGUITools.SetActive(_gameObject, false);
+                var dialog = dialogObject.GetComponent<DialogBase>();
+                dialogObject.name = (dialog).GetType().Name;
+                NGUITools.SetActive(dialogObject, false);
             }
             
             foreach (var d in _dialogs.Values)
