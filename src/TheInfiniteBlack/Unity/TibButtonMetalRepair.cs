@@ -49,8 +49,6 @@ namespace TheInfiniteBlack.Unity
                 return;
             }
 
-            // MyShip is cast to a player combat entity, so it must be one when the button is
-            // pressed.
             TibProxy.gameState.DoRepair(TibProxy.gameState.MyShip);
         }
 
