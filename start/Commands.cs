@@ -110,9 +110,9 @@ namespace Start {
                 method = t.GetMethods(Members | BindingFlags.Static | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == args.Length);
             }
-            var list = method ?? owner.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1);
-            if (list != null && list.GetParameters().Length == 1 && list.GetParameters()[0].ParameterType == typeof(object[])) {
-                return list.Invoke(owner, new object[] { args.Select(Value).ToArray() });
+            var arrayMethod = method ?? owner.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == names[names.Length - 1] && m.GetParameters().Length == 1);
+            if (arrayMethod != null && arrayMethod.GetParameters().Length == 1 && arrayMethod.GetParameters()[0].ParameterType == typeof(object[])) {
+                return arrayMethod.Invoke(owner, new object[] { args.Select(Value).ToArray() });
             }
             if (method == null) {
                 throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
