@@ -181,7 +181,7 @@ namespace Start {
         /// other events, each page hidden until its option in the page's menu opens it.
         /// </summary>
         private static GameEventsFilterViewModel FiltersPage(Builder b, Transform parent, out GameObject attack, out GameObject chat, out GameObject misc, out GameObject units) {
-            GameObject a = null, c = null, m = null, u = null;
+            GameObject attackPage = null, chatPage = null, miscPage = null, unitPage = null;
             var filters = b.Make<GameEventsFilterViewModel>("filters", parent, f => {
                 var t = f.transform;
                 f.combatFilters = b.Make<CombatFilterViewModel>("combatFilters", t, cf => {
@@ -190,20 +190,20 @@ namespace Start {
                 });
                 f.chatFilters = b.Make<ChatFilterViewModel>("chatFilters", t, x => Relations(b, x));
                 f.miscFilters = b.Make<MiscFilterViewModel>("miscFilters", t, x => Relations(b, x));
-                u = f.combatFilters.unitFilters.gameObject;
-                a = f.combatFilters.attackFilters.gameObject;
-                c = f.chatFilters.gameObject;
-                m = f.miscFilters.gameObject;
+                unitPage = f.combatFilters.unitFilters.gameObject;
+                attackPage = f.combatFilters.attackFilters.gameObject;
+                chatPage = f.chatFilters.gameObject;
+                miscPage = f.miscFilters.gameObject;
             });
-            attack = a;
-            chat = c;
-            misc = m;
-            units = u;
+            attack = attackPage;
+            chat = chatPage;
+            misc = miscPage;
+            units = unitPage;
             var menu = b.Make<SettingsUIToggleMenuGroup>("FiltersMenu", parent, g => g.groupOptions = new List<SettingsUIToggleMenuOption>());
-            MenuOption(b, menu, "AttackFiltersOption", null, null, a);
-            MenuOption(b, menu, "UnitFiltersOption", null, null, u);
-            MenuOption(b, menu, "ChatFiltersOption", null, null, c);
-            MenuOption(b, menu, "MiscFiltersOption", null, null, m);
+            MenuOption(b, menu, "AttackFiltersOption", null, null, attackPage);
+            MenuOption(b, menu, "UnitFiltersOption", null, null, unitPage);
+            MenuOption(b, menu, "ChatFiltersOption", null, null, chatPage);
+            MenuOption(b, menu, "MiscFiltersOption", null, null, miscPage);
             // A hidden sub-page dropped its data: each opener binds the filters to what the page shows again.
             var bind = new EventDelegate(filters, "Bind");
             bind.parameters[0] = new EventDelegate.Parameter(filters, "data");
