@@ -147,8 +147,7 @@ namespace Start {
         private static SBUIButton BuyButton(Builder b, Transform parent, string name, string text, EventDelegate.Callback onClick) {
             var button = Key(b, parent, name, text, onClick);
             var border = b.Make<UISprite>("Border", button.transform);
-            var looks = new SBUIButtonComponentVisualState();
-            button.components = new[] { new SBUIButtonComponent { target = border.gameObject, normal = looks, hover = new SBUIButtonComponentVisualState(), pressed = new SBUIButtonComponentVisualState(), disabled = new SBUIButtonComponentVisualState() } };
+            button.components = new[] { new SBUIButtonComponent { target = border.gameObject, normal = new SBUIButtonComponentVisualState(), hover = new SBUIButtonComponentVisualState(), pressed = new SBUIButtonComponentVisualState(), disabled = new SBUIButtonComponentVisualState() } };
             return button;
         }
 
