@@ -142,8 +142,7 @@ namespace Start {
         private static UnitCardCellPooledScrollView List(Builder b, Transform parent, string name, int column) {
             return b.Make<UnitCardCellPooledScrollView>(name, parent, l => {
                 l.transform.localPosition = new Vector3(250f * column, 0f, 0f);
-                var panel = l.GetComponent<UIPanel>();
-                panel.baseClipRegion = new Vector4(120f, -300f, 240f, 600f);
+                l.GetComponent<UIPanel>().baseClipRegion = new Vector4(120f, -300f, 240f, 600f);
             }, typeof(UIPanel));
         }
 
