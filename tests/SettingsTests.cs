@@ -42,7 +42,7 @@ namespace Tests {
             return printed.ToString();
         }
 
-        private static string accounts(Game game) {
+        private static string AccountsXml(Game game) {
             return File.ReadAllText(Path.Combine(game.dataPath, "Accounts.xml"));
         }
 
@@ -72,7 +72,7 @@ namespace Tests {
                 game.Run("call SBUIButton[CloseButton].OnPress true");
                 game.Run("call SBUIButton[CloseButton].OnPress false");
                 Assert.False(DialogManager.GetDialog<SettingsWindow>().gameObject.activeSelf);
-                Assert.Contains("<EventLog>\n        <Chat>\n          <Server>true</Server>\n          <Universe>false</Universe>", accounts(game).Replace("\r", ""));
+                Assert.Contains("<EventLog>\n        <Chat>\n          <Server>true</Server>\n          <Universe>false</Universe>", AccountsXml(game).Replace("\r", ""));
             }
         }
 
@@ -162,7 +162,7 @@ namespace Tests {
                 Assert.Contains("unitFilters/repairDrone/filterName: \"Repair Drone\"", show);
                 game.Run("set ListMenuOptionEventLog.dataContext.combatFilters.unitFilters.npcSwitch.value false");
                 Tap(game, "CloseButton");
-                var saved = accounts(game);
+                var saved = AccountsXml(game);
                 Assert.Contains("<NPC>false</NPC>", saved.Substring(saved.IndexOf("<EventLog>")));
                 game.Run("call SettingsWindow[SettingsWindow].Show");
                 game.Run("set UIToggle[SocialTab].value true");
@@ -196,7 +196,7 @@ namespace Tests {
                 game.Run("call SBUIButton[CloseButton].OnPress true");
                 game.Run("call SBUIButton[CloseButton].OnPress false");
 
-                Assert.Contains("<FriendList>\n          <StringFilter>\n            <Value>Carl</Value>\n          </StringFilter>\n        </FriendList>", accounts(game).Replace("\r", ""));
+                Assert.Contains("<FriendList>\n          <StringFilter>\n            <Value>Carl</Value>\n          </StringFilter>\n        </FriendList>", AccountsXml(game).Replace("\r", ""));
 
                 // A names page with no list shows and hides all the same.
                 game.Run("call SettingsWindow[SettingsWindow].Show");
@@ -391,7 +391,7 @@ namespace Tests {
                 Assert.Equal(20, DialogManager.GetDialog<ChatDialog>().view.paragraphFontSize);
                 Assert.Equal(24, EventLog.Instance.eventLogView.fontSize);
                 Tap(game, "CloseButton");
-                Assert.Contains("<eventLogFontSize>24</eventLogFontSize>", accounts(game));
+                Assert.Contains("<eventLogFontSize>24</eventLogFontSize>", AccountsXml(game));
                 game.Run("call SettingsWindow[SettingsWindow].ShowUiScaleDialog");
                 Assert.Equal(0.25f, scale.uiScaleSlider.value, 4);
                 Assert.Equal(0.875f, TibProxy.accountManager.systemSettings.UiScale);
