@@ -301,15 +301,15 @@ namespace Server {
         /// </summary>
         private string Trade(ServerSession session, string[] f) {
             ServerAccount account = session.Account;
-            int a = ParseInt(Field(f, 2));
-            int b = ParseInt(Field(f, 6));
-            int otherId = a == account.PlayerId ? b : a;
+            int firstId = ParseInt(Field(f, 2));
+            int secondId = ParseInt(Field(f, 6));
+            int otherId = firstId == account.PlayerId ? secondId : firstId;
             ServerSession other = SessionsAt(Place(account)).FirstOrDefault(o => o != session && o.Account.PlayerId == otherId);
-            if (other == null || (a != account.PlayerId && b != account.PlayerId)) {
+            if (other == null || (firstId != account.PlayerId && secondId != account.PlayerId)) {
                 session.Send("TRADEFAILED", "That player is not here.");
                 return "That player is not here.";
             }
-            string key = TradeKey(a, b);
+            string key = TradeKey(firstId, secondId);
             OpenTrade open;
             if (Field(f, 1) == "1" && _trades.TryGetValue(key, out open) && open.ProposedBy == otherId) {
                 _trades.Remove(key);
