@@ -298,23 +298,23 @@ namespace UnityEngine {
 
     /// <summary>Reads the pixel size from PNG and JPEG headers.</summary>
     internal static class ImageHeader {
-        internal static bool TryReadSize(byte[] d, out int width, out int height) {
+        internal static bool TryReadSize(byte[] data, out int width, out int height) {
             width = height = 0;
-            if (d == null) return false;
-            if (d.Length >= 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G') {
-                width = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
-                height = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+            if (data == null) return false;
+            if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
                 return width > 0 && height > 0;
             }
-            if (d.Length >= 4 && d[0] == 0xFF && d[1] == 0xD8) {
+            if (data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8) {
                 int i = 2;
-                while (i + 9 < d.Length) {
-                    if (d[i] != 0xFF) { i++; continue; }
-                    var marker = d[i + 1];
-                    var len = (d[i + 2] << 8) | d[i + 3];
+                while (i + 9 < data.Length) {
+                    if (data[i] != 0xFF) { i++; continue; }
+                    var marker = data[i + 1];
+                    var len = (data[i + 2] << 8) | data[i + 3];
                     if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC) {
-                        height = (d[i + 5] << 8) | d[i + 6];
-                        width = (d[i + 7] << 8) | d[i + 8];
+                        height = (data[i + 5] << 8) | data[i + 6];
+                        width = (data[i + 7] << 8) | data[i + 8];
                         return width > 0 && height > 0;
                     }
                     i += 2 + len;
