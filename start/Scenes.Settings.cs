@@ -246,7 +246,7 @@ namespace Start {
                             f.SetValue(s, SortCell(b, s.listRoot.transform, f.Name));
                         }
                     }
-                    s.cellPrefab = (EntityListSortCell)typeof(EntityListSortController).GetField("planet").GetValue(s);
+                    s.cellPrefab = s.planet;
                 });
                 Button(b, p.filterSortController.transform, "MoveUpButton", p.filterSortController.OnMoveUpClicked);
                 Button(b, p.filterSortController.transform, "MoveDownButton", p.filterSortController.OnMoveDownClicked);
