@@ -25,8 +25,7 @@ namespace Tests {
         }
 
         /// <summary>
-        /// The own ship's inventory in the item dialog, as the action overlay opens it; the cell
-        /// whose item is the n-th of the list is selected, as a tap on it does.
+        /// The own ship's inventory in the item dialog, as the action overlay opens it.
         /// </summary>
         private static void ShowInventory(Game game) {
             game.Run("call ItemManagementDialog.Hide");
@@ -34,6 +33,9 @@ namespace Tests {
             game.Frames(3);
         }
 
+        /// <summary>
+        /// The cell whose item is the n-th of the list is selected, as a tap on it does.
+        /// </summary>
         private static void Select(Game game, int n) {
             // A cell shows (and keeps a selection) from its second frame on.
             game.Frames(2);
