@@ -102,8 +102,7 @@ namespace Server {
                     SendPlayer(session, other.Account);
                 }
             }
-            List<object> names = new List<object>(Moderators);
-            session.Send("MODS", names.ToArray());
+            session.Send("MODS", new List<object>(Moderators).ToArray());
         }
 
         /// <summary>Tells every other online player that this one came online or went offline.</summary>
