@@ -155,7 +155,7 @@ public abstract class ListCellViewBase<T> : MonoBehaviour
     /// </summary>
     public virtual void OnGotFocus()
     {
-        Debug.Log("ListCellViewBase.OnGotFocus".ToString());
+        Debug.Log("ListCellViewBase.OnGotFocus");
 
         // if we clicked on ourselfs, nothing should happen
         if (GetComponent<Collider>())
@@ -171,7 +171,7 @@ public abstract class ListCellViewBase<T> : MonoBehaviour
 
     public virtual void OnLostFocus()
     {
-        Debug.Log("ListCellViewBase.OnLostFocus".ToString());
+        Debug.Log("ListCellViewBase.OnLostFocus");
 
         if (GetComponent<Collider>() != null)
         {
@@ -190,7 +190,7 @@ public abstract class ListCellViewBase<T> : MonoBehaviour
 
         if (mController == null)
         {
-            Debug.Log("ListCellViewBase<T, TD>.Delete(): mController is null".ToString());
+            Debug.Log("ListCellViewBase<T, TD>.Delete(): mController is null");
             throw new System.NullReferenceException("mController is null");
         }
         mController.Remove(this.gameObject, data);
@@ -202,7 +202,7 @@ public abstract class ListCellViewBase<T> : MonoBehaviour
     /// </summary>
     public virtual void OnClick()
     {
-        Debug.Log("ListCellViewBase.OnClick".ToString());
+        Debug.Log("ListCellViewBase.OnClick");
 
         if (!hasFocus && mController != null)
         {
@@ -212,14 +212,14 @@ public abstract class ListCellViewBase<T> : MonoBehaviour
 
     public void ShowContentView()
     {
-        Debug.Log("ListCellViewBase.ShowContentView".ToString());
+        Debug.Log("ListCellViewBase.ShowContentView");
 
         SetMode(CellViewMode.Content);
     }
 
     public void ShowDeleteView()
     {
-        Debug.Log("ListCellViewBase.ShowDeleteView".ToString());
+        Debug.Log("ListCellViewBase.ShowDeleteView");
 
         SetMode(CellViewMode.Delete);
     }
