@@ -84,14 +84,13 @@ public class PlayerDirectory : MonoBehaviour {
 
 		_directoryIndex.Clear();
 		foreach (var player in TibProxy.gameState.Players.Values) {
-			var p = player;
-			if (!p.Online) {
+			if (!player.Online) {
 				continue;
 			}
-			if (_directoryIndex.ContainsInfoFor(p)) {
+			if (_directoryIndex.ContainsInfoFor(player)) {
 				continue;
 			}
-			var info = new PlayerDirectoryCellInfo(prefPlayerEntry, p);
+			var info = new PlayerDirectoryCellInfo(prefPlayerEntry, player);
 			_directoryIndex.Add(info);
 		}
 
@@ -108,14 +107,13 @@ public class PlayerDirectory : MonoBehaviour {
 			if (cntr % 60 == 0) {
 				yield return new WaitForEndOfFrame();
 			}
-			var p = player;
-			if (!p.Online) {
+			if (!player.Online) {
 				continue;
 			}
-			if (_directoryIndex.ContainsInfoFor(p)) {
+			if (_directoryIndex.ContainsInfoFor(player)) {
 				continue;
 			}
-			var info = new PlayerDirectoryCellInfo(prefPlayerEntry, p);
+			var info = new PlayerDirectoryCellInfo(prefPlayerEntry, player);
 			_directoryIndex.Add(info);
 
 			cntr++;
@@ -372,8 +370,7 @@ public abstract class PlayerDirectoryIndex : System.IDisposable, IPooledScrollVi
 	}
 
 	private void AddFilteredValues(ref int cellOrder) {
-		foreach (var d in FilteredValues()) {
-			var info = d;
+		foreach (var info in FilteredValues()) {
 			info.cellOrder = cellOrder++;
 			info.onCellClickedAction = OnCellClicked;
 			_values.Add(info);
@@ -529,10 +526,9 @@ public abstract class PlayerDirectoryIndex : System.IDisposable, IPooledScrollVi
 		_modHeading.cellOrder = cellOrder++;
 		_values.Add(_modHeading);
 		foreach (var info in ModList) {
-			var d = info;
-			d.cellOrder = cellOrder++;
-			d.onCellClickedAction = OnCellClicked;
-			_values.Add(d);
+			info.cellOrder = cellOrder++;
+			info.onCellClickedAction = OnCellClicked;
+			_values.Add(info);
 		}
 	}
 
@@ -688,11 +684,10 @@ public class OnlinePlayersDirectoryIndex : PlayerDirectoryIndex {
 			yield return _headingInfos[_filter];
 
 			foreach (var info in OnlinePlayerInfos.Values.Where(i => i.player.Name.StartsWith(_filter, System.StringComparison.CurrentCultureIgnoreCase)).OrderBy(p => p.player.Name).ToList()) {
-				var value = info;
-				if (ModList.Contains(value)) {
+				if (ModList.Contains(info)) {
 					continue;
 				}
-				yield return value;
+				yield return info;
 			}
 		}
 	}

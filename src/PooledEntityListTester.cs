@@ -98,8 +98,7 @@ public class PooledEntityListTester : MonoBehaviour
         switch (eType)
         {
             case TheInfiniteBlack.Library.Entities.EntityType.Asteroid:
-                var roid = MockAsteroid.GenerateRandom(TibProxy.gameState);
-                return roid;
+                return MockAsteroid.GenerateRandom(TibProxy.gameState);
             case TheInfiniteBlack.Library.Entities.EntityType.NpcPlayer:
                 var playerShip = MockShip.GenerateRandom(TibProxy.gameState);
                 // The player ship is placed at the mock current location so it appears among local
@@ -107,8 +106,7 @@ public class PooledEntityListTester : MonoBehaviour
                 playerShip.SetLocation(MockTibProxy.MockInstance.moqGameState.moqMyLoc);
                 return playerShip;
             case TheInfiniteBlack.Library.Entities.EntityType.Npc:
-                var npc = MockNpc.GenerateRandom(TibProxy.gameState);
-                return npc;
+                return MockNpc.GenerateRandom(TibProxy.gameState);
         }
         return null;
     }
