@@ -34,7 +34,7 @@ public class SectorGeometryTester : MonoBehaviour {
     [Inspect(22)]
     public string[] visibleLayers;
 
-    private SectorGeometryBuilder _geometryBuilderBuilder;
+    private SectorGeometryBuilder _geometryBuilder;
     private MeshFilter _meshFilter;
 
     List<MapSection> mapSections = new List<MapSection>();
@@ -42,7 +42,7 @@ public class SectorGeometryTester : MonoBehaviour {
     private void CreateGeometry() {
         var nodeScale = (float)tileSize/spriteSize;
         try {
-            StartCoroutine(_geometryBuilderBuilder.CreateSectorGeometryCoroutine());
+            StartCoroutine(_geometryBuilder.CreateSectorGeometryCoroutine());
         } catch(Exception e) {
             Debug.LogException(e);
         }
@@ -71,7 +71,7 @@ public class SectorGeometryTester : MonoBehaviour {
                 for(var x = startX; x < xLimit; x++) {
                     // Each sector writes 4 verts per layer, so the arrays sized size*size*layers
                     // hold exactly every sector.
-                    _geometryBuilderBuilder.BuildSector(visibleLayers, ref sectorPosition, ref verts, ref uvs, ref normals, ref tris, ref startIdx);
+                    _geometryBuilder.BuildSector(visibleLayers, ref sectorPosition, ref verts, ref uvs, ref normals, ref tris, ref startIdx);
                     sectorPosition += new Vector3(tileSize, 0, 0);
                 }
 
@@ -96,14 +96,14 @@ public class SectorGeometryTester : MonoBehaviour {
         var mapWidth = Mathf.Ceil((float)mapSize/sectionSize);
         var nodeScale = (float)tileSize/spriteSize;
 
-        var geometryBuilderBuilder = _geometryBuilderBuilder = new SectorGeometryBuilder(atlas, orderedLayers, tileSize, spriteSize);
+        var geometryBuilder = _geometryBuilder = new SectorGeometryBuilder(atlas, orderedLayers, tileSize, spriteSize);
         CreateGeometry();
 
         var lastPos = transform.localPosition;
 
         for(int y = 0; y < mapWidth; y++) {
             for(int x = 0; x < mapWidth; x++) {
-                var section = MapSection.Create(gameObject, geometryBuilderBuilder, lastPos, nodeMargin, sectionSize, x, y);
+                var section = MapSection.Create(gameObject, geometryBuilder, lastPos, nodeMargin, sectionSize, x, y);
                 mapSections.Add(section);
 
                 var w = sectionSize*tileSize;
