@@ -33,9 +33,9 @@ public class OnScreenKeyboardKey : MonoBehaviour
             }
         }
 
-        UIKeyBinding _binding = gameObject.AddComponent<UIKeyBinding>();
-        _binding.keyCode = keyCode;
-        _binding.action = action;
+        UIKeyBinding newBinding = gameObject.AddComponent<UIKeyBinding>();
+        newBinding.keyCode = keyCode;
+        newBinding.action = action;
     }
 
     private void Awake()
