@@ -23,32 +23,32 @@ public class PrivateChatChannelManager : MonoBehaviour
 		if (e.State.MyPlayer == null)
 			return;
 
-		string sender;
+		string channelKey;
 		// A name starting with "-" marks a special channel, so that name is the channel key in
 		// place of a player.
 		if (e.Sender.StartsWith("-") || e.Receiver.StartsWith("-"))
 		{
-			sender = e.Sender.StartsWith("-") ? e.Sender : e.Receiver;
+			channelKey = e.Sender.StartsWith("-") ? e.Sender : e.Receiver;
 		}
 		else
 		{
 			// This is a legit private message.
 			// Determine the player to whom the message is related.
-			sender = e.Receiver.Equals(e.State.MyPlayer.Name)
+			channelKey = e.Receiver.Equals(e.State.MyPlayer.Name)
 				? e.Sender 
 				: e.Receiver;
 		}
 
-		if (string.IsNullOrEmpty(sender))
+		if (string.IsNullOrEmpty(channelKey))
 		{
 			return;
 		}
 
 		PrivateChatChannelCellInfo channelCellInfo;
 		// The first message from a new counterpart creates its channel and tab.
-		if (!data.TryGetChannel(sender, out channelCellInfo))
+		if (!data.TryGetChannel(channelKey, out channelCellInfo))
 		{
-			var privateChannel = new ChatChannel(ChatType.Private, sender, 0, prefParagraph, null, chatEntryView);
+			var privateChannel = new ChatChannel(ChatType.Private, channelKey, 0, prefParagraph, null, chatEntryView);
 			channelCellInfo = new PrivateChatChannelCellInfo(prefPrivateChannelTab, privateChannel)
 			{
 				onCloseClickedAction = OnPrivateChannelCloseClicked,
