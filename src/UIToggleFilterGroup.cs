@@ -45,15 +45,15 @@ public class UIToggleFilterGroup : MonoBehaviour
          update = false;
          headingLabel.text = label;
 
-         foreach (var toggle in filters)
+         foreach (var filter in filters)
          {
             // The reference is cleared before destroying, so no FilterInfo keeps pointing at a
             // destroyed toggle.
-            var o = toggle.toggle;
-            toggle.toggle = null;
+            var oldToggle = filter.toggle;
+            filter.toggle = null;
 
-            if (o != null)
-               NGUITools.DestroyImmediate(o.gameObject);
+            if (oldToggle != null)
+               NGUITools.DestroyImmediate(oldToggle.gameObject);
          }
 
          var sortIndex = 0;
