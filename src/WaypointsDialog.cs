@@ -1,5 +1,6 @@
 using System;
 using AdvancedInspector;
+using TheInfiniteBlack.Library.Client;
 using TheInfiniteBlack.Unity;
 using UnityEngine;
 
@@ -49,7 +50,7 @@ public class WaypointsDialog : TheInfiniteBlack.Unity.UI.DialogBase
 		if (TibProxy.gameState == null)
 			return;
 		
-		if (0 < _x && _x <= 80 && 0 < _y && _y <= 80)
+		if (0 < _x && _x <= MapCollection.Size && 0 < _y && _y <= MapCollection.Size)
 		{
 			TibProxy.gameState.Course.Set(_x, _y);
 			Hide();
@@ -288,7 +289,7 @@ public class WaypointsDialog : TheInfiniteBlack.Unity.UI.DialogBase
 		if (!int.TryParse(numberText, out tempInt))
 			return;
 		
-		if (0 < tempInt && tempInt <= 80)
+		if (0 < tempInt && tempInt <= MapCollection.Size)
 		{
 			_selectedInput.text = tempInt.ToString();
 		}
