@@ -67,11 +67,11 @@ public class JettisonResourcesDialog : DialogBase
     {
         // Integer halving rounds down, so 5 in cargo moves 2 and leaves 3; with 1 in cargo it
         // moves 0, which is why the half button needs more than 1.
-        int temp = (int)(_cargoMetals / 2f);
-        if(temp <= _cargoMetals)
+        int half = (int)(_cargoMetals / 2f);
+        if(half <= _cargoMetals)
         {
-            _cargoMetals -= temp;
-            _jettisonMetals += temp;
+            _cargoMetals -= half;
+            _jettisonMetals += half;
         }
 
         RefreshVisuals();
@@ -97,11 +97,11 @@ public class JettisonResourcesDialog : DialogBase
 
     public void MoveHalfOrganics()
     {
-        int temp = (int)(_cargoOrganics / 2f);
-        if(temp <= _cargoOrganics)
+        int half = (int)(_cargoOrganics / 2f);
+        if(half <= _cargoOrganics)
         {
-            _cargoOrganics -= temp;
-            _jettisonOrganics += temp;
+            _cargoOrganics -= half;
+            _jettisonOrganics += half;
         }
 
         RefreshVisuals();
@@ -125,11 +125,11 @@ public class JettisonResourcesDialog : DialogBase
 
     public void MoveHalfGas()
     {
-        int temp = (int)(_cargoGas / 2f);
-        if(temp <= _cargoGas)
+        int half = (int)(_cargoGas / 2f);
+        if(half <= _cargoGas)
         {
-            _cargoGas -= temp;
-            _jettisonGas += temp;
+            _cargoGas -= half;
+            _jettisonGas += half;
         }
 
         RefreshVisuals();
@@ -153,11 +153,11 @@ public class JettisonResourcesDialog : DialogBase
 
     public void MoveHalfRadioactives()
     {
-        int temp = (int)(_cargoRadioactives / 2f);
-        if(temp <= _cargoRadioactives)
+        int half = (int)(_cargoRadioactives / 2f);
+        if(half <= _cargoRadioactives)
         {
-            _cargoRadioactives -= temp;
-            _jettisonRadioactives += temp;
+            _cargoRadioactives -= half;
+            _jettisonRadioactives += half;
         }
 
         RefreshVisuals();
@@ -181,11 +181,11 @@ public class JettisonResourcesDialog : DialogBase
 
     public void MoveHalfDarkmatter()
     {
-        int temp = (int)(_cargoDarkmatter/ 2f);
-        if(temp <= _cargoDarkmatter)
+        int half = (int)(_cargoDarkmatter/ 2f);
+        if(half <= _cargoDarkmatter)
         {
-            _cargoDarkmatter -= temp;
-            _jettisonDarkmatter += temp;
+            _cargoDarkmatter -= half;
+            _jettisonDarkmatter += half;
         }
 
         RefreshVisuals();
