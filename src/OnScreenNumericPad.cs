@@ -155,12 +155,12 @@ public class OnScreenNumericPad : DialogBase
 
         // An unmapped key code adds an empty string, so the current value is simply re-parsed and
         // reformatted.
-        string temp = _stringValue.ToString().Trim() + newKey;
+        string newText = _stringValue.ToString().Trim() + newKey;
 
-        int tempInt;
-        if(int.TryParse(temp, out tempInt))
+        int newValue;
+        if(int.TryParse(newText, out newValue))
         {
-            currentValue.text = string.Format(_promptFormat, tempInt);
+            currentValue.text = string.Format(_promptFormat, newValue);
 
             _stringValue.Append(newKey);
         }
