@@ -219,7 +219,7 @@ public class WaypointsDialog : TheInfiniteBlack.Unity.UI.DialogBase
 		}
 		
 		var number = string.Empty;
-		int tempInt;
+		int coordinate;
 		switch(keyCode)
 		{
 		case KeyCode.Backspace:
@@ -229,22 +229,22 @@ public class WaypointsDialog : TheInfiniteBlack.Unity.UI.DialogBase
 			if (1 < _selectedInput.text.Length)
 			{
 				_selectedInput.text = _selectedInput.text[0].ToString().Trim();
-				if (!int.TryParse(_selectedInput.text, out tempInt))
-					tempInt = 0;
+				if (!int.TryParse(_selectedInput.text, out coordinate))
+					coordinate = 0;
 			}
 			else
 			{
 				_selectedInput.text = string.Empty;
-				tempInt = 0;
+				coordinate = 0;
 			}
 			
 			if (_selectedInput == inputX)
 			{
-				_x = tempInt;
+				_x = coordinate;
 			}
 			else
 			{
-				_y = tempInt;
+				_y = coordinate;
 			}
 			
 			return;
@@ -286,30 +286,30 @@ public class WaypointsDialog : TheInfiniteBlack.Unity.UI.DialogBase
 		// the field becomes "5". A 0 that cannot start a value shows as "0", which counts as
 		// unset.
 		var numberText = _selectedInput.text.Trim() + number;
-		if (!int.TryParse(numberText, out tempInt))
+		if (!int.TryParse(numberText, out coordinate))
 			return;
 		
-		if (0 < tempInt && tempInt <= MapCollection.Size)
+		if (0 < coordinate && coordinate <= MapCollection.Size)
 		{
-			_selectedInput.text = tempInt.ToString();
+			_selectedInput.text = coordinate.ToString();
 		}
-		else if (int.TryParse(number, out tempInt))
+		else if (int.TryParse(number, out coordinate))
 		{
-			_selectedInput.text = tempInt.ToString();
+			_selectedInput.text = coordinate.ToString();
 		}
 		else
 		{
-			tempInt = 0;
+			coordinate = 0;
 			_selectedInput.text = "0";
 		}
 		
 		if (_selectedInput == inputX)
 		{
-			_x = tempInt;
+			_x = coordinate;
 		}
 		else
 		{
-			_y = tempInt;
+			_y = coordinate;
 		}
 	}
 }
