@@ -231,20 +231,20 @@ public class UISettingsGroup : MonoBehaviour
       var children = detailSelectorRoot.GetComponentsInChildren<UISettingsDetailSelector>(true);
       foreach (var child in children)
          NGUITools.DestroyImmediate(child.gameObject);
-      var t = detailSelectorRoot.gameObject.AddComponent<UITable>();
-      t.columns = 1;
-      t.direction = UITable.Direction.Down;
+      var table = detailSelectorRoot.gameObject.AddComponent<UITable>();
+      table.columns = 1;
+      table.direction = UITable.Direction.Down;
       // Alphabetic sorting orders by object name, not by sortOrder. A name like "10 - x" sorts
       // before "2 - y".
-      t.sorting = UITable.Sorting.Alphabetic;
-      t.hideInactive = true;
+      table.sorting = UITable.Sorting.Alphabetic;
+      table.hideInactive = true;
 
 
       this.LogD(string.Format("-----creating selectors-----"));
       foreach (var option in detailInfo.OrderBy(s => s.sortOrder))
       {
-         var s = NGUITools.AddChild(detailSelectorRoot.gameObject, detailSelectorPrefab.gameObject);
-         var selector = s.GetComponent<UISettingsDetailSelector>();
+         var selectorObject = NGUITools.AddChild(detailSelectorRoot.gameObject, detailSelectorPrefab.gameObject);
+         var selector = selectorObject.GetComponent<UISettingsDetailSelector>();
          selector.Initialize();
          selector.text = option.text;
          selectors.Add(selector);
@@ -254,9 +254,9 @@ public class UISettingsGroup : MonoBehaviour
 
       }
 
-      t.Reposition();
+      table.Reposition();
       // The table is removed after laying out, so it never stays on the root.
-      NGUITools.DestroyImmediate(t);
+      NGUITools.DestroyImmediate(table);
 
    }
 
@@ -341,16 +341,16 @@ public class UISettingsMenu : MonoBehaviour
       foreach (var group in settingGroupInfos.OrderBy(g => g.sortOrder))
       {
 
-         var o = NGUITools.AddChild(optionsRoot.gameObject, settingsGroupPrefab.gameObject);
-         var options = o.GetComponent<UISettingsGroup>();
+         var groupObject = NGUITools.AddChild(optionsRoot.gameObject, settingsGroupPrefab.gameObject);
+         var options = groupObject.GetComponent<UISettingsGroup>();
          options.detailSelectorPrefab = detailSelectorPrefab;
          options.BuildSelectors(group.detailSelectors);
          // The "sortOrder - heading" name is what the alphabetic table sort reads.
          options.name = string.Format("{0} - {1}", group.sortOrder, group.headingText);
       }
 
-      var t = this.GetComponent<UITable>();
-      t.Reposition();
+      var table = this.GetComponent<UITable>();
+      table.Reposition();
 
    }
 
