@@ -39,12 +39,12 @@ public class MapGrid : MonoBehaviour
         for (int i = 1; i < 16; i++)
         {
             float shift = tileSizeMultiplier * (5 * i - 1);
-            GameObject l = NGUITools.AddChild(xRoot.gameObject, prefXline);
-            l.name = string.Format("X:{0}", 5 * i);
+            GameObject lineObject = NGUITools.AddChild(xRoot.gameObject, prefXline);
+            lineObject.name = string.Format("X:{0}", 5 * i);
             // X lines stack downward: line 5*i sits at -(5i - 1) tiles, e.g. i = 1 gives -4 *
             // tileSizeMultiplier.
-            l.transform.localPosition = new Vector3(0.0f, -shift, 0.0f);
-            GridLine gridLine = l.GetComponent<GridLine>();
+            lineObject.transform.localPosition = new Vector3(0.0f, -shift, 0.0f);
+            GridLine gridLine = lineObject.GetComponent<GridLine>();
             gridLine.cellSizeFactor = tileSizeMultiplier;
             gridLine.axis = GridLine.LineAxis.X;
             gridLine.BuildLine(5 * i, string.Format("{0}", 5 * i));
@@ -54,10 +54,10 @@ public class MapGrid : MonoBehaviour
         for (int i = 1; i < 16; i++)
         {
             float shift = tileSizeMultiplier * (5 * i - 1);
-            GameObject l = NGUITools.AddChild(yRoot.gameObject, prefYline);
-            l.name = string.Format("Y:{0}", 5 * i);
-            l.transform.localPosition = new Vector3(shift, 0.0f, 0.0f);
-            GridLine gridLine = l.GetComponent<GridLine>();
+            GameObject lineObject = NGUITools.AddChild(yRoot.gameObject, prefYline);
+            lineObject.name = string.Format("Y:{0}", 5 * i);
+            lineObject.transform.localPosition = new Vector3(shift, 0.0f, 0.0f);
+            GridLine gridLine = lineObject.GetComponent<GridLine>();
             gridLine.cellSizeFactor = tileSizeMultiplier;
             gridLine.axis = GridLine.LineAxis.Y;
             gridLine.BuildLine(5 * i, string.Format("{0}", 5 * i));

@@ -145,17 +145,17 @@ public class ShipDetailsDialog : DialogBase
         // The file name follows prefix plus the class's integer value, so Class 3 loads
         // "<path>/profile_ship_3".
         string shipImageName = string.Format("{0}/{1}{2}", shipImagePath, shipImageFilenamePrefix, ((int)_ship.Class));
-        Texture2D t = Resources.Load<Texture2D>(shipImageName);
-        if (t == null) {
+        Texture2D texture = Resources.Load<Texture2D>(shipImageName);
+        if (texture == null) {
             this.LogD(string.Format("Could not load texture: {0}", shipImageName));
             return;
         }
-        image.mainTexture = t;
+        image.mainTexture = texture;
         // The aspect lock is turned off so width and height can both be set to the texture's
         // native size, then turned back on so later resizes keep the proportions.
         image.keepAspectRatio = UIWidget.AspectRatioSource.Free;
-        image.width = t.width;
-        image.height = t.height;
+        image.width = texture.width;
+        image.height = texture.height;
         image.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
     }
 

@@ -14,7 +14,7 @@ public class UIVersion : MonoBehaviour
 	/// </summary>
 	void OnEnable ()
     {
-        UILabel l = GetComponent<UILabel>();
-        l.text = string.Format("{0} {1}", Localization.Get("Build"), buildID);
+        UILabel label = GetComponent<UILabel>();
+        label.text = string.Format("{0} {1}", Localization.Get("Build"), buildID);
     }
 }
