@@ -76,10 +76,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				TibProxy.gameState.DoItemEquip(component.item);
+				TibProxy.gameState.DoItemEquip(cell.item);
 			}
 		}
 	}
@@ -88,10 +88,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				TibProxy.gameState.DoItemUnequip(component.item);
+				TibProxy.gameState.DoItemUnequip(cell.item);
 			}
 		}
 	}
@@ -100,10 +100,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				TibProxy.gameState.DoItemToBank(component.item);
+				TibProxy.gameState.DoItemToBank(cell.item);
 			}
 		}
 	}
@@ -112,10 +112,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				TibProxy.gameState.DoItemFromBank(component.item);
+				TibProxy.gameState.DoItemFromBank(cell.item);
 			}
 		}
 	}
@@ -124,10 +124,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				DialogManager.ShowDialog<CreateAuctionDialog>(component.item);
+				DialogManager.ShowDialog<CreateAuctionDialog>(cell.item);
 			}
 		}
 	}
@@ -136,10 +136,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				TibProxy.gameState.DoItemJettison(component.item);
+				TibProxy.gameState.DoItemJettison(cell.item);
 			}
 		}
 	}
@@ -148,10 +148,10 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
-				DialogManager.ShowDialog<ItemEngineeringDialog>(component.item);
+				DialogManager.ShowDialog<ItemEngineeringDialog>(cell.item);
 			}
 		}
 	}
@@ -160,11 +160,11 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(itemScrollView.selectedGameObject == null))
 		{
-			GeneralEquipmentItemCell component = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(component == null) && component.item != null)
+			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
+			if (!(cell == null) && cell.item != null)
 			{
 				// Sells the item to the local StarPort.
-				TibProxy.gameState.DoItemSell(TibProxy.gameState.Local.StarPort, component.item);
+				TibProxy.gameState.DoItemSell(TibProxy.gameState.Local.StarPort, cell.item);
 			}
 		}
 	}
@@ -177,15 +177,15 @@ public class ItemManagementDialog : DialogBase
 	{
 		if (!(UIToggle.current == null) && UIToggle.current.value)
 		{
-			if ((Object)UIToggle.current == (Object)equippedFilterToggle && UIToggle.current.value)
+			if (UIToggle.current == equippedFilterToggle && UIToggle.current.value)
 			{
 				_currentItemActionContext = EquipmentItemActionContext.EquippedSelf;
 			}
-			else if ((Object)UIToggle.current == (Object)inventoryFilterToggle && UIToggle.current.value)
+			else if (UIToggle.current == inventoryFilterToggle && UIToggle.current.value)
 			{
 				_currentItemActionContext = EquipmentItemActionContext.InventorySelf;
 			}
-			else if ((Object)UIToggle.current == (Object)bankFilterToggle && UIToggle.current.value)
+			else if (UIToggle.current == bankFilterToggle && UIToggle.current.value)
 			{
 				_currentItemActionContext = EquipmentItemActionContext.Bank;
 			}
@@ -297,40 +297,40 @@ public class ItemManagementDialog : DialogBase
 		{
 			return;
 		}
-		EquipmentItem equippedItem = _ship.GetEquippedItem(ItemType.Weapon);
-		EquipmentItem equippedItem2 = _ship.GetEquippedItem(ItemType.Armor);
-		EquipmentItem equippedItem3 = _ship.GetEquippedItem(ItemType.Storage);
-		EquipmentItem equippedItem4 = _ship.GetEquippedItem(ItemType.Harvester);
-		EquipmentItem equippedItem5 = _ship.GetEquippedItem(ItemType.Engine);
-		EquipmentItem equippedItem6 = _ship.GetEquippedItem(ItemType.Computer);
-		EquipmentItem equippedItem7 = _ship.GetEquippedItem(ItemType.Special);
-		if (equippedItem != null)
+		EquipmentItem weapon = _ship.GetEquippedItem(ItemType.Weapon);
+		EquipmentItem armor = _ship.GetEquippedItem(ItemType.Armor);
+		EquipmentItem storage = _ship.GetEquippedItem(ItemType.Storage);
+		EquipmentItem harvester = _ship.GetEquippedItem(ItemType.Harvester);
+		EquipmentItem engine = _ship.GetEquippedItem(ItemType.Engine);
+		EquipmentItem computer = _ship.GetEquippedItem(ItemType.Computer);
+		EquipmentItem special = _ship.GetEquippedItem(ItemType.Special);
+		if (weapon != null)
 		{
-			_currentItemList.Add(equippedItem);
+			_currentItemList.Add(weapon);
 		}
-		if (equippedItem2 != null)
+		if (armor != null)
 		{
-			_currentItemList.Add(equippedItem2);
+			_currentItemList.Add(armor);
 		}
-		if (equippedItem3 != null)
+		if (storage != null)
 		{
-			_currentItemList.Add(equippedItem3);
+			_currentItemList.Add(storage);
 		}
-		if (equippedItem4 != null)
+		if (harvester != null)
 		{
-			_currentItemList.Add(equippedItem4);
+			_currentItemList.Add(harvester);
 		}
-		if (equippedItem5 != null)
+		if (engine != null)
 		{
-			_currentItemList.Add(equippedItem5);
+			_currentItemList.Add(engine);
 		}
-		if (equippedItem6 != null)
+		if (computer != null)
 		{
-			_currentItemList.Add(equippedItem6);
+			_currentItemList.Add(computer);
 		}
-		if (equippedItem7 != null)
+		if (special != null)
 		{
-			_currentItemList.Add(equippedItem7);
+			_currentItemList.Add(special);
 		}
 		_currentItemActionContext = ((_ship == TibProxy.gameState.MyShip) ? EquipmentItemActionContext.EquippedSelf : EquipmentItemActionContext.EquippedOther);
 	}
