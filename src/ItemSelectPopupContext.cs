@@ -29,8 +29,8 @@ public class ItemSelectPopupContext : IItemScrollViewContext, IGeneralScrollView
 			{
 				return _itemListing == null;
 			}
-			List<EquipmentItem> obj = getItemList();
-			return _hasChanged || !ReferenceEquals(obj, _itemListing);
+			List<EquipmentItem> itemList = getItemList();
+			return _hasChanged || !ReferenceEquals(itemList, _itemListing);
 		}
 	}
 

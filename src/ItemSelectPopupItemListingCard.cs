@@ -40,14 +40,14 @@ public class ItemSelectPopupItemListingCard : GeneralScrollViewCardBase
 			_item = value;
 			if (_item != null)
 			{
-				StringBuilder stringBuilder = new StringBuilder(200);
-				StringBuilder stringBuilder2 = new StringBuilder(200);
-				_item.AppendName(stringBuilder);
-				_item.AppendSubTitle(stringBuilder2);
-				global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder);
-				global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder2);
-				title.text = stringBuilder.ToString();
-				subtitle.text = stringBuilder2.ToString();
+				StringBuilder nameBuilder = new StringBuilder(200);
+				StringBuilder subTitleBuilder = new StringBuilder(200);
+				_item.AppendName(nameBuilder);
+				_item.AppendSubTitle(subTitleBuilder);
+				Markup.GetNGUI(nameBuilder);
+				Markup.GetNGUI(subTitleBuilder);
+				title.text = nameBuilder.ToString();
+				subtitle.text = subTitleBuilder.ToString();
 				LoadItemTexture(_item.Icon);
 			}
 			else
@@ -89,15 +89,15 @@ public class ItemSelectPopupItemListingCard : GeneralScrollViewCardBase
 	/// </summary>
 	private void LoadItemTexture(ItemIcon itemIcon)
 	{
-		string text = $"{resourcePath}/{itemIcon}";
-		Texture2D texture2D = Resources.Load<Texture2D>(text);
-		if (texture2D == null)
+		string path = $"{resourcePath}/{itemIcon}";
+		Texture2D tex = Resources.Load<Texture2D>(path);
+		if (tex == null)
 		{
-			this.LogD($"did not load {text}");
+			this.LogD($"did not load {path}");
 		}
 		else
 		{
-			icon.mainTexture = texture2D;
+			icon.mainTexture = tex;
 		}
 	}
 

@@ -31,25 +31,23 @@ public class ItemSelectPopupItemListingScrollView : GeneralScrollViewBase<Equipm
 
 	protected override void CreateCards()
 	{
-		foreach (EquipmentItem current in context.items)
+		foreach (EquipmentItem item in context.items)
 		{
-			// Local copy keeps each card's item separate from the loop variable.
-			EquipmentItem item = current;
 			Transform spawnedTrans = cardSpawnPool.Spawn(prefItemCard.transform);
-			GeneralScrollViewCardBase card = InitializeCard(spawnedTrans, item);
+			InitializeCard(spawnedTrans, item);
 		}
 	}
 
 	protected override GeneralScrollViewCardBase InitializeCard(Transform spawnedTrans, EquipmentItem item)
 	{
-		ItemSelectPopupItemListingCard component = spawnedTrans.GetComponent<ItemSelectPopupItemListingCard>();
-		component.item = item;
-		component.toggleGroup = itemCardToggleGroup;
-		component.setSelectedItem = delegate(EquipmentItem itm)
+		ItemSelectPopupItemListingCard card = spawnedTrans.GetComponent<ItemSelectPopupItemListingCard>();
+		card.item = item;
+		card.toggleGroup = itemCardToggleGroup;
+		card.setSelectedItem = delegate(EquipmentItem itm)
 		{
 			context.selectedItem = itm;
 		};
-		return component;
+		return card;
 	}
 
 	protected override void OnRefreshView()

@@ -86,35 +86,35 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 			base.gameObject.SetActive(true);
 		}
 		LoadItemTexture(item.Icon);
-		StringBuilder stringBuilder = new StringBuilder(100);
-		StringBuilder stringBuilder2 = new StringBuilder(100);
-		StringBuilder stringBuilder3 = new StringBuilder(500);
-		item.AppendName(stringBuilder);
-		global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder);
-		title.text = stringBuilder.ToString();
-		stringBuilder2.Append(item.Rarity.GetMarkup());
-		item.AppendSubTitle(stringBuilder2);
-		global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder2);
-		subTitle.text = stringBuilder2.ToString();
-		item.AppendDescription(stringBuilder3);
-		global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder3);
-		description.text = stringBuilder3.ToString();
+		StringBuilder nameBuilder = new StringBuilder(100);
+		StringBuilder subTitleBuilder = new StringBuilder(100);
+		StringBuilder descriptionBuilder = new StringBuilder(500);
+		item.AppendName(nameBuilder);
+		Markup.GetNGUI(nameBuilder);
+		title.text = nameBuilder.ToString();
+		subTitleBuilder.Append(item.Rarity.GetMarkup());
+		item.AppendSubTitle(subTitleBuilder);
+		Markup.GetNGUI(subTitleBuilder);
+		subTitle.text = subTitleBuilder.ToString();
+		item.AppendDescription(descriptionBuilder);
+		Markup.GetNGUI(descriptionBuilder);
+		description.text = descriptionBuilder.ToString();
 		equipPoints.text = $"{item.EPCost}";
 		durability.text = $"{item.Durability}%";
 		// With the custom format "$###,###,###", a value of 0 shows only "$".
 		creditValue.text = $"{item.ActualCreditValue:$###,###,###}";
-		StringBuilder stringBuilder4 = new StringBuilder();
+		StringBuilder detailsBuilder = new StringBuilder();
 		detailsTextList.Clear();
 		// Each line of Pros gets the [g] tag and each line of Cons the [r] tag, so multi-line text
 		// keeps its colour per line.
-		stringBuilder4.AppendFormat("{0}", "[g]");
+		detailsBuilder.AppendFormat("{0}", "[g]");
 		string replaceString = "\n[g]";
-		stringBuilder4.AppendLine(item.Pros.Replace("\n", replaceString));
-		stringBuilder4.AppendFormat("{0}", "[r]");
+		detailsBuilder.AppendLine(item.Pros.Replace("\n", replaceString));
+		detailsBuilder.AppendFormat("{0}", "[r]");
 		replaceString = "\n[r]";
-		stringBuilder4.AppendLine(item.Cons.Replace("\n", replaceString));
-		global::TheInfiniteBlack.Library.Markup.GetNGUI(stringBuilder4);
-		detailsTextList.Add(stringBuilder4.ToString());
+		detailsBuilder.AppendLine(item.Cons.Replace("\n", replaceString));
+		Markup.GetNGUI(detailsBuilder);
+		detailsTextList.Add(detailsBuilder.ToString());
 		detailsTextList.scrollValue = 0f;
 		// barSize below 1 means the text overflows, so the scrollbar is shown only then.
 		if (((UIScrollBar)detailsTextList.scrollBar).barSize < 1f)
@@ -129,15 +129,15 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 
 	private void LoadItemTexture(ItemIcon itemIcon)
 	{
-		string text = $"{resourcePath}/{itemIcon}";
-		Texture2D texture2D = Resources.Load<Texture2D>(text);
-		if (texture2D == null)
+		string path = $"{resourcePath}/{itemIcon}";
+		Texture2D tex = Resources.Load<Texture2D>(path);
+		if (tex == null)
 		{
-			this.LogD($"did not load {text}");
+			this.LogD($"did not load {path}");
 		}
 		else
 		{
-			icon.mainTexture = texture2D;
+			icon.mainTexture = tex;
 		}
 	}
 
