@@ -206,7 +206,7 @@ public class ActionOverlayDialog : DialogBase
             
             case RelationType.Friend: // repair, follow, info, transfer, trade
                 
-                button_1_1.Show("REPAIR", "gen_repair").SetIconColors(Color.white, Color.black, Color.white, Color.clear).AddOnClickDelegate(() => TibProxy.gameState.DoRepair((PlayerCombatEntity)ship));                                                                        
+                button_1_1.Show("REPAIR", "gen_repair").SetIconColors(Color.white, Color.black, Color.white, Color.clear).AddOnClickDelegate(() => TibProxy.gameState.DoRepair(ship));                                                                        
                 // Toggle buttons install DoFollow(ship) for on and DoFollow(null) for off. The
                 // change handler runs every Update and re-syncs the pressed look with
                 // MyFollowTarget when it changes elsewhere, without firing those actions again.

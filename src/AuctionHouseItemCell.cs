@@ -237,7 +237,7 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell {
                 Debug.Log(string.Format("did not load {0}", fileName));
                 continue;
             }
-            itemIcon.mainTexture = t1 as Texture;
+            itemIcon.mainTexture = t1;
         }
     }
 

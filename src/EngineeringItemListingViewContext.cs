@@ -57,7 +57,7 @@ public class EngineeringItemListingViewContext : IItemScrollViewContext, IGenera
 				_items.Where(
 					i =>
 						i.Rarity != ItemRarity.Futura &&
-						i.Type == this.itemType) as IEnumerable<EquipmentItem>;
+						i.Type == this.itemType);
 		}
 	}
 	

@@ -177,7 +177,7 @@ public class GeneralEquipmentItemCell: MonoBehaviour, IScrollViewCell {
             Debug.Log(string.Format("did not load {0}", fileName));
             yield break;
         }
-        itemIcon.mainTexture = t1 as Texture;
+        itemIcon.mainTexture = t1;
     }
     void Awake() {
         _toggle = GetComponent<UIToggle>();

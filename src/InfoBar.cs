@@ -30,8 +30,7 @@ public class InfoBar : MonoBehaviour
         raidoactivesLabel.text = string.Format("{0}", TibProxy.gameState.MyShip.Radioactives);
         darkMatterLabel.text = string.Format("{0}", TibProxy.gameState.MyShip.DarkMatter);
 
-        // Hull is read through the CombatEntity cast while MaxHull comes straight from MyShip.
-        float hull = ((TheInfiniteBlack.Library.Entities.CombatEntity)TibProxy.gameState.MyShip).Hull;
+        float hull = TibProxy.gameState.MyShip.Hull;
         float maxHull = TibProxy.gameState.MyShip.MaxHull;
         // Example: hull 450 of max 500 gives 90, which is still white; 449 gives 89.8 and turns
         // yellow. A max of zero yields infinity or NaN, and NaN fails every test and lands on red.

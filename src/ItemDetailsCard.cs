@@ -71,7 +71,7 @@ public class ItemDetailsCard : MonoBehaviour {
 
   // The scrollbar is shown only when its bar is smaller than the track, that is, when the text
   // overflows. The bar size read here is from this fill.
-  if (((UIScrollBar)detailsTextList.scrollBar).barSize < 1.0f) {
+  if (detailsTextList.scrollBar.barSize < 1.0f) {
    NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, true);
   } else {
    NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, false);

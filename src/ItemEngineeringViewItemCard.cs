@@ -170,7 +170,7 @@ public class ItemEngineeringViewItemCard : MonoBehaviour
 
         // A barSize below 1 means the content is longer than the view, so the scroll bar is
         // needed.
-        if (((UIScrollBar)detailsTextList.scrollBar).barSize < 1)
+        if (detailsTextList.scrollBar.barSize < 1)
         {
             NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, true);
         }

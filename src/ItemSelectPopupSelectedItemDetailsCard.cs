@@ -117,7 +117,7 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 		detailsTextList.Add(detailsBuilder.ToString());
 		detailsTextList.scrollValue = 0f;
 		// barSize below 1 means the text overflows, so the scrollbar is shown only then.
-		if (((UIScrollBar)detailsTextList.scrollBar).barSize < 1f)
+		if (detailsTextList.scrollBar.barSize < 1f)
 		{
 			NGUITools.SetActiveSelf(detailsTextList.scrollBar.gameObject, true);
 		}
