@@ -64,9 +64,8 @@ public class AllianceStructure
             _allianceLeader = new CorpStructure(_headingPrefab) { corporation = alliance.Leader };
 
             // Excludes the leader corp, which is listed on its own ahead of the rest.
-            foreach (var mbr in from m in alliance.Members where m.IsAllianceLeader == false orderby m.Name ascending select m)
+            foreach (var memberCorp in from m in alliance.Members where m.IsAllianceLeader == false orderby m.Name ascending select m)
             {
-                var memberCorp = mbr;
                 var corpOrg = new CorpStructure(_headingPrefab) { corporation = memberCorp };
                 _corpList.Add(corpOrg);
             }

@@ -80,9 +80,8 @@ public abstract class BoundListControllerBase<T> : MonoBehaviour where T : class
 	public void Reset()
 	{
 		// delete all the controls that we have
-		foreach( GameObject o  in cells )
+		foreach( GameObject go in cells )
 		{
-			GameObject go = o;
 			NGUITools.DestroyImmediate( go );
 		}
 		// make sure our cell list is clear

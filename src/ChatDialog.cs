@@ -376,9 +376,8 @@ public class ChatDialog : DialogBase
     {
         ProcessGameEvent(e);
 
-        foreach(var chatChannel in _commonChatChannels.Values)
+        foreach(var channel in _commonChatChannels.Values)
         {
-            var channel = chatChannel;
             channel.PruneHistory();
         }
     }

@@ -87,26 +87,25 @@ public class ChatScrollView : PooledScrollViewBase<ChatParagraphCellInfo>
         
         foreach (var paragraph in data.values)
         {
-            var p = paragraph;
             // Every paragraph is rewrapped to the panel width, so resizing the panel changes
             // heights.
-            p.UpdateAvaliableWidth(Mathf.RoundToInt(panel.width));
+            paragraph.UpdateAvaliableWidth(Mathf.RoundToInt(panel.width));
 
             switch (contentPivot)
             {
                 case UIWidget.Pivot.Top:
-                    p.localPosition = offset - new Vector3(0f, p.extents.y);
-                    offset -= new Vector3(0f, (2f * p.extents.y) + cellPadding.y);
+                    paragraph.localPosition = offset - new Vector3(0f, paragraph.extents.y);
+                    offset -= new Vector3(0f, (2f * paragraph.extents.y) + cellPadding.y);
                     break;
                 case UIWidget.Pivot.Bottom:
-                    p.localPosition = offset + new Vector3(0f, p.extents.y);
-                    offset += new Vector3(0f, (2f * p.extents.y) + cellPadding.y);
+                    paragraph.localPosition = offset + new Vector3(0f, paragraph.extents.y);
+                    offset += new Vector3(0f, (2f * paragraph.extents.y) + cellPadding.y);
                     break;
                 case UIWidget.Pivot.BottomLeft:
                     // Left-aligns each paragraph against the panel's bottom-left corner.
-                    offset.x = corners[0].x + p.extents.x;
-                    p.localPosition = offset + new Vector3(0f, p.extents.y);
-                    offset += new Vector3(0f, (2f * p.extents.y) + cellPadding.y);
+                    offset.x = corners[0].x + paragraph.extents.x;
+                    paragraph.localPosition = offset + new Vector3(0f, paragraph.extents.y);
+                    offset += new Vector3(0f, (2f * paragraph.extents.y) + cellPadding.y);
                     break;
             }
         }

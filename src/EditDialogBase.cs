@@ -53,8 +53,7 @@ public abstract class EditDialogBase : MonoBehaviour {
 		// Invalid input leaves the dialog open and the callback is not called.
 		if( InputIsValid() )
 		{
-			object o = GetResponseData();
-			_responseCallback( o, mIsNew ? EditDialogAction.Create : EditDialogAction.Save );
+			_responseCallback( GetResponseData(), mIsNew ? EditDialogAction.Create : EditDialogAction.Save );
 			CloseDialog();
 		}
 	}
@@ -62,8 +61,7 @@ public abstract class EditDialogBase : MonoBehaviour {
 	public void Cancel()
 	{
 		// Cancel still sends the current response data to the caller.
-		object o = GetResponseData();
-		_responseCallback( o, EditDialogAction.Cancel );
+		_responseCallback( GetResponseData(), EditDialogAction.Cancel );
 		CloseDialog();
 	}
 	
@@ -72,8 +70,7 @@ public abstract class EditDialogBase : MonoBehaviour {
 		// Delete is ignored for a new item, since nothing has been stored yet.
 		if( !mIsNew )
 		{
-			object o = GetResponseData();
-			_responseCallback( o, EditDialogAction.Delete );
+			_responseCallback( GetResponseData(), EditDialogAction.Delete );
 			CloseDialog();
 		}
 	}

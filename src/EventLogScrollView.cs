@@ -71,22 +71,21 @@ public class EventLogScrollView : PooledScrollViewBase<EventLogCellInfo>
 
         foreach (var info in data.values)
         {
-            var p = info;
             if (dimensionsChanged)
             {
-                p.UpdateDimensions(_panelWidth);
+                info.UpdateDimensions(_panelWidth);
             }
 
             switch (contentPivot)
             {
                 case UIWidget.Pivot.Top:
                     // Top pivot shifts by cellPadding.x in the opposite direction to cellOffset.x.
-                    p.localPosition = offset - new Vector3(-cellPadding.x + cellOffset.x, p.extents.y + cellOffset.y);
-                    offset -= new Vector3(0f, (2f * p.extents.y) + cellPadding.y);
+                    info.localPosition = offset - new Vector3(-cellPadding.x + cellOffset.x, info.extents.y + cellOffset.y);
+                    offset -= new Vector3(0f, (2f * info.extents.y) + cellPadding.y);
                     break;
                 case UIWidget.Pivot.Bottom:
-                    p.localPosition = offset + new Vector3(cellPadding.x + cellOffset.x, p.extents.y + cellOffset.y);
-                    offset += new Vector3(0f, (2f * p.extents.y) + cellPadding.y);
+                    info.localPosition = offset + new Vector3(cellPadding.x + cellOffset.x, info.extents.y + cellOffset.y);
+                    offset += new Vector3(0f, (2f * info.extents.y) + cellPadding.y);
                     break;
             }
         }
@@ -94,8 +93,7 @@ public class EventLogScrollView : PooledScrollViewBase<EventLogCellInfo>
 
     protected override void OnInit()
     {
-        var infoHistory = new EventLogCellInfoCollection(historyLimit, purgeSize, stickDuration);
-        data = infoHistory;
+        data = new EventLogCellInfoCollection(historyLimit, purgeSize, stickDuration);
         _prefEntry = EventLog.Instance.prefEventLogEntry.GetComponent<EventLogEntryCell>();
     }
 

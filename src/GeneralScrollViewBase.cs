@@ -23,11 +23,10 @@ public abstract class GeneralScrollViewBase<T1, T2> : MonoBehaviour where T2 : I
 
  protected virtual void CreateCards() {
   foreach (var item in context.items) {
-   var itemToAdd = item;
    // Every card comes from the pool. Clear despawns them all, so a card must keep no state across
    // uses except what InitializeCard sets.
    var spawnedTrans = cardSpawnPool.Spawn(prefItemCard);
-   var card = InitializeCard(spawnedTrans, itemToAdd);
+   var card = InitializeCard(spawnedTrans, item);
    card.Refresh();
   }
  }
