@@ -232,12 +232,12 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell {
             }
 
             var fileName = string.Format("{0}/{1}", resourcePath, auction.Item.Icon);
-            Texture2D t1 = Resources.Load<Texture2D>(fileName);
-            if (t1 == null) {
+            Texture2D tex = Resources.Load<Texture2D>(fileName);
+            if (tex == null) {
                 Debug.Log(string.Format("did not load {0}", fileName));
                 continue;
             }
-            itemIcon.mainTexture = t1;
+            itemIcon.mainTexture = tex;
         }
     }
 
@@ -260,9 +260,9 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell {
         }
 
         for (int i = 0; i < _widgets.Length; ++i) {
-            var l = _widgets[i] as UILabel;
-            if (l != null) {
-                l.ProcessText();
+            var label = _widgets[i] as UILabel;
+            if (label != null) {
+                label.ProcessText();
             }
             _widgets[i].MarkAsChanged();
             _widgets[i].enabled = true;

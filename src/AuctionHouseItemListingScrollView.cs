@@ -43,13 +43,13 @@ public class AuctionHouseItemListingScrollView : GeneralScrollViewBase<ClientAuc
         var requiresReposition = false;
 
         // Cards whose auction is no longer listed go back to the pool and leave the ID map.
-        foreach(var trans in existing)
+        foreach(var card in existing)
         {
-            if(!items.Contains(trans.auction))
+            if(!items.Contains(card.auction))
             {
-                var id = trans.auction.ID;
+                var id = card.auction.ID;
                 _currentItems.Remove(id);
-                cardSpawnPool.Despawn(trans.transform);
+                cardSpawnPool.Despawn(card.transform);
                 requiresReposition = true;
             }
         }
@@ -76,11 +76,11 @@ public class AuctionHouseItemListingScrollView : GeneralScrollViewBase<ClientAuc
 
     protected override GeneralScrollViewCardBase InitializeCard(Transform spawnedTrans, ClientAuction auction)
     {
-        var item = spawnedTrans.GetComponent<AuctionHouseItemListingCard>();
-        item.InitializeCard(auction);
+        var card = spawnedTrans.GetComponent<AuctionHouseItemListingCard>();
+        card.InitializeCard(auction);
         // Add throws on a duplicate ID, so each auction must be spawned only once.
-        _currentItems.Add(auction.ID, item);
-        return item;
+        _currentItems.Add(auction.ID, card);
+        return card;
     }
 
     protected override void OnRefreshView()

@@ -105,10 +105,10 @@ public class BankManagementDialog : DialogBase
 	protected override void OnAwake()
 	{
 		//Populating the item type tab toggle group Ids
-		var iToggles = itemTypeTabsRoot.GetComponentsInChildren<UIToggle>();
-		for(int i = 0; i < iToggles.Length; i++)
+		var toggles = itemTypeTabsRoot.GetComponentsInChildren<UIToggle>();
+		for(int i = 0; i < toggles.Length; i++)
 		{
-			iToggles[i].group = itemTypeToggleGroup;
+			toggles[i].group = itemTypeToggleGroup;
 		}
 	}
 
@@ -126,8 +126,8 @@ public class BankManagementDialog : DialogBase
 		// open.
 		title.text = string.Format("{0}'s Bank", TibProxy.gameState.MyPlayer.Name);
 		var cap = TibProxy.gameState.Buyables.BankCap;
-		var uc = TibProxy.gameState.Bank.ItemCount;
-        space.text = string.Format("{0} of {1} bank slots used", uc, cap);
+		var used = TibProxy.gameState.Bank.ItemCount;
+        space.text = string.Format("{0} of {1} bank slots used", used, cap);
 	}
 
 	protected override void OnHide()

@@ -126,7 +126,7 @@ public abstract class BoundListControllerBase<T> : MonoBehaviour where T : class
 		bindingSource = obj;
 		
 		// create a cell for each of our items
-		foreach ( T curAttackFilter in bindingSource )
+		foreach ( T item in bindingSource )
 		{
 			// Create a new object and save it to the list
 			GameObject go = NGUITools.AddChild( this.itemsRoot, this.itemPrefab );
@@ -136,7 +136,7 @@ public abstract class BoundListControllerBase<T> : MonoBehaviour where T : class
 			this.cells.Add( newCell.gameObject );
 			
 			// Call initialize function
-			newCell.Initialize( curAttackFilter, this );
+			newCell.Initialize( item, this );
 			
 			// make sure the cell is active
 			if( !NGUITools.GetActive( go ) )

@@ -298,16 +298,16 @@ public class CreateAuctionView : DialogViewBase<CreateAuctionDialogContext>
 		// the icon name.
 		string loadPath = string.Format("{0}/{1}", resourcePath, icon);
 		
-		var text = Resources.Load<Texture2D>(loadPath);
+		var tex = Resources.Load<Texture2D>(loadPath);
 		
 		// A missing texture is only logged and leaves the icon empty from ResetVisuals.
-		if (text == null)
+		if (tex == null)
 		{
 			this.LogD(string.Format("did not load {0}", loadPath));
 		}
 		else
 		{
-			itemIcon.mainTexture = text;
+			itemIcon.mainTexture = tex;
 		}
 	}
 	

@@ -87,8 +87,8 @@ public class EquipmentItemSlot : MonoBehaviour {
         this.LogD("------ loading item: " + fileName);
         ResourceRequest request = Resources.LoadAsync(fileName);
         yield return request;
-        Texture2D t1 = request.asset as Texture2D;
-        if (t1 == null) {
+        Texture2D tex = request.asset as Texture2D;
+        if (tex == null) {
             this.LogD(string.Format("did not load {0}", fileName));
             yield break;
         }
@@ -97,6 +97,6 @@ public class EquipmentItemSlot : MonoBehaviour {
         if (item != _item) {
             yield break;
         }
-        _itemIcon.mainTexture = t1;
+        _itemIcon.mainTexture = tex;
     }
 }

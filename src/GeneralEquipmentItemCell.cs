@@ -172,12 +172,12 @@ public class GeneralEquipmentItemCell: MonoBehaviour, IScrollViewCell {
 
         yield return request;
 
-        Texture2D t1 = request.asset as Texture2D;
-        if (t1  == null) {
+        Texture2D tex = request.asset as Texture2D;
+        if (tex == null) {
             Debug.Log(string.Format("did not load {0}", fileName));
             yield break;
         }
-        itemIcon.mainTexture = t1;
+        itemIcon.mainTexture = tex;
     }
     void Awake() {
         _toggle = GetComponent<UIToggle>();
@@ -230,10 +230,10 @@ public class GeneralEquipmentItemCell: MonoBehaviour, IScrollViewCell {
         }
 
         for (int i = 0; i < _widgets.Length; ++i) {
-            var l = _widgets[i] as UILabel;
+            var label = _widgets[i] as UILabel;
 
-            if (l != null) {
-                l.ProcessText();
+            if (label != null) {
+                label.ProcessText();
             }
             _widgets[i].MarkAsChanged();
             _widgets[i].enabled = true;

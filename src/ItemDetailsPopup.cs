@@ -150,11 +150,11 @@ public class ItemDetailsPopup : DialogBase {
         var scrollView = rankListingGrid.transform.parent.GetComponent<UIScrollView>();
         scrollView.ResetPosition();
         
-        var cc = rankListingGrid.GetComponent<UICenterOnChild>();
-		if (cc) {
+        var centerOnChild = rankListingGrid.GetComponent<UICenterOnChild>();
+		if (centerOnChild) {
             // Centering runs once on open; it is then disabled so it does not fight with later
             // scrolling and with ScrollToSelected.
-            cc.onFinished = () => cc.enabled = false;
+            centerOnChild.onFinished = () => centerOnChild.enabled = false;
         }
     }
 }

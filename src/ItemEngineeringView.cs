@@ -104,13 +104,13 @@ public class ItemEngineeringView : MonoBehaviour
 			case EngineeringType.ClassDown:
 			case EngineeringType.Rarity:
 				// A preview with cost; nothing is sent until ExecuteEngineering.
-				var up = _dialogContext.selectedInventoryItem.GetUpgrade(engineeringType);
+				var upgrade = _dialogContext.selectedInventoryItem.GetUpgrade(engineeringType);
 				// For example 1500000 shows as "1,500,000 BlackDollars"; a cost of 0 shows an
 				// empty number.
 				engineeringCostLabel.text = string.Format("{0:###,###,###} BlackDollars", _dialogContext.selectedInventoryItem.GetEngineeringCost(engineeringType));
 				NGUITools.SetActiveSelf(engineeringCostRoot, true);
 				NGUITools.SetActiveSelf(execute.gameObject, true);
-				engineeredItemCard.Show(up);
+				engineeredItemCard.Show(upgrade);
 				break;
 				
 			// Destroy and Unbind are sent straight away with no preview or confirm step.
