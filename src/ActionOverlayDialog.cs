@@ -469,7 +469,7 @@ public class ActionOverlayDialogButton : SBUIButton
     
     public  ActionOverlayDialogButton     AddOnClickDelegate(EventDelegate.Callback onClickCallback)
     {
-        EventDelegate.Add(this.@onClick, onClickCallback);
+        EventDelegate.Add(this.onClick, onClickCallback);
         
         return            this;
     }
