@@ -74,10 +74,10 @@ public class ItemManagementDialog : DialogBase
 	/// </summary>
 	public void EquipSelectedItem()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				TibProxy.gameState.DoItemEquip(cell.item);
 			}
@@ -86,10 +86,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void UnEquipSelectedItem()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				TibProxy.gameState.DoItemUnequip(cell.item);
 			}
@@ -98,10 +98,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void SelectedItemToBank()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				TibProxy.gameState.DoItemToBank(cell.item);
 			}
@@ -110,10 +110,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void SelectedItemFromBank()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				TibProxy.gameState.DoItemFromBank(cell.item);
 			}
@@ -122,10 +122,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void SelectedItemToAuction()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				DialogManager.ShowDialog<CreateAuctionDialog>(cell.item);
 			}
@@ -134,10 +134,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void JettisonSelectedItem()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				TibProxy.gameState.DoItemJettison(cell.item);
 			}
@@ -146,10 +146,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void UpgradeSelectedItem()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				DialogManager.ShowDialog<ItemEngineeringDialog>(cell.item);
 			}
@@ -158,10 +158,10 @@ public class ItemManagementDialog : DialogBase
 
 	public void ScrapSelectedItem()
 	{
-		if (!(itemScrollView.selectedGameObject == null))
+		if (itemScrollView.selectedGameObject != null)
 		{
 			GeneralEquipmentItemCell cell = itemScrollView.selectedGameObject.GetComponent<GeneralEquipmentItemCell>();
-			if (!(cell == null) && cell.item != null)
+			if (cell != null && cell.item != null)
 			{
 				// Sells the item to the local StarPort.
 				TibProxy.gameState.DoItemSell(TibProxy.gameState.Local.StarPort, cell.item);
@@ -175,7 +175,7 @@ public class ItemManagementDialog : DialogBase
 	/// </summary>
 	public void OnItemFilterChanged()
 	{
-		if (!(UIToggle.current == null) && UIToggle.current.value)
+		if (UIToggle.current != null && UIToggle.current.value)
 		{
 			if (UIToggle.current == equippedFilterToggle && UIToggle.current.value)
 			{
@@ -341,7 +341,7 @@ public class ItemManagementDialog : DialogBase
 	/// </summary>
 	private void UpdateFilterLabels()
 	{
-		if (!(_ship == null))
+		if (_ship != null)
 		{
 			equipmentPointsLabel.text = $"{_ship.UsedEP} of {_ship.MaxEP} EquipPoints";
 			if (TibProxy.gameState.MyShip == _ship)

@@ -218,7 +218,7 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 		while (true)
 		{
 			yield return 1;
-			if (!(_backingItem == _itemSelectPopupContext.selectedItem))
+			if (_backingItem != _itemSelectPopupContext.selectedItem)
 			{
 				_backingItem = _itemSelectPopupContext.selectedItem;
 				Show(_backingItem);
