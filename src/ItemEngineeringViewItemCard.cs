@@ -216,7 +216,6 @@ public class ItemEngineeringViewItemCard : MonoBehaviour
             return;
         }
 
-        Texture prevTex = icon.mainTexture;
         icon.mainTexture = null;
     }
 
