@@ -37,33 +37,13 @@ public class EquipmentItemActionBar : MonoBehaviour {
         
         // The bar is shown by playing the tween forward; if a tween is already running backwards
         // it is turned around, and if it is already running forward it keeps going.
-        if (tweener.enabled) {
-            if (tweener.amountPerDelta < 0.0f) {
-                tweener.PlayForward();
-            }
-            else {
-                tweener.PlayForward();
-            }
-        }
-        else {
-            tweener.PlayForward();
-        }
+        tweener.PlayForward();
     }
     
     public void HideActionBar() {
         // This mirrors ShowActionBar: a tween running forward is turned around, one running in
         // reverse keeps going, and an idle one plays in reverse, which OnActionBarTweenFinished
         // then turns into deactivation.
-        if (tweener.enabled) {
-            if (tweener.amountPerDelta < 0.0f) {
-                tweener.PlayReverse();
-            }
-            else {
-                tweener.PlayReverse();
-            }
-            return;
-        }
-        
         tweener.PlayReverse();
     }
     
